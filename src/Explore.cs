@@ -138,7 +138,7 @@ public partial class Explore : MonoBehaviour
 
     public void SwithPlayerToWoman()
     {
-        WOMAN_PERS = !WOMAN_PERS;
+        WOMAN_PERS = true;
         Pers = PersWoman;
 
         // Aim and rapier blending is reset, and animator layer 1 is set to zero weight, so the
@@ -183,7 +183,7 @@ public partial class Explore : MonoBehaviour
         {
             // Only pistols with a count above zero get an entry. A count of zero or less hides
             // that pistol.
-            if (ConfigPanel.GetTowarCountUNIVERSAL(item.Id, 0) > 0)
+            if (ConfigPanel.GetTowarCountUNIVERSAL(ConfigPanel.Singleton.TowarListLoad.Tovars.Find(t => t._ID == item.Id)._SysIndex, 0) > 0)
             {
                 var msk = Instantiate(UI_PistolSelectPrefab);
                 // Passing false keeps the prefab's local layout under the panel instead of

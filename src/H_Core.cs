@@ -520,7 +520,7 @@ public class H_Core : MonoBehaviour
 
 
 
-	public static void GLOBAL_SAVE(bool save_settings, bool save_base, bool save_map, bool save_quests)
+	public static void GLOBAL_SAVE(bool save_settings = true, bool save_base = true, bool save_map = true, bool save_quests = true)
 	{
 
 
@@ -1344,7 +1344,7 @@ public class H_Core : MonoBehaviour
 
 
 
-	public static void GLOBAL_LOAD(bool load_settings, bool load_base, bool load_map, bool load_quests)
+	public static void GLOBAL_LOAD(bool load_settings = true, bool load_base = true, bool load_map = true, bool load_quests = true)
 	{
 
 		if (!IsLogoSceneFinished)
@@ -1733,6 +1733,8 @@ public class H_Core : MonoBehaviour
 
 			if (isEmpty)
 			{
+
+				H_Core.ARR_parus_HP[10].Load(streamReader2);
 
 				for (int l = 11; l < H_Core.ARR_case_HP.Length; l++)
 				{

@@ -100,7 +100,7 @@ public class H_Menu : MonoBehaviour
 			Menu.SetActive(value: true);
 			UnderMainMenu = true;
 			MM_ResumeOrPause(@set: true);
-			H_Core.GLOBAL_SAVE(_weapnn: true, _sailor: true, _ship: true, _estate: true);
+			H_Core.GLOBAL_SAVE(save_settings: true, save_base: true, save_map: true, save_quests: true);
 		}
 	}
 
@@ -186,10 +186,10 @@ public class H_Menu : MonoBehaviour
 			{
 				TUT.TUT_enabled = true;
 				WasAskTutor = true;
-				// Weapons are saved first, then ship, estate and weapons are loaded, so the
+				// Settings are saved first, then base, map and quests are loaded, so the
 				// tutorial starts from loaded state rather than the live one.
-				H_Core.GLOBAL_SAVE(_weapnn: true, _sailor: false, _ship: false, _estate: false);
-				H_Core.GLOBAL_LOAD(false, _ship: true, _estate: true, _weapon: true);
+				H_Core.GLOBAL_SAVE(save_settings: true, save_base: false, save_map: false, save_quests: false);
+				H_Core.GLOBAL_LOAD(false, load_base: true, load_map: true, load_quests: true);
 				MapLoader.singletone.LOAD_MAP(0);
 				T_Core.MyShip.transform.position = Vector3.zero;
 				Play_btn.SetActive(value: false);
@@ -205,12 +205,12 @@ public class H_Menu : MonoBehaviour
 		}
 		else if (TUT.TUT_enabled)
 		{
-			H_Core.STRICT_LOAD(_sailor: false, _item: false, _weapnn: true);
+			H_Core.STRICT_LOAD(LoadTutor: false, LoadReset: false, resetAllTutor: true);
 			H_InterfacePresetup.singletone.NewTutorial.SetActive(value: false);
 		}
 		else
 		{
-			H_Core.STRICT_LOAD(_sailor: true, _item: false, _weapnn: true);
+			H_Core.STRICT_LOAD(LoadTutor: true, LoadReset: false, resetAllTutor: true);
 		}
 	}
 

@@ -751,6 +751,9 @@ public class M_Event_ResultWin : MonoBehaviour
         H_Core.GLOBAL_SAVE(false, true, false, true);
     }
 
+    // Choose[i] button: picks reward slot i of a choice window.
+    public void SelectTrophyAct(int slot) { SelectedTrophy = slot; }
+
     public void AcceptBtnAct()
     {
         OnAcceptButtonPC();

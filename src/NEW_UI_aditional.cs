@@ -3,7 +3,7 @@ using UnityEngine; using System.Collections; using System.Collections.Generic; u
 * Game additional UI main logic.
 * One of main scripts of the game.
 */
-using H_Core; using UnityEngine.UI; using ExitGames.Client.Photon;
+using UnityEngine.UI; using ExitGames.Client.Photon;
 
 
 public class NEW_UI_aditional : RectTransformMonoBehaviour

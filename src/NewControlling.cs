@@ -1115,19 +1115,19 @@ public class NewControlling : MonoBehaviour
 
                 T_Core.MyShip.transform.position += new Vector3(avaliableMoving.y * 20f * sin + avaliableMoving.x * 20f * cos, 0, -(avaliableMoving.x * 20f * sin - avaliableMoving.y * 20f * cos));
             }
-            if (Input.GetKeyDown(H_Settings.singletone.KeysArray[38]) ||
-                Input.GetKeyDown(H_Settings.singletone.KeysArray[39]))
+            if (Input.GetKeyDown((KeyCode)H_Settings.singletone.KeysArray[38]) ||
+                Input.GetKeyDown((KeyCode)H_Settings.singletone.KeysArray[39]))
                 NEW_UI_aditional.ToggleUiDisplay();
             // Slow motion can be toggled only offline and off the world map.
             if (!PhotonNetwork.inRoom && !NewGlobalMap.MapShowed)
             {
-                if (Input.GetKeyDown(H_Settings.singletone.KeysArray[40]) ||
-                Input.GetKeyDown(H_Settings.singletone.KeysArray[41]))
+                if (Input.GetKeyDown((KeyCode)H_Settings.singletone.KeysArray[40]) ||
+                Input.GetKeyDown((KeyCode)H_Settings.singletone.KeysArray[41]))
                     H_Core.ToggleSlowMo();
             }
             if (!NewGlobalMap.MapShowed)
-                if (Input.GetKeyDown(H_Settings.singletone.KeysArray[42]) ||
-                Input.GetKeyDown(H_Settings.singletone.KeysArray[43]))
+                if (Input.GetKeyDown((KeyCode)H_Settings.singletone.KeysArray[42]) ||
+                Input.GetKeyDown((KeyCode)H_Settings.singletone.KeysArray[43]))
                     H_camera.ToggleFreeCamera();
 
 
@@ -1220,14 +1220,14 @@ public class NewControlling : MonoBehaviour
             }
             if (!H_Network.singletone.MAIN_List.activeInHierarchy && !H_Network.singletone.NewChatInput.gameObject.activeSelf)
             {
-                if (Input.GetKeyDown(H_Settings.singletone.KeysArray[8]) || Input.GetKeyDown(H_Settings.singletone.KeysArray[18]))
+                if (Input.GetKeyDown((KeyCode)H_Settings.singletone.KeysArray[8]) || Input.GetKeyDown((KeyCode)H_Settings.singletone.KeysArray[18]))
                 {
                     if (NEW_UI_aditional.singletne.UI_journBtn.activeSelf && !TUT.Lock_JournalCall)
                         NEW_UI_aditional.singletne.Call_Journal();
                 }
                 // The exit input collects loot if the pickup button is up. Otherwise it toggles
                 // the map only when the map is not mid-transition, and otherwise calls Call_Exit.
-                if (Input.GetKeyDown(H_Settings.singletone.KeysArray[9]) || Input.GetKeyDown(H_Settings.singletone.KeysArray[19]) || H_input.Gamepad_Down[H_input.singletone.Gamepad_Map[(int)FlashConfig.Controll.joy_map.Exit]])
+                if (Input.GetKeyDown((KeyCode)H_Settings.singletone.KeysArray[9]) || Input.GetKeyDown((KeyCode)H_Settings.singletone.KeysArray[19]) || H_input.Gamepad_Down[H_input.singletone.Gamepad_Map[(int)FlashConfig.Controll.joy_map.Exit]])
                 {
                     if (!NEW_UI_aditional.singletne.UI_Journal.activeSelf && !M_Event_ResultWin.singletone.MySelf.activeSelf)
                     {
@@ -1484,18 +1484,18 @@ public class NewControlling : MonoBehaviour
                 bool off = T_Core.MyShip.UnderAbordage != null;
                 if (!TUT.Lock_RotationShip)
                 {
-                    if (Input.GetKeyDown(H_Settings.singletone.KeysArray[2]) || Input.GetKeyDown(H_Settings.singletone.KeysArray[12]) || H_input.Gamepad_Downed[H_input.singletone.Gamepad_Map[(int)FlashConfig.Controll.joy_map.Port_left]] || Pressed_Left)
+                    if (Input.GetKeyDown((KeyCode)H_Settings.singletone.KeysArray[2]) || Input.GetKeyDown((KeyCode)H_Settings.singletone.KeysArray[12]) || H_input.Gamepad_Downed[H_input.singletone.Gamepad_Map[(int)FlashConfig.Controll.joy_map.Port_left]] || Pressed_Left)
                         off = true;
                     else
-                     if (Input.GetKeyDown(H_Settings.singletone.KeysArray[3]) || Input.GetKeyDown(H_Settings.singletone.KeysArray[13]) || H_input.Gamepad_Downed[H_input.singletone.Gamepad_Map[(int)FlashConfig.Controll.joy_map.Port_right]] || Pressed_Right)
+                     if (Input.GetKeyDown((KeyCode)H_Settings.singletone.KeysArray[3]) || Input.GetKeyDown((KeyCode)H_Settings.singletone.KeysArray[13]) || H_input.Gamepad_Downed[H_input.singletone.Gamepad_Map[(int)FlashConfig.Controll.joy_map.Port_right]] || Pressed_Right)
                         off = true;
                 }
 
                 if (!TUT.Lock_ControllParus && !H_Network.singletone.MAIN_List.activeInHierarchy && !H_Network.singletone.NewChatInput.gameObject.activeSelf)
                 {
-                    if (Input.GetKeyDown(H_Settings.singletone.KeysArray[1]) || Input.GetKeyDown(H_Settings.singletone.KeysArray[11]) || H_input.Gamepad_Down[H_input.singletone.Gamepad_Map[(int)FlashConfig.Controll.joy_map.All_up]])
+                    if (Input.GetKeyDown((KeyCode)H_Settings.singletone.KeysArray[1]) || Input.GetKeyDown((KeyCode)H_Settings.singletone.KeysArray[11]) || H_input.Gamepad_Down[H_input.singletone.Gamepad_Map[(int)FlashConfig.Controll.joy_map.All_up]])
                         off = true;
-                    if (Input.GetKeyDown(H_Settings.singletone.KeysArray[0]) || Input.GetKeyDown(H_Settings.singletone.KeysArray[10]) || H_input.Gamepad_Down[H_input.singletone.Gamepad_Map[(int)FlashConfig.Controll.joy_map.All_up]])
+                    if (Input.GetKeyDown((KeyCode)H_Settings.singletone.KeysArray[0]) || Input.GetKeyDown((KeyCode)H_Settings.singletone.KeysArray[10]) || H_input.Gamepad_Down[H_input.singletone.Gamepad_Map[(int)FlashConfig.Controll.joy_map.All_up]])
                         off = true;
                 }
                 if (off)
@@ -1588,10 +1588,10 @@ public class NewControlling : MonoBehaviour
                 {
                     if (!TUT.Lock_RotationShip)
                     {
-                        if (Input.GetKey(H_Settings.singletone.KeysArray[2]) || Input.GetKey(H_Settings.singletone.KeysArray[12]) || H_input.Gamepad_Downed[H_input.singletone.Gamepad_Map[(int)FlashConfig.Controll.joy_map.Port_left]] || Pressed_Left)
+                        if (Input.GetKey((KeyCode)H_Settings.singletone.KeysArray[2]) || Input.GetKey((KeyCode)H_Settings.singletone.KeysArray[12]) || H_input.Gamepad_Downed[H_input.singletone.Gamepad_Map[(int)FlashConfig.Controll.joy_map.Port_left]] || Pressed_Left)
                             Rot_LEFT();
                         else
-                        if (Input.GetKey(H_Settings.singletone.KeysArray[3]) || Input.GetKey(H_Settings.singletone.KeysArray[13]) || H_input.Gamepad_Downed[H_input.singletone.Gamepad_Map[(int)FlashConfig.Controll.joy_map.Port_right]] || Pressed_Right)
+                        if (Input.GetKey((KeyCode)H_Settings.singletone.KeysArray[3]) || Input.GetKey((KeyCode)H_Settings.singletone.KeysArray[13]) || H_input.Gamepad_Downed[H_input.singletone.Gamepad_Map[(int)FlashConfig.Controll.joy_map.Port_right]] || Pressed_Right)
                             Rot_RIGHT();
                         else
                             Rot_STOP();
@@ -1621,7 +1621,7 @@ public class NewControlling : MonoBehaviour
                             }
                         }
                         // This key lowers sails: from full to half, otherwise to stop.
-                        if (Input.GetKeyDown(H_Settings.singletone.KeysArray[1]) || Input.GetKeyDown(H_Settings.singletone.KeysArray[11]))
+                        if (Input.GetKeyDown((KeyCode)H_Settings.singletone.KeysArray[1]) || Input.GetKeyDown((KeyCode)H_Settings.singletone.KeysArray[11]))
                         {
                             if (T_Core.MyShip.Ship_TargetSpeed > 0.9f)
                             {
@@ -1635,7 +1635,7 @@ public class NewControlling : MonoBehaviour
                             }
                         }
                         // This key raises sails: from stopped to half, otherwise to full.
-                        if (Input.GetKeyDown(H_Settings.singletone.KeysArray[0]) || Input.GetKeyDown(H_Settings.singletone.KeysArray[10]))
+                        if (Input.GetKeyDown((KeyCode)H_Settings.singletone.KeysArray[0]) || Input.GetKeyDown((KeyCode)H_Settings.singletone.KeysArray[10]))
                         {
                             if (T_Core.MyShip.Ship_TargetSpeed <= 0.1f)
                             {
@@ -1682,19 +1682,19 @@ public class NewControlling : MonoBehaviour
                 {
                     if (!TUT.Lock_canonRot)
                     {
-                        if (Input.GetKey(H_Settings.singletone.KeysArray[7]) || Input.GetKey(H_Settings.singletone.KeysArray[17]) || H_input.Gamepad_Downed[H_input.singletone.Gamepad_Map[(int)FlashConfig.Controll.joy_map.Trj_up]])
+                        if (Input.GetKey((KeyCode)H_Settings.singletone.KeysArray[7]) || Input.GetKey((KeyCode)H_Settings.singletone.KeysArray[17]) || H_input.Gamepad_Downed[H_input.singletone.Gamepad_Map[(int)FlashConfig.Controll.joy_map.Trj_up]])
                             PressedINC_keyb = true;
-                        if (Input.GetKey(H_Settings.singletone.KeysArray[6]) || Input.GetKey(H_Settings.singletone.KeysArray[16]) || H_input.Gamepad_Downed[H_input.singletone.Gamepad_Map[(int)FlashConfig.Controll.joy_map.Trj_down]])
+                        if (Input.GetKey((KeyCode)H_Settings.singletone.KeysArray[6]) || Input.GetKey((KeyCode)H_Settings.singletone.KeysArray[16]) || H_input.Gamepad_Downed[H_input.singletone.Gamepad_Map[(int)FlashConfig.Controll.joy_map.Trj_down]])
                             PressedDEC_keyb = true;
                     }
-                    if (Input.GetKeyDown(H_Settings.singletone.KeysArray[4]) || Input.GetKeyDown(H_Settings.singletone.KeysArray[14]) || H_input.Gamepad_Down[H_input.singletone.Gamepad_Map[(int)FlashConfig.Controll.joy_map.Exit]])
+                    if (Input.GetKeyDown((KeyCode)H_Settings.singletone.KeysArray[4]) || Input.GetKeyDown((KeyCode)H_Settings.singletone.KeysArray[14]) || H_input.Gamepad_Down[H_input.singletone.Gamepad_Map[(int)FlashConfig.Controll.joy_map.Exit]])
                     {
                         if (T_Core.MyShip.UnderAbordage == null)
                         {
                             Manual_Shoot();
                         }
                     }
-                    if (Input.GetKeyDown(H_Settings.singletone.KeysArray[20]) || Input.GetKeyDown(H_Settings.singletone.KeysArray[21]) || H_input.Gamepad_Down[H_input.singletone.Gamepad_Map[(int)FlashConfig.Controll.joy_map.Cam_zoom]])
+                    if (Input.GetKeyDown((KeyCode)H_Settings.singletone.KeysArray[20]) || Input.GetKeyDown((KeyCode)H_Settings.singletone.KeysArray[21]) || H_input.Gamepad_Down[H_input.singletone.Gamepad_Map[(int)FlashConfig.Controll.joy_map.Cam_zoom]])
                     {
                         if (zoom)
                             SetZoom(false);
@@ -1705,7 +1705,7 @@ public class NewControlling : MonoBehaviour
                     {
                         // The ammo key selects the next cannonball slot after the one holding the
                         // current selection. The match is by Tovar reference.
-                        if (Input.GetKeyDown(H_Settings.singletone.KeysArray[5]) || Input.GetKeyDown(H_Settings.singletone.KeysArray[15]) || H_input.Gamepad_Down[H_input.singletone.Gamepad_Map[(int)FlashConfig.Controll.joy_map.FireMode]])
+                        if (Input.GetKeyDown((KeyCode)H_Settings.singletone.KeysArray[5]) || Input.GetKeyDown((KeyCode)H_Settings.singletone.KeysArray[15]) || H_input.Gamepad_Down[H_input.singletone.Gamepad_Map[(int)FlashConfig.Controll.joy_map.FireMode]])
                         {
                             bool SelectedFound = false;
                             bool Setted = false;
@@ -1753,25 +1753,25 @@ public class NewControlling : MonoBehaviour
                         // && binds tighter than ||, so the CurrLinkList != 8 condition applies
                         // only to the gamepad press. The two keyboard keys fire regardless. The
                         // same holds for the second artefact.
-                        if (Input.GetKeyDown(H_Settings.singletone.KeysArray[30]) || Input.GetKeyDown(H_Settings.singletone.KeysArray[31])
+                        if (Input.GetKeyDown((KeyCode)H_Settings.singletone.KeysArray[30]) || Input.GetKeyDown((KeyCode)H_Settings.singletone.KeysArray[31])
                             || H_input.Gamepad_Down[H_input.singletone.Gamepad_Map[(int)FlashConfig.Controll.joy_map.Artef_1]] && GamepadAddon.CurrLinkList != 8)
                         {
                             if (Artefact_ICON[0].gameObject.activeSelf && Artefact_ICON[0].interactable)
                                 DownArtefacet(0);
                         }
-                        if (Input.GetKeyDown(H_Settings.singletone.KeysArray[32]) || Input.GetKeyDown(H_Settings.singletone.KeysArray[33])
+                        if (Input.GetKeyDown((KeyCode)H_Settings.singletone.KeysArray[32]) || Input.GetKeyDown((KeyCode)H_Settings.singletone.KeysArray[33])
                             || H_input.Gamepad_Down[H_input.singletone.Gamepad_Map[(int)FlashConfig.Controll.joy_map.Artef_2]] && GamepadAddon.CurrLinkList != 8)
                         {
                             if (Artefact_ICON[1].gameObject.activeSelf && Artefact_ICON[1].interactable)
                                 DownArtefacet(1);
                         }
-                        if (Input.GetKeyDown(H_Settings.singletone.KeysArray[34]) || Input.GetKeyDown(H_Settings.singletone.KeysArray[35])
+                        if (Input.GetKeyDown((KeyCode)H_Settings.singletone.KeysArray[34]) || Input.GetKeyDown((KeyCode)H_Settings.singletone.KeysArray[35])
                             || H_input.Gamepad_Down[H_input.singletone.Gamepad_Map[(int)FlashConfig.Controll.joy_map.Artef_3]])
                         {
                             if (Artefact_ICON[2].gameObject.activeSelf && Artefact_ICON[2].interactable)
                                 DownArtefacet(2);
                         }
-                        if (Input.GetKeyDown(H_Settings.singletone.KeysArray[36]) || Input.GetKeyDown(H_Settings.singletone.KeysArray[37])
+                        if (Input.GetKeyDown((KeyCode)H_Settings.singletone.KeysArray[36]) || Input.GetKeyDown((KeyCode)H_Settings.singletone.KeysArray[37])
                             || H_input.Gamepad_Down[H_input.singletone.Gamepad_Map[(int)FlashConfig.Controll.joy_map.Artef_4]])
                         {
                             if (Artefact_ICON[3].gameObject.activeSelf && Artefact_ICON[3].interactable)
@@ -1804,8 +1804,8 @@ public class NewControlling : MonoBehaviour
             {
                 // BlockUnzoomOneFrame is set to 10 when zoom opens. The click that opened zoom
                 // cannot close it during those frames.
-                if (H_input.Click[0] || Input.GetKeyDown(H_Settings.singletone.KeysArray[20])
-                    || Input.GetKeyDown(H_Settings.singletone.KeysArray[21]))
+                if (H_input.Click[0] || Input.GetKeyDown((KeyCode)H_Settings.singletone.KeysArray[20])
+                    || Input.GetKeyDown((KeyCode)H_Settings.singletone.KeysArray[21]))
                 {
                     if (BlockUnzoomOneFrame == 0 && !H_Network.singletone.MAIN_List.activeInHierarchy && !H_Network.singletone.NewChatInput.gameObject.activeSelf
                         && !H_Menu.singletone.Menu.activeSelf && !settingsWindows.activeSelf)

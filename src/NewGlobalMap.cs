@@ -196,9 +196,7 @@ public void HintOnMap()
                                         }
                                         if (TrackList)
                                         {
-                                            // Cases 37 and 41 replace the text instead of
-                                            // appending, dropping the hints gathered before them.
-                                            QwestListText.text = H_Localization.GetTextLang(E.NAME, "").ToString() + "\n\n";
+                                            QwestListText.text += H_Localization.GetTextLang(E.NAME, "").ToString() + "\n\n";
                                         }
                                     }
                                     break;
@@ -229,7 +227,7 @@ public void HintOnMap()
                                                 }
                                                 if (TrackThis)
                                                 {
-                                                    QwestListText.text = H_Localization.GetTextLang(E.NAME, "").ToString() + "\n\n";
+                                                    QwestListText.text += H_Localization.GetTextLang(E.NAME, "").ToString() + "\n\n";
                                                 }
                                             }
                                         }
@@ -357,7 +355,7 @@ public void HintOnMap()
                                         }
                                         if (TrackList)
                                         {
-                                            QwestListText.text = H_Localization.GetTextLang(E.NAME, "").ToString() + "\n\n";
+                                            QwestListText.text += H_Localization.GetTextLang(E.NAME, "").ToString() + "\n\n";
                                         }
                                     }
                                     break;
@@ -386,7 +384,7 @@ public void HintOnMap()
                                                 }
                                                 if (TrackThis)
                                                 {
-                                                    QwestListText.text = H_Localization.GetTextLang(E.NAME, "").ToString() + "\n\n";
+                                                    QwestListText.text += H_Localization.GetTextLang(E.NAME, "").ToString() + "\n\n";
                                                 }
                                             }
                                         }
@@ -1037,6 +1035,7 @@ if ((H_input.Downed[0] == false) && (H_input.Downed[1] == false))
         MoveCameraTime = 0f;
 
 }
+else MoveCameraTime += Time.deltaTime;
 
 
 

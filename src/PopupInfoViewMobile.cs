@@ -1,0 +1,6 @@
+using UnityEngine;
+
+/// <summary>The mobile info popup (prefab; no code shows it).</summary>
+public class PopupInfoViewMobile : MonoBehaviour
+{
+}

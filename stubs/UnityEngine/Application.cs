@@ -1,0 +1,82 @@
+// Stands in for the Unity engine: Application, Screen, Cursor and their enums.
+using System;
+using System.IO;
+
+namespace UnityEngine
+{
+	public enum RuntimePlatform { OSXEditor = 0, OSXPlayer = 1, WindowsPlayer = 2, WindowsEditor = 7, IPhonePlayer = 8, Android = 11, LinuxPlayer = 13, LinuxEditor = 16, WebGLPlayer = 17, WSAPlayerX86 = 18, WSAPlayerX64 = 19, WSAPlayerARM = 20, PS4 = 25, XboxOne = 27, tvOS = 31, Switch = 32 }
+	public enum SystemLanguage
+	{
+		Afrikaans, Arabic, Basque, Belarusian, Bulgarian, Catalan, Chinese, Czech, Danish, Dutch, English, Estonian, Faroese, Finnish, French, German, Greek,
+		Hebrew, Hugarian, Icelandic, Indonesian, Italian, Japanese, Korean, Latvian, Lithuanian, Norwegian, Polish, Portuguese, Romanian, Russian, SerboCroatian,
+		Slovak, Slovenian, Spanish, Swedish, Thai, Turkish, Ukrainian, Vietnamese, ChineseSimplified, ChineseTraditional, Unknown, Hungarian = 18
+	}
+	public enum NetworkReachability { NotReachable, ReachableViaCarrierDataNetwork, ReachableViaLocalAreaNetwork }
+	public enum CursorLockMode { None, Locked, Confined }
+	public enum CursorMode { Auto, ForceSoftware }
+	public enum FullScreenMode { ExclusiveFullScreen, FullScreenWindow, MaximizedWindow, Windowed }
+	public enum ScreenOrientation { Unknown, Portrait, PortraitUpsideDown, LandscapeLeft, LandscapeRight, AutoRotation, Landscape = 3 }
+
+	public static class Application
+	{
+		public static string persistentDataPath
+		{
+			get
+			{
+				var p = Environment.GetEnvironmentVariable("UNITY_PERSISTENT_DATA_PATH");
+				if (string.IsNullOrEmpty(p)) p = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.UserProfile), ".program-save");
+				Directory.CreateDirectory(p);
+				return p;
+			}
+		}
+		public static string dataPath { get { return AppContext.BaseDirectory.TrimEnd('/', '\\'); } }
+		public static string streamingAssetsPath { get { return Path.Combine(dataPath, "StreamingAssets"); } }
+		public static string temporaryCachePath { get { return Path.GetTempPath(); } }
+		public static string version = "1.0";
+		public static string productName = "Program", companyName = "", identifier = "", unityVersion = "2019.4";
+		public static RuntimePlatform platform = RuntimePlatform.LinuxPlayer;
+		public static SystemLanguage systemLanguage = SystemLanguage.English;
+		public static NetworkReachability internetReachability = NetworkReachability.ReachableViaLocalAreaNetwork;
+		public static bool isMobilePlatform { get { return platform == RuntimePlatform.Android || platform == RuntimePlatform.IPhonePlayer; } }
+		public static bool isEditor { get { return false; } }
+		public static bool isPlaying { get { return true; } }
+		public static bool isFocused { get { return true; } }
+		public static bool runInBackground { get; set; }
+		public static int targetFrameRate { get; set; } = -1;
+		public static void Quit() { UnityPlayer.QuitRequested = true; }
+		public static void Quit(int exitCode) { Quit(); }
+		public static void OpenURL(string url) { }
+	}
+
+	public struct Resolution { public int width, height, refreshRate; }
+
+	public static class Screen
+	{
+		public static int width { get; private set; } = 1280;
+		public static int height { get; private set; } = 720;
+		public static float dpi { get; set; } = 96f;
+		public static bool fullScreen { get; set; }
+		public static FullScreenMode fullScreenMode { get; set; }
+		public static ScreenOrientation orientation { get; set; }
+		public static int sleepTimeout { get; set; }
+		public static bool autorotateToPortrait { get; set; }
+		public static bool autorotateToPortraitUpsideDown { get; set; }
+		public static bool autorotateToLandscapeLeft { get; set; }
+		public static bool autorotateToLandscapeRight { get; set; }
+		public static Rect safeArea { get { return new Rect(0, 0, width, height); } }
+		public static Resolution currentResolution { get { return new Resolution { width = width, height = height, refreshRate = 60 }; } }
+		public static Resolution[] resolutions { get { return new[] { currentResolution }; } }
+		[Obsolete] public static bool lockCursor { get { return Cursor.lockState == CursorLockMode.Locked; } set { Cursor.lockState = value ? CursorLockMode.Locked : CursorLockMode.None; } }
+		public static void SetResolution(int w, int h, bool full) { width = w; height = h; fullScreen = full; }
+		public static void SetResolution(int w, int h, bool full, int preferredRefreshRate) { SetResolution(w, h, full); }
+		public static void SetResolution(int w, int h, FullScreenMode mode) { SetResolution(w, h, mode != FullScreenMode.Windowed); fullScreenMode = mode; }
+		internal static void ResetState() { width = 1280; height = 720; dpi = 96f; fullScreen = false; }
+	}
+
+	public static class Cursor
+	{
+		public static CursorLockMode lockState { get; set; }
+		public static bool visible { get; set; } = true;
+		public static void SetCursor(Texture2D texture, Vector2 hotspot, CursorMode cursorMode) { }
+	}
+}

@@ -1,0 +1,252 @@
+// Stands in for the Unity engine: colliders taken as their world bounds, Rigidbody as plain state moved by its velocity, Physics queries.
+using System;
+using System.Collections.Generic;
+
+namespace UnityEngine
+{
+	public enum ForceMode { Force = 0, Acceleration = 5, Impulse = 1, VelocityChange = 2 }
+	public enum QueryTriggerInteraction { UseGlobal, Ignore, Collide }
+	public enum RigidbodyInterpolation { None, Interpolate, Extrapolate }
+	public enum CollisionDetectionMode { Discrete, Continuous, ContinuousDynamic, ContinuousSpeculative }
+	[Flags] public enum RigidbodyConstraints { None = 0, FreezePositionX = 2, FreezePositionY = 4, FreezePositionZ = 8, FreezeRotationX = 16, FreezeRotationY = 32, FreezeRotationZ = 64, FreezePosition = 14, FreezeRotation = 112, FreezeAll = 126 }
+
+	public class PhysicMaterial : Object { public float bounciness, dynamicFriction, staticFriction; }
+
+	public class Collider : Component
+	{
+		public bool enabled = true;
+		public bool isTrigger;
+		public PhysicMaterial material, sharedMaterial;
+		public float contactOffset = 0.01f;
+		public Rigidbody attachedRigidbody { get { return GetComponentInParent<Rigidbody>(); } }
+		/// <summary>The local box the collider fills (center, size), turned into world bounds through the transform.</summary>
+		protected virtual Bounds LocalBox() { return new Bounds(Vector3.zero, Vector3.one); }
+		public virtual Bounds bounds
+		{
+			get
+			{
+				var b = LocalBox(); var t = transform;
+				var w = new Bounds(t.TransformPoint(b.min), Vector3.zero);
+				for (int i = 1; i < 8; i++)
+					w.Encapsulate(t.TransformPoint(new Vector3((i & 1) != 0 ? b.max.x : b.min.x, (i & 2) != 0 ? b.max.y : b.min.y, (i & 4) != 0 ? b.max.z : b.min.z)));
+				return w;
+			}
+		}
+		public Vector3 ClosestPoint(Vector3 position) { return bounds.ClosestPoint(position); }
+		public Vector3 ClosestPointOnBounds(Vector3 position) { return bounds.ClosestPoint(position); }
+		public virtual bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance)
+		{
+			hitInfo = new RaycastHit();
+			var b = bounds;
+			float d;
+			if (b.Contains(ray.origin) || !b.IntersectRay(ray, out d) || d > maxDistance) return false;
+			var p = ray.GetPoint(d);
+			var n = Vector3.zero; float best = float.MaxValue;
+			for (int i = 0; i < 3; i++)
+			{
+				float lo = Math.Abs(p[i] - b.min[i]), hi = Math.Abs(p[i] - b.max[i]);
+				if (lo < best) { best = lo; n = Vector3.zero; n[i] = -1f; }
+				if (hi < best) { best = hi; n = Vector3.zero; n[i] = 1f; }
+			}
+			hitInfo = new RaycastHit { point = p, normal = n, distance = d, collider = this };
+			return true;
+		}
+	}
+
+	public class BoxCollider : Collider
+	{
+		public Vector3 center, size = Vector3.one;
+		protected override Bounds LocalBox() { return new Bounds(center, size); }
+	}
+
+	public class SphereCollider : Collider
+	{
+		public Vector3 center;
+		public float radius = 0.5f;
+		float WorldRadius { get { var s = transform.lossyScale; return radius * Math.Max(Math.Abs(s.x), Math.Max(Math.Abs(s.y), Math.Abs(s.z))); } }
+		public override Bounds bounds { get { return new Bounds(transform.TransformPoint(center), Vector3.one * (2f * WorldRadius)); } }
+		public override bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance)
+		{
+			hitInfo = new RaycastHit();
+			var c = transform.TransformPoint(center); float r = WorldRadius;
+			var oc = ray.origin - c;
+			float b = Vector3.Dot(oc, ray.direction), q = oc.sqrMagnitude - r * r, disc = b * b - q;
+			if (q <= 0f || disc < 0f) return false;
+			float d = -b - (float)Math.Sqrt(disc);
+			if (d < 0f || d > maxDistance) return false;
+			var p = ray.GetPoint(d);
+			hitInfo = new RaycastHit { point = p, normal = (p - c).normalized, distance = d, collider = this };
+			return true;
+		}
+	}
+
+	public class CapsuleCollider : Collider
+	{
+		public Vector3 center;
+		public float radius = 0.5f, height = 2f;
+		public int direction = 1;
+		protected override Bounds LocalBox()
+		{
+			var s = Vector3.one * (2f * radius);
+			s[direction] = Math.Max(height, 2f * radius);
+			return new Bounds(center, s);
+		}
+	}
+
+	public class MeshCollider : Collider
+	{
+		public bool convex;
+		public Mesh sharedMesh;
+	}
+
+	public struct RaycastHit
+	{
+		public Vector3 point { get; set; }
+		public Vector3 normal { get; set; }
+		public float distance { get; set; }
+		public Collider collider { get; set; }
+		public Vector3 barycentricCoordinate { get; set; }
+		public Vector2 textureCoord { get { return Vector2.zero; } }
+		public int triangleIndex { get { return -1; } }
+		public Transform transform { get { return collider != null ? collider.transform : null; } }
+		public Rigidbody rigidbody { get { return collider != null ? collider.attachedRigidbody : null; } }
+	}
+
+	public class Rigidbody : Component
+	{
+		public Vector3 velocity, angularVelocity, centerOfMass, inertiaTensor = Vector3.one;
+		public bool isKinematic, useGravity = true, detectCollisions = true, freezeRotation;
+		public float mass = 1f, drag, angularDrag = 0.05f, maxAngularVelocity = 7f, sleepThreshold = 0.005f;
+		public RigidbodyConstraints constraints;
+		public RigidbodyInterpolation interpolation;
+		public CollisionDetectionMode collisionDetectionMode;
+		bool sleeping;
+		public Vector3 position { get { return transform.position; } set { transform.position = value; } }
+		public Quaternion rotation { get { return transform.rotation; } set { transform.rotation = value; } }
+		public Vector3 worldCenterOfMass { get { return transform.TransformPoint(centerOfMass); } }
+		public void MovePosition(Vector3 p) { transform.position = p; }
+		public void MoveRotation(Quaternion r) { transform.rotation = r; }
+		public void AddForce(Vector3 force) { AddForce(force, ForceMode.Force); }
+		public void AddForce(float x, float y, float z) { AddForce(new Vector3(x, y, z), ForceMode.Force); }
+		public void AddForce(Vector3 force, ForceMode mode)
+		{
+			if (isKinematic) return;
+			sleeping = false;
+			float m = Math.Max(mass, 1e-7f);
+			switch (mode)
+			{
+				case ForceMode.Force: velocity += force * (Time.fixedDeltaTime / m); break;
+				case ForceMode.Acceleration: velocity += force * Time.fixedDeltaTime; break;
+				case ForceMode.Impulse: velocity += force / m; break;
+				default: velocity += force; break;
+			}
+		}
+		public void AddRelativeForce(Vector3 force) { AddForce(transform.TransformDirection(force), ForceMode.Force); }
+		public void AddRelativeForce(Vector3 force, ForceMode mode) { AddForce(transform.TransformDirection(force), mode); }
+		public void AddTorque(Vector3 torque) { AddTorque(torque, ForceMode.Force); }
+		public void AddTorque(Vector3 torque, ForceMode mode) { if (!isKinematic) angularVelocity += mode == ForceMode.Force ? torque * Time.fixedDeltaTime / Math.Max(mass, 1e-7f) : torque; }
+		public void AddRelativeTorque(Vector3 torque) { AddTorque(transform.TransformDirection(torque)); }
+		public void AddForceAtPosition(Vector3 force, Vector3 position) { AddForce(force); }
+		public void AddForceAtPosition(Vector3 force, Vector3 position, ForceMode mode) { AddForce(force, mode); }
+		public void AddExplosionForce(float explosionForce, Vector3 explosionPosition, float explosionRadius) { AddExplosionForce(explosionForce, explosionPosition, explosionRadius, 0f, ForceMode.Force); }
+		public void AddExplosionForce(float explosionForce, Vector3 explosionPosition, float explosionRadius, float upwardsModifier) { AddExplosionForce(explosionForce, explosionPosition, explosionRadius, upwardsModifier, ForceMode.Force); }
+		public void AddExplosionForce(float explosionForce, Vector3 explosionPosition, float explosionRadius, float upwardsModifier, ForceMode mode)
+		{
+			var from = explosionPosition - Vector3.up * upwardsModifier;
+			var d = worldCenterOfMass - from; float dist = d.magnitude;
+			if (explosionRadius > 0f && dist > explosionRadius) return;
+			float f = explosionRadius > 0f ? explosionForce * (1f - dist / explosionRadius) : explosionForce;
+			AddForce((dist > 1e-6f ? d / dist : Vector3.up) * f, mode);
+		}
+		public Vector3 GetPointVelocity(Vector3 worldPoint) { return velocity + Vector3.Cross(angularVelocity, worldPoint - worldCenterOfMass); }
+		public void Sleep() { sleeping = true; }
+		public void WakeUp() { sleeping = false; }
+		public bool IsSleeping() { return sleeping; }
+
+		/// <summary>One fixed step: a moving, non-kinematic body follows its velocity (no gravity, no contacts).</summary>
+		internal void Step(float dt)
+		{
+			if (isKinematic || sleeping || !gameObject.activeInHierarchy) return;
+			if (drag > 0f) velocity *= 1f / (1f + drag * dt);
+			if (velocity.sqrMagnitude > 0f) transform.position += velocity * dt;
+			if (!freezeRotation && angularVelocity.sqrMagnitude > 0f)
+				transform.rotation = Quaternion.AngleAxis(angularVelocity.magnitude * dt * Mathf.Rad2Deg, angularVelocity) * transform.rotation;
+		}
+	}
+
+	public static class Physics
+	{
+		public const int DefaultRaycastLayers = ~4, AllLayers = ~0, IgnoreRaycastLayer = 4;
+		public static Vector3 gravity = new Vector3(0, -9.81f, 0);
+		public static bool queriesHitTriggers = true;
+		public static bool autoSimulation = true;
+
+		internal static void Step(float dt)
+		{
+			foreach (var c in UnityPlayer.AllComponents()) if (c is Rigidbody rb) rb.Step(dt);
+		}
+
+		static IEnumerable<Collider> Colliders(int mask, QueryTriggerInteraction q)
+		{
+			bool triggers = q == QueryTriggerInteraction.Collide || (q == QueryTriggerInteraction.UseGlobal && queriesHitTriggers);
+			foreach (var c in UnityPlayer.AllComponents())
+				if (c is Collider col && col.enabled && col.gameObject.activeInHierarchy && (mask & (1 << col.gameObject.layer)) != 0 && (triggers || !col.isTrigger))
+					yield return col;
+		}
+
+		public static RaycastHit[] RaycastAll(Ray ray, float maxDistance = float.PositiveInfinity, int layerMask = DefaultRaycastLayers, QueryTriggerInteraction q = QueryTriggerInteraction.UseGlobal)
+		{
+			var res = new List<RaycastHit>();
+			foreach (var c in Colliders(layerMask, q)) { RaycastHit h; if (c.Raycast(ray, out h, maxDistance)) res.Add(h); }
+			res.Sort((a, b) => a.distance.CompareTo(b.distance));
+			return res.ToArray();
+		}
+		public static RaycastHit[] RaycastAll(Vector3 origin, Vector3 direction, float maxDistance = float.PositiveInfinity, int layerMask = DefaultRaycastLayers, QueryTriggerInteraction q = QueryTriggerInteraction.UseGlobal)
+		{ return RaycastAll(new Ray(origin, direction), maxDistance, layerMask, q); }
+
+		public static bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance = float.PositiveInfinity, int layerMask = DefaultRaycastLayers, QueryTriggerInteraction q = QueryTriggerInteraction.UseGlobal)
+		{
+			var all = RaycastAll(ray, maxDistance, layerMask, q);
+			hitInfo = all.Length > 0 ? all[0] : new RaycastHit();
+			return all.Length > 0;
+		}
+		public static bool Raycast(Ray ray, float maxDistance = float.PositiveInfinity, int layerMask = DefaultRaycastLayers, QueryTriggerInteraction q = QueryTriggerInteraction.UseGlobal)
+		{ RaycastHit h; return Raycast(ray, out h, maxDistance, layerMask, q); }
+		public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo, float maxDistance = float.PositiveInfinity, int layerMask = DefaultRaycastLayers, QueryTriggerInteraction q = QueryTriggerInteraction.UseGlobal)
+		{ return Raycast(new Ray(origin, direction), out hitInfo, maxDistance, layerMask, q); }
+		public static bool Raycast(Vector3 origin, Vector3 direction, float maxDistance = float.PositiveInfinity, int layerMask = DefaultRaycastLayers, QueryTriggerInteraction q = QueryTriggerInteraction.UseGlobal)
+		{ RaycastHit h; return Raycast(new Ray(origin, direction), out h, maxDistance, layerMask, q); }
+
+		public static bool Linecast(Vector3 start, Vector3 end, int layerMask = DefaultRaycastLayers, QueryTriggerInteraction q = QueryTriggerInteraction.UseGlobal)
+		{ RaycastHit h; return Linecast(start, end, out h, layerMask, q); }
+		public static bool Linecast(Vector3 start, Vector3 end, out RaycastHit hitInfo, int layerMask = DefaultRaycastLayers, QueryTriggerInteraction q = QueryTriggerInteraction.UseGlobal)
+		{ var d = end - start; return Raycast(new Ray(start, d), out hitInfo, d.magnitude, layerMask, q); }
+
+		public static bool SphereCast(Vector3 origin, float radius, Vector3 direction, out RaycastHit hitInfo, float maxDistance = float.PositiveInfinity, int layerMask = DefaultRaycastLayers, QueryTriggerInteraction q = QueryTriggerInteraction.UseGlobal)
+		{ return SphereCast(new Ray(origin, direction), radius, out hitInfo, maxDistance, layerMask, q); }
+		public static bool SphereCast(Ray ray, float radius, out RaycastHit hitInfo, float maxDistance = float.PositiveInfinity, int layerMask = DefaultRaycastLayers, QueryTriggerInteraction q = QueryTriggerInteraction.UseGlobal)
+		{
+			hitInfo = new RaycastHit(); float best = float.MaxValue; bool any = false;
+			foreach (var c in Colliders(layerMask, q))
+			{
+				var b = c.bounds; b.Expand(2f * radius); float d;
+				if (b.Contains(ray.origin) || !b.IntersectRay(ray, out d) || d > maxDistance || d >= best) continue;
+				best = d; any = true;
+				var p = ray.GetPoint(d);
+				hitInfo = new RaycastHit { point = c.bounds.ClosestPoint(p), normal = (p - c.bounds.ClosestPoint(p)).normalized, distance = d, collider = c };
+			}
+			return any;
+		}
+
+		public static Collider[] OverlapSphere(Vector3 position, float radius, int layerMask = AllLayers, QueryTriggerInteraction q = QueryTriggerInteraction.UseGlobal)
+		{
+			var res = new List<Collider>();
+			foreach (var c in Colliders(layerMask, q)) if (c.bounds.SqrDistance(position) <= radius * radius) res.Add(c);
+			return res.ToArray();
+		}
+		public static bool CheckSphere(Vector3 position, float radius, int layerMask = DefaultRaycastLayers, QueryTriggerInteraction q = QueryTriggerInteraction.UseGlobal)
+		{ return OverlapSphere(position, radius, layerMask, q).Length > 0; }
+		public static void IgnoreCollision(Collider a, Collider b, bool ignore = true) { }
+		public static void IgnoreLayerCollision(int a, int b, bool ignore = true) { }
+	}
+}
