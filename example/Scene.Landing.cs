@@ -1,4 +1,3 @@
-using System.Reflection;
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -54,9 +53,9 @@ public static partial class SceneBuilder
 		ex.UI_Land = Obj(ui + "UI_Land");
 		ex.UI_Land.SetActive(false);
 		GameObject sw = Obj(ui + "UI_Land/SwitchPers");
-		typeof(Explore).GetField("SwitchPers", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(ex, sw);
-		Label(ui + "UI_Land/SwitchPers/Man", "Man");
-		Label(ui + "UI_Land/SwitchPers/Woman", "Woman");
+		SetField(ex, "SwitchPers", sw);
+		UIButton(ui + "UI_Land/SwitchPers/Man", "Captain", ex.SwithPlayerToMan);
+		UIButton(ui + "UI_Land/SwitchPers/Woman", "Captain's wife", ex.SwithPlayerToWoman);
 		sw.SetActive(false);
 		ex.UI_PistolsPanel = Obj(ui + "UI_Land/Pistols").transform;
 		ex.UI_PistolsPanel.gameObject.SetActive(false);
@@ -85,14 +84,14 @@ public static partial class SceneBuilder
 		ex.TotLightR = Obj(ui + "UI_Land/Totems/LightR");
 		ex.TotLightBOTH = Obj(ui + "UI_Land/Totems/LightBoth");
 		ex.LandQwestWin = Obj(ui + "LandQwest");
-		ex.LandQwestTitle = Label(ui + "LandQwest/Title", "");
-		ex.LandQwestDescribe = Label(ui + "LandQwest/Describe", "");
+		ex.LandQwestTitle = UIText(ui + "LandQwest/Title", "");
+		ex.LandQwestDescribe = UIText(ui + "LandQwest/Describe", "");
 		ex.LandQwestCounter = Obj(ui + "LandQwest/Counter");
-		ex.LandQwestCounterTitle = Label(ui + "LandQwest/Counter/Title", "");
+		ex.LandQwestCounterTitle = UIText(ui + "LandQwest/Counter/Title", "");
 		ex.CntBar = Bar(ui + "LandQwest/Counter/Bar", 1f, 0f);
 		ex.LandQwestWin.SetActive(false);
 		ex.ExitToShipFromFreeLanding = Obj(ui + "ExitToShip");
-		Label(ui + "ExitToShip/Text", "Return to the ship");
+		UIButton(ui + "ExitToShip", "Return to the ship", () => ex.ExitLandDLC());
 		ex.ExitToShipFromFreeLanding.SetActive(false);
 		ex.MiniMapDLC = Obj(ui + "MiniMapDLC");
 
@@ -355,13 +354,6 @@ public static partial class SceneBuilder
 		return comp != null ? comp : t.gameObject.AddComponent<T>();
 	}
 
-	static Text Label(string path, string text)
-	{
-		Text t = Comp<Text>(path);
-		t.text = text;
-		return t;
-	}
-
 	static Slider Bar(string path, float max, float value)
 	{
 		Slider s = Comp<Slider>(path);
@@ -374,8 +366,7 @@ public static partial class SceneBuilder
 	static PistolData Pistol(string id, int damage, int reload, int shoots)
 	{
 		PistolData p = new PistolData();
-		foreach (var f in new (string, object)[] { ("id", id), ("damage", damage), ("reload", reload), ("shoots", shoots) })
-			typeof(PistolData).GetField(f.Item1, BindingFlags.NonPublic | BindingFlags.Instance).SetValue(p, f.Item2);
+		SetField(p, "id", id); SetField(p, "damage", damage); SetField(p, "reload", reload); SetField(p, "shoots", shoots);
 		return p;
 	}
 }

@@ -17,7 +17,6 @@ namespace UnityEngine
 		public int cullingMask = -1, eventMask = -1, targetDisplay;
 		public CameraClearFlags clearFlags = CameraClearFlags.Skybox;
 		public Color backgroundColor = new Color(0.19f, 0.3f, 0.47f, 0f);
-		public RenderTexture targetTexture;
 		public TransparencySortMode transparencySortMode;
 		public Vector3 transparencySortAxis = Vector3.forward;
 		public DepthTextureMode depthTextureMode;

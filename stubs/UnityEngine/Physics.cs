@@ -93,11 +93,7 @@ namespace UnityEngine
 		}
 	}
 
-	public class MeshCollider : Collider
-	{
-		public bool convex;
-		public Mesh sharedMesh;
-	}
+	public class MeshCollider : Collider { }
 
 	public struct RaycastHit
 	{
