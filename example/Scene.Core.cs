@@ -97,11 +97,12 @@ public static partial class SceneBuilder
 		H_Menu menu = Comp<H_Menu>("H_core");
 		menu.Menu = Obj(MenuPath);
 		menu.versionText = UIText(MenuPath + "/Version", "");
-		menu.Play_btn = UIButton(MenuPath + "/Play", "play", menu.MM_Play).gameObject;
+		// As the inspector wires them: Play and Resume also close the menu.
+		menu.Play_btn = UIButton(MenuPath + "/Play", "play", () => { menu.Menu.SetActive(false); menu.MM_Play(); }).gameObject;
 		menu.Tutorial_Shine = Obj(MenuPath + "/Play/Shine");
-		menu.Resume_btn = UIButton(MenuPath + "/Resume", "resume", () => menu.MM_ResumeOrPause(false)).gameObject;
+		menu.Resume_btn = UIButton(MenuPath + "/Resume", "resume", () => { menu.Menu.SetActive(false); menu.MM_ResumeOrPause(false); }).gameObject;
 		menu.Resume_btn.SetActive(false);
-		menu.Tutor_btn = UIButton(MenuPath + "/Tutorial", "tutorial", menu.MM_PlayTutorial).gameObject;
+		menu.Tutor_btn = UIButton(MenuPath + "/Tutorial", "tutorial", () => { menu.Menu.SetActive(false); menu.MM_PlayTutorial(); }).gameObject;
 		menu.Credits_btn = Obj(MenuPath + "/Credits");
 		UIButton(MenuPath + "/Exit", "exit", menu.MM_Exit);
 		menu.UserMainUI = Obj("Canvas/UI");

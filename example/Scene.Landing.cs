@@ -22,6 +22,7 @@ public static partial class SceneBuilder
 		ex.Personague = hero.transform;
 		ex.PersonagueRig = hero.AddComponent<Rigidbody>();
 		ex.PersonagueRig.useGravity = false;
+		ex.PersonagueRig.drag = 10f;
 		ex.PersonagueCol = Capsule(hero, 0.02f, 0.08f);
 		ex.PersonagueSubRot = Obj("Explore/Hero/SubRot").transform;
 		ex.PersMen = Model(ex, "Explore/Hero/SubRot/Man", false);
@@ -32,6 +33,7 @@ public static partial class SceneBuilder
 		cam.transform.localPosition = new Vector3(0f, 0.07f, -0.14f);
 		cam.AddComponent<Camera>().fieldOfView = 57f;
 		cam.AddComponent<AudioListener>();
+		foreach (string fx in new string[] { "Rain", "Wind", "Start" }) Comp<ParticleSystem>("Explore/Hero/CameraEXPLORE/" + fx);
 		ex.ExplorCamera = cam.AddComponent<H_camera>();
 		ex.FoliageReactOnIt = new Transform[] { hero.transform, Obj("Explore/FoliageReact1").transform, Obj("Explore/Hero/FoliageReact2").transform };
 		ex.BulletTrail = Comp<ParticleSystem>("Explore/BulletTrail");
@@ -155,6 +157,8 @@ public static partial class SceneBuilder
 		Explore ex = Comp<Explore>("Explore");
 		ex.ExitAreaInited = ex.DoorOpenAreaInited = Unset<Transform>().gameObject;
 		ex.FireCamp = ex.TotSpoun1 = ex.TotSpoun2 = ex.Escaper = Unset<Transform>();
+		ex.ExplorCamera.FirstEyeCamera = ex.ExplorCamera.SecondEyeCamera = Unset<Transform>().gameObject;
+		ex.ExplorCamera.Pan_As_Align_To_Object = ex.ExplorCamera.Rot_As_Fallow_object = Unset<Transform>();
 		ex.ConnectedToTerrian = Unset<Terrain>();
 	}
 
@@ -189,13 +193,18 @@ public static partial class SceneBuilder
 			for (int i = 0; i < 3; i++)
 			{
 				GameObject chest = Child(ch.LevelTYPE[t].transform, "Chest" + i, new Vector3(-0.6f + 0.6f * i, 0.2661f, 3.75f + 0.1f * i));
-				chest.AddComponent<ChestOpening>().OpenArea = Child(chest.transform, "OpenArea", new Vector3(0f, 0f, -0.04f)).transform;
+				chest.AddComponent<ChestOpening>().OpenArea = Child(chest.transform, "OpenArea", chest.transform.position + new Vector3(0f, 0f, -0.04f)).transform;
 			}
+		// The village's five stores, each with a powder barrel beside it to blow up.
 		for (int i = 0; i < 5; i++)
 		{
-			GameObject fire = Child(ch.LevelTYPE[2].transform, "Fire" + i, new Vector3(-0.9f + 0.45f * i, 0.127f, 2.6f));
+			Vector3 at = new Vector3(-0.9f + 0.45f * i, 0.127f, 2.6f);
+			GameObject fire = Child(ch.LevelTYPE[2].transform, "Fire" + i, at);
 			fire.AddComponent<FireTrail>().Final = true;
-			Child(fire.transform, "Flame", Vector3.zero).SetActive(false);
+			Child(fire.transform, "Flame", at).SetActive(false);
+			GameObject barrel = Child(ch.LevelTYPE[2].transform, "BOC_Barrel" + i, at + new Vector3(0.03f, 0f, -0.03f));
+			Capsule(barrel, 0.015f, 0.04f);
+			barrel.AddComponent<Rigidbody>().isKinematic = true;
 		}
 		ch.CentralBG = new GameObject[5];
 		for (int i = 0; i < 5; i++)
@@ -216,9 +225,9 @@ public static partial class SceneBuilder
 		ch.FortUnDestr = new GameObject[] { Child(fort, "Fort", new Vector3(0f, 0.6f, 5f)) };
 		ch.FortDestr = Group(fort, "FortRuin", 2, false);
 		Transform shootFrom = Child(fort, "FORT_SHOOT_POINT", new Vector3(0f, 0.65f, 5f)).transform;
-		Child(shootFrom, "Muzzle0", new Vector3(-0.1f, 0f, 0f)); Child(shootFrom, "Muzzle1", new Vector3(0.1f, 0f, 0f));
+		Child(shootFrom, "Muzzle0", new Vector3(-0.1f, 0.65f, 5f)); Child(shootFrom, "Muzzle1", new Vector3(0.1f, 0.65f, 5f));
 		Transform hitHere = Child(fort, "FORT_HIT_HERE", new Vector3(0f, 0.6f, 4.9f)).transform;
-		Child(hitHere, "Hit0", new Vector3(-0.15f, 0f, 0f)); Child(hitHere, "Hit1", new Vector3(0.15f, 0.02f, 0f));
+		Child(hitHere, "Hit0", new Vector3(-0.15f, 0.6f, 4.9f)); Child(hitHere, "Hit1", new Vector3(0.15f, 0.62f, 4.9f));
 		Child(r, "FireCamp", new Vector3(0.3f, 0.127f, 2.5f));
 		Child(r, "EscapeLand", new Vector3(0.05f, 0.023f, 0.8f));
 		Child(r, "MainGateFnd", new Vector3(-0.12f, 0.2872f, 4.3f)).AddComponent<Gates>();
@@ -272,7 +281,8 @@ public static partial class SceneBuilder
 	static GameObject Fighter(string name, bool human, bool crab, int rank)
 	{
 		GameObject go = Prefab(name);
-		go.AddComponent<Rigidbody>().useGravity = false;
+		Rigidbody rb = go.AddComponent<Rigidbody>();
+		rb.useGravity = false; rb.drag = 10f;
 		Skeleton sk = go.AddComponent<Skeleton>();
 		sk.HumanMode = human; sk.IsCrabe = crab; sk.Rank = rank;
 		if (crab)

@@ -16,7 +16,7 @@ public static partial class SceneBuilder
 		net.GameVersion = "1.0";
 		net.Room_Players_Max = 11;
 		net.Room_Players_MaxTournament = 11;
-		net.ReconectrFrequencySec = 10f;
+		net.ReconectrFrequencySec = 5f;
 		net.SendDataFrequency1 = 1f;
 		net.SendDataFrequency2 = 0.5f;
 

@@ -99,7 +99,7 @@ public static partial class SceneBuilder
 
 		// The tutorial: its highlight frame (Image, child 0 Image) and the hint row prefab
 		// (LayoutElement, child 0 Image, child 1 Text), kept under an inactive holder.
-		TUT tut = Comp<TUT>("Tutorial");
+		TUT tut = Comp<TUT>("H_Tutorial");
 		tut.ButtonHighlight = Obj("Canvas/TutHighlight");
 		Comp<Image>("Canvas/TutHighlight");
 		Comp<RectTransform>("Canvas/TutHighlight");

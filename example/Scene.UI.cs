@@ -45,6 +45,23 @@ public static partial class SceneBuilder
 		return b;
 	}
 
+	// A reference left empty ("None") in a scene: an object already destroyed, so the code's null checks see null
+	// and the stand-in's fill-in of unset fields leaves it alone.
+	public static T None<T>() where T : Component
+	{
+		GameObject g = new GameObject("None");
+		T c = typeof(T) == typeof(Transform) ? (T)(Component)g.transform : g.AddComponent<T>();
+		UnityEngine.Object.DestroyImmediate(g);
+		return c;
+	}
+
+	static GameObject NoneObject()
+	{
+		GameObject g = new GameObject("None");
+		UnityEngine.Object.DestroyImmediate(g);
+		return g;
+	}
+
 	static GameObject Hidden(string path)
 	{
 		GameObject g = Obj(path);
@@ -90,6 +107,11 @@ public static partial class SceneBuilder
 		h.ZoomOut_key = KeyCode.KeypadMinus;
 		h.Smooth_Camera_Paning = true;
 		h.Smooth_Camera_Rotation = true;
+		h.FirstEyeCamera = NoneObject();
+		h.SecondEyeCamera = NoneObject();
+		h.CamHolder = NoneObject();
+		h.Pan_As_Align_To_Object = None<Transform>();
+		h.Rot_As_Fallow_object = None<Transform>();
 		return h;
 	}
 
@@ -187,6 +209,10 @@ public static partial class SceneBuilder
 		Comp<Image>("Canvas/GamepadCursor");
 		Comp<Image>("Canvas/GamepadCursor/Icon");
 		inp.PlaneIntersectHeight = 0f;
+		inp.UnderCursorBtn = None<Button>();
+		inp.UnderCursorRect = None<ScrollRect>();
+		inp.UnderCursorSli = None<Slider>();
+		inp.UnderCursorTog = None<Toggle>();
 	}
 
 	static void BuildCameras()
@@ -299,7 +325,7 @@ public static partial class SceneBuilder
 		ui.GoldImage = Obj(h + "/GoldImage");
 		ui.PauseBt = Obj(h + "/PauseBt");
 
-		ui.UI_conf = Hidden(h + "/Conf");
+		ui.UI_conf = Obj(h + "/Conf");
 		ui.UI_conf_equip = Hidden(h + "/Conf/Equip");
 		ui.UI_conf_qwest = Hidden(h + "/Conf/Qwest");
 		ui.UI_conf_artef = Hidden(h + "/Conf/Artef");

@@ -42,7 +42,8 @@ public class ConfigPanel : MonoBehaviour
 	public static float __Rotate_limit = 45f;
 	public static float __distance_addon = 0f;
 	public static float __ShootZone_Wide = 30f;
-	public static float __ShootZone_Precis = 0.5f;
+	// Hit chance in percent.
+	public static float __ShootZone_Precis = 50f;
 	public static float __ShootZone_PrecisTime = 30f;
 	public static float Efective_Parus = 1f;
 	public static float Efective_Case = 1f;
@@ -300,7 +301,7 @@ public class ConfigPanel : MonoBehaviour
 		__ReloadSpeed = p.ReloadSpeed * (1f - Skills.ShootPrec.Get() * 0.03f);
 		Tovar canon = Equipped(36);
 		__distance_addon = (canon != null ? canon._distance : 0f) + Skills.ShootDstn.Get() * 0.5f;
-		__ShootZone_Precis = 0.5f + Skills.ShootPrec.Get() * 0.05f;
+		__ShootZone_Precis = 50f + Skills.ShootPrec.Get() * 5f;
 		__ShootZone_PrecisTime = 30f - Skills.ShootPrec.Get() * 2f;
 		__Def_case = p.HP_case / 200;
 		__Def_pars = p.HP_parus / 200;
@@ -409,7 +410,7 @@ public class ConfigPanel : MonoBehaviour
 		if (AnyBackButtonsActive)
 			Call_BACK();
 		else
-			NEW_UI_aditional.singletne.Ship_Map_TimeGoStop();
+			NewGlobalMap.singletone.ShowMap(true);
 	}
 
 	/// <summary>Opens the hero's skills window.</summary>

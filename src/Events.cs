@@ -70,6 +70,14 @@ public class Events : MonoBehaviour
 	void Awake()
 	{
 		Singletone = this;
+		// A game start: no town, no window, no queued ships, fair weather.
+		InTown = InTown_serv_repair = InTown_serv_reconfig = InTown_serv_storage = InTown_serv_market = InTown_serv_tabern = InFortBatllt = false;
+		RAIN = WIND = HighWATER = false;
+		InTown_serv_OFFER = 1f;
+		InTown_sale_list = null;
+		Town_Event = ShowText_Event = null;
+		Town_EXE = InTownFortFraction = InTown_SAVEINDEX = init_count = -1;
+		FightBAR_cnt = 0;
 		for (int i = 0; i < FightBAR_appearTARG.Length; i++) FightBAR_appearTARG[i] = -145f;
 		LoadEvents();
 	}
@@ -307,7 +315,7 @@ public class Events : MonoBehaviour
 			int code = E.SCR[m].param_int[0];
 			int count = M_Event_ResultWin.ChooseCOUNT[slot];
 			if (code == -200 || code == -2) ConfigPanel.ChangePiastr(count, true);
-			else if (code == -1) continue; // gold is the store currency: not given while H_Core.ENABLED_GOLD is off
+			else if (code == -1) ConfigPanel.ChangeGold(count);
 			else if (count > 0) ConfigPanel.AddTovarUNIVERSAL(M_Event_ResultWin.ChooseTov[slot]._SysIndex, count, 0);
 			else ConfigPanel.DecTowarUNIVERSAL(M_Event_ResultWin.ChooseTov[slot]._SysIndex, -count, 0);
 		}
@@ -326,9 +334,15 @@ public class Events : MonoBehaviour
 		return new Vector2(s.x, s.z);
 	}
 
+	// At sea and not on the way to or from the map.
+	static bool AtSea()
+	{
+		return !NewGlobalMap.MapShowed && !NewGlobalMap.MapTargetShowed;
+	}
+
 	static bool Near(CMD c, float radius)
 	{
-		return !NewGlobalMap.MapShowed && OnThisMap(c) && (ShipMapPos() - new Vector2(c.param_flo[0], c.param_flo[1]) / NewGlobalMap.SCALE_COORD).magnitude < radius;
+		return AtSea() && OnThisMap(c) && (ShipMapPos() - new Vector2(c.param_flo[0], c.param_flo[1]) / NewGlobalMap.SCALE_COORD).magnitude < radius;
 	}
 
 	/// <summary>
@@ -375,16 +389,16 @@ public class Events : MonoBehaviour
 	}
 
 	/// <summary>
-	/// cmd 33: on the map the ships wait as a fight bar entry; at sea they are queued next to the
-	/// player once. Ship.COuntItQuest answers the event when the last of them is beaten. Opening
+	/// cmd 33: on the map the ships wait as a fight bar entry; at sea (out of town) they are queued
+	/// next to the player once. Ship.COuntItQuest answers the event when the last of them is beaten. Opening
 	/// the map (which clears the ships) before that puts them back on offer.
 	/// </summary>
 	bool ShipsDone(NewEvent E, CMD c)
 	{
 		if (!c.PassThisIF)
 		{
-			if (NewGlobalMap.MapShowed) OfferFight(E);
-			else if (init_count == -1) { Spawn(E, c); c.PassThisIF = true; }
+			if (NewGlobalMap.MapShowed && NewGlobalMap.MapTargetShowed) OfferFight(E);
+			else if (AtSea() && init_count == -1 && !InTown) { Spawn(E, c); c.PassThisIF = true; }
 		}
 		else if (NewGlobalMap.MapShowed) c.PassThisIF = false;
 		return false;

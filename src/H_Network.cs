@@ -417,6 +417,8 @@ public class H_Network : MonoBehaviour
 
         Debug.Log("Leave Room");
         InRoom = false;
+        ANYGAME.SetActive(false);
+        FIRST_PANEL.SetActive(!LOADING.activeSelf);
     }
 
     private void Awake()

@@ -76,5 +76,7 @@ public class MapLoader : MonoBehaviour
 				NewGlobalMap.prefQ_RGHT[i, j] = i < 139 && NewGlobalMap.grid[i + 1, j] == 0;
 			}
 		NewGlobalMap.mesh = new LctNavMesh(NewGlobalMap.grid);
+		// The map's own saved state: where the ship stands on it and what it has explored.
+		H_Core.GLOBAL_LOAD(false, false, true, false);
 	}
 }

@@ -32,6 +32,11 @@ public class TUT : MonoBehaviour
 	void Awake()
 	{
 		singletone = this;
+		// A game start: no tutorial running, nothing locked.
+		TUT_enabled = signalpass = false;
+		proc = 0;
+		step = 0f;
+		ExitTutorial();
 	}
 
 	void Update()

@@ -48,6 +48,8 @@ public class T_Core : MonoBehaviour
 		s.ParamsLink = p;
 		s.CaseIndex = p.CaseIndex;
 		s.Sys_config = p.ID;
+		// A type that cannot sail (a fort's tower) stands where it is put.
+		s.IsTower = p.Speed <= 0f;
 		s.ArtefactsLimit = p.ArtefactsLimit;
 		s.UniqueID = uid != 0 ? uid : Random.Range(1, 49999999);
 		s.FracIndex = frac;

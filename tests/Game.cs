@@ -1,6 +1,7 @@
 using System;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using UnityEngine;
 using Xunit;
 
@@ -21,7 +22,22 @@ public static class Game
 			Directory.CreateDirectory(SaveDir);
 		}
 		Environment.SetEnvironmentVariable("UNITY_PERSISTENT_DATA_PATH", SaveDir);
+		foreach (var a in new[] { typeof(H_Core).Assembly, typeof(PhotonNetwork).Assembly, typeof(SimpleFogOfWar.FogOfWarSystem).Assembly })
+			ResetStatics(a);
 		Commands.Start();
+	}
+
+	// The game keeps its state in statics: set them back to what a new process starts with.
+	static void ResetStatics(Assembly assembly)
+	{
+		foreach (Type t in assembly.GetTypes().Where(t => !t.ContainsGenericParameters))
+		{
+			foreach (FieldInfo f in t.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+				if (!f.IsLiteral && !f.IsInitOnly) f.SetValue(null, null);
+			// Reflection won't run a type initializer twice: call its code directly.
+			if (t.TypeInitializer != null)
+				unsafe { ((delegate*<void>)t.TypeInitializer.MethodHandle.GetFunctionPointer())(); }
+		}
 	}
 
 	// Runs typed commands, one a line, and returns all they printed.

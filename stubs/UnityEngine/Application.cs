@@ -14,8 +14,6 @@ namespace UnityEngine
 	public enum NetworkReachability { NotReachable, ReachableViaCarrierDataNetwork, ReachableViaLocalAreaNetwork }
 	public enum CursorLockMode { None, Locked, Confined }
 	public enum CursorMode { Auto, ForceSoftware }
-	public enum FullScreenMode { ExclusiveFullScreen, FullScreenWindow, MaximizedWindow, Windowed }
-	public enum ScreenOrientation { Unknown, Portrait, PortraitUpsideDown, LandscapeLeft, LandscapeRight, AutoRotation, Landscape = 3 }
 
 	public static class Application
 	{
@@ -30,25 +28,15 @@ namespace UnityEngine
 			}
 		}
 		public static string dataPath { get { return AppContext.BaseDirectory.TrimEnd('/', '\\'); } }
-		public static string streamingAssetsPath { get { return Path.Combine(dataPath, "StreamingAssets"); } }
-		public static string temporaryCachePath { get { return Path.GetTempPath(); } }
 		public static string version = "1.0";
-		public static string productName = "Program", companyName = "", identifier = "", unityVersion = "2019.4";
 		public static RuntimePlatform platform = RuntimePlatform.LinuxPlayer;
 		public static SystemLanguage systemLanguage = SystemLanguage.English;
 		public static NetworkReachability internetReachability = NetworkReachability.ReachableViaLocalAreaNetwork;
 		public static bool isMobilePlatform { get { return platform == RuntimePlatform.Android || platform == RuntimePlatform.IPhonePlayer; } }
-		public static bool isEditor { get { return false; } }
 		public static bool isPlaying { get { return true; } }
-		public static bool isFocused { get { return true; } }
-		public static bool runInBackground { get; set; }
 		public static int targetFrameRate { get; set; } = -1;
 		public static void Quit() { UnityPlayer.QuitRequested = true; }
-		public static void Quit(int exitCode) { Quit(); }
-		public static void OpenURL(string url) { }
 	}
-
-	public struct Resolution { public int width, height, refreshRate; }
 
 	public static class Screen
 	{
@@ -56,20 +44,9 @@ namespace UnityEngine
 		public static int height { get; private set; } = 720;
 		public static float dpi { get; set; } = 96f;
 		public static bool fullScreen { get; set; }
-		public static FullScreenMode fullScreenMode { get; set; }
-		public static ScreenOrientation orientation { get; set; }
-		public static int sleepTimeout { get; set; }
-		public static bool autorotateToPortrait { get; set; }
-		public static bool autorotateToPortraitUpsideDown { get; set; }
-		public static bool autorotateToLandscapeLeft { get; set; }
-		public static bool autorotateToLandscapeRight { get; set; }
 		public static Rect safeArea { get { return new Rect(0, 0, width, height); } }
-		public static Resolution currentResolution { get { return new Resolution { width = width, height = height, refreshRate = 60 }; } }
-		public static Resolution[] resolutions { get { return new[] { currentResolution }; } }
 		[Obsolete] public static bool lockCursor { get { return Cursor.lockState == CursorLockMode.Locked; } set { Cursor.lockState = value ? CursorLockMode.Locked : CursorLockMode.None; } }
 		public static void SetResolution(int w, int h, bool full) { width = w; height = h; fullScreen = full; }
-		public static void SetResolution(int w, int h, bool full, int preferredRefreshRate) { SetResolution(w, h, full); }
-		public static void SetResolution(int w, int h, FullScreenMode mode) { SetResolution(w, h, mode != FullScreenMode.Windowed); fullScreenMode = mode; }
 		internal static void ResetState() { width = 1280; height = 720; dpi = 96f; fullScreen = false; }
 	}
 

@@ -6,24 +6,15 @@ namespace UnityEngine
 {
 	public enum CameraClearFlags { Skybox = 1, Color = 2, SolidColor = 2, Depth = 3, Nothing = 4 }
 	public enum TransparencySortMode { Default, Perspective, Orthographic, CustomAxis }
-	[Flags] public enum DepthTextureMode { None = 0, Depth = 1, DepthNormals = 2, MotionVectors = 4 }
-	public enum StereoTargetEyeMask { None, Left, Right, Both }
-	public enum RenderingPath { UsePlayerSettings = -1, VertexLit = 0, Forward = 1, DeferredLighting = 2, DeferredShading = 3 }
 
 	public class Camera : Behaviour
 	{
-		public float fieldOfView = 60f, nearClipPlane = 0.3f, farClipPlane = 1000f, orthographicSize = 5f, depth, stereoSeparation = 0.022f, stereoConvergence = 10f;
-		public bool orthographic, useOcclusionCulling = true, allowHDR, allowMSAA = true, stereoEnabled;
-		public int cullingMask = -1, eventMask = -1, targetDisplay;
+		public float fieldOfView = 60f, nearClipPlane = 0.3f, farClipPlane = 1000f, orthographicSize = 5f, depth;
+		public bool orthographic;
+		public int cullingMask = -1;
 		public CameraClearFlags clearFlags = CameraClearFlags.Skybox;
 		public Color backgroundColor = new Color(0.19f, 0.3f, 0.47f, 0f);
 		public TransparencySortMode transparencySortMode;
-		public Vector3 transparencySortAxis = Vector3.forward;
-		public DepthTextureMode depthTextureMode;
-		public StereoTargetEyeMask stereoTargetEye = StereoTargetEyeMask.Both;
-		public RenderingPath renderingPath = RenderingPath.UsePlayerSettings;
-		public float[] layerCullDistances = new float[32];
-		public bool layerCullSpherical;
 		Rect viewport = new Rect(0, 0, 1, 1);
 		float fixedAspect = -1f;
 
@@ -37,7 +28,6 @@ namespace UnityEngine
 			}
 		}
 		public static Camera[] allCameras { get { var l = new List<Camera>(); foreach (var c in UnityPlayer.AllComponents()) if (c is Camera cam && cam.isActiveAndEnabled) l.Add(cam); return l.ToArray(); } }
-		public static int allCamerasCount { get { return allCameras.Length; } }
 		public static void SetupCurrent(Camera cur) { current = cur; }
 
 		/// <summary>Normalized viewport, clamped to 0..1 as Unity does.</summary>
@@ -55,19 +45,12 @@ namespace UnityEngine
 			get { return new Rect(viewport.x * Screen.width, viewport.y * Screen.height, viewport.width * Screen.width, viewport.height * Screen.height); }
 			set { rect = new Rect(value.x / Screen.width, value.y / Screen.height, value.width / Screen.width, value.height / Screen.height); }
 		}
-		public int pixelWidth { get { return (int)pixelRect.width; } }
-		public int pixelHeight { get { return (int)pixelRect.height; } }
 		public float aspect
 		{
 			get { if (fixedAspect > 0f) return fixedAspect; var p = pixelRect; return p.height > 0f ? p.width / p.height : 1f; }
 			set { fixedAspect = value; }
 		}
 		public void ResetAspect() { fixedAspect = -1f; }
-		public Matrix4x4 worldToCameraMatrix { get { return Matrix4x4.TRS(transform.position, transform.rotation, new Vector3(1, 1, -1)).inverse; } }
-		public Matrix4x4 cameraToWorldMatrix { get { return Matrix4x4.TRS(transform.position, transform.rotation, new Vector3(1, 1, -1)); } }
-		public void Render() { }
-		public void ResetWorldToCameraMatrix() { }
-		public void ResetProjectionMatrix() { }
 
 		float TanHalf { get { return (float)Math.Tan(fieldOfView * 0.5f * Mathf.Deg2Rad); } }
 		Vector3 LocalAt(float vx, float vy, float z)
@@ -101,7 +84,5 @@ namespace UnityEngine
 	public static class GUIUtility
 	{
 		public static string systemCopyBuffer { get; set; } = "";
-		public static int hotControl { get; set; }
-		public static int keyboardControl { get; set; }
 	}
 }

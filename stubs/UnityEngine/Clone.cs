@@ -69,8 +69,8 @@ namespace UnityEngine
 
 		static bool Serialized(FieldInfo f, bool stub)
 		{
-			if (f.IsStatic || f.IsLiteral || f.IsInitOnly || f.IsDefined(typeof(NonSerializedAttribute))) return false;
-			return stub || f.IsPublic || f.IsDefined(typeof(SerializeField));
+			if (f.IsStatic || f.IsLiteral || f.IsDefined(typeof(NonSerializedAttribute))) return false;
+			return stub || (!f.IsInitOnly && (f.IsPublic || f.IsDefined(typeof(SerializeField))));
 		}
 
 		static void CopyFields(object src, object dst, Type type, Type stop, Dictionary<Object, Object> map)
@@ -89,7 +89,7 @@ namespace UnityEngine
 			if (v is Object o) { Object n; return map != null && map.TryGetValue(o, out n) ? n : o; }
 			var t = v.GetType();
 			if (t.IsPrimitive || t.IsEnum || v is string || t.IsValueType || depth > 6) return v;
-			if (v is Array a)
+			if (v is Array a && a.Rank == 1)
 			{
 				var na = Array.CreateInstance(t.GetElementType(), a.Length);
 				for (int i = 0; i < a.Length; i++) na.SetValue(CopyValue(a.GetValue(i), map, depth + 1), i);
@@ -101,7 +101,7 @@ namespace UnityEngine
 				foreach (var x in (IList)v) nl.Add(CopyValue(x, map, depth + 1));
 				return nl;
 			}
-			if (t.IsDefined(typeof(SerializableAttribute), false) && !(v is Delegate) && t.GetConstructor(Type.EmptyTypes) != null)
+			if ((t.IsDefined(typeof(SerializableAttribute), false) || IsStubType(t)) && !(v is Delegate) && t.GetConstructor(Type.EmptyTypes) != null)
 			{
 				var n = Activator.CreateInstance(t);
 				CopyFields(v, n, t, typeof(object), map);
@@ -128,7 +128,7 @@ namespace UnityEngine
 			static object Blank(MonoBehaviour owner, Type ft, string name, int depth)
 			{
 				if (ft == typeof(string)) return "";
-				if (ft.IsArray) return Array.CreateInstance(ft.GetElementType(), 0);
+				if (ft.IsArray) return ft.GetArrayRank() == 1 ? Array.CreateInstance(ft.GetElementType(), 0) : null;
 				if (ft.IsGenericType && ft.GetGenericTypeDefinition() == typeof(List<>)) return Activator.CreateInstance(ft);
 				if (typeof(Object).IsAssignableFrom(ft))
 				{
@@ -143,7 +143,7 @@ namespace UnityEngine
 					}
 					try { var a = (Object)Activator.CreateInstance(ft, true); a.name = name; return a; } catch { return null; }
 				}
-				if (ft.IsClass && ft.IsDefined(typeof(SerializableAttribute), false) && !typeof(Delegate).IsAssignableFrom(ft) && ft.Namespace != "System" && ft.GetConstructor(Type.EmptyTypes) != null)
+				if (ft.IsClass && (ft.IsDefined(typeof(SerializableAttribute), false) || IsStubType(ft)) && !typeof(Delegate).IsAssignableFrom(ft) && ft.Namespace != "System" && ft.GetConstructor(Type.EmptyTypes) != null)
 				{
 					var n = Activator.CreateInstance(ft);
 					Fill(owner, n, ft, depth + 1);

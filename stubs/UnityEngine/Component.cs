@@ -20,7 +20,6 @@ namespace UnityEngine
 		public Component GetComponent(Type type) { return go.GetComponent(type); }
 		public Component GetComponent(string type) { return go.GetComponent(type); }
 		public T GetComponent<T>() { return go.GetComponent<T>(); }
-		public bool TryGetComponent<T>(out T component) { return go.TryGetComponent(out component); }
 		public T[] GetComponents<T>() { return go.GetComponents<T>(); }
 		public Component[] GetComponents(Type type) { return go.GetComponents(type); }
 		public void GetComponents<T>(List<T> results) { go.GetComponents(results); }
@@ -42,7 +41,6 @@ namespace UnityEngine
 		public void SendMessage(string methodName, object value) { go.SendMessage(methodName, value); }
 		public void SendMessage(string methodName, SendMessageOptions options) { go.SendMessage(methodName, options); }
 		public void SendMessage(string methodName, object value, SendMessageOptions options) { go.SendMessage(methodName, value, options); }
-		public void SendMessageUpwards(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver) { go.SendMessageUpwards(methodName, value, options); }
 		public void BroadcastMessage(string methodName) { go.BroadcastMessage(methodName); }
 		public void BroadcastMessage(string methodName, object parameter) { go.BroadcastMessage(methodName, parameter); }
 		public void BroadcastMessage(string methodName, SendMessageOptions options) { go.BroadcastMessage(methodName, options); }
@@ -65,7 +63,6 @@ namespace UnityEngine
 	{
 		internal List<Coroutine> coroutines = new List<Coroutine>();
 		internal List<UnityPlayer.Invocation> invokes = new List<UnityPlayer.Invocation>();
-		public bool useGUILayout = true;
 
 		public static void print(object message) { Debug.Log(message); }
 

@@ -23,7 +23,6 @@ namespace UnityEngine
 		public Scene scene { get { return new Scene(sceneHandle); } }
 		public bool activeSelf { get { return active; } }
 		public bool activeInHierarchy { get { return active && !IsDestroyed && (tr.parent == null || tr.parent.gameObject.activeInHierarchy); } }
-		public bool isStatic { get; set; }
 		public string tag { get { return tagName; } set { tagName = value ?? "Untagged"; } }
 		public bool CompareTag(string tag) { return tagName == tag; }
 
@@ -34,7 +33,6 @@ namespace UnityEngine
 			active = value;
 			if (was != activeInHierarchy) UnityPlayer.ActivityChanged(this);
 		}
-		[Obsolete] public void SetActiveRecursively(bool state) { SetActive(state); }
 
 		internal void Attach(Component c) { c.go = this; UnityPlayer.RegisterComponent(c); components.Add(c); }
 
@@ -63,7 +61,6 @@ namespace UnityEngine
 		public Component GetComponent(Type type) { foreach (var c in components) if (!c.IsDestroyed && type.IsInstanceOfType(c)) return c; return null; }
 		public Component GetComponent(string type) { foreach (var c in components) if (!c.IsDestroyed && c.GetType().Name == type) return c; return null; }
 		public T GetComponent<T>() { foreach (var c in components) if (!c.IsDestroyed && c is T t) return t; return default(T); }
-		public bool TryGetComponent<T>(out T component) { component = GetComponent<T>(); return component != null; }
 		public T[] GetComponents<T>() { var l = new List<T>(); GetComponents(l); return l.ToArray(); }
 		public void GetComponents<T>(List<T> results) { results.Clear(); foreach (var c in components) if (!c.IsDestroyed && c is T t) results.Add(t); }
 		public Component[] GetComponents(Type type) { return (Component[])Typed(type, Collect(type, false, false, false)); }
@@ -123,12 +120,6 @@ namespace UnityEngine
 			if (!UnityPlayer.Send(this, methodName, value) && options == SendMessageOptions.RequireReceiver)
 				Debug.LogError("SendMessage " + methodName + " has no receiver!");
 		}
-		public void SendMessageUpwards(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver)
-		{
-			bool any = false;
-			for (var t = tr; t != null; t = t.parent) any |= UnityPlayer.Send(t.gameObject, methodName, value);
-			if (!any && options == SendMessageOptions.RequireReceiver) Debug.LogError("SendMessage " + methodName + " has no receiver!");
-		}
 		public void BroadcastMessage(string methodName) { BroadcastMessage(methodName, null, SendMessageOptions.RequireReceiver); }
 		public void BroadcastMessage(string methodName, object parameter) { BroadcastMessage(methodName, parameter, SendMessageOptions.RequireReceiver); }
 		public void BroadcastMessage(string methodName, SendMessageOptions options) { BroadcastMessage(methodName, null, options); }
@@ -152,17 +143,8 @@ namespace UnityEngine
 			if (tag == null) throw new NullReferenceException();
 			return UnityPlayer.AllObjects().FindAll(g => g.activeInHierarchy && g.tagName == tag).ToArray();
 		}
-		public static GameObject CreatePrimitive(PrimitiveType type)
-		{
-			var g = new GameObject(type.ToString());
-			if (type == PrimitiveType.Sphere) g.AddComponent<SphereCollider>();
-			else if (type == PrimitiveType.Capsule) g.AddComponent<CapsuleCollider>();
-			else if (type != PrimitiveType.Quad && type != PrimitiveType.Plane) g.AddComponent<BoxCollider>();
-			return g;
-		}
 	}
 
-	public enum PrimitiveType { Sphere, Capsule, Cylinder, Cube, Plane, Quad }
 	public enum SendMessageOptions { RequireReceiver, DontRequireReceiver }
 	public enum Space { World, Self }
 	[Flags] public enum HideFlags { None = 0, HideInHierarchy = 1, HideInInspector = 2, DontSaveInEditor = 4, NotEditable = 8, DontSaveInBuild = 16, DontUnloadUnusedAsset = 32, DontSave = 52, HideAndDontSave = 61 }

@@ -1,4 +1,4 @@
-// Stands in for the Unity engine: Rect, Ray, Plane, Bounds, Matrix4x4, LayerMask.
+// Stands in for the Unity engine: Rect, Ray, Plane, Bounds, LayerMask.
 using System;
 
 namespace UnityEngine
@@ -8,19 +8,15 @@ namespace UnityEngine
 		public float x, y, width, height;
 		public Rect(float x, float y, float width, float height) { this.x = x; this.y = y; this.width = width; this.height = height; }
 		public Rect(Vector2 position, Vector2 size) : this(position.x, position.y, size.x, size.y) { }
-		public static Rect zero { get { return new Rect(); } }
 		public Vector2 position { get { return new Vector2(x, y); } set { x = value.x; y = value.y; } }
 		public Vector2 size { get { return new Vector2(width, height); } set { width = value.x; height = value.y; } }
 		public Vector2 center { get { return new Vector2(x + width / 2f, y + height / 2f); } set { x = value.x - width / 2f; y = value.y - height / 2f; } }
-		public Vector2 min { get { return new Vector2(xMin, yMin); } }
-		public Vector2 max { get { return new Vector2(xMax, yMax); } }
 		public float xMin { get { return Math.Min(x, x + width); } set { float m = xMax; x = value; width = m - x; } }
 		public float yMin { get { return Math.Min(y, y + height); } set { float m = yMax; y = value; height = m - y; } }
 		public float xMax { get { return Math.Max(x, x + width); } set { width = value - x; } }
 		public float yMax { get { return Math.Max(y, y + height); } set { height = value - y; } }
 		public bool Contains(Vector2 p) { return p.x >= xMin && p.x < xMax && p.y >= yMin && p.y < yMax; }
 		public bool Contains(Vector3 p) { return Contains((Vector2)p); }
-		public bool Overlaps(Rect o) { return o.xMax > xMin && o.xMin < xMax && o.yMax > yMin && o.yMin < yMax; }
 		public static Rect MinMaxRect(float xmin, float ymin, float xmax, float ymax) { return new Rect(xmin, ymin, xmax - xmin, ymax - ymin); }
 		public static bool operator ==(Rect a, Rect b) { return a.Equals(b); }
 		public static bool operator !=(Rect a, Rect b) { return !a.Equals(b); }
@@ -45,12 +41,8 @@ namespace UnityEngine
 		Vector3 n; float dist;
 		public Plane(Vector3 inNormal, Vector3 inPoint) { n = inNormal.normalized; dist = -Vector3.Dot(n, inPoint); }
 		public Plane(Vector3 inNormal, float d) { n = inNormal.normalized; dist = d; }
-		public Plane(Vector3 a, Vector3 b, Vector3 c) { n = Vector3.Cross(b - a, c - a).normalized; dist = -Vector3.Dot(n, a); }
 		public Vector3 normal { get { return n; } set { n = value; } }
 		public float distance { get { return dist; } set { dist = value; } }
-		public float GetDistanceToPoint(Vector3 p) { return Vector3.Dot(n, p) + dist; }
-		public bool GetSide(Vector3 p) { return GetDistanceToPoint(p) > 0f; }
-		public Vector3 ClosestPointOnPlane(Vector3 p) { return p - n * GetDistanceToPoint(p); }
 		public bool Raycast(Ray ray, out float enter)
 		{
 			float vd = Vector3.Dot(ray.direction, n), nd = -Vector3.Dot(ray.origin, n) - dist;
@@ -71,13 +63,9 @@ namespace UnityEngine
 		public Vector3 max { get { return c + e; } set { SetMinMax(min, value); } }
 		public void SetMinMax(Vector3 min, Vector3 max) { e = (max - min) * 0.5f; c = min + e; }
 		public void Encapsulate(Vector3 p) { SetMinMax(Vector3.Min(min, p), Vector3.Max(max, p)); }
-		public void Encapsulate(Bounds b) { Encapsulate(b.min); Encapsulate(b.max); }
-		public void Expand(float amount) { e += Vector3.one * (amount * 0.5f); }
 		public bool Contains(Vector3 p) { var a = min; var b = max; return p.x >= a.x && p.x <= b.x && p.y >= a.y && p.y <= b.y && p.z >= a.z && p.z <= b.z; }
-		public bool Intersects(Bounds o) { var a = min; var b = max; var oa = o.min; var ob = o.max; return a.x <= ob.x && b.x >= oa.x && a.y <= ob.y && b.y >= oa.y && a.z <= ob.z && b.z >= oa.z; }
 		public Vector3 ClosestPoint(Vector3 p) { var a = min; var b = max; return new Vector3(Mathf.Clamp(p.x, a.x, b.x), Mathf.Clamp(p.y, a.y, b.y), Mathf.Clamp(p.z, a.z, b.z)); }
 		public float SqrDistance(Vector3 p) { return (ClosestPoint(p) - p).sqrMagnitude; }
-		public bool IntersectRay(Ray ray) { float d; return IntersectRay(ray, out d); }
 		public bool IntersectRay(Ray ray, out float distance)
 		{
 			float tmin = float.NegativeInfinity, tmax = float.PositiveInfinity; var a = min; var b = max;
@@ -98,40 +86,6 @@ namespace UnityEngine
 		public override string ToString() { return "Center: " + c + ", Extents: " + e; }
 	}
 
-	public struct Matrix4x4
-	{
-		public float m00, m01, m02, m03, m10, m11, m12, m13, m20, m21, m22, m23, m30, m31, m32, m33;
-		public float this[int r, int c]
-		{
-			get { return (float)typeof(Matrix4x4).GetField("m" + r + c).GetValue(this); }
-			set { object o = this; typeof(Matrix4x4).GetField("m" + r + c).SetValue(o, value); this = (Matrix4x4)o; }
-		}
-		public static Matrix4x4 identity { get { return new Matrix4x4 { m00 = 1, m11 = 1, m22 = 1, m33 = 1 }; } }
-		public static Matrix4x4 TRS(Vector3 t, Quaternion q, Vector3 s)
-		{
-			var x = q * new Vector3(s.x, 0, 0); var y = q * new Vector3(0, s.y, 0); var z = q * new Vector3(0, 0, s.z);
-			return new Matrix4x4 { m00 = x.x, m10 = x.y, m20 = x.z, m01 = y.x, m11 = y.y, m21 = y.z, m02 = z.x, m12 = z.y, m22 = z.z, m03 = t.x, m13 = t.y, m23 = t.z, m33 = 1 };
-		}
-		public Vector3 MultiplyPoint3x4(Vector3 p) { return new Vector3(m00 * p.x + m01 * p.y + m02 * p.z + m03, m10 * p.x + m11 * p.y + m12 * p.z + m13, m20 * p.x + m21 * p.y + m22 * p.z + m23); }
-		public Vector3 MultiplyPoint(Vector3 p) { return MultiplyPoint3x4(p); }
-		public Vector3 MultiplyVector(Vector3 p) { return new Vector3(m00 * p.x + m01 * p.y + m02 * p.z, m10 * p.x + m11 * p.y + m12 * p.z, m20 * p.x + m21 * p.y + m22 * p.z); }
-		public Matrix4x4 inverse
-		{
-			get
-			{
-				var r = new double[3, 3] { { m00, m01, m02 }, { m10, m11, m12 }, { m20, m21, m22 } };
-				double det = r[0, 0] * (r[1, 1] * r[2, 2] - r[1, 2] * r[2, 1]) - r[0, 1] * (r[1, 0] * r[2, 2] - r[1, 2] * r[2, 0]) + r[0, 2] * (r[1, 0] * r[2, 1] - r[1, 1] * r[2, 0]);
-				if (Math.Abs(det) < 1e-20) return new Matrix4x4();
-				var m = new Matrix4x4 { m33 = 1 };
-				m.m00 = (float)((r[1, 1] * r[2, 2] - r[1, 2] * r[2, 1]) / det); m.m01 = (float)((r[0, 2] * r[2, 1] - r[0, 1] * r[2, 2]) / det); m.m02 = (float)((r[0, 1] * r[1, 2] - r[0, 2] * r[1, 1]) / det);
-				m.m10 = (float)((r[1, 2] * r[2, 0] - r[1, 0] * r[2, 2]) / det); m.m11 = (float)((r[0, 0] * r[2, 2] - r[0, 2] * r[2, 0]) / det); m.m12 = (float)((r[0, 2] * r[1, 0] - r[0, 0] * r[1, 2]) / det);
-				m.m20 = (float)((r[1, 0] * r[2, 1] - r[1, 1] * r[2, 0]) / det); m.m21 = (float)((r[0, 1] * r[2, 0] - r[0, 0] * r[2, 1]) / det); m.m22 = (float)((r[0, 0] * r[1, 1] - r[0, 1] * r[1, 0]) / det);
-				var t = m.MultiplyVector(new Vector3(m03, m13, m23));
-				m.m03 = -t.x; m.m13 = -t.y; m.m23 = -t.z;
-				return m;
-			}
-		}
-	}
 
 	public struct LayerMask
 	{
@@ -139,9 +93,5 @@ namespace UnityEngine
 		public int value { get { return mask; } set { mask = value; } }
 		public static implicit operator int(LayerMask m) { return m.mask; }
 		public static implicit operator LayerMask(int i) { return new LayerMask { mask = i }; }
-		static readonly string[] builtin = { "Default", "TransparentFX", "Ignore Raycast", "", "Water", "UI" };
-		public static string LayerToName(int layer) { return layer >= 0 && layer < builtin.Length ? builtin[layer] : ""; }
-		public static int NameToLayer(string name) { return name == "" ? -1 : Array.IndexOf(builtin, name); }
-		public static int GetMask(params string[] names) { int m = 0; foreach (var n in names) { int l = NameToLayer(n); if (l >= 0) m |= 1 << l; } return m; }
 	}
 }

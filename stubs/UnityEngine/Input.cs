@@ -5,26 +5,18 @@ using System.Collections.Generic;
 namespace UnityEngine
 {
 	public enum TouchPhase { Began, Moved, Stationary, Ended, Canceled }
-	public enum TouchType { Direct, Indirect, Stylus }
 	public struct Touch
 	{
 		public int fingerId { get; set; }
 		public Vector2 position { get; set; }
-		public Vector2 rawPosition { get; set; }
 		public Vector2 deltaPosition { get; set; }
 		public float deltaTime { get; set; }
 		public int tapCount { get; set; }
 		public TouchPhase phase { get; set; }
-		public TouchType type { get; set; }
-		public float pressure { get; set; }
 	}
 	public class Gyroscope
 	{
 		public bool enabled { get; set; }
-		public Quaternion attitude { get; set; }
-		public Vector3 gravity { get; set; }
-		public Vector3 rotationRate { get; set; }
-		public Vector3 userAcceleration { get; set; }
 	}
 
 	public static class Input
@@ -38,17 +30,10 @@ namespace UnityEngine
 
 		public static Vector3 mousePosition { get { return mouse; } }
 		public static Vector2 mouseScrollDelta { get; set; }
-		public static bool mousePresent { get { return true; } }
 		public static bool multiTouchEnabled { get; set; }
-		public static bool simulateMouseWithTouches { get; set; }
-		public static bool touchSupported { get; set; }
 		public static bool anyKey { get { return held.Count > 0; } }
 		public static bool anyKeyDown { get { return down.Count > 0; } }
-		public static string inputString { get; set; }
-		public static Vector3 acceleration { get; set; }
 		public static Gyroscope gyro { get; } = new Gyroscope();
-		public static string compositionString { get { return ""; } }
-		public static IMECompositionMode imeCompositionMode { get; set; }
 
 		public static bool GetKey(KeyCode key) { return held.Contains(key); }
 		public static bool GetKeyDown(KeyCode key) { return down.Contains(key); }
@@ -59,10 +44,6 @@ namespace UnityEngine
 		public static bool GetMouseButton(int button) { return held.Contains(KeyCode.Mouse0 + button); }
 		public static bool GetMouseButtonDown(int button) { return down.Contains(KeyCode.Mouse0 + button); }
 		public static bool GetMouseButtonUp(int button) { return up.Contains(KeyCode.Mouse0 + button); }
-		public static bool GetButton(string name) { return GetAxisRaw(name) != 0f; }
-		public static bool GetButtonDown(string name) { return GetButton(name) && !prevButtons.Contains(name); }
-		public static bool GetButtonUp(string name) { return !GetButton(name) && prevButtons.Contains(name); }
-		static readonly HashSet<string> prevButtons = new HashSet<string>();
 		/// <summary>An axis the start set; any other axis reads 0.</summary>
 		public static float GetAxis(string axisName) { float v; return axes.TryGetValue(axisName, out v) ? v : 0f; }
 		public static float GetAxisRaw(string axisName) { return GetAxis(axisName); }
@@ -70,7 +51,6 @@ namespace UnityEngine
 		public static int touchCount { get { return touchList.Count; } }
 		public static Touch[] touches { get { return touchList.ToArray(); } }
 		public static Touch GetTouch(int index) { return touchList[index]; }
-		public static void ResetInputAxes() { axes.Clear(); }
 
 		/// <summary>A key (or Unity's name of it) as a KeyCode: "a", "space", "left shift", "[1]", "f1", "joystick button 0".</summary>
 		public static KeyCode KeyOf(string name)
@@ -106,7 +86,6 @@ namespace UnityEngine
 
 		internal static void ResetState()
 		{
-			held.Clear(); prev.Clear(); down.Clear(); up.Clear(); oneFrame.Clear(); axes.Clear(); touchList.Clear(); fingers.Clear(); prevButtons.Clear();
 			mouse = Vector3.zero; mouseScrollDelta = Vector2.zero; joysticks = new string[0]; gyro.enabled = false;
 		}
 		internal static void BeginFrame()
@@ -121,7 +100,7 @@ namespace UnityEngine
 			{
 				Touch o; bool had = old.TryGetValue(f.Key, out o) && o.phase != TouchPhase.Ended;
 				var d = had ? f.Value - o.position : Vector2.zero;
-				touchList.Add(new Touch { fingerId = f.Key, position = f.Value, rawPosition = f.Value, deltaPosition = d, tapCount = 1, deltaTime = Time.unscaledDeltaTime,
+				touchList.Add(new Touch { fingerId = f.Key, position = f.Value, deltaPosition = d, tapCount = 1, deltaTime = Time.unscaledDeltaTime,
 					phase = !had ? TouchPhase.Began : d.sqrMagnitude > 0f ? TouchPhase.Moved : TouchPhase.Stationary });
 			}
 			foreach (var o in old.Values)
@@ -132,8 +111,6 @@ namespace UnityEngine
 			prev.Clear(); prev.UnionWith(held);
 			foreach (var k in oneFrame) held.Remove(k);
 			oneFrame.Clear();
-			prevButtons.Clear(); foreach (var a in axes) prevButtons.Add(a.Key);
 		}
 	}
-	public enum IMECompositionMode { Auto, On, Off }
 }

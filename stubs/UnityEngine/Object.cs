@@ -32,7 +32,6 @@ namespace UnityEngine
 		public static void Destroy(Object obj, float t) { if (!Dead(obj)) UnityPlayer.ScheduleDestroy(obj, t); }
 		public static void DestroyImmediate(Object obj) { if (!Dead(obj)) UnityPlayer.DestroyNow(obj); }
 		public static void DestroyImmediate(Object obj, bool allowDestroyingAssets) { DestroyImmediate(obj); }
-		public static void DestroyObject(Object obj) { Destroy(obj); }
 		public static void DontDestroyOnLoad(Object target) { UnityPlayer.KeepOnLoad(target); }
 
 		public static Object Instantiate(Object original) { return UnityPlayer.Clone(original, null, false, null, null); }

@@ -6,18 +6,12 @@ namespace UnityEngine
 {
 	public enum ForceMode { Force = 0, Acceleration = 5, Impulse = 1, VelocityChange = 2 }
 	public enum QueryTriggerInteraction { UseGlobal, Ignore, Collide }
-	public enum RigidbodyInterpolation { None, Interpolate, Extrapolate }
-	public enum CollisionDetectionMode { Discrete, Continuous, ContinuousDynamic, ContinuousSpeculative }
-	[Flags] public enum RigidbodyConstraints { None = 0, FreezePositionX = 2, FreezePositionY = 4, FreezePositionZ = 8, FreezeRotationX = 16, FreezeRotationY = 32, FreezeRotationZ = 64, FreezePosition = 14, FreezeRotation = 112, FreezeAll = 126 }
 
-	public class PhysicMaterial : Object { public float bounciness, dynamicFriction, staticFriction; }
 
 	public class Collider : Component
 	{
 		public bool enabled = true;
 		public bool isTrigger;
-		public PhysicMaterial material, sharedMaterial;
-		public float contactOffset = 0.01f;
 		public Rigidbody attachedRigidbody { get { return GetComponentInParent<Rigidbody>(); } }
 		/// <summary>The local box the collider fills (center, size), turned into world bounds through the transform.</summary>
 		protected virtual Bounds LocalBox() { return new Bounds(Vector3.zero, Vector3.one); }
@@ -33,7 +27,6 @@ namespace UnityEngine
 			}
 		}
 		public Vector3 ClosestPoint(Vector3 position) { return bounds.ClosestPoint(position); }
-		public Vector3 ClosestPointOnBounds(Vector3 position) { return bounds.ClosestPoint(position); }
 		public virtual bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance)
 		{
 			hitInfo = new RaycastHit();
@@ -101,33 +94,23 @@ namespace UnityEngine
 		public Vector3 normal { get; set; }
 		public float distance { get; set; }
 		public Collider collider { get; set; }
-		public Vector3 barycentricCoordinate { get; set; }
-		public Vector2 textureCoord { get { return Vector2.zero; } }
-		public int triangleIndex { get { return -1; } }
 		public Transform transform { get { return collider != null ? collider.transform : null; } }
-		public Rigidbody rigidbody { get { return collider != null ? collider.attachedRigidbody : null; } }
 	}
 
 	public class Rigidbody : Component
 	{
-		public Vector3 velocity, angularVelocity, centerOfMass, inertiaTensor = Vector3.one;
-		public bool isKinematic, useGravity = true, detectCollisions = true, freezeRotation;
-		public float mass = 1f, drag, angularDrag = 0.05f, maxAngularVelocity = 7f, sleepThreshold = 0.005f;
-		public RigidbodyConstraints constraints;
-		public RigidbodyInterpolation interpolation;
-		public CollisionDetectionMode collisionDetectionMode;
-		bool sleeping;
+		public Vector3 velocity, angularVelocity, centerOfMass;
+		public bool isKinematic, useGravity = true, freezeRotation;
+		public float mass = 1f, drag, angularDrag = 0.05f;
 		public Vector3 position { get { return transform.position; } set { transform.position = value; } }
 		public Quaternion rotation { get { return transform.rotation; } set { transform.rotation = value; } }
 		public Vector3 worldCenterOfMass { get { return transform.TransformPoint(centerOfMass); } }
 		public void MovePosition(Vector3 p) { transform.position = p; }
 		public void MoveRotation(Quaternion r) { transform.rotation = r; }
 		public void AddForce(Vector3 force) { AddForce(force, ForceMode.Force); }
-		public void AddForce(float x, float y, float z) { AddForce(new Vector3(x, y, z), ForceMode.Force); }
 		public void AddForce(Vector3 force, ForceMode mode)
 		{
 			if (isKinematic) return;
-			sleeping = false;
 			float m = Math.Max(mass, 1e-7f);
 			switch (mode)
 			{
@@ -137,15 +120,8 @@ namespace UnityEngine
 				default: velocity += force; break;
 			}
 		}
-		public void AddRelativeForce(Vector3 force) { AddForce(transform.TransformDirection(force), ForceMode.Force); }
-		public void AddRelativeForce(Vector3 force, ForceMode mode) { AddForce(transform.TransformDirection(force), mode); }
 		public void AddTorque(Vector3 torque) { AddTorque(torque, ForceMode.Force); }
 		public void AddTorque(Vector3 torque, ForceMode mode) { if (!isKinematic) angularVelocity += mode == ForceMode.Force ? torque * Time.fixedDeltaTime / Math.Max(mass, 1e-7f) : torque; }
-		public void AddRelativeTorque(Vector3 torque) { AddTorque(transform.TransformDirection(torque)); }
-		public void AddForceAtPosition(Vector3 force, Vector3 position) { AddForce(force); }
-		public void AddForceAtPosition(Vector3 force, Vector3 position, ForceMode mode) { AddForce(force, mode); }
-		public void AddExplosionForce(float explosionForce, Vector3 explosionPosition, float explosionRadius) { AddExplosionForce(explosionForce, explosionPosition, explosionRadius, 0f, ForceMode.Force); }
-		public void AddExplosionForce(float explosionForce, Vector3 explosionPosition, float explosionRadius, float upwardsModifier) { AddExplosionForce(explosionForce, explosionPosition, explosionRadius, upwardsModifier, ForceMode.Force); }
 		public void AddExplosionForce(float explosionForce, Vector3 explosionPosition, float explosionRadius, float upwardsModifier, ForceMode mode)
 		{
 			var from = explosionPosition - Vector3.up * upwardsModifier;
@@ -154,15 +130,11 @@ namespace UnityEngine
 			float f = explosionRadius > 0f ? explosionForce * (1f - dist / explosionRadius) : explosionForce;
 			AddForce((dist > 1e-6f ? d / dist : Vector3.up) * f, mode);
 		}
-		public Vector3 GetPointVelocity(Vector3 worldPoint) { return velocity + Vector3.Cross(angularVelocity, worldPoint - worldCenterOfMass); }
-		public void Sleep() { sleeping = true; }
-		public void WakeUp() { sleeping = false; }
-		public bool IsSleeping() { return sleeping; }
 
 		/// <summary>One fixed step: a moving, non-kinematic body follows its velocity (no gravity, no contacts).</summary>
 		internal void Step(float dt)
 		{
-			if (isKinematic || sleeping || !gameObject.activeInHierarchy) return;
+			if (isKinematic || !gameObject.activeInHierarchy) return;
 			if (drag > 0f) velocity *= 1f / (1f + drag * dt);
 			if (velocity.sqrMagnitude > 0f) transform.position += velocity * dt;
 			if (!freezeRotation && angularVelocity.sqrMagnitude > 0f)
@@ -175,7 +147,6 @@ namespace UnityEngine
 		public const int DefaultRaycastLayers = ~4, AllLayers = ~0, IgnoreRaycastLayer = 4;
 		public static Vector3 gravity = new Vector3(0, -9.81f, 0);
 		public static bool queriesHitTriggers = true;
-		public static bool autoSimulation = true;
 
 		internal static void Step(float dt)
 		{
@@ -197,8 +168,6 @@ namespace UnityEngine
 			res.Sort((a, b) => a.distance.CompareTo(b.distance));
 			return res.ToArray();
 		}
-		public static RaycastHit[] RaycastAll(Vector3 origin, Vector3 direction, float maxDistance = float.PositiveInfinity, int layerMask = DefaultRaycastLayers, QueryTriggerInteraction q = QueryTriggerInteraction.UseGlobal)
-		{ return RaycastAll(new Ray(origin, direction), maxDistance, layerMask, q); }
 
 		public static bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance = float.PositiveInfinity, int layerMask = DefaultRaycastLayers, QueryTriggerInteraction q = QueryTriggerInteraction.UseGlobal)
 		{
@@ -218,21 +187,6 @@ namespace UnityEngine
 		public static bool Linecast(Vector3 start, Vector3 end, out RaycastHit hitInfo, int layerMask = DefaultRaycastLayers, QueryTriggerInteraction q = QueryTriggerInteraction.UseGlobal)
 		{ var d = end - start; return Raycast(new Ray(start, d), out hitInfo, d.magnitude, layerMask, q); }
 
-		public static bool SphereCast(Vector3 origin, float radius, Vector3 direction, out RaycastHit hitInfo, float maxDistance = float.PositiveInfinity, int layerMask = DefaultRaycastLayers, QueryTriggerInteraction q = QueryTriggerInteraction.UseGlobal)
-		{ return SphereCast(new Ray(origin, direction), radius, out hitInfo, maxDistance, layerMask, q); }
-		public static bool SphereCast(Ray ray, float radius, out RaycastHit hitInfo, float maxDistance = float.PositiveInfinity, int layerMask = DefaultRaycastLayers, QueryTriggerInteraction q = QueryTriggerInteraction.UseGlobal)
-		{
-			hitInfo = new RaycastHit(); float best = float.MaxValue; bool any = false;
-			foreach (var c in Colliders(layerMask, q))
-			{
-				var b = c.bounds; b.Expand(2f * radius); float d;
-				if (b.Contains(ray.origin) || !b.IntersectRay(ray, out d) || d > maxDistance || d >= best) continue;
-				best = d; any = true;
-				var p = ray.GetPoint(d);
-				hitInfo = new RaycastHit { point = c.bounds.ClosestPoint(p), normal = (p - c.bounds.ClosestPoint(p)).normalized, distance = d, collider = c };
-			}
-			return any;
-		}
 
 		public static Collider[] OverlapSphere(Vector3 position, float radius, int layerMask = AllLayers, QueryTriggerInteraction q = QueryTriggerInteraction.UseGlobal)
 		{
@@ -240,9 +194,5 @@ namespace UnityEngine
 			foreach (var c in Colliders(layerMask, q)) if (c.bounds.SqrDistance(position) <= radius * radius) res.Add(c);
 			return res.ToArray();
 		}
-		public static bool CheckSphere(Vector3 position, float radius, int layerMask = DefaultRaycastLayers, QueryTriggerInteraction q = QueryTriggerInteraction.UseGlobal)
-		{ return OverlapSphere(position, radius, layerMask, q).Length > 0; }
-		public static void IgnoreCollision(Collider a, Collider b, bool ignore = true) { }
-		public static void IgnoreLayerCollision(int a, int b, bool ignore = true) { }
 	}
 }

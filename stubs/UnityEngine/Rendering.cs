@@ -57,6 +57,7 @@ namespace UnityEngine
 	public class Light : Behaviour
 	{
 		public LightType type = LightType.Point;
+		public Color color = Color.white;
 		public float intensity = 1f, range = 10f, shadowBias = 0.05f;
 		public LightShadows shadows;
 	}

@@ -51,43 +51,17 @@ namespace UnityEngine
 			return o;
 		}
 		public static T Load<T>(string path) where T : Object { return Load(path, typeof(T)) as T; }
-		public static ResourceRequest LoadAsync(string path) { return LoadAsync(path, typeof(Object)); }
-		public static ResourceRequest LoadAsync(string path, Type type) { var r = new ResourceRequest { asset = Load(path, type) }; r.Finish(); return r; }
-		public static ResourceRequest LoadAsync<T>(string path) where T : Object { return LoadAsync(path, typeof(T)); }
 
-		/// <summary>Missing art is blank: a new instance, or an inactive holder object for a prefab.</summary>
+		/// <summary>Missing art is blank: a new instance of an asset type; a prefab (GameObject or component) that is not there is null.</summary>
 		static Object Blank(Type type, string name)
 		{
-			if (type.IsAbstract) return null;
-			if (type == typeof(GameObject) || typeof(Component).IsAssignableFrom(type))
-			{
-				var g = new GameObject(name);
-				UnityPlayer.KeepOnLoad(g);
-				g.SetActive(false); g.isAsset = true;
-				if (type == typeof(GameObject)) return g;
-				return type == typeof(Transform) ? g.transform : g.AddComponent(type);
-			}
+			if (type.IsAbstract || type == typeof(GameObject) || typeof(Component).IsAssignableFrom(type)) return null;
 			try { var o = (Object)Activator.CreateInstance(type, true); o.name = name; return o; } catch { return null; }
 		}
 
-		public static Object[] LoadAll(string path) { return LoadAll(path, typeof(Object)); }
-		public static Object[] LoadAll(string path, Type type)
-		{
-			var res = new List<Object>();
-			var dir = Path.Combine(Root, path);
-			if (Directory.Exists(dir) && type.IsAssignableFrom(typeof(TextAsset)))
-				foreach (var f in Directory.GetFiles(dir))
-					if (Array.IndexOf(textExt, Path.GetExtension(f).ToLowerInvariant()) >= 0) res.Add(Load(Path.Combine(path, Path.GetFileNameWithoutExtension(f)), type));
-			var a = Array.CreateInstance(type, res.Count);
-			for (int i = 0; i < a.Length; i++) a.SetValue(res[i], i);
-			return (Object[])a;
-		}
-		public static T[] LoadAll<T>(string path) where T : Object { return (T[])LoadAll(path, typeof(T)); }
 		public static AsyncOperation UnloadUnusedAssets() { var op = new AsyncOperation(); op.Finish(); return op; }
-		public static void UnloadAsset(Object assetToUnload) { }
 		public static Object[] FindObjectsOfTypeAll(Type type) { return Object.FindObjectsOfTypeAll(type); }
 		public static T[] FindObjectsOfTypeAll<T>() where T : Object { return (T[])Object.FindObjectsOfTypeAll(typeof(T)); }
 	}
 
-	public class ResourceRequest : AsyncOperation { public Object asset { get; internal set; } }
 }

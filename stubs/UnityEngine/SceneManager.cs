@@ -14,11 +14,8 @@ namespace UnityEngine.SceneManagement
 		UnityPlayer.SceneData Data { get { int h = handle; return UnityPlayer.scenes.Find(s => s.Handle == h); } }
 		public int handle_ { get { return handle; } }
 		public string name { get { var d = Data; return d != null ? d.Name : null; } }
-		public string path { get { return name != null ? "Assets/Scenes/" + name + ".unity" : ""; } }
-		public int buildIndex { get { return handle == 1 ? 0 : -1; } }
 		public bool isLoaded { get { var d = Data; return d != null && d.Loaded; } }
 		public bool IsValid() { return Data != null; }
-		public int rootCount { get { return UnityPlayer.Roots(handle).Count; } }
 		public GameObject[] GetRootGameObjects() { return UnityPlayer.Roots(handle).ToArray(); }
 		public static bool operator ==(Scene a, Scene b) { return a.handle == b.handle; }
 		public static bool operator !=(Scene a, Scene b) { return a.handle != b.handle; }
@@ -30,20 +27,14 @@ namespace UnityEngine.SceneManagement
 	public static class SceneManager
 	{
 		public static event Action<Scene, LoadSceneMode> sceneLoaded;
-		public static event Action<Scene> sceneUnloaded;
-		public static event Action<Scene, Scene> activeSceneChanged;
-		internal static void ClearEvents() { sceneLoaded = null; sceneUnloaded = null; activeSceneChanged = null; }
+		internal static void ClearEvents() { sceneLoaded = null; }
 		internal static void RaiseLoaded(Scene s, LoadSceneMode m) { if (sceneLoaded != null) sceneLoaded(s, m); }
-		internal static void RaiseUnloaded(Scene s) { if (sceneUnloaded != null) sceneUnloaded(s); }
 
-		public static int sceneCount { get { return UnityPlayer.scenes.FindAll(s => s.Handle != UnityPlayer.KeepScene).Count; } }
 		public static Scene GetActiveScene() { return new Scene(UnityPlayer.activeScene); }
 		public static bool SetActiveScene(Scene scene)
 		{
 			if (!scene.isLoaded) { Debug.LogError("SceneManager.SetActiveScene failed; scene is not loaded and therefore cannot be set active"); return false; }
-			var old = GetActiveScene();
 			UnityPlayer.activeScene = scene.handle_;
-			if (activeSceneChanged != null) activeSceneChanged(old, scene);
 			return true;
 		}
 		public static Scene GetSceneByName(string name)
@@ -51,7 +42,6 @@ namespace UnityEngine.SceneManagement
 			var d = UnityPlayer.scenes.Find(s => s.Name == name && s.Handle != UnityPlayer.KeepScene);
 			return new Scene(d != null ? d.Handle : 0);
 		}
-		public static Scene GetSceneAt(int index) { var l = UnityPlayer.scenes.FindAll(s => s.Handle != UnityPlayer.KeepScene); return new Scene(l[index].Handle); }
 
 		/// <summary>Loads on the next frame, as Unity does.</summary>
 		public static void LoadScene(string sceneName) { LoadScene(sceneName, LoadSceneMode.Single); }
@@ -78,7 +68,5 @@ namespace UnityEngine.SceneManagement
 			UnityPlayer.QueueSceneOp(() => { UnityPlayer.UnloadSceneNow(scene.handle_); op.Finish(); });
 			return op;
 		}
-		[Obsolete] public static bool UnloadScene(string sceneName) { var s = GetSceneByName(sceneName); if (!s.IsValid()) return false; UnityPlayer.UnloadSceneNow(s.handle_); return true; }
-		public static void MoveGameObjectToScene(GameObject go, Scene scene) { UnityPlayer.MoveToScene(go, scene.handle_); }
 	}
 }

@@ -42,8 +42,6 @@ namespace UnityEngine
 		public Vector3 forward { get { return rotation * Vector3.forward; } set { rotation = Quaternion.LookRotation(value); } }
 		public Vector3 right { get { return rotation * Vector3.right; } set { rotation = Quaternion.FromToRotation(Vector3.right, value); } }
 		public Vector3 up { get { return rotation * Vector3.up; } set { rotation = Quaternion.FromToRotation(Vector3.up, value); } }
-		public Matrix4x4 localToWorldMatrix { get { return Matrix4x4.TRS(position, rotation, lossyScale); } }
-		public Matrix4x4 worldToLocalMatrix { get { return localToWorldMatrix.inverse; } }
 
 		public Transform parent { get { return par; } set { SetParent(value, true); } }
 		public Transform root { get { var t = this; while (t.par != null) t = t.par; return t; } }
@@ -97,7 +95,6 @@ namespace UnityEngine
 			}
 			return t;
 		}
-		public Transform FindChild(string n) { return Find(n); }
 
 		public Vector3 TransformPoint(Vector3 p) { var v = lp + lr * Vector3.Scale(ls, p); return par == null ? v : par.TransformPoint(v); }
 		public Vector3 TransformPoint(float x, float y, float z) { return TransformPoint(new Vector3(x, y, z)); }
@@ -111,14 +108,11 @@ namespace UnityEngine
 		public Vector3 TransformDirection(Vector3 d) { return rotation * d; }
 		public Vector3 TransformDirection(float x, float y, float z) { return rotation * new Vector3(x, y, z); }
 		public Vector3 InverseTransformDirection(Vector3 d) { return Quaternion.Inverse(rotation) * d; }
-		public Vector3 TransformVector(Vector3 v) { return TransformPoint(v) - TransformPoint(Vector3.zero); }
-		public Vector3 InverseTransformVector(Vector3 v) { return InverseTransformPoint(v) - InverseTransformPoint(Vector3.zero); }
 
 		public void Translate(Vector3 translation) { Translate(translation, Space.Self); }
 		public void Translate(Vector3 translation, Space relativeTo) { position += relativeTo == Space.World ? translation : TransformDirection(translation); }
 		public void Translate(float x, float y, float z) { Translate(new Vector3(x, y, z), Space.Self); }
 		public void Translate(float x, float y, float z, Space relativeTo) { Translate(new Vector3(x, y, z), relativeTo); }
-		public void Translate(Vector3 translation, Transform relativeTo) { position += relativeTo != null ? relativeTo.TransformDirection(translation) : translation; }
 
 		public void Rotate(Vector3 eulers) { Rotate(eulers, Space.Self); }
 		public void Rotate(Vector3 eulers, Space relativeTo)
@@ -154,16 +148,10 @@ namespace UnityEngine
 
 	public class RectTransform : Transform
 	{
-		public enum Edge { Left, Right, Top, Bottom }
 		public enum Axis { Horizontal, Vertical }
 		public Vector2 anchorMin = new Vector2(0.5f, 0.5f), anchorMax = new Vector2(0.5f, 0.5f), pivot = new Vector2(0.5f, 0.5f);
 		public Vector2 anchoredPosition, sizeDelta = new Vector2(100f, 100f);
 
-		public Vector3 anchoredPosition3D
-		{
-			get { return new Vector3(anchoredPosition.x, anchoredPosition.y, localPosition.z); }
-			set { anchoredPosition = value; var p = localPosition; p.z = value.z; localPosition = p; }
-		}
 		public Rect rect { get { return new Rect(-pivot.x * sizeDelta.x, -pivot.y * sizeDelta.y, sizeDelta.x, sizeDelta.y); } }
 		public Vector2 offsetMin
 		{
@@ -176,24 +164,5 @@ namespace UnityEngine
 			set { var d = value - offsetMax; sizeDelta += d; anchoredPosition += Vector2.Scale(d, pivot); }
 		}
 		public void SetSizeWithCurrentAnchors(Axis axis, float size) { if (axis == Axis.Horizontal) sizeDelta = new Vector2(size, sizeDelta.y); else sizeDelta = new Vector2(sizeDelta.x, size); }
-		public void SetInsetAndSizeFromParentEdge(Edge edge, float inset, float size)
-		{
-			if (edge == Edge.Left || edge == Edge.Right) SetSizeWithCurrentAnchors(Axis.Horizontal, size);
-			else SetSizeWithCurrentAnchors(Axis.Vertical, size);
-		}
-		public void GetWorldCorners(Vector3[] fourCornersArray)
-		{
-			var r = rect;
-			fourCornersArray[0] = TransformPoint(new Vector3(r.xMin, r.yMin));
-			fourCornersArray[1] = TransformPoint(new Vector3(r.xMin, r.yMax));
-			fourCornersArray[2] = TransformPoint(new Vector3(r.xMax, r.yMax));
-			fourCornersArray[3] = TransformPoint(new Vector3(r.xMax, r.yMin));
-		}
-		public void GetLocalCorners(Vector3[] fourCornersArray)
-		{
-			var r = rect;
-			fourCornersArray[0] = new Vector3(r.xMin, r.yMin); fourCornersArray[1] = new Vector3(r.xMin, r.yMax);
-			fourCornersArray[2] = new Vector3(r.xMax, r.yMax); fourCornersArray[3] = new Vector3(r.xMax, r.yMin);
-		}
 	}
 }

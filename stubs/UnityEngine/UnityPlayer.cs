@@ -99,8 +99,7 @@ namespace UnityEngine
 			int handle = loadingScene;
 			try { build(); } catch (Exception e) { LogException(e); }
 			EndScene();
-			if (!additive) activeScene = handle;
-			Time.SceneLoaded();
+			if (!additive) { activeScene = handle; Time.SceneLoaded(); }
 			SceneManager.RaiseLoaded(new Scene(handle), additive ? LoadSceneMode.Additive : LoadSceneMode.Single);
 		}
 		internal static void UnloadSceneNow(int handle)
@@ -110,7 +109,6 @@ namespace UnityEngine
 			foreach (var g in AllObjects()) if (g.sceneHandle == handle && g.transform.parent == null) DestroyNow(g);
 			scenes.Remove(s);
 			if (activeScene == handle) activeScene = 1;
-			SceneManager.RaiseUnloaded(new Scene(handle));
 		}
 		internal static List<GameObject> Roots(int handle) { return AllObjects().FindAll(g => g.sceneHandle == handle && g.transform.parent == null && !g.isAsset); }
 

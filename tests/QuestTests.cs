@@ -1,0 +1,200 @@
+using UnityEngine;
+using Xunit;
+
+// Events, quests, the quest board and the tutorial (J3, J21, J22, start of J18).
+public class QuestTests
+{
+	const string Board = "Canvas/UI/Conf/Qwest", Win = "Canvas/EventResult";
+
+	static NewEvent Ev(string id) { return Events.Singletone.NewEventsList.Find(e => e.ID == id); }
+
+	static bool WinShown() { return M_Event_ResultWin.singletone.MySelf.activeSelf; }
+
+	// A new game (no tutorial, low difficulty), left from the map to the sea, then into Town_0
+	// (faction 0) the way its TownDetector enters it.
+	static void InTown(string town = "Town_0")
+	{
+		Game.Start();
+		Game.Run("call H_core H_Menu MM_Play", "frames 5", "call Canvas/Message H_Message Act_Btn_2", "frames 5",
+			"call Canvas/Message H_Message Act_Btn_2", "frames 120", "call Canvas/UI NEW_UI_aditional Ship_Map_TimeGoStop", "frames 120");
+		Enter(town);
+	}
+
+	static void Enter(string town)
+	{
+		TownDetector.SysEnterTown(Ev(town), 0);
+		Game.Run("frames 5");
+	}
+
+	static void TakeQuest(int n)
+	{
+		Game.Run("call " + Board + " QWEST_window CallWindow", "frames 2", "call " + Board + " QWEST_window Run_QWEST " + n, "frames 2");
+	}
+
+	// J22: the board shows the faction's reputation and quests; a quest starts with its offer.
+	[Fact]
+	public void QuestBoardShowsQuestsAndStartsOne()
+	{
+		InTown();
+		Game.Run("call " + Board + " QWEST_window CallWindow", "frames 2");
+		string screen = Game.Screen();
+		Assert.Contains("Royal Navy: Courier run", screen);
+		Assert.Contains("Quest0/State: Available", screen);
+		Game.Run("call " + Board + " QWEST_window Run_QWEST 0", "frames 2");
+		Assert.Equal(1, Ev("Frac_0_1").ENABLE.Get());
+		screen = Game.Screen();
+		Assert.Contains("Carry the sealed letters", screen);
+		Assert.Contains("EventWin/Decline/Text", screen);
+	}
+
+	// J22: a faction service acts on the ship (repair to 70%).
+	[Fact]
+	public void QuestBoardRepairService()
+	{
+		InTown();
+		Ship me = T_Core.MyShip;
+		me.case_HP.Set(me.Max_HP_case.Get() / 10);
+		Game.Run("call " + Board + " QWEST_window CallWindow", "frames 2", "call " + Board + " QWEST_window CALL_SPEC 0", "frames 2");
+		Assert.True(me.case_HP.Get() >= me.Max_HP_case.Get() * 7 / 10);
+	}
+
+	// J21: declining resets the event; accepting gives the offer's reward and moves it on; arriving
+	// opens the next text, whose choice keeps Accept off until a reward is picked, and only the pick is given.
+	[Fact]
+	public void EventTextRewardsAcceptDeclineAndChoice()
+	{
+		InTown();
+		NewEvent q = Ev("Frac_0_1");
+		TakeQuest(0);
+		Game.Run("call " + Win + " M_Event_ResultWin DeclineBtnAct", "frames 2");
+		Assert.Equal(0, q.ENABLE.Get());
+		Assert.False(WinShown());
+
+		int money = ConfigPanel.Piastr.Get();
+		TakeQuest(0);
+		Assert.Contains("+200", Game.Screen());
+		Game.Run("call " + Win + " M_Event_ResultWin AcceptBtnAct", "frames 2");
+		Assert.Equal(money + 200, ConfigPanel.Piastr.Get());
+		Assert.Equal((int)CommandTypes.GoToEvent, q.SCR[q.EXE.Get()].cmd);
+
+		Enter("Town_1");
+		Game.Run("frames 40");
+		Assert.True(WinShown());
+		Assert.Contains("choose_trophy", Game.Screen().Replace("Choose your reward:", "choose_trophy"));
+		Assert.False(M_Event_ResultWin.singletone.Accept.interactable);
+		int astra = ConfigPanel.GetTowarCountUNIVERSAL(44);
+		money = ConfigPanel.Piastr.Get();
+		Game.Run("call " + Win + " M_Event_ResultWin SelectTrophyAct 1", "frames 2");
+		Assert.True(M_Event_ResultWin.singletone.Accept.interactable);
+		Game.Run("call " + Win + " M_Event_ResultWin AcceptBtnAct", "frames 2");
+		Assert.Equal(astra + 3, ConfigPanel.GetTowarCountUNIVERSAL(44));
+		Assert.Equal(money, ConfigPanel.Piastr.Get());
+		Assert.Equal(0, q.ENABLE.Get());
+		Assert.Equal(1, Ev("Frac_0_1_culldown").ENABLE.Get());
+		Assert.Equal(3, Ev("Frac_0_1_culldown").DaysTo_Block.Get());
+		Assert.Equal(30, Fractions.Frac2Player[0].Get());
+	}
+
+	// J3: the tutorial starts on its own saves, its steps advance with Accept and the player's
+	// actions, and skipping asks, then ends it.
+	[Fact]
+	public void TutorialStepsAdvanceAndSkipEndsIt()
+	{
+		Game.Start();
+		Game.Run("call H_core H_Menu MM_PlayTutorial", "frames 120");
+		Assert.True(TUT.TUT_enabled);
+		Assert.Contains("Welcome aboard", Game.Screen());
+		Game.Run("call " + Win + " M_Event_ResultWin AcceptBtnAct", "frames 5");
+		Assert.Equal(2, TUT.proc);
+		Game.Run("call Canvas/UI NEW_UI_aditional Ship_Map_TimeGoStop", "frames 120");
+		Assert.Equal(3, TUT.proc);
+		Assert.Contains("Raise the", Game.Screen());
+		Game.Run("call " + Win + " M_Event_ResultWin AcceptBtnAct", "frames 5");
+		Assert.True(TUT.Lock_RotationShip);
+		Assert.False(TUT.Lock_ControllParus);
+		Game.Run("call Canvas/UI NEW_UI_aditional OnSkipTutorBtnClick", "frames 2");
+		Assert.Contains("Leave the tutorial?", Game.Screen());
+		Game.Run("call Canvas/Message H_Message Act_Btn_1", "frames 120");
+		Assert.False(TUT.TUT_enabled);
+		Assert.Equal(-1, TUT.proc);
+	}
+
+	// J18 (start): a landing quest's landing point starts the scripted landing when the ship reaches it.
+	[Fact]
+	public void LandingQuestStartsLandingAtItsPoint()
+	{
+		InTown();
+		NewEvent q = Ev("Frac_0_3");
+		TakeQuest(2);
+		Game.Run("call " + Win + " M_Event_ResultWin AcceptBtnAct", "frames 2");
+		Assert.Equal((int)CommandTypes.LandingPoint, q.SCR[q.EXE.Get()].cmd);
+		T_Core.MyShip.transform.position = new Vector3(-112f, T_Core.MyShip.transform.position.y, -80f) - NewGlobalMap.OFFSET;
+		Game.Run("frames 60");
+		Assert.Same(q, Explore.ExploreAnsver);
+		Assert.True(Explore.ExploreMode || Explore.Singletone.LandQwestWin.activeSelf);
+	}
+
+	static void Accept() { Game.Run("call " + Win + " M_Event_ResultWin AcceptBtnAct", "frames 2"); }
+
+	// A quest's sea fight waits on the map's fight bar; taking it leaves the map and spawns the raiders
+	// next to the ship, and beating both opens the victory text.
+	[Fact]
+	public void QuestShipsSpawnFromFightBarAndTheirDefeatMovesTheQuestOn()
+	{
+		InTown();
+		NewEvent q = Ev("Frac_0_2");
+		TakeQuest(1);
+		Accept();
+		Assert.Equal((int)CommandTypes.SpawnShips, q.SCR[q.EXE.Get()].cmd);
+		NewGlobalMap.singletone.ShowMap(true);
+		Game.Run("frames 120");
+		Assert.Equal(1, Events.FightBAR_cnt);
+		Game.Run("call Events Events FightBarAct 0", "frames 200");
+		Assert.False(NewGlobalMap.MapShowed);
+		Ship[] raiders = System.Array.FindAll(Ship.ShipsArray, s => s != null && s.InitedFromHere == q);
+		Assert.Equal(2, raiders.Length);
+		foreach (Ship s in raiders) s.COuntItQuest(true, true, true);
+		Game.Run("frames 5");
+		Assert.Contains("The raiders are beaten", Game.Screen());
+	}
+
+	// Left alone for a day, the fight bar encounter is gone and its quest fails (back on the board).
+	[Fact]
+	public void FightBarTimeoutFailsTheQuest()
+	{
+		InTown();
+		NewEvent q = Ev("Frac_0_2");
+		TakeQuest(1);
+		Accept();
+		NewGlobalMap.singletone.ShowMap(true);
+		Game.Run("frames 120");
+		for (int h = 0; h < 26; h++) NewGlobalMap.DayProcAdd(1f, true);
+		Game.Run("frames 60");
+		Assert.Equal(0, q.ENABLE.Get());
+		Assert.Equal(0, Events.FightBAR_cnt);
+	}
+
+	// A quest in progress and a finished quest's cooldown come back after a restart, and the cooldown
+	// days run out day by day.
+	[Fact]
+	public void QuestStateSurvivesRestartAndCooldownRunsOut()
+	{
+		InTown();
+		TakeQuest(0);
+		Accept();
+		TakeQuest(1);
+		Game.Run("frames 100");	// the game saves at most once a second
+		Accept();
+		Game.Start(keepSaves: true);
+		Assert.Equal(1, Ev("Frac_0_1").ENABLE.Get());
+		Assert.Equal(2, Ev("Frac_0_1").EXE.Get());
+		Assert.Equal(1, Ev("Frac_0_2").ENABLE.Get());
+		NewEvent cd = Ev("Frac_0_1_culldown");
+		cd.ENABLE.Set(1);
+		cd.DaysTo_Block.Set(2);
+		NewGlobalMap.singletone.NextDay();
+		Assert.Equal(1, cd.ENABLE.Get());
+		NewGlobalMap.singletone.NextDay();
+		Assert.Equal(0, cd.ENABLE.Get());
+	}
+}
