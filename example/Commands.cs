@@ -60,6 +60,7 @@ public static class Commands
 			case "call": Call(a); UnityPlayer.Frame(); break;
 			case "set": Set(a); UnityPlayer.Frame(); break;
 			case "get": Get(a); break;
+			case "press": Press(a[1]); UnityPlayer.Frame(); break;
 			case "screen": foreach (var s in UnityPlayer.ScreenLines()) Print(s); break;
 			case "find":
 			{
@@ -129,6 +130,19 @@ public static class Commands
 		try { r = m.Invoke(m.IsStatic ? null : c, values); }
 		catch (TargetInvocationException e) { UnityPlayer.LogException(e.InnerException); return; }
 		if (m.ReturnType != typeof(void)) Print(Show(r));
+	}
+
+	// A click on a UI button (or toggle) the player can reach: active, interactable, no parent CanvasGroup blocking it.
+	static void Press(string path)
+	{
+		var go = UnityPlayer.FindByPath(path, true);
+		var sel = go != null ? go.GetComponent<UnityEngine.UI.Selectable>() : null;
+		if (sel == null) { Print("no button " + path); return; }
+		bool ok = go.activeInHierarchy && sel.isActiveAndEnabled && sel.interactable;
+		foreach (var g in go.GetComponentsInParent<CanvasGroup>(true)) ok &= g.interactable || !g.enabled;
+		if (!ok) { Print(path + ": not interactable"); return; }
+		if (sel is UnityEngine.UI.Button b) b.onClick.Invoke();
+		else if (sel is UnityEngine.UI.Toggle t) t.isOn = !t.isOn;
 	}
 
 	static MemberInfo Member(Component c, string name)

@@ -1,18 +1,19 @@
 using UnityEngine;
 using UnityEngine.UI;
 
-// The multiplayer lobby: H_Network and its PhotonView on "Canvas/UI/Network", with the lobby buttons (each
-// wired to its H_Network handler), the panels it switches, the chat line and input, the quick phrases
+// The multiplayer lobby: H_Network and its PhotonView on "Network" (outside the HUD, so hiding the HUD
+// keeps the connection running), and under "Canvas/UI/Network" the lobby buttons (each wired to its
+// H_Network handler), the panels it switches, the chat line and input, the quick phrases
 // (NEW_UI_aditional.UI_chat_list) and the other-ship map marker it clones (notes, network section 5).
 public static partial class SceneBuilder
 {
-	public const string NetPath = HudPath + "/Network";
+	public const string NetPath = "Network", NetUiPath = HudPath + "/Network";
 
 	static partial void BuildNetwork()
 	{
-		string p = NetPath, l = p + "/List";
-		Comp<PhotonView>(p);
-		H_Network net = Comp<H_Network>(p);
+		string p = NetUiPath, l = p + "/List";
+		Comp<PhotonView>(NetPath);
+		H_Network net = Comp<H_Network>(NetPath);
 		net.GameVersion = "1.0";
 		net.Room_Players_Max = 11;
 		net.Room_Players_MaxTournament = 11;
@@ -89,7 +90,7 @@ public static partial class SceneBuilder
 		NEW_UI_aditional ui = Object.FindObjectOfType<NEW_UI_aditional>();
 		if (ui == null) return;
 		H_Network net = Comp<H_Network>(NetPath);
-		string c = NetPath + "/Phrases";
+		string c = NetUiPath + "/Phrases";
 		ui.UI_chat_list = Comp<RectTransform>(c);
 		string[] phrases = { "Hello!", "Follow me!", "Help!", "Thanks!", "Attack!", "Bye!" };
 		for (int i = 0; i < phrases.Length; i++)

@@ -86,16 +86,20 @@ public static partial class SceneBuilder
 		}
 		// One service group per faction (faction 1 offers none); the deposit group also withdraws.
 		int[] service = { 0, -1, 1, 2, 3, 5, 6, 7, 8 };
+		string[] label = { "repair", "", "training", "recharge", "promotion", "deposit", "ammo", "reputation", "healing" };
 		qw.Fraction_spec_button = new GameObject[9];
 		for (int f = 0; f < 9; f++)
 		{
 			string g = b + "/Spec" + f;
 			qw.Fraction_spec_button[f] = Hidden(g);
 			int func = service[f];
-			if (func >= 0) UIButton(g + "/Btn", "spec" + func, () => qw.CALL_SPEC(func));
-			if (func == 5) UIButton(g + "/Btn2", "spec55", () => qw.CALL_SPEC(55));
+			if (func >= 0) UIButton(g + "/Btn", label[f], () => qw.CALL_SPEC(func));
+			if (func == 5) UIButton(g + "/Btn2", "withdraw", () => qw.CALL_SPEC(55));
 		}
 		res.callit = qw;
+		// The town panel's quest board button and the tutorial panel's skip button.
+		UIButton(HudPath + "/Town/Quests", "quests", qw.CallWindow);
+		UIButton(HudPath + "/NewTutorial/Skip", "skip_tutorial", () => Comp<NEW_UI_aditional>(HudPath).OnSkipTutorBtnClick());
 
 		// The tutorial: its highlight frame (Image, child 0 Image) and the hint row prefab
 		// (LayoutElement, child 0 Image, child 1 Text), kept under an inactive holder.

@@ -170,7 +170,7 @@ public static partial class SceneBuilder
 		s.BoardingSizer.localPosition = new Vector3(-0.3f, 0f, 0f);
 		s.boardingCollider = Comp<PolygonCollider>(p + "/Deck");
 		s.FirstPersonCampos = Obj(p + "/FirstPersonCampos").transform;
-		s.FirstPersonCampos.localPosition = new Vector3(0f, 0.3f, 0.5f);
+		s.FirstPersonCampos.localPosition = new Vector3(0f, 0.04f, 0.5f);
 		s.Wheel = Obj(p + "/FirstPersonCampos/Wheel").transform;
 		s.MapFP = Obj(p + "/FirstPersonCampos/MapFP");
 		s.MapPointFP = Obj(p + "/FirstPersonCampos/MapFP/Point");

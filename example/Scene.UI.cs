@@ -150,6 +150,9 @@ public static partial class SceneBuilder
 		Comp<GamepadAddon>("H_core");
 
 		BuildCameras();
+		// The sky dome keeps itself centred on the current camera.
+		Comp<MeshRenderer>("SkyBox");
+		Comp<SkyBoxAlign>("SkyBox");
 		BuildMessage();
 		BuildHud();
 		BuildSkills();
@@ -186,6 +189,8 @@ public static partial class SceneBuilder
 		s.WheelInGame = Obj(HudPath + "/Wheel");
 		s.Wheel.onValueChanged.AddListener(on => s.WheelInGame.SetActive(on));
 		UIButton(w + "/Close", "Close", () => s.SettingsWindow.SetActive(false));
+		// The menu's settings button opens the window.
+		UIButton("Canvas/Menu/Settings", "settings", () => s.SettingsWindow.SetActive(true));
 	}
 
 	static void BuildInput()
@@ -197,7 +202,9 @@ public static partial class SceneBuilder
 		for (int i = 0; i < inp.Gamepad_Title.Length; i++)
 		{
 			int slot = i;
-			inp.Gamepad_Title[i] = UIButton(g + "/Slot" + i, "", () => inp.Gamepad_ListenSet(slot)).transform.GetChild(0).GetComponent<Text>();
+			Button b = UIButton(g + "/Slot" + i, "", () => inp.Gamepad_ListenSet(slot));
+			b.transform.localPosition = new Vector3(-300f + 200f * (i % 4), 200f - 50f * (i / 4), 0f);
+			inp.Gamepad_Title[i] = b.transform.GetChild(0).GetComponent<Text>();
 		}
 		inp.UseGamepad = UIToggle(g + "/UseGamepad", false);
 		inp.UseGamepad.onValueChanged.AddListener(on => inp.GamepadEnaTogg());
@@ -292,6 +299,7 @@ public static partial class SceneBuilder
 			UIButton(MessagePath + "/Buttons/Btn1", "", msg.Act_Btn_1),
 			UIButton(MessagePath + "/Buttons/Btn2", "", msg.Act_Btn_2),
 			UIButton(MessagePath + "/Buttons/Btn3", "", msg.Act_Btn_3) };
+		for (int i = 0; i < 3; i++) msg.Btns[i].transform.localPosition = new Vector3(-200f + 200f * i, -120f, 0f);
 	}
 
 	static void BuildHud()
@@ -382,7 +390,7 @@ public static partial class SceneBuilder
 		{
 			int n = i;
 			string b = p + "/Book/Skill" + i;
-			UIButton(b, "skill" + i, () => sk.SelectSkill(n));
+			UIButton(b, ((SkillTypes)i).ToString(), () => sk.SelectSkill(n));
 			sk.ButtonsPos[i] = Comp<RectTransform>(b);
 			sk.ButtonsPos[i].localPosition = new Vector3(-250f + 100f * (i % 6), i < 6 ? 60f : -60f, 0f);
 			sk.ButtonsLOCK[i] = Hidden(b + "/Lock");

@@ -222,10 +222,12 @@ public class Events : MonoBehaviour
 				case (int)CommandTypes.Fort:
 					return;
 				case (int)CommandTypes.ShowText:
-					if (E.Answer_FORVARD)
+					// Only the answer of this text's own window moves past it; any other is stale.
+					bool answered = E.Answer_FORVARD && ShowText_Event == E && ShowText_EXE == n;
+					E.Answer_FORVARD = false;
+					if (answered)
 					{
-						E.Answer_FORVARD = false;
-						if (ShowText_Event == E && ShowText_EXE == n) GiveRewards(E, n);
+						GiveRewards(E, n);
 						n++;
 						while (n < E.SCR.Count && (E.SCR[n].cmd == (int)CommandTypes.Reward || E.SCR[n].cmd == (int)CommandTypes.TextExtension)) n++;
 						Next(E, n);

@@ -5,7 +5,9 @@ using UnityEngine.UI;
 /// <summary>
 /// The full-screen black fade. Its object is active only while a fade runs: CallBlackScreen fades
 /// to black, runs the action at full black, then fades back and hides. ShowingPeek is true while it
-/// fades back, when the screen behind can be seen again. Runs in real time (the game may be paused).
+/// fades back, when the screen behind can be seen again. A call while the screen darkens is dropped
+/// (the same fade is already on its way); an action run at full black may ask for more, which run
+/// before the fade back. Runs in real time (the game may be paused).
 /// </summary>
 public class H_blackScreen : MonoBehaviour
 {
@@ -15,6 +17,7 @@ public class H_blackScreen : MonoBehaviour
 	public float FadeSeconds = 0.3f;
 
 	H_Core.H_delegate pending;
+	bool runningActions;
 
 	void Awake()
 	{
@@ -31,8 +34,7 @@ public class H_blackScreen : MonoBehaviour
 		}
 		if (singletone.gameObject.activeSelf && !ShowingPeek)
 		{
-			// A fade already runs: the new action joins it at full black.
-			singletone.pending += atBlack;
+			if (singletone.runningActions) singletone.pending += atBlack;
 			return;
 		}
 		singletone.StopAllCoroutines();
@@ -61,11 +63,19 @@ public class H_blackScreen : MonoBehaviour
 		}
 		SetAlpha(1f);
 		yield return null;
-		while (pending != null)
+		runningActions = true;
+		try
 		{
-			H_Core.H_delegate run = pending;
-			pending = null;
-			run();
+			while (pending != null)
+			{
+				H_Core.H_delegate run = pending;
+				pending = null;
+				run();
+			}
+		}
+		finally
+		{
+			runningActions = false;
 		}
 		yield return null;
 		ShowingPeek = true;

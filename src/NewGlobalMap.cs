@@ -764,10 +764,9 @@ if(QwestList.gameObject.activeSelf==false || (LastCursorVec3 - VEC3).sqrMagnitud
                         WayPoints[lastPointWrite].sprite = NewPointWay;
                 }
 
-                // Manual mode appends one point per call, so right after the add MyWay.Count - 1
-                // equals lastPointWrite and the course ends. Path mode walks Drag_free up to its
-                // last index.
-                if ((!isManualPoint && lastPointWrite < Drag_free.Count-1) || (isManualPoint && lastPointWrite < MyWay.Count - 1)) lastPointWrite++;
+                // Manual mode moves lastPointWrite on to the next free slot after each point. Path
+                // mode walks Drag_free up to its last index.
+                if ((!isManualPoint && lastPointWrite < Drag_free.Count-1) || (isManualPoint && lastPointWrite < MyWay.Count)) lastPointWrite++;
                 else
                 {
                     DraggingFlag = false;
@@ -802,8 +801,8 @@ if(QwestList.gameObject.activeSelf==false || (LastCursorVec3 - VEC3).sqrMagnitud
 
 
 
-        // In manual mode SwimTo trails lastPointWrite by one, so the point just written is not
-        // sailed to until a later one exists. Path mode may sail to the last written point.
+        // In manual mode lastPointWrite is the next free slot, so the last point written is
+        // lastPointWrite - 1. Path mode may sail to the last written point.
         if (MyWay.Count > 0)
             if (SwimTo <= (isManualPoint ? lastPointWrite - 1 : lastPointWrite))
                 if (DraggingFlag == false)if (!wasBreakWhileDrag)

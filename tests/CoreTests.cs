@@ -1,7 +1,6 @@
 using System.IO;
 using Assets.GameClients;
 using UnityEngine;
-using UnityEngine.UI;
 using Xunit;
 
 // Core game state: start, new game, pause menu, save and load, slow motion (J1, J2, J4, J5, J6).
@@ -11,12 +10,7 @@ public class CoreTests
 
 	static int Piastr { get { return ConfigPanel.Piastr.Get(); } }
 
-	// A click on a UI button: its wired actions, then a frame.
-	static void Press(string path)
-	{
-		UnityPlayer.FindByPath(path, true).GetComponent<Button>().onClick.Invoke();
-		Game.Run("frames 1");
-	}
+	static void Press(string path) { Game.Run("press " + path); }
 
 	// A new game from the main menu's Play button: no tutorial, the given difficulty button (1 high, 2 low, 3 mid).
 	static void NewGame(int difficultyButton = 3)

@@ -4,7 +4,7 @@ using Xunit;
 // Events, quests, the quest board and the tutorial (J3, J21, J22, start of J18).
 public class QuestTests
 {
-	const string Board = "Canvas/UI/Conf/Qwest", Win = "Canvas/EventResult";
+	const string Board = "Canvas/UI/Conf/Qwest", Win = "Canvas/EventWin", Msg = "Canvas/Message/MsgWin/Buttons/";
 
 	static NewEvent Ev(string id) { return Events.Singletone.NewEventsList.Find(e => e.ID == id); }
 
@@ -15,8 +15,8 @@ public class QuestTests
 	static void InTown(string town = "Town_0")
 	{
 		Game.Start();
-		Game.Run("call H_core H_Menu MM_Play", "frames 5", "call Canvas/Message H_Message Act_Btn_2", "frames 5",
-			"call Canvas/Message H_Message Act_Btn_2", "frames 120", "call Canvas/UI NEW_UI_aditional Ship_Map_TimeGoStop", "frames 120");
+		Game.Run("press Canvas/Menu/Play", "frames 5", "press " + Msg + "Btn2", "frames 5", "press " + Msg + "Btn2", "frames 120",
+			"press Canvas/UI/Map/ToSea", "frames 120");
 		Enter(town);
 	}
 
@@ -28,7 +28,7 @@ public class QuestTests
 
 	static void TakeQuest(int n)
 	{
-		Game.Run("call " + Board + " QWEST_window CallWindow", "frames 2", "call " + Board + " QWEST_window Run_QWEST " + n, "frames 2");
+		Game.Run("press Canvas/UI/Town/Quests", "frames 2", "press " + Board + "/Quest" + n, "frames 2");
 	}
 
 	// J22: the board shows the faction's reputation and quests; a quest starts with its offer.
@@ -36,11 +36,13 @@ public class QuestTests
 	public void QuestBoardShowsQuestsAndStartsOne()
 	{
 		InTown();
-		Game.Run("call " + Board + " QWEST_window CallWindow", "frames 2");
+		// The starter quest save was read line for line: the towns keep their price percent.
+		Assert.Equal(110, Ev("Town_1").SCR[0].param_int_save.Get());
+		Game.Run("press Canvas/UI/Town/Quests", "frames 2");
 		string screen = Game.Screen();
 		Assert.Contains("Royal Navy: Courier run", screen);
 		Assert.Contains("Quest0/State: Available", screen);
-		Game.Run("call " + Board + " QWEST_window Run_QWEST 0", "frames 2");
+		Game.Run("press " + Board + "/Quest0", "frames 2");
 		Assert.Equal(1, Ev("Frac_0_1").ENABLE.Get());
 		screen = Game.Screen();
 		Assert.Contains("Carry the sealed letters", screen);
@@ -54,7 +56,7 @@ public class QuestTests
 		InTown();
 		Ship me = T_Core.MyShip;
 		me.case_HP.Set(me.Max_HP_case.Get() / 10);
-		Game.Run("call " + Board + " QWEST_window CallWindow", "frames 2", "call " + Board + " QWEST_window CALL_SPEC 0", "frames 2");
+		Game.Run("press Canvas/UI/Town/Quests", "frames 2", "press " + Board + "/Spec0/Btn", "frames 2");
 		Assert.True(me.case_HP.Get() >= me.Max_HP_case.Get() * 7 / 10);
 	}
 
@@ -66,14 +68,14 @@ public class QuestTests
 		InTown();
 		NewEvent q = Ev("Frac_0_1");
 		TakeQuest(0);
-		Game.Run("call " + Win + " M_Event_ResultWin DeclineBtnAct", "frames 2");
+		Game.Run("press " + Win + "/Decline", "frames 2");
 		Assert.Equal(0, q.ENABLE.Get());
 		Assert.False(WinShown());
 
 		int money = ConfigPanel.Piastr.Get();
 		TakeQuest(0);
 		Assert.Contains("+200", Game.Screen());
-		Game.Run("call " + Win + " M_Event_ResultWin AcceptBtnAct", "frames 2");
+		Accept();
 		Assert.Equal(money + 200, ConfigPanel.Piastr.Get());
 		Assert.Equal((int)CommandTypes.GoToEvent, q.SCR[q.EXE.Get()].cmd);
 
@@ -84,9 +86,9 @@ public class QuestTests
 		Assert.False(M_Event_ResultWin.singletone.Accept.interactable);
 		int astra = ConfigPanel.GetTowarCountUNIVERSAL(44);
 		money = ConfigPanel.Piastr.Get();
-		Game.Run("call " + Win + " M_Event_ResultWin SelectTrophyAct 1", "frames 2");
+		Game.Run("press " + Win + "/Rewards/Slot1", "frames 2");
 		Assert.True(M_Event_ResultWin.singletone.Accept.interactable);
-		Game.Run("call " + Win + " M_Event_ResultWin AcceptBtnAct", "frames 2");
+		Accept();
 		Assert.Equal(astra + 3, ConfigPanel.GetTowarCountUNIVERSAL(44));
 		Assert.Equal(money, ConfigPanel.Piastr.Get());
 		Assert.Equal(0, q.ENABLE.Get());
@@ -101,20 +103,22 @@ public class QuestTests
 	public void TutorialStepsAdvanceAndSkipEndsIt()
 	{
 		Game.Start();
-		Game.Run("call H_core H_Menu MM_PlayTutorial", "frames 120");
+		Game.Run("press Canvas/Menu/Tutorial", "frames 120");
 		Assert.True(TUT.TUT_enabled);
 		Assert.Contains("Welcome aboard", Game.Screen());
-		Game.Run("call " + Win + " M_Event_ResultWin AcceptBtnAct", "frames 5");
+		Accept();
 		Assert.Equal(2, TUT.proc);
-		Game.Run("call Canvas/UI NEW_UI_aditional Ship_Map_TimeGoStop", "frames 120");
+		Game.Run("press Canvas/UI/Map/ToSea", "frames 120");
 		Assert.Equal(3, TUT.proc);
 		Assert.Contains("Raise the", Game.Screen());
-		Game.Run("call " + Win + " M_Event_ResultWin AcceptBtnAct", "frames 5");
+		Accept();
 		Assert.True(TUT.Lock_RotationShip);
-		Assert.False(TUT.Lock_ControllParus);
-		Game.Run("call Canvas/UI NEW_UI_aditional OnSkipTutorBtnClick", "frames 2");
+		Game.Run("key W", "frames 30");
+		Assert.Equal(5, TUT.proc);
+		Assert.Contains("Turn the ship", Game.Screen());
+		Game.Run("press Canvas/UI/NewTutorial/Skip", "frames 2");
 		Assert.Contains("Leave the tutorial?", Game.Screen());
-		Game.Run("call Canvas/Message H_Message Act_Btn_1", "frames 120");
+		Game.Run("press " + Msg + "Btn1", "frames 120");
 		Assert.False(TUT.TUT_enabled);
 		Assert.Equal(-1, TUT.proc);
 	}
@@ -126,7 +130,7 @@ public class QuestTests
 		InTown();
 		NewEvent q = Ev("Frac_0_3");
 		TakeQuest(2);
-		Game.Run("call " + Win + " M_Event_ResultWin AcceptBtnAct", "frames 2");
+		Accept();
 		Assert.Equal((int)CommandTypes.LandingPoint, q.SCR[q.EXE.Get()].cmd);
 		T_Core.MyShip.transform.position = new Vector3(-112f, T_Core.MyShip.transform.position.y, -80f) - NewGlobalMap.OFFSET;
 		Game.Run("frames 60");
@@ -134,7 +138,7 @@ public class QuestTests
 		Assert.True(Explore.ExploreMode || Explore.Singletone.LandQwestWin.activeSelf);
 	}
 
-	static void Accept() { Game.Run("call " + Win + " M_Event_ResultWin AcceptBtnAct", "frames 2"); }
+	static void Accept() { Game.Run("press " + Win + "/Accept", "frames 2"); }
 
 	// A quest's sea fight waits on the map's fight bar; taking it leaves the map and spawns the raiders
 	// next to the ship, and beating both opens the victory text.
@@ -149,7 +153,7 @@ public class QuestTests
 		NewGlobalMap.singletone.ShowMap(true);
 		Game.Run("frames 120");
 		Assert.Equal(1, Events.FightBAR_cnt);
-		Game.Run("call Events Events FightBarAct 0", "frames 200");
+		Game.Run("press Canvas/UI/Map/FightBar/Slot0/Icon", "frames 200");
 		Assert.False(NewGlobalMap.MapShowed);
 		Ship[] raiders = System.Array.FindAll(Ship.ShipsArray, s => s != null && s.InitedFromHere == q);
 		Assert.Equal(2, raiders.Length);

@@ -10,12 +10,9 @@ public class SeaTests
 	static Ship AtSea()
 	{
 		Game.Start();
-		H_Menu.singletone.Play_btn.GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
-		Game.Run("call Canvas/Message H_Message Act_Btn_2");
-		Game.Run("call Canvas/Message H_Message Act_Btn_3");
-		Game.Run("frames 100");
-		Game.Run("call Canvas/UI NEW_UI_aditional Ship_Map_TimeGoStop_nodelegat");
-		Game.Run("frames 100");
+		Game.Run("press Canvas/Menu/Play", "press Canvas/Message/MsgWin/Buttons/Btn2", "press Canvas/Message/MsgWin/Buttons/Btn3", "frames 100");
+		Assert.True(NewGlobalMap.MapShowed);
+		Game.Run("press Canvas/UI/Map/ToSea", "frames 100");
 		Assert.False(NewGlobalMap.MapShowed);
 		return T_Core.MyShip;
 	}
@@ -41,10 +38,8 @@ public class SeaTests
 		float heading = me.Ship_RotationCurr360;
 		Game.Run("key W", "frames 1", "key W");
 		Assert.Equal(1f, me.Ship_TargetSpeed);
-		Game.Run("hold D");
-		Game.Run("frames 60");
-		Game.Run("release D");
-		Assert.True(me.Ship_RotationChange > 0f || Mathf.Abs(Mathf.DeltaAngle(heading, me.Ship_RotationCurr360)) > 1f);
+		Game.Run("hold D", "frames 60", "release D");
+		Assert.True(Mathf.DeltaAngle(heading, me.Ship_RotationCurr360) > 5f);
 		Game.Run("frames 100");
 		Assert.True((me.transform.position - start).magnitude > 1f);
 
@@ -89,14 +84,15 @@ public class SeaTests
 		loot.GetComponent<PickUp>().Count = 40;
 		Game.Run("frames 40");
 		Assert.True(loot == null);
-		Assert.True(ConfigPanel.Piastr.Get() >= money + 40);
+		Assert.Equal(money + 50, ConfigPanel.Piastr.Get()); // a quarter more at mid difficulty
 
 		NewControlling nc = NewControlling.singletone;
 		ConfigPanel.AddTovarUNIVERSAL(TowarListLoad.Rum._SysIndex, 10, 0, false, false);
-		nc.Morale.value = 20f;
-		Game.Run("call NewControlling NewControlling DringRum");
-		Game.Run("call Canvas/Message H_Message Act_Btn_1");
-		Assert.True(nc.Morale.value >= 60f);
+		Game.Run("call NewControlling NewControlling ChangeMorale -60 -60 -60", "frames 1");
+		float low = nc.Morale.value;
+		Assert.True(low < 20f);
+		Game.Run("press Canvas/UI/Morale/Drink", "press Canvas/Message/MsgWin/Buttons/Btn1");
+		Assert.Equal(low + 45f, nc.Morale.value);
 	}
 
 	[Fact]

@@ -38,12 +38,6 @@ namespace SimpleFogOfWar
 			Array.Copy(data, cells, Math.Min(data.Length, cells.Length));
 		}
 
-		public bool IsRevealed(Vector3 pos)
-		{
-			int x = Mathf.FloorToInt((pos.x - worldMin.x) / worldSize.x * W), y = Mathf.FloorToInt((pos.z - worldMin.y) / worldSize.y * H);
-			return x >= 0 && y >= 0 && x < W && y < H && cells[y * W + x] > 0;
-		}
-
 		// Reveals every cell whose centre lies within revealRadius of the map position (x, z).
 		public void ExternalUpdate(Vector3 pos)
 		{

@@ -53,7 +53,6 @@ namespace UnityEngine
 		public float GetLayerWeight(int layerIndex) { return L(layerIndex).weight; }
 
 		public void SetTrigger(string name) { pars[name] = true; }
-		public void ResetTrigger(string name) { pars[name] = false; }
 		public void SetBool(string name, bool value) { pars[name] = value; }
 		public bool GetBool(string name) { object v; return pars.TryGetValue(name, out v) && v is bool && (bool)v; }
 		public void SetFloat(string name, float value) { pars[name] = value; }
@@ -72,7 +71,6 @@ namespace UnityEngine
 	{
 		public string playing;
 		public bool isPlaying { get { return playing != null; } }
-		public bool IsPlaying(string name) { return playing == name; }
 		public bool Play(string animation) { playing = animation; return true; }
 		public void Stop() { playing = null; }
 	}

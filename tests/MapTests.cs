@@ -1,0 +1,170 @@
+using System.Globalization;
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+// The world map, the clock and the towns (J10-J12), driven through the start's scene and typed commands.
+public class MapTests
+{
+	static NewGlobalMap Map { get { return NewGlobalMap.singletone; } }
+
+	// A new game (no tutorial, middle difficulty) shows the world map with the ship at its start.
+	static void OpenMap()
+	{
+		Game.Start();
+		Game.Run("call H_core H_Menu MM_Play", "call Canvas/Message H_Message Act_Btn_2", "call Canvas/Message H_Message Act_Btn_3", "frames 60");
+		Assert.True(NewGlobalMap.MapShowed);
+	}
+
+	// The screen point over a map position, through the current (map) camera.
+	static string At(float x, float z)
+	{
+		Vector3 s = H_camera.CurCamera.GetComponent<Camera>().WorldToScreenPoint(new Vector3(x, 0f, z));
+		return s.x.ToString(CultureInfo.InvariantCulture) + " " + s.y.ToString(CultureInfo.InvariantCulture);
+	}
+
+	static Vector3[] Course()
+	{
+		return Map.WayPoints.Where(w => w.gameObject.activeSelf).Select(w => w.transform.position).ToArray();
+	}
+
+	static bool Water(Vector3 p)
+	{
+		return NewGlobalMap.grid[NewGlobalMap.RealWrldToGridX(p.x), NewGlobalMap.RealWrldToGridY(p.z)] == 0;
+	}
+
+	// J10: a tap beyond the long island plans a course around it, the ship sails it while the clock runs, and
+	// leaving the map puts the ship at sea where its marker stands.
+	[Fact]
+	public void TapAcrossLandPlansACourseAroundItAndTheShipSailsIt()
+	{
+		OpenMap();
+		Vector3 start = Map.ShipPointVirtual;
+		float hour = NewGlobalMap.DayProc;
+		Game.Run("click " + At(1f, 0f), "frames 60");
+		Vector3[] course = Course();
+		Assert.True(course.Length > 30);
+		Assert.All(course, p => Assert.True(Water(p)));
+		// The island spans rows 20..50 of columns 84..92: the course passes below or above it.
+		Assert.Contains(course, p => p.z < NewGlobalMap.GridToWrldY(20) || p.z > NewGlobalMap.GridToWrldY(51));
+		Game.Run("frames 1500");
+		Assert.True(NewGlobalMap.SwimTo >= 2);
+		Assert.True((Map.ShipPointVirtual - start).magnitude > 0.05f);
+		Assert.NotEqual(hour, NewGlobalMap.DayProc);
+
+		Game.Run("call Canvas/UI NEW_UI_aditional Ship_Map_TimeGoStop_nodelegat", "frames 60");
+		Assert.False(NewGlobalMap.MapShowed);
+		Vector3 sea = T_Core.MyShip.transform.position + NewGlobalMap.OFFSET;
+		Assert.True((sea / NewGlobalMap.SCALE_COORD - Map.ShipPoint.position).magnitude < 0.01f);
+	}
+
+	// J11: a day passes: buffs run down by the hour, wages accrue, the deposit earns on day 8 and the date moves on.
+	[Fact]
+	public void ADayRunsBuffsDownAccruesWagesAndEarnsTheDeposit()
+	{
+		Game.Start();
+		NewGlobalMap.Day.Set(7);
+		NewGlobalMap.DayProc = 1.5f;
+		ConfigPanel.Deposite.Set(5000);
+		ConfigPanel.TotBufs[0].Set(30);
+		int pay = NewControlling.AccumTeamPay;
+		for (int h = 0; h < 24; h++) Game.Run("call NewGlobalMap NewGlobalMap DayProcAdd 1 true");
+		Assert.Equal(8, NewGlobalMap.Day.Get());
+		Assert.Equal(5100, ConfigPanel.Deposite.Get());
+		Assert.Equal(6, ConfigPanel.TotBufs[0].Get());
+		Assert.True(NewControlling.AccumTeamPay >= pay + Team_managment_new.cnt_summ / 2);
+		Assert.Contains("Date: 8 ", Game.Screen());
+		Assert.Contains("Timer: 1:00", Game.Screen());
+	}
+
+	// J12: the course to a town ends in it; short of standing the entry costs the fee, then the crew asks for its
+	// wages; the town's name shows; sailing off leaves it.
+	[Fact]
+	public void ATownIsReachedEnteredForAFeeAndLeft()
+	{
+		OpenMap();
+		Fractions.Frac2Player[0].Set(AdvCnfg.Frac_town_acces.Get() - 1);
+		NewControlling.AccumTeamPay = 200;
+		Game.Run("click " + At(-0.2f, -0.1f), "frames 5");
+		Assert.Contains(Map.PointsOnMap, p => p.IsTown && p.ClickHighlight.activeSelf);
+		for (int i = 0; i < 40 && NewGlobalMap.MapShowed; i++) Game.Run("frames 100");
+		Assert.False(NewGlobalMap.MapShowed);
+		Game.Run("frames 60");
+		Assert.Contains("cant_enter_town", Game.Screen());
+		Assert.False(Events.InTown);
+		int money = ConfigPanel.Piastr.Get();
+		Game.Run("call Canvas/Message H_Message Act_Btn_1", "frames 5");
+		Assert.Contains("Text: pay", Game.Screen());
+		Game.Run("call Canvas/Message H_Message Act_Btn_1", "frames 5");
+		Assert.True(Events.InTown);
+		Assert.Equal(money - AdvCnfg.PortEnterPrice, ConfigPanel.Piastr.Get());
+		Assert.Contains("Text: ignore", Game.Screen());
+		int wages = NewControlling.AccumTeamPay;
+		Game.Run("call Canvas/Message H_Message Act_Btn_1", "frames 5");
+		Assert.Equal(0, NewControlling.AccumTeamPay);
+		Assert.Equal(money - AdvCnfg.PortEnterPrice - wages, ConfigPanel.Piastr.Get());
+		Assert.Contains("Port Sable", Game.Screen());
+
+		T_Core.MyShip.transform.position += new Vector3(30f, 0f, 0f);
+		Game.Run("frames 60");
+		Assert.False(Events.InTown);
+		Assert.Null(Events.Town_Event);
+		Assert.DoesNotContain("Port Sable", Game.Screen());
+	}
+
+	// The course finder keeps off land all the way and finds none into a land-locked cell.
+	[Fact]
+	public void PathFinderGoesAroundLandAndNeverIntoIt()
+	{
+		Game.Start();
+		MapLoader.singletone.LOAD_MAP(0);
+		LctPath path = NewGlobalMap.mesh.GetPath(0, new Vector3(66.5f, 0f, 29.5f), new Vector3(101.5f, 0f, 34.5f), 0.49f, 90f);
+		Assert.True(path.Length > 2);
+		for (int i = 0; i + 1 < path.Length; i++)
+			for (int s = 0; s <= 50; s++)
+			{
+				Vector3 p = Vector3.Lerp(path[i], path[i + 1], s / 50f);
+				Assert.Equal(0, NewGlobalMap.grid[(int)p.x, (int)p.z]);
+			}
+		Assert.Equal(0, NewGlobalMap.mesh.GetPath(0, new Vector3(66.5f, 0f, 29.5f), new Vector3(88.5f, 0f, 35.5f), 0.49f, 90f).Length);
+	}
+
+	// J10: a held drag keeps its hand-drawn course (steps of 0.044 to the very point let go) instead of being replaced by
+	// a route planned to the centre of that cell, and the ship sails it.
+	[Fact]
+	public void AHeldDragKeepsItsDrawnCourse()
+	{
+		OpenMap();
+		Vector3 ship = Map.ShipPointVirtual;
+		// Held on the ship until the press counts as a drag (0.2 s), then drawn away from it.
+		Game.Run("mouse " + At(ship.x, ship.z), "down", "frames 12");
+		for (int i = 1; i <= 10; i++) Game.Run("mouse " + At(ship.x + 0.03f * i, ship.z - 0.01f * i));
+		Game.Run("up", "frames 10");
+		Vector3[] course = Course();
+		Assert.True(course.Length >= 5);
+		for (int i = 1; i < course.Length; i++)
+			Assert.InRange((course[i] - course[i - 1]).magnitude, 0.043f, 0.045f);
+		Vector3 end = new Vector3(ship.x + 0.3f, 0f, ship.z - 0.1f);
+		Assert.True((Map.MySelection.position - end).magnitude < 0.003f);
+		Game.Run("frames 600");
+		Assert.True(Vector3.Dot(Map.ShipPointVirtual - ship, end - ship) > 0.02f * (end - ship).magnitude);
+	}
+
+	// A fort whose faction the player stands too low with engages the ship in reach, and lets it go when it leaves.
+	[Fact]
+	public void AHostileFortEngagesTheShipInReach()
+	{
+		Game.Start();
+		GameObject fort = new GameObject("Fort");
+		FortDetector fd = fort.AddComponent<FortDetector>();
+		fd.Fraction = 2;
+		fd.timer = 100f;
+		Fractions.Frac2Player[2].Set(AdvCnfg.Frac_town_acces.Get() - 1);
+		fort.transform.position = T_Core.MyShip.transform.position + new Vector3(3f, 0f, 0f);
+		Game.Run("frames 2");
+		Assert.True(Events.InFortBatllt);
+		fort.transform.position += new Vector3(50f, 0f, 0f);
+		Game.Run("frames 60");
+		Assert.False(Events.InFortBatllt);
+	}
+}

@@ -1,0 +1,376 @@
+using System.Globalization;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+
+// The interface jobs (J7 dialogs, J8 input, J9 camera, J23 skills, J24 HUD) and the small behaviours of J26,
+// driven through the start's scene and typed commands.
+public class UiTests
+{
+	const string Msg = "Canvas/Message/MsgWin";
+	const string Skill = "Canvas/UI/Conf/Skill";
+	const string MainCam = "H_Camera_Main";
+
+	static float Num(string printed) { return float.Parse(printed.Trim(), CultureInfo.InvariantCulture); }
+
+	static H_camera Cam(string name) { return GameObject.Find(name).GetComponent<H_camera>(); }
+
+	// New game from the menu: no tutorial, mid difficulty, the map shows; then to sea.
+	static void NewGameAtSea()
+	{
+		Game.Run("press Canvas/Menu/Play", "press " + Msg + "/Buttons/Btn2", "press " + Msg + "/Buttons/Btn3", "frames 40",
+			"press Canvas/UI/Map/ToSea", "frames 60");
+	}
+
+	// J7: the dialog shows its text and button labels; a button closes it and runs its action.
+	[Fact]
+	public void MessageDialogShowsAndItsButtonRunsTheAction()
+	{
+		Game.Start();
+		Game.Run("press Canvas/Menu/Play");
+		string screen = Game.Screen();
+		Assert.Contains(Msg + "/Scroll/Content/Text: recomendTutor", screen);
+		Assert.Contains(Msg + "/Buttons/Btn1/Text: yes", screen);
+		Assert.Contains(Msg + "/Buttons/Btn2/Text: no", screen);
+		Assert.DoesNotContain(Msg + "/Buttons/Btn3/Text", screen);
+		Game.Run("press " + Msg + "/Buttons/Btn2");
+		screen = Game.Screen();
+		Assert.Contains("Content/Text: ChooseDifficulty", screen);
+		Assert.Contains("Btn3/Text: mid", screen);
+		Game.Run("press " + Msg + "/Buttons/Btn2");
+		Assert.Equal(0.6f, H_input.Difficulty);
+		Assert.Contains("inactive", Game.Run("find " + Msg));
+	}
+
+	// J8: pointer state is published, a preset and a listened button change the map and its titles, and the
+	// gamepad cursor moves between a dialog's buttons and clicks one.
+	[Fact]
+	public void InputPublishesPointerRemapsAndDrivesTheGamepadCursor()
+	{
+		Game.Start();
+		Game.Run("mouse 200 100", "down 0", "frames 2");
+		Assert.True(H_input.Downed[0]);
+		Game.Run("up 0");
+		Assert.False(H_input.Downed[0]);
+
+		H_input inp = H_input.singletone;
+		Game.Run("call H_core H_input Gamepad_PresetPS");
+		Assert.Equal(8, inp.Gamepad_Map[0]);
+		Assert.Equal("8", inp.Gamepad_Title[0].text);
+		Game.Run("press Canvas/Menu/Settings", "press Canvas/Settings/Window/Gamepad/Slot5");
+		Assert.Equal("?", inp.Gamepad_Title[5].text);
+		Game.Run("key JoystickButton11", "frames 2");
+		Assert.Equal(11, inp.Gamepad_Map[5]);
+		Assert.Equal("11", inp.Gamepad_Title[5].text);
+
+		Game.Run("press Canvas/Settings/Window/Gamepad/Xbox", "press Canvas/Settings/Window/Gamepad/UseGamepad",
+			"press Canvas/Settings/Window/Close", "press Canvas/Menu/Play", "frames 2");
+		Assert.Equal(1, PlayerPrefs.GetInt("gamepEna", 0));
+		Assert.Equal("Btn2", inp.UnderCursorBtn.name);
+		Game.Run("axis Axis_6 -1", "axis Axis_6 0", "frames 2");
+		Assert.Equal("Btn1", inp.UnderCursorBtn.name);
+		Game.Run("key JoystickButton0", "frames 40");
+		Assert.Contains("inactive", Game.Run("find " + Msg));
+		Assert.True(TUT.TUT_enabled);
+	}
+
+	// J9: camera keys rotate and zoom the current camera's holder; the map camera takes over by name.
+	[Fact]
+	public void CameraKeysRotateAndZoomAndCamerasSwitchByName()
+	{
+		Game.Start();
+		H_camera main = Cam(MainCam);
+		Assert.Same(main, H_camera.CurCamera);
+		float rotX = main.Rot_X, rotZ = main.Rot_Z, zoom = main.Zoom, yaw = main.transform.parent.rotation.eulerAngles.y;
+		Game.Run("hold I", "frames 15", "release I");
+		Assert.True(main.Rot_X < rotX);
+		Game.Run("hold Keypad6", "frames 15", "release Keypad6");
+		Assert.True(main.Rot_Z > rotZ);
+		Assert.NotEqual(yaw, main.transform.parent.rotation.eulerAngles.y);
+		Game.Run("hold KeypadPlus", "frames 15", "release KeypadPlus", "frames 20");
+		Assert.True(main.Zoom < zoom);
+		Assert.Equal(-main.Zoom, main.transform.localPosition.z, 1);
+
+		Game.Run("call H_Camera_Map H_camera ChangeCamera H_Camera_Map");
+		Assert.Equal("H_Camera_Map", H_camera.CurCamera.name);
+		Assert.False(main.GetComponent<Camera>().enabled);
+		Assert.True(H_camera.CurCamera.GetComponent<Camera>().enabled);
+	}
+
+	// J9: at sea the free camera key switches to the free camera, whose pan keys move its holder; again back.
+	[Fact]
+	public void FreeCameraKeyTogglesAndPanKeysMoveIt()
+	{
+		Game.Start();
+		NewGameAtSea();
+		Game.Run("key C", "frames 2");
+		Assert.Equal("FreeCamera", H_camera.CurCamera.name);
+		H_camera free = H_camera.CurCamera;
+		Vector3 at = free.transform.parent.position;
+		Game.Run("hold Keypad6", "frames 20", "release Keypad6");
+		Assert.NotEqual(at, free.transform.parent.position);
+		Game.Run("key C", "frames 2");
+		Assert.Equal(MainCam, H_camera.CurCamera.name);
+	}
+
+	// J23: XP buys a point, a skill is learned (its texts show), and the pair's partner locks.
+	[Fact]
+	public void SkillBookBuysAPointAndLearnsASkill()
+	{
+		Game.Start();
+		Game.Run("call H_core/ConfigPanel ConfigPanel ChangeXpPoints 120 true", "call H_core/ConfigPanel ConfigPanel CallHeroXP",
+			"press " + Skill + "/Book/Write");
+		Assert.Contains("Content/Text: WriteConfirm", Game.Screen());
+		Game.Run("press " + Msg + "/Buttons/Btn1");
+		Assert.Contains(Skill + "/Book/Points: 1", Game.Screen());
+		Game.Run("press " + Skill + "/Book/Skill1");
+		string screen = Game.Screen();
+		Assert.Contains(Skill + "/Book/Description: Engineer\n", screen);
+		Assert.Contains(Skill + "/Book/Level3: ", screen);
+		Assert.Contains(Skill + "/Book/Learn/Text", screen);
+		Game.Run("press " + Skill + "/Book/Learn");
+		Assert.Equal(1, Skills.RepairLim.Get());
+		screen = Game.Screen();
+		Assert.Contains(Skill + "/Book/Points: 0", screen);
+		Assert.DoesNotContain(Skill + "/Book/Learn/Text", screen);
+		Assert.Contains("active", Game.Run("find " + Skill + "/Book/Skill0/Lock"));
+		Assert.Contains("active", Game.Run("find " + Skill + "/Book/LearnedRepair3"));
+	}
+
+	// J23 rule: with less than 50 XP the book says so and buys nothing.
+	[Fact]
+	public void SkillBookWithTooLittleXpBuysNothing()
+	{
+		Game.Start();
+		Game.Run("call H_core/ConfigPanel ConfigPanel CallHeroXP", "press " + Skill + "/Book/Write");
+		Assert.Contains("Content/Text: WriteNotEnought", Game.Screen());
+		Game.Run("press " + Msg + "/Buttons/Btn1");
+		Assert.Equal(0, ConfigPanel.GetTowarCountUNIVERSAL(TowarListLoad.Skill_pointTowar._SysIndex));
+	}
+
+	// J23: a reset zeroes every skill and refunds all points but two.
+	[Fact]
+	public void SkillResetRefundsAllButTwoPoints()
+	{
+		Game.Start();
+		Game.Run("call H_core/ConfigPanel ConfigPanel CallHeroXP");
+		ConfigPanel.AddTovarUNIVERSAL(TowarListLoad.Skill_pointTowar._SysIndex, 4);
+		Game.Run("press " + Skill + "/Book/Skill4", "press " + Skill + "/Book/Learn", "press " + Skill + "/Book/Learn",
+			"press " + Skill + "/Book/Skill9", "press " + Skill + "/Book/Learn", "press " + Skill + "/Book/Learn");
+		Assert.Equal(2, Skills.ShootDstn.Get());
+		Assert.Equal(2, Skills.SailSpeed.Get());
+		Assert.Equal(0, ConfigPanel.GetTowarCountUNIVERSAL(TowarListLoad.Skill_pointTowar._SysIndex));
+		Game.Run("press " + Skill + "/Book/Reset", "press " + Msg + "/Buttons/Btn1");
+		Assert.Equal(0, Skills.ShootDstn.Get() + Skills.SailSpeed.Get());
+		Assert.Equal(2, ConfigPanel.GetTowarCountUNIVERSAL(TowarListLoad.Skill_pointTowar._SysIndex));
+		Assert.False(GameObject.Find(Skill + "/Book/Reset").GetComponent<Button>().interactable);
+	}
+
+	// J24: the HUD follows the state (map panel, then the sea's), the UI key hides and shows it, the journal opens.
+	[Fact]
+	public void HudFollowsTheStateHidesByKeyAndOpensTheJournal()
+	{
+		Game.Start();
+		Game.Run("press Canvas/Menu/Play", "press " + Msg + "/Buttons/Btn2", "press " + Msg + "/Buttons/Btn3", "frames 40");
+		Assert.Contains(": active", Game.Run("find Canvas/UI/Map"));
+		Game.Run("press Canvas/UI/Map/ToSea", "frames 60");
+		Assert.Contains(": inactive", Game.Run("find Canvas/UI/Map"));
+		Assert.Contains(": active", Game.Run("find Canvas/UI/SwitchToMap"));
+		Game.Run("key H", "frames 2");
+		Assert.Contains(": inactive", Game.Run("find Canvas/UI"));
+		Assert.False(H_Notify.singletone.Notify[0].activeSelf);
+		Game.Run("key H", "frames 2");
+		Assert.Contains(": active", Game.Run("find Canvas/UI"));
+		Game.Run("press Canvas/UI/JournalBtn/Icon", "frames 2");
+		Assert.Contains(": active", Game.Run("find Canvas/UI/Journal"));
+		Assert.Contains(": inactive", Game.Run("find Canvas/UI/SwitchToMap"));
+	}
+
+	// J24: a right click at sea turns mouse-look on for the main and zoom cameras and locks the cursor; again off.
+	[Fact]
+	public void RightClickTogglesMouseLook()
+	{
+		Game.Start();
+		NewGameAtSea();
+		Game.Run("click 1 300 200");
+		Assert.True(Cam(MainCam).Rot_By_MouseMove);
+		Assert.True(Cam("H_Camera_Zoom").Rot_By_MouseMove);
+		Assert.Equal(CursorLockMode.Locked, Cursor.lockState);
+		Game.Run("click 1 300 200");
+		Assert.False(Cam(MainCam).Rot_By_MouseMove);
+		Assert.Equal(CursorLockMode.None, Cursor.lockState);
+	}
+
+	// J26 Foliage: a body walking into the bush bends it; with nothing near it only sways with the wind.
+	[Fact]
+	public void FoliageBendsWhenTheHeroWalksIntoIt()
+	{
+		Game.Start();
+		Transform hero = Explore.Singletone.FoliageReactOnIt[0];
+		var bush = new GameObject("Bush");
+		bush.AddComponent<MeshRenderer>();
+		var foliage = bush.AddComponent<Foliage>();
+		foliage.WindPower0to1 = 0f;
+		bush.transform.position = hero.position + new Vector3(5f, 0f, 0f);
+		Game.Run("frames 10");
+		Assert.Equal(0f, Mathf.DeltaAngle(0f, bush.transform.rotation.eulerAngles.z), 2);
+		bush.transform.position = hero.position + new Vector3(0.01f, 0f, 0f);
+		Game.Run("frames 3");
+		Assert.True(Mathf.Abs(Mathf.DeltaAngle(0f, bush.transform.rotation.eulerAngles.z)) > 1f);
+	}
+
+	// J26 IK_hand: the left hand reaches for its target, and to the aim pose while the pistol is aimed.
+	[Fact]
+	public void IkHandReachesTheTargetOrTheAimPose()
+	{
+		Game.Start();
+		var body = new GameObject("Body");
+		var anim = body.AddComponent<Animator>();
+		var target = new GameObject("Target");
+		target.transform.position = new Vector3(1f, 2f, 3f);
+		body.AddComponent<IK_hand>().targ = target.transform;
+		IK_hand.WeightIK = 0.8f;
+		Game.Run("frames 3");
+		Assert.Equal(target.transform.position, anim.GetIKPosition(AvatarIKGoal.LeftHand));
+		Assert.Equal(0.8f, anim.GetIKPositionWeight(AvatarIKGoal.LeftHand));
+		Assert.Equal(0.44f, anim.lookAtWeight, 3);
+		Game.Run("down 1", "frames 2");
+		Assert.NotEqual(target.transform.position, anim.GetIKPosition(AvatarIKGoal.LeftHand));
+		Game.Run("up 1");
+	}
+
+	// J26 MapHider: a fog sprite near the ship's marker fades to its floor (0.36 + 0.8 * distance).
+	[Fact]
+	public void MapHiderFadesAsTheShipNears()
+	{
+		Game.Start();
+		Vector3 ship = NewGlobalMap.singletone.ShipPoint.position;
+		var fog = new GameObject("Fog");
+		fog.transform.position = ship + new Vector3(0.3f, 0f, 0f);
+		var sprite = fog.AddComponent<SpriteRenderer>();
+		fog.AddComponent<MapHider>();
+		Game.Run("frames 2");
+		Assert.Equal(0.36f + 0.8f * 0.3f, sprite.color.a, 3);
+		fog.transform.position = ship + new Vector3(0.6f, 0f, 0f);
+		Game.Run("frames 2");
+		Assert.Equal(0.6f, sprite.color.a, 3);
+	}
+
+	// J26 MyLOD: near the camera the model shows and the billboard hides; far away the billboard shows, faced to the camera.
+	[Fact]
+	public void MyLodSwapsModelAndBillboardByDistance()
+	{
+		Game.Start();
+		Vector3 cam = H_camera.CurCamera.transform.position;
+		GameObject Tree(Vector3 at, out MyLOD lod)
+		{
+			var tree = new GameObject("Tree");
+			tree.transform.position = at;
+			lod = tree.AddComponent<MyLOD>();
+			lod.LOD_jump = 4f;
+			lod.NotLOLDED = new GameObject("Model");
+			lod.GetFadeInMtrl = lod.NotLOLDED.AddComponent<MeshRenderer>();
+			var bb = new GameObject("Billboard");
+			bb.transform.SetParent(tree.transform, false);
+			lod.BBoard = bb.AddComponent<MeshRenderer>();
+			return tree;
+		}
+		Tree(cam + new Vector3(1f, 0f, 0f), out MyLOD near);
+		Tree(cam + new Vector3(10f, 0f, 0f), out MyLOD far);
+		Game.Run("frames 1");
+		Assert.True(near.NotLOLDED.activeSelf);
+		Assert.False(near.BBoard.enabled);
+		Assert.False(far.NotLOLDED.activeSelf);
+		Assert.True(far.BBoard.enabled);
+		Assert.Equal(H_camera.CurCamera.transform.rotation.eulerAngles.y, far.BBoard.transform.rotation.eulerAngles.y, 1);
+	}
+
+	// J26 SkyBoxAlign: the sky stays centred just below the current camera, whichever it is.
+	[Fact]
+	public void SkyFollowsTheCurrentCamera()
+	{
+		Game.Start();
+		Transform sky = GameObject.Find("SkyBox").transform;
+		Game.Run("call H_Camera_Map H_camera ChangeCamera H_Camera_Map", "frames 60");
+		Vector3 want = H_camera.CurCamera.transform.position - Vector3.up * 0.07f;
+		Assert.True((sky.position - want).sqrMagnitude < 1e-4f);
+	}
+
+	// J26 SwordAnimation: the pieces hide on show, appear on their timer and turn toward their end angle.
+	[Fact]
+	public void SwordAnimationRevealsAndTurnsItsPieces()
+	{
+		Game.Start();
+		var sword = new GameObject("Sword");
+		sword.SetActive(false);
+		var anim = sword.AddComponent<SwordAnimation>();
+		anim.Decor = new Transform[10];
+		anim.Rot_Start = new float[10];
+		anim.Rot_Fin = new float[10];
+		for (int i = 0; i < 10; i++)
+		{
+			anim.Decor[i] = new GameObject("Piece" + i).transform;
+			anim.Decor[i].SetParent(sword.transform, false);
+			anim.Rot_Fin[i] = 60f;
+		}
+		sword.SetActive(true);
+		Assert.False(anim.Decor[9].gameObject.activeSelf);
+		Game.Run("frames 3");
+		Assert.True(anim.Decor[0].gameObject.activeSelf);
+		Assert.False(anim.Decor[1].gameObject.activeSelf);
+		Assert.False(anim.Decor[8].gameObject.activeSelf);
+		Game.Run("frames 100");
+		Assert.True(anim.Decor[8].gameObject.activeSelf);
+		Assert.Equal(60f, anim.Decor[0].localRotation.eulerAngles.z, 1);
+	}
+
+	// J26 PistolData: a pistol's icon is the icon of the goods entry with its id.
+	[Fact]
+	public void PistolIconIsItsGoodsIcon()
+	{
+		Game.Start();
+		foreach (Tovar t in ConfigPanel.Singleton.TowarListLoad.Tovars) t.spriteIcon = new Sprite { name = t._ID };
+		foreach (PistolData pistol in Explore.Singletone.PistolsData)
+			Assert.Equal(pistol.Id, pistol.Icon.name);
+	}
+
+	// The black screen runs its action at full black, then fades back and hides. A call while it darkens is
+	// dropped; one made by an action at full black runs before the fade back.
+	[Fact]
+	public void BlackScreenRunsActionsAtFullBlackThenHides()
+	{
+		Game.Start();
+		int runs = 0, nested = 0;
+		float alphaAtRun = -1f;
+		H_blackScreen.CallBlackScreen(() =>
+		{
+			runs++;
+			alphaAtRun = H_blackScreen.singletone.Fader.color.a;
+			H_blackScreen.CallBlackScreen(() => nested++);
+		});
+		Game.Run("frames 2");
+		H_blackScreen.CallBlackScreen(() => runs++);
+		Assert.True(H_blackScreen.singletone.gameObject.activeSelf);
+		Assert.Equal(0, runs);
+		Game.Run("frames 60");
+		Assert.Equal(1, runs);
+		Assert.Equal(1, nested);
+		Assert.Equal(1f, alphaAtRun);
+		Assert.False(H_blackScreen.singletone.gameObject.activeSelf);
+		Assert.False(H_blackScreen.ShowingPeek);
+	}
+
+	// A notice asked for once only is not repeated while it shows; texts are localized, unknown keys show as given.
+	[Fact]
+	public void OnceOnlyNoticeIsNotRepeated()
+	{
+		Game.Start();
+		for (int i = 0; i < 3; i++) H_Notify.AddNotify(H_Notify.singletone.Overload, 7f, true, "notf_overload", false, true);
+		H_Notify.AddNotify(null, 3f, false, "notf_toofar");
+		string screen = Game.Screen();
+		Assert.Single(System.Text.RegularExpressions.Regex.Matches(screen, "text: notf_overload"));
+		Assert.Contains("text: " + H_Localization.GetTextLang("notf_toofar"), screen);
+		Game.Run("frames 400");
+		Assert.DoesNotContain("notice", Game.Screen());
+	}
+}
