@@ -53,7 +53,7 @@ public class LandingTests
 	}
 
 	[Fact]
-	public void J16_BoardAShipWithItsSailsDownFightAndTakeItsCrew()
+	public void J16_BoardAShipWithItsSailsDownFightAndTakeItAsTrophy()
 	{
 		Ship me = AtSea();
 		Vector3 p = me.transform.position + me.transform.right * 0.5f;
@@ -77,14 +77,14 @@ public class LandingTests
 		string screen = Game.Screen();
 		Assert.Contains("BoardingResult/Repair/Text: repair", screen);
 		Assert.Contains("BoardingResult/Trophy/Text: trophy", screen);
-		int crew = ConfigPanel.GetTowarCountTypeUNIVERSAL(AWE_global.SlotType.Team_Abordage);
-		Game.Run("call NewControlling NewControlling AfterBoardTeam", "frames 10");
+		int ships = ConfigPanel.GetTowarCountTypeUNIVERSAL(AWE_global.SlotType.SHIP);
+		Game.Run("call NewControlling NewControlling AfterBoarTrophyShip", "frames 10");
 		Assert.False(NewControlling.singletone.BoardingResult.activeSelf);
 		Explore.Singletone.Personague.position = Explore.Singletone.ExitAreaInited.transform.position;
 		Game.Run("frames 10");
 		Assert.False(Explore.AbordageMode);
 		Assert.False(Explore.Singletone.Personague.gameObject.activeSelf);
-		Assert.True(ConfigPanel.GetTowarCountTypeUNIVERSAL(AWE_global.SlotType.Team_Abordage) > crew);
+		Assert.Equal(ships + 1, ConfigPanel.GetTowarCountTypeUNIVERSAL(AWE_global.SlotType.SHIP));
 	}
 
 	[Fact]

@@ -368,7 +368,7 @@ public class UiTests
 		for (int i = 0; i < 3; i++) H_Notify.AddNotify(H_Notify.singletone.Overload, 7f, true, "notf_overload", false, true);
 		H_Notify.AddNotify(null, 3f, false, "notf_toofar");
 		string screen = Game.Screen();
-		Assert.Single(System.Text.RegularExpressions.Regex.Matches(screen, "text: notf_overload"));
+		Assert.Single(System.Text.RegularExpressions.Regex.Matches(screen, "text: " + H_Localization.GetTextLang("notf_overload") + "\n"));
 		Assert.Contains("text: " + H_Localization.GetTextLang("notf_toofar"), screen);
 		Game.Run("frames 400");
 		Assert.DoesNotContain("notice", Game.Screen());

@@ -14,7 +14,7 @@ namespace UnityEngine
 	}
 
 	// Keeps each layer's current state; its normalizedTime advances by deltaTime * speed per second of
-	// game time since Play. Parameters and IK goals are kept as set.
+	// game time since Play (or a trigger). Parameters and IK goals are kept as set.
 	public class Animator : Behaviour
 	{
 		class Layer { public string state; public float t0, at, weight; }
@@ -52,7 +52,8 @@ namespace UnityEngine
 		public void SetLayerWeight(int layerIndex, float weight) { L(layerIndex).weight = weight; }
 		public float GetLayerWeight(int layerIndex) { return L(layerIndex).weight; }
 
-		public void SetTrigger(string name) { pars[name] = true; }
+		// Each trigger leads to the state of its own name: it starts on layer 0 from 0.
+		public void SetTrigger(string name) { pars[name] = true; Play(name, 0, 0f); }
 		public void SetBool(string name, bool value) { pars[name] = value; }
 		public bool GetBool(string name) { object v; return pars.TryGetValue(name, out v) && v is bool && (bool)v; }
 		public void SetFloat(string name, float value) { pars[name] = value; }

@@ -80,10 +80,42 @@ namespace UnityEngine
 		public static string deviceModel { get { return "PC"; } }
 	}
 
-	// A flat terrain: its height under any point is 0 (relative to the terrain's own position).
 	public class Terrain : Behaviour
 	{
-		public float SampleHeight(Vector3 worldPosition) { return 0f; }
+		public TerrainData terrainData;
+		// The height under a world point, relative to the terrain's position (0 without data or outside).
+		public float SampleHeight(Vector3 worldPosition)
+		{
+			if (terrainData == null) return 0f;
+			var l = worldPosition - transform.position;
+			Vector3 s = terrainData.size;
+			if (s.x <= 0f || s.z <= 0f || l.x < 0f || l.z < 0f || l.x > s.x || l.z > s.z) return 0f;
+			return terrainData.GetInterpolatedHeight(l.x / s.x, l.z / s.z);
+		}
+	}
+
+	// Heights as 0..1 of size.y on a square grid of heightmapResolution samples (row y, column x).
+	public class TerrainData : Object
+	{
+		float[] h = new float[1];
+		int res = 1;
+		public Vector3 size = new Vector3(1000f, 600f, 1000f);
+		public int heightmapResolution { get { return res; } set { res = Mathf.Max(1, value); h = new float[res * res]; } }
+		float At(int x, int y) { return h[Mathf.Clamp(y, 0, res - 1) * res + Mathf.Clamp(x, 0, res - 1)]; }
+		public void SetHeights(int xBase, int yBase, float[,] heights)
+		{
+			for (int y = 0; y < heights.GetLength(0); y++)
+				for (int x = 0; x < heights.GetLength(1); x++) h[(yBase + y) * res + xBase + x] = heights[y, x];
+		}
+		public float GetHeight(int x, int y) { return At(x, y) * size.y; }
+		// Bilinear between the four samples around (x, y) given as 0..1 of the size.
+		public float GetInterpolatedHeight(float x, float y)
+		{
+			float fx = Mathf.Clamp01(x) * (res - 1), fy = Mathf.Clamp01(y) * (res - 1);
+			int x0 = (int)fx, y0 = (int)fy;
+			float a = Mathf.Lerp(At(x0, y0), At(x0 + 1, y0), fx - x0), b = Mathf.Lerp(At(x0, y0 + 1), At(x0 + 1, y0 + 1), fx - x0);
+			return Mathf.Lerp(a, b, fy - y0) * size.y;
+		}
 	}
 
 	public class ReflectionProbe : Behaviour { }
