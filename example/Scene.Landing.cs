@@ -41,10 +41,10 @@ public static partial class SceneBuilder
 		hero.SetActive(false);
 
 		// Clips: every array the code draws from at random needs one entry at least.
-		ex.Footstep = Clips(1); ex.FootstepStone = Clips(1); ex.FootstepSand = Clips(1); ex.FootstepBridge = Clips(1);
-		ex.FootstepBoarding = Clips(1); ex.SwordHit = Clips(1); ex.SwordWhoos = Clips(1); ex.Leaves = Clips(1);
-		ex.BlockHit = Clips(1); ex.Hurt = Clips(1); ex.Might = Clips(1); ex.Explosions = Clips(1); ex.SkelIdle = Clips(1);
-		ex.SkelHrrr = Clips(1); ex.SkelDestroy = Clips(1); ex.SkelStep = Clips(1); ex.HurtWoman = Clips(1); ex.MightWoman = Clips(1);
+		ex.Footstep = Clips(); ex.FootstepStone = Clips(); ex.FootstepSand = Clips(); ex.FootstepBridge = Clips();
+		ex.FootstepBoarding = Clips(); ex.SwordHit = Clips(); ex.SwordWhoos = Clips(); ex.Leaves = Clips();
+		ex.BlockHit = Clips(); ex.Hurt = Clips(); ex.Might = Clips(); ex.Explosions = Clips(); ex.SkelIdle = Clips();
+		ex.SkelHrrr = Clips(); ex.SkelDestroy = Clips(); ex.SkelStep = Clips(); ex.HurtWoman = Clips(); ex.MightWoman = Clips();
 		ex.JungleSound = Comp<AudioSource>("Explore/JungleSound");
 		ex.BoardingSound = Comp<AudioSource>("Explore/BoardingSound");
 		ex.SeaAmbient = Comp<AudioSource>("Explore/SeaAmbient");
@@ -112,7 +112,7 @@ public static partial class SceneBuilder
 		ex.CrewPrefabSkel = Fighter("Skeleton", false, false, 1);
 		ex.CradPrefab = Fighter("Crab", false, true, 1);
 		ex.SupportPrefab = Support("Support", 3);
-		ex.SupportPrefabWillage = Support("SupportVillage", 4);
+		ex.SupportPrefabWillage = Support("SupportVillage", 11);
 		ex.HitFromShipTelegraph = Prefab("HitFromShipTelegraph");
 		ex.HitFromShipTelegraph.AddComponent<LandShoot>();
 		ex.Barrel = Prefab("BOC_Barrel");
@@ -287,7 +287,7 @@ public static partial class SceneBuilder
 		sk.HumanMode = human; sk.IsCrabe = crab; sk.Rank = rank;
 		if (crab)
 		{
-			BoxOrCapsule(go, 0.05f);
+			Capsule(go, 0.05f, 0.1f);
 			go.AddComponent<Animation>();
 			sk.CrabeDeathSound = go.AddComponent<AudioSource>();
 		}
@@ -295,6 +295,9 @@ public static partial class SceneBuilder
 		{
 			Capsule(go, 0.02f, 0.08f);
 			sk.MyAnim = Comp<Animator>(go.transform, "Model");
+			// A skeleton's swing clip outlasts its hit at 1.3 s.
+			AnimationClip swing = new AnimationClip { name = "Attack1", length = 1.5f };
+			sk.MyAnim.runtimeAnimatorController = new RuntimeAnimatorController { animationClips = new[] { swing } };
 			sk.BlockSparks = Comp<ParticleSystem>(go.transform, "Model/Sparks");
 			sk.ShootPFX = Comp<ParticleSystem>(go.transform, "Model/Muzzle");
 		}
@@ -305,8 +308,6 @@ public static partial class SceneBuilder
 		return go;
 	}
 
-	static void BoxOrCapsule(GameObject go, float radius) { Capsule(go, radius, radius * 2f); }
-
 	// Allies sent ashore on types 1, 7 and 8: a group of allied crew.
 	static GameObject Support(string name, int n)
 	{
@@ -315,7 +316,7 @@ public static partial class SceneBuilder
 		{
 			GameObject f = Fighter(name + i, true, false, 3);
 			f.transform.SetParent(go.transform, false);
-			f.transform.position = new Vector3(0.1f + 0.05f * i, 0.023f, 1.0f);
+			f.transform.position = new Vector3(-0.25f + 0.05f * i, 0.023f, 1.0f + 0.03f * (i % 2));
 			f.GetComponent<Skeleton>().Allay = true;
 		}
 		return go;
@@ -344,12 +345,7 @@ public static partial class SceneBuilder
 		return a;
 	}
 
-	static AudioClip[] Clips(int n)
-	{
-		AudioClip[] c = new AudioClip[n];
-		for (int i = 0; i < n; i++) c[i] = AudioClip.Create("clip", 1, 1, 44100, false);
-		return c;
-	}
+	static AudioClip[] Clips() { return new AudioClip[] { AudioClip.Create("clip", 1, 1, 44100, false) }; }
 
 	static T Comp<T>(Transform parent, string path) where T : Component
 	{

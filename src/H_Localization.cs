@@ -66,7 +66,7 @@ public class H_Localization : MonoBehaviour
 		return fallback;
 	}
 
-	static readonly string[] blackwords = { "fuck", "shit", "bitch", "cunt", "asshole", "nigger", "fag" };
+	static readonly string[] blackwords = { "fuck", "shit", "bitch", "cunt", "asshole", "dick" };
 
 	/// <summary>Masks each listed rude word (any case) with '*'.</summary>
 	public static string AntiBlackword(string text)

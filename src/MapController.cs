@@ -65,7 +65,15 @@ public class MapController : SingletonMonoBehaviour<MapController>
 		go.transform.SetParent(transform, false);
 		TerrianIniter ti = go.AddComponent<TerrianIniter>();
 		ti.IslDetailsPrefab = island.Scene;
-		ti.terrain = go.AddComponent<Terrain>();
+		// Flat ground 15.9 high over 120 x 120 units around the island: where its detail scene puts the hero.
+		GameObject ground = new GameObject("Terrain");
+		ground.transform.SetParent(go.transform, false);
+		ground.transform.localPosition = new Vector3(-60f, 0f, -60f);
+		ti.terrain = ground.AddComponent<Terrain>();
+		ti.terrain.terrainData = new TerrainData();
+		ti.terrain.terrainData.size = new Vector3(120f, 16f, 120f);
+		ti.terrain.terrainData.heightmapResolution = 2;
+		ti.terrain.terrainData.SetHeights(0, 0, new float[,] { { 15.9f / 16f, 15.9f / 16f }, { 15.9f / 16f, 15.9f / 16f } });
 		ti.PlaneToHide = new GameObject("Plane");
 		ti.PlaneToHide.transform.SetParent(go.transform, false);
 		GameObject landing = new GameObject("Landing");

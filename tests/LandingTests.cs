@@ -43,7 +43,7 @@ public class LandingTests
 		throw new Xunit.Sdk.XunitException("no landing of type " + type);
 	}
 
-	static void PickPistol() { Game.Run("call " + Pistols + "/PistolSelect(Clone) PistolSelect Select", "frames 5"); }
+	static void PickPistol() { Game.Run("press " + Pistols + "/PistolSelect(Clone)", "frames 5"); }
 
 	static Skeleton Enemy(Vector3 at)
 	{
@@ -96,7 +96,7 @@ public class LandingTests
 		Game.Run("frames 60");
 		Explore ex = Explore.Singletone;
 		Assert.Contains("SwitchPers/Woman/Text", Game.Screen());
-		GameObject.Find("LandingCanvas/UI_Land/SwitchPers/Woman").GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
+		Game.Run("press LandingCanvas/UI_Land/SwitchPers/Woman");
 		Assert.Same(ex.PersWoman, ex.Pers);
 		PickPistol();
 		Assert.False(ex.UI_PistolsPanel.gameObject.activeSelf);
@@ -104,14 +104,14 @@ public class LandingTests
 		Game.Run("hold W", "frames 50", "release W", "frames 20");
 		Assert.True((ex.Personague.position - start).magnitude > 0.05f);
 
-		// An enemy in front: the weapon comes out, sword swings hurt it, and it fights back.
+		// An enemy in front: the weapon comes out, it fights back, and sword swings kill it.
 		Skeleton sk = Enemy(ex.Personague.position + ex.Personague.forward * 0.06f);
 		Game.Run("frames 60");
 		Assert.True(ex.Weapon);
-		for (int i = 0; i < 8 && sk != null && sk.HP > 60; i++) Game.Run("click", "frames 30");
-		Assert.True(sk == null || sk.HP <= 60);
 		for (int i = 0; i < 20 && ex.UI_HP.value >= 100f; i++) Game.Run("frames 25");
 		Assert.True(ex.UI_HP.value < 100f);
+		for (int i = 0; i < 20 && sk != null; i++) Game.Run("click", "frames 30");
+		Assert.True(sk == null);
 
 		// A shot along the camera: aim with the right button, fire on release.
 		Skeleton far = Enemy(ex.Personague.position + ex.ExplorCamera.transform.forward * 0.3f);

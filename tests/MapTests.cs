@@ -12,7 +12,7 @@ public class MapTests
 	static void OpenMap()
 	{
 		Game.Start();
-		Game.Run("call H_core H_Menu MM_Play", "call Canvas/Message H_Message Act_Btn_2", "call Canvas/Message H_Message Act_Btn_3", "frames 60");
+		Game.Run("press Canvas/Menu/Play", "press Canvas/Message/MsgWin/Buttons/Btn2", "press Canvas/Message/MsgWin/Buttons/Btn3", "frames 60");
 		Assert.True(NewGlobalMap.MapShowed);
 	}
 
@@ -52,7 +52,7 @@ public class MapTests
 		Assert.True((Map.ShipPointVirtual - start).magnitude > 0.05f);
 		Assert.NotEqual(hour, NewGlobalMap.DayProc);
 
-		Game.Run("call Canvas/UI NEW_UI_aditional Ship_Map_TimeGoStop_nodelegat", "frames 60");
+		Game.Run("press Canvas/UI/Map/ToSea", "frames 60");
 		Assert.False(NewGlobalMap.MapShowed);
 		Vector3 sea = T_Core.MyShip.transform.position + NewGlobalMap.OFFSET;
 		Assert.True((sea / NewGlobalMap.SCALE_COORD - Map.ShipPoint.position).magnitude < 0.01f);
@@ -90,17 +90,17 @@ public class MapTests
 		for (int i = 0; i < 40 && NewGlobalMap.MapShowed; i++) Game.Run("frames 100");
 		Assert.False(NewGlobalMap.MapShowed);
 		Game.Run("frames 60");
-		Assert.Contains("cant_enter_town", Game.Screen());
+		Assert.Contains(H_Localization.GetTextLang("cant_enter_town", ""), Game.Screen());
 		Assert.False(Events.InTown);
 		int money = ConfigPanel.Piastr.Get();
-		Game.Run("call Canvas/Message H_Message Act_Btn_1", "frames 5");
+		Game.Run("press Canvas/Message/MsgWin/Buttons/Btn1", "frames 5");
 		Assert.Contains("Text: pay", Game.Screen());
-		Game.Run("call Canvas/Message H_Message Act_Btn_1", "frames 5");
+		Game.Run("press Canvas/Message/MsgWin/Buttons/Btn1", "frames 5");
 		Assert.True(Events.InTown);
 		Assert.Equal(money - AdvCnfg.PortEnterPrice, ConfigPanel.Piastr.Get());
 		Assert.Contains("Text: ignore", Game.Screen());
 		int wages = NewControlling.AccumTeamPay;
-		Game.Run("call Canvas/Message H_Message Act_Btn_1", "frames 5");
+		Game.Run("press Canvas/Message/MsgWin/Buttons/Btn1", "frames 5");
 		Assert.Equal(0, NewControlling.AccumTeamPay);
 		Assert.Equal(money - AdvCnfg.PortEnterPrice - wages, ConfigPanel.Piastr.Get());
 		Assert.Contains("Port Sable", Game.Screen());

@@ -113,6 +113,36 @@ public class UiTests
 		Assert.Equal(MainCam, H_camera.CurCamera.name);
 	}
 
+	// J9: at sea, zooming in past the minimum enters the first person view; zooming out leaves it.
+	[Fact]
+	public void ZoomingInEntersFirstPersonAndOutLeavesIt()
+	{
+		Game.Start();
+		NewGameAtSea();
+		Game.Run("hold KeypadPlus", "frames 80", "release KeypadPlus");
+		Assert.True(Auto_camera.FirstPerson);
+		Assert.Same(T_Core.MyShip.FirstPersonCampos, Cam(MainCam).Pan_As_Align_To_Object);
+		Game.Run("hold KeypadMinus", "frames 80", "release KeypadMinus");
+		Assert.False(Auto_camera.FirstPerson);
+	}
+
+	// J9: the stereo setting, once saved and loaded, splits the current camera into two eye cameras; off joins them.
+	[Fact]
+	public void StereoSettingSplitsTheCameraIntoEyes()
+	{
+		Game.Start();
+		Game.Run("frames 60", "press Canvas/Menu/Settings", "press Canvas/Settings/Window/TV3D_render",
+			"call H_core H_Core GLOBAL_SAVE true false false false", "call H_core H_Core GLOBAL_LOAD true false false false");
+		H_camera main = Cam(MainCam);
+		Assert.True(main.FirstEyeCamera != null && main.SecondEyeCamera != null);
+		Assert.False(main.GetComponent<Camera>().enabled);
+		Assert.True(main.SecondEyeCamera.GetComponent<Camera>().enabled);
+		Game.Run("frames 60", "press Canvas/Settings/Window/TV3D_render",
+			"call H_core H_Core GLOBAL_SAVE true false false false", "call H_core H_Core GLOBAL_LOAD true false false false");
+		Assert.True(main.FirstEyeCamera == null);
+		Assert.True(main.GetComponent<Camera>().enabled);
+	}
+
 	// J23: XP buys a point, a skill is learned (its texts show), and the pair's partner locks.
 	[Fact]
 	public void SkillBookBuysAPointAndLearnsASkill()

@@ -5,6 +5,11 @@ namespace UnityEngine
 {
 	public enum AvatarIKGoal { LeftFoot, RightFoot, LeftHand, RightHand }
 
+	public class AnimationClip : Object { public float length = 1f; }
+
+	// The controller's clips: a state plays the clip of its own name (1 s when it has none).
+	public class RuntimeAnimatorController : Object { public AnimationClip[] animationClips = new AnimationClip[0]; }
+
 	public struct AnimatorStateInfo
 	{
 		internal string state;
@@ -13,8 +18,8 @@ namespace UnityEngine
 		public bool IsName(string name) { return state != null && (name == state || name.EndsWith("." + state)); }
 	}
 
-	// Keeps each layer's current state; its normalizedTime advances by deltaTime * speed per second of
-	// game time since Play (or a trigger). Parameters and IK goals are kept as set.
+	// Keeps each layer's current state; its normalizedTime advances by deltaTime * speed / the clip's
+	// length per frame of game time since Play (or a trigger). Parameters and IK goals are kept as set.
 	public class Animator : Behaviour
 	{
 		class Layer { public string state; public float t0, at, weight; }
@@ -22,6 +27,7 @@ namespace UnityEngine
 		readonly Dictionary<string, object> pars = new Dictionary<string, object>();
 		readonly Dictionary<AvatarIKGoal, Vector3> ikPos = new Dictionary<AvatarIKGoal, Vector3>();
 		readonly Dictionary<AvatarIKGoal, float> ikWeight = new Dictionary<AvatarIKGoal, float>();
+		public RuntimeAnimatorController runtimeAnimatorController;
 		public Vector3 lookAtPosition;
 		public float lookAtWeight;
 		float spd = 1f;
@@ -32,7 +38,13 @@ namespace UnityEngine
 			while (layers.Count <= i) layers.Add(new Layer { weight = layers.Count == 0 ? 1f : 0f });
 			return layers[i];
 		}
-		float Norm(Layer l) { return l.t0 + (Time.time - l.at) * spd; }
+		float Norm(Layer l) { return l.t0 + (Time.time - l.at) * spd / Length(l.state); }
+		float Length(string state)
+		{
+			if (runtimeAnimatorController != null)
+				foreach (var c in runtimeAnimatorController.animationClips) if (c != null && c.name == state && c.length > 0f) return c.length;
+			return 1f;
+		}
 		public float speed { get { return spd; } set { foreach (var l in layers) { l.t0 = Norm(l); l.at = Time.time; } spd = value; } }
 
 		public void Play(string stateName) { Play(stateName, -1, float.NegativeInfinity); }
