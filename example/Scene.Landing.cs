@@ -155,19 +155,11 @@ public static partial class SceneBuilder
 	static partial void LinkLanding()
 	{
 		Explore ex = Comp<Explore>("Explore");
-		ex.ExitAreaInited = ex.DoorOpenAreaInited = Unset<Transform>().gameObject;
-		ex.FireCamp = ex.TotSpoun1 = ex.TotSpoun2 = ex.Escaper = Unset<Transform>();
-		ex.ExplorCamera.FirstEyeCamera = ex.ExplorCamera.SecondEyeCamera = Unset<Transform>().gameObject;
-		ex.ExplorCamera.Pan_As_Align_To_Object = ex.ExplorCamera.Rot_As_Fallow_object = Unset<Transform>();
-		ex.ConnectedToTerrian = Unset<Terrain>();
-	}
-
-	static T Unset<T>() where T : Component
-	{
-		GameObject go = new GameObject("unset");
-		T c = go.GetComponent<T>() ?? go.AddComponent<T>();
-		Object.DestroyImmediate(go);
-		return c;
+		ex.ExitAreaInited = ex.DoorOpenAreaInited = NoneObject();
+		ex.FireCamp = ex.TotSpoun1 = ex.TotSpoun2 = ex.Escaper = None<Transform>();
+		ex.ExplorCamera.FirstEyeCamera = ex.ExplorCamera.SecondEyeCamera = ex.ExplorCamera.CamHolder = NoneObject();
+		ex.ExplorCamera.Pan_As_Align_To_Object = ex.ExplorCamera.Rot_As_Fallow_object = None<Transform>();
+		ex.ConnectedToTerrian = None<Terrain>();
 	}
 
 	// The mainland: its first root carries ExploreAdditionalData and Childer; the rest is what
@@ -301,7 +293,7 @@ public static partial class SceneBuilder
 			sk.BlockSparks = Comp<ParticleSystem>(go.transform, "Model/Sparks");
 			sk.ShootPFX = Comp<ParticleSystem>(go.transform, "Model/Muzzle");
 		}
-		sk.NearestTargArg = Unset<Transform>();
+		sk.NearestTargArg = None<Transform>();
 		sk.UnityHighlight = Comp<SpriteRenderer>(go.transform, "Highlight");
 		Transform pips = Comp<SpriteRenderer>(sk.UnityHighlight.transform, "Pips").transform;
 		for (int i = 0; i < 7; i++) Comp<SpriteRenderer>(pips, "Pip" + i);

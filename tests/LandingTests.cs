@@ -90,7 +90,7 @@ public class LandingTests
 	[Fact]
 	public void J17_HeroAndPistolChosenHeroWalksFightsShootsAndIsHurt()
 	{
-		Ship me = AtSea();
+		AtSea();
 		ConfigPanel.AddTovarUNIVERSAL(356, 1, 0, false, false);
 		Explore.ExploreSignal = true;
 		Game.Run("frames 60");
@@ -104,20 +104,20 @@ public class LandingTests
 		Game.Run("hold W", "frames 50", "release W", "frames 20");
 		Assert.True((ex.Personague.position - start).magnitude > 0.05f);
 
-		// An enemy in front: the weapon comes out, it fights back, and sword swings kill it.
-		Skeleton sk = Enemy(ex.Personague.position + ex.Personague.forward * 0.06f);
-		Game.Run("frames 60");
+		// A shot along the camera at an enemy ahead: aim with the right button, fire on release.
+		Skeleton far = Enemy(ex.Personague.position + ex.ExplorCamera.transform.forward * 0.3f);
+		far.DontMove = true;
+		Game.Run("frames 90");
 		Assert.True(ex.Weapon);
+		Game.Run("down 1", "frames 40", "up 1", "frames 5");
+		Assert.Equal(100f - 34f, far.HP);
+
+		// An enemy at hand: it fights back, and sword swings kill it.
+		Skeleton sk = Enemy(ex.Personague.position + ex.Personague.forward * 0.06f);
 		for (int i = 0; i < 20 && ex.UI_HP.value >= 100f; i++) Game.Run("frames 25");
 		Assert.True(ex.UI_HP.value < 100f);
 		for (int i = 0; i < 20 && sk != null; i++) Game.Run("click", "frames 30");
 		Assert.True(sk == null);
-
-		// A shot along the camera: aim with the right button, fire on release.
-		Skeleton far = Enemy(ex.Personague.position + ex.ExplorCamera.transform.forward * 0.3f);
-		far.DontMove = true;
-		Game.Run("frames 30", "down 1", "frames 40", "up 1", "frames 5");
-		Assert.Equal(100f - 34f, far.HP);
 	}
 
 	[Fact]
@@ -256,7 +256,7 @@ public class LandingTests
 	}
 
 	[Fact]
-	public void ChestsGiveKeysOnlyOnKeyLevelsAndFiresBurnOnce()
+	public void ChestHoldsTheHeroWhileOpeningGivesOneKeyAndFireSpreadsToItsTrail()
 	{
 		Explore ex = Land(1);
 		PickPistol();
@@ -286,7 +286,7 @@ public class LandingTests
 	[Fact]
 	public void WomanChosenOnTwoLandingsInARowKeepsHerVoiceAndOldPistolEntriesGo()
 	{
-		Ship me = AtSea();
+		AtSea();
 		ConfigPanel.AddTovarUNIVERSAL(356, 1, 0, false, false);
 		Explore ex = Explore.Singletone;
 		for (int i = 0; i < 2; i++)

@@ -36,6 +36,11 @@ namespace UnityEngine
 		public static bool isPlaying { get { return true; } }
 		public static int targetFrameRate { get; set; } = -1;
 		public static void Quit() { UnityPlayer.QuitRequested = true; }
+		internal static void ResetState()
+		{
+			version = "1.0"; platform = RuntimePlatform.LinuxPlayer; systemLanguage = SystemLanguage.English;
+			internetReachability = NetworkReachability.ReachableViaLocalAreaNetwork; targetFrameRate = -1;
+		}
 	}
 
 	public static class Screen

@@ -86,7 +86,7 @@ namespace UnityEngine
 
 		internal static void ResetState()
 		{
-			mouse = Vector3.zero; mouseScrollDelta = Vector2.zero; joysticks = new string[0]; gyro.enabled = false;
+			mouse = Vector3.zero; mouseScrollDelta = Vector2.zero; multiTouchEnabled = false; joysticks = new string[0]; gyro.enabled = false;
 		}
 		internal static void BeginFrame()
 		{

@@ -47,9 +47,10 @@ namespace UnityEngine
 			scenes.Add(new SceneData { Handle = 1, Name = "Main" });
 			scenes.Add(new SceneData { Handle = KeepScene, Name = "DontDestroyOnLoad" });
 			activeScene = 1; loadingScene = 0; buildDepth = 0; QuitRequested = false; focused = false;
-			Time.ResetClock(); Input.ResetState(); PlayerPrefs.ResetCache(); Screen.ResetState();
+			Time.ResetClock(); Input.ResetState(); PlayerPrefs.ResetCache(); Screen.ResetState(); Application.ResetState();
 			Cursor.lockState = CursorLockMode.None; Cursor.visible = true;
 			Physics.gravity = new Vector3(0, -9.81f, 0); Camera.current = null; SceneManager.ClearEvents();
+			Physics.queriesHitTriggers = true; GUIUtility.systemCopyBuffer = ""; FrameTime = 0.02f; Time.maximumDeltaTime = 0.3333333f;
 			Random.InitState(12345);
 		}
 
