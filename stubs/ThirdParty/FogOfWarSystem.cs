@@ -11,7 +11,7 @@ namespace SimpleFogOfWar
 	public class FogOfWarSystem
 	{
 		public static bool initialized = true;
-		public static readonly FogOfWarSystem Instance = new FogOfWarSystem();
+		public static FogOfWarSystem Instance = new FogOfWarSystem();
 
 		// The world map's extent in map units (x, z) and how far around the ship it reveals.
 		public Vector2 worldMin = new Vector2(-2.21f, -1.07f), worldSize = new Vector2(4.452f, 2.17f);
