@@ -293,6 +293,13 @@ public static partial class SceneBuilder
 			sk.BlockSparks = Comp<ParticleSystem>(go.transform, "Model/Sparks");
 			sk.ShootPFX = Comp<ParticleSystem>(go.transform, "Model/Muzzle");
 		}
+		if (!human && !crab)
+		{
+			// The bones it falls apart into and the rags on them (the hat, 3, flies off first).
+			sk.Bones = new GameObject[14]; sk.OldCloth = new GameObject[11];
+			for (int i = 0; i < 14; i++) { sk.Bones[i] = Child(go.transform, "Bone" + i, Vector3.zero); sk.Bones[i].AddComponent<BoneFly>(); sk.Bones[i].SetActive(false); }
+			for (int i = 0; i < 11; i++) { sk.OldCloth[i] = Child(go.transform, "Cloth" + i, Vector3.zero); sk.OldCloth[i].AddComponent<BoneFly>().enabled = false; }
+		}
 		sk.NearestTargArg = None<Transform>();
 		sk.UnityHighlight = Comp<SpriteRenderer>(go.transform, "Highlight");
 		Transform pips = Comp<SpriteRenderer>(sk.UnityHighlight.transform, "Pips").transform;
@@ -318,6 +325,14 @@ public static partial class SceneBuilder
 	{
 		GameObject go = Prefab(name);
 		go.AddComponent<FoliageDestr>();
+		go.AddComponent<MeshRenderer>();
+		go.AddComponent<Foliage>();
+		// Far away a flat billboard stands in for the bush.
+		MyLOD lod = go.AddComponent<MyLOD>();
+		lod.LOD_jump = 1f;
+		lod.GetFadeInMtrl = go.GetComponent<MeshRenderer>();
+		lod.NotLOLDED = Child(go.transform, "Model", Vector3.zero);
+		lod.BBoard = Comp<MeshRenderer>(go.transform, "Billboard");
 		return go;
 	}
 
@@ -332,6 +347,9 @@ public static partial class SceneBuilder
 		leg.transform.localPosition = new Vector3(0f, 0.01f, 0.03f);
 		sword.AddComponent<SwordDamage>(); leg.AddComponent<SwordDamage>();
 		sword.SetActive(false); leg.SetActive(false);
+		// The left hand rests on a point at the hip; the head looks that way.
+		a.gameObject.AddComponent<IK_hand>().targ = Obj(path + "/HandTarget").transform;
+		Obj(path + "/HandTarget").transform.localPosition = new Vector3(-0.01f, 0.04f, 0.02f);
 		if (woman) { ex.WOM_Rapire = rapire; ex.WOM_Pistol = pistol; ex.WOM_Fonar = fonar; ex.WOM_BlockSparks = sparks; ex.WOM_MySwordDamageGroup = sword; ex.WOM_MySwordDamageGroupLeg = leg; }
 		else { ex.Rapire = rapire; ex.Pistol = pistol; ex.Fonar = fonar; ex.BlockSparks = sparks; ex.MySwordDamageGroup = sword; ex.MySwordDamageGroupLeg = leg; ex.ShootPFX = Comp<ParticleSystem>(path + "/Pistol/Muzzle"); }
 		return a;

@@ -25,6 +25,13 @@ public static partial class SceneBuilder
 		map.QwestListShadow = Obj("NewGlobalMap/QwestListShadow").transform;
 		map.QwestList.gameObject.SetActive(false);
 		map.QwestListShadow.gameObject.SetActive(false);
+		// Clouds over the far parts of the map; they thin out as the ship comes near.
+		for (int i = 0; i < 9; i++)
+		{
+			SpriteRenderer cloud = Comp<SpriteRenderer>("NewGlobalMap/Clouds/Cloud" + i);
+			cloud.transform.position = new Vector3(-0.8f + 0.8f * (i % 3), 0f, -0.8f + 0.8f * (i / 3));
+			cloud.gameObject.AddComponent<MapHider>();
+		}
 		map.DateOutput = Comp<Text>("Canvas/MapDate/Date");
 		map.Timer = Comp<Text>("Canvas/MapDate/Timer");
 		map.Timer.text = "7:00";

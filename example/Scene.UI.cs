@@ -307,7 +307,8 @@ public static partial class SceneBuilder
 		NEW_UI_aditional ui = Comp<NEW_UI_aditional>(HudPath);
 		string h = HudPath;
 		ui.UI_map = Hidden(h + "/Map");
-		UIButton(h + "/Map/ToSea", "map_to_sea", ui.Ship_Map_TimeGoStop_nodelegat);
+		// The exit panel first under the map UI, its button first in it (NewControlling's exit key reads it so).
+		UIButton(h + "/Map/Exit/ToSea", "map_to_sea", ui.Ship_Map_TimeGoStop_nodelegat);
 		ui.UI_town = Hidden(h + "/Town");
 		ui.UI_fight = Hidden(h + "/Fight");
 		ui.UI_fight_controll = Hidden(h + "/FightControll");
@@ -323,7 +324,7 @@ public static partial class SceneBuilder
 		ui.UI_base_down = Obj(h + "/BaseDown");
 		ui.UI_base_MENU_HELP = Obj(h + "/MenuHelp");
 		ui.UI_SwitchToMap = Hidden(h + "/SwitchToMap");
-		UIButton(h + "/SwitchToMap/Btn", "to_map", ui.Ship_Map_TimeGoStop_nodelegat);
+		UIButton(h + "/SwitchToMap/Btn", "to_map", () => ConfigPanel.Singleton.Call_Exit());
 		ui.UI_Zoom = Hidden(h + "/Zoom");
 		ui.UI_Journal = Hidden(h + "/Journal");
 		ui.UI_monetization = Hidden(h + "/Monetization");
@@ -331,7 +332,7 @@ public static partial class SceneBuilder
 		Comp<Monetiz_Bought>(h + "/Monetization/Bought");
 		ui.GoldButton = Obj(h + "/GoldButton");
 		ui.GoldImage = Obj(h + "/GoldImage");
-		ui.PauseBt = Obj(h + "/PauseBt");
+		ui.PauseBt = UIButton(h + "/PauseBt", "pause", () => H_Menu.singletone.MM_CallMenu()).gameObject;
 
 		ui.UI_conf = Obj(h + "/Conf");
 		ui.UI_conf_equip = Hidden(h + "/Conf/Equip");
@@ -407,6 +408,8 @@ public static partial class SceneBuilder
 		sk.LearnBtn = UIButton(p + "/Book/Learn", "learn", sk.Learn).gameObject;
 		sk.ResetBtn = UIButton(p + "/Book/Reset", "reset", sk.ResetAct).gameObject;
 		UIButton(p + "/Book/Write", "write_book", sk.WriteBook);
+		// The button that opens the hero's skills window, beside the journal's (shown when it is).
+		UIButton(HudPath + "/JournalBtn/Skills", "skills", () => ConfigPanel.Singleton.CallHeroXP());
 		string[] pairs = { "Repair", "Heal", "Shoot", "Artef", "Sail", "Abord" };
 		GameObject[][] learned = new GameObject[6][];
 		for (int k = 0; k < 6; k++)

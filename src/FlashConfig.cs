@@ -1,5 +1,5 @@
 /// <summary>Gamepad actions at sea, as indices into H_input.Gamepad_Map (the presets' slots:
-/// 2 Y, 3 A, 4 X, 6-9 d-pad, 11 right stick click, 12/14 bumpers, 13/15 triggers).</summary>
+/// 0 back, 2 Y, 3 A, 4 X, 6-9 d-pad, 11 right stick click, 12/14 bumpers, 13/15 triggers).</summary>
 public static class FlashConfig
 {
 	public static class Controll
@@ -8,7 +8,8 @@ public static class FlashConfig
 		{
 			FireMode = 2,
 			All_up = 3,
-			Exit = 4,
+			// Slot 4 plans the course on the world map (NewGlobalMap), so the exit has a slot of its own.
+			Exit = 0,
 			Artef_1 = 6,
 			Artef_2 = 7,
 			Artef_3 = 8,

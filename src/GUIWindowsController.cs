@@ -15,8 +15,6 @@ public class GUIWindowsController
 	struct Entry { public BaseWindow window; public bool remember; }
 	readonly List<Entry> stack = new List<Entry>();
 
-	public int Count { get { return stack.Count; } }
-
 	public void Push(BaseWindow window, bool rememberCurrent)
 	{
 		stack.RemoveAll(e => e.window == null || e.window == window);

@@ -47,8 +47,6 @@ public class Journal : MonoBehaviour
 	public void Show_Goods() { ShowPage(Goods); Goods_refresh(); }
 	public void Show_Status() { ShowPage(Status); Status_Refresh(); }
 	public void Show_Statistic() { ShowPage(Statistic); Statistic_Refresh(); }
-	public void Task_Next() { Task_Page++; Task_refresh(); }
-	public void Task_Prev() { if (Task_Page > 0) Task_Page--; Task_refresh(); }
 
 	void ShowPage(GameObject page)
 	{

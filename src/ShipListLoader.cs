@@ -57,10 +57,4 @@ public class ShipListLoader : MonoBehaviour
 			ShipParams.Add(s);
 		}
 	}
-
-	/// <summary>The ship of this list with the given id, or null.</summary>
-	public ShipParams Get(string id)
-	{
-		return ShipParams.Find(s => s.ID == id);
-	}
 }

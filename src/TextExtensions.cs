@@ -8,11 +8,6 @@ public static class TextExtensions
 		return H_Localization.GetTextLang(key);
 	}
 
-	public static string GetTextLang(this string key, string fallback)
-	{
-		return H_Localization.GetTextLang(key, fallback);
-	}
-
 	public static string AntiBlackword(this string text)
 	{
 		return H_Localization.AntiBlackword(text);

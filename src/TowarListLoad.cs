@@ -54,5 +54,8 @@ public class TowarListLoad : MonoBehaviour
 			if (named != null)
 				named.SetValue(null, t);
 		}
+		// Every good has its icon (blank art here).
+		foreach (Tovar t in Tovars)
+			t.spriteIcon = Resources.Load<Sprite>("Icons/" + t._ID);
 	}
 }

@@ -52,7 +52,7 @@ public class MapTests
 		Assert.True((Map.ShipPointVirtual - start).magnitude > 0.05f);
 		Assert.NotEqual(hour, NewGlobalMap.DayProc);
 
-		Game.Run("press Canvas/UI/Map/ToSea", "frames 60");
+		Game.Run("press Canvas/UI/Map/Exit/ToSea", "frames 60");
 		Assert.False(NewGlobalMap.MapShowed);
 		Vector3 sea = T_Core.MyShip.transform.position + NewGlobalMap.OFFSET;
 		Assert.True((sea / NewGlobalMap.SCALE_COORD - Map.ShipPoint.position).magnitude < 0.01f);

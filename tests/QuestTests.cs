@@ -16,7 +16,7 @@ public class QuestTests
 	{
 		Game.Start();
 		Game.Run("press Canvas/Menu/Play", "frames 5", "press " + Msg + "Btn2", "frames 5", "press " + Msg + "Btn2", "frames 120",
-			"press Canvas/UI/Map/ToSea", "frames 120");
+			"press Canvas/UI/Map/Exit/ToSea", "frames 120");
 		Enter(town);
 	}
 
@@ -108,7 +108,7 @@ public class QuestTests
 		Assert.Contains("Welcome aboard", Game.Screen());
 		Accept();
 		Assert.Equal(2, TUT.proc);
-		Game.Run("press Canvas/UI/Map/ToSea", "frames 120");
+		Game.Run("press Canvas/UI/Map/Exit/ToSea", "frames 120");
 		Assert.Equal(3, TUT.proc);
 		Assert.Contains("Raise the", Game.Screen());
 		Accept();

@@ -12,7 +12,7 @@ public class SeaTests
 		Game.Start();
 		Game.Run("press Canvas/Menu/Play", "press Canvas/Message/MsgWin/Buttons/Btn2", "press Canvas/Message/MsgWin/Buttons/Btn3", "frames 100");
 		Assert.True(NewGlobalMap.MapShowed);
-		Game.Run("press Canvas/UI/Map/ToSea", "frames 100");
+		Game.Run("press Canvas/UI/Map/Exit/ToSea", "frames 100");
 		Assert.False(NewGlobalMap.MapShowed);
 		return T_Core.MyShip;
 	}

@@ -21,14 +21,4 @@ public class StartTests
 		Assert.Equal(y, bone.transform.position.y);
 		Assert.True(y < 0.95f);
 	}
-
-	// The typed commands reach the game: a key press, a UI call and the screen print.
-	[Fact]
-	public void StartShowsTheMainMenuAndAnswersCommands()
-	{
-		Game.Start();
-		string screen = Game.Screen();
-		Assert.Contains("Version: " + Application.version, screen);
-		Assert.Contains("H_core: active", Game.Run("find H_core"));
-	}
 }

@@ -19,7 +19,7 @@ public class UiTests
 	static void NewGameAtSea()
 	{
 		Game.Run("press Canvas/Menu/Play", "press " + Msg + "/Buttons/Btn2", "press " + Msg + "/Buttons/Btn3", "frames 40",
-			"press Canvas/UI/Map/ToSea", "frames 60");
+			"press Canvas/UI/Map/Exit/ToSea", "frames 60");
 	}
 
 	// J7: the dialog shows its text and button labels; a button closes it and runs its action.
@@ -203,7 +203,7 @@ public class UiTests
 		Game.Start();
 		Game.Run("press Canvas/Menu/Play", "press " + Msg + "/Buttons/Btn2", "press " + Msg + "/Buttons/Btn3", "frames 40");
 		Assert.Contains(": active", Game.Run("find Canvas/UI/Map"));
-		Game.Run("press Canvas/UI/Map/ToSea", "frames 60");
+		Game.Run("press Canvas/UI/Map/Exit/ToSea", "frames 60");
 		Assert.Contains(": inactive", Game.Run("find Canvas/UI/Map"));
 		Assert.Contains(": active", Game.Run("find Canvas/UI/SwitchToMap"));
 		Game.Run("key H", "frames 2");

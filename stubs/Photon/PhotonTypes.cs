@@ -15,7 +15,6 @@ namespace Photon
 	// The library's MonoBehaviour base with its view; the namespace holds no type named MonoBehaviour.
 	public class PunBehaviour : UnityEngine.MonoBehaviour
 	{
-		public PhotonView photonView { get { return PhotonView.Get(this); } }
 	}
 }
 
@@ -60,7 +59,6 @@ public class PhotonView : UnityEngine.MonoBehaviour
 	public int viewID = ++lastId;
 
 	public static PhotonView Get(Component component) { return component.GetComponent<PhotonView>(); }
-	public static PhotonView Get(GameObject gameObj) { return gameObj.GetComponent<PhotonView>(); }
 
 	// Outside a room nothing is sent. To All runs here at once, via the server on the next frame;
 	// to Others reaches nobody (this client is alone); to MasterClient runs here when master.

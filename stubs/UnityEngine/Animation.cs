@@ -14,8 +14,6 @@ namespace UnityEngine
 	{
 		internal string state;
 		public float normalizedTime;
-		// Like Unity: the state's own name or its "Layer.Name" path.
-		public bool IsName(string name) { return state != null && (name == state || name.EndsWith("." + state)); }
 	}
 
 	// Keeps each layer's current state; its normalizedTime advances by deltaTime * speed / the clip's
@@ -45,7 +43,6 @@ namespace UnityEngine
 				foreach (var c in runtimeAnimatorController.animationClips) if (c != null && c.name == state && c.length > 0f) return c.length;
 			return 1f;
 		}
-		public float speed { get { return spd; } set { foreach (var l in layers) { l.t0 = Norm(l); l.at = Time.time; } spd = value; } }
 
 		public void Play(string stateName) { Play(stateName, -1, float.NegativeInfinity); }
 		public void Play(string stateName, int layer) { Play(stateName, layer, float.NegativeInfinity); }
@@ -62,14 +59,11 @@ namespace UnityEngine
 			return new AnimatorStateInfo { state = l.state, normalizedTime = l.state == null ? 0f : Norm(l) };
 		}
 		public void SetLayerWeight(int layerIndex, float weight) { L(layerIndex).weight = weight; }
-		public float GetLayerWeight(int layerIndex) { return L(layerIndex).weight; }
 
 		// Each trigger leads to the state of its own name: it starts on layer 0 from 0.
 		public void SetTrigger(string name) { pars[name] = true; Play(name, 0, 0f); }
 		public void SetBool(string name, bool value) { pars[name] = value; }
-		public bool GetBool(string name) { object v; return pars.TryGetValue(name, out v) && v is bool && (bool)v; }
 		public void SetFloat(string name, float value) { pars[name] = value; }
-		public float GetFloat(string name) { object v; return pars.TryGetValue(name, out v) && v is float ? (float)v : 0f; }
 
 		public void SetIKPosition(AvatarIKGoal goal, Vector3 goalPosition) { ikPos[goal] = goalPosition; }
 		public Vector3 GetIKPosition(AvatarIKGoal goal) { Vector3 v; return ikPos.TryGetValue(goal, out v) ? v : Vector3.zero; }
@@ -83,7 +77,6 @@ namespace UnityEngine
 	public class Animation : Behaviour
 	{
 		public string playing;
-		public bool isPlaying { get { return playing != null; } }
 		public bool Play(string animation) { playing = animation; return true; }
 		public void Stop() { playing = null; }
 	}

@@ -27,13 +27,10 @@ namespace UnityEngine
 				return p;
 			}
 		}
-		public static string dataPath { get { return AppContext.BaseDirectory.TrimEnd('/', '\\'); } }
 		public static string version = "1.0";
 		public static RuntimePlatform platform = RuntimePlatform.LinuxPlayer;
 		public static SystemLanguage systemLanguage = SystemLanguage.English;
 		public static NetworkReachability internetReachability = NetworkReachability.ReachableViaLocalAreaNetwork;
-		public static bool isMobilePlatform { get { return platform == RuntimePlatform.Android || platform == RuntimePlatform.IPhonePlayer; } }
-		public static bool isPlaying { get { return true; } }
 		public static int targetFrameRate { get; set; } = -1;
 		public static void Quit() { UnityPlayer.QuitRequested = true; }
 		internal static void ResetState()
@@ -49,9 +46,7 @@ namespace UnityEngine
 		public static int height { get; private set; } = 720;
 		public static float dpi { get; set; } = 96f;
 		public static bool fullScreen { get; set; }
-		public static Rect safeArea { get { return new Rect(0, 0, width, height); } }
 		[Obsolete] public static bool lockCursor { get { return Cursor.lockState == CursorLockMode.Locked; } set { Cursor.lockState = value ? CursorLockMode.Locked : CursorLockMode.None; } }
-		public static void SetResolution(int w, int h, bool full) { width = w; height = h; fullScreen = full; }
 		internal static void ResetState() { width = 1280; height = 720; dpi = 96f; fullScreen = false; }
 	}
 

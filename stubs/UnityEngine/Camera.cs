@@ -19,15 +19,6 @@ namespace UnityEngine
 		float fixedAspect = -1f;
 
 		public static Camera current;
-		public static Camera main
-		{
-			get
-			{
-				foreach (var c in UnityPlayer.AllComponents()) if (c is Camera cam && cam.isActiveAndEnabled && cam.CompareTag("MainCamera")) return cam;
-				return null;
-			}
-		}
-		public static Camera[] allCameras { get { var l = new List<Camera>(); foreach (var c in UnityPlayer.AllComponents()) if (c is Camera cam && cam.isActiveAndEnabled) l.Add(cam); return l.ToArray(); } }
 		public static void SetupCurrent(Camera cur) { current = cur; }
 
 		/// <summary>Normalized viewport, clamped to 0..1 as Unity does.</summary>
@@ -69,7 +60,6 @@ namespace UnityEngine
 		public Vector3 ScreenToViewportPoint(Vector3 p) { var r = pixelRect; return new Vector3((p.x - r.x) / r.width, (p.y - r.y) / r.height, p.z); }
 		public Vector3 ViewportToScreenPoint(Vector3 v) { var r = pixelRect; return new Vector3(r.x + v.x * r.width, r.y + v.y * r.height, v.z); }
 		public Vector3 ViewportToWorldPoint(Vector3 v) { var t = transform; return t.position + t.rotation * LocalAt(v.x, v.y, v.z); }
-		public Vector3 ScreenToWorldPoint(Vector3 p) { return ViewportToWorldPoint(ScreenToViewportPoint(p)); }
 		public Vector3 WorldToViewportPoint(Vector3 w)
 		{
 			var t = transform;

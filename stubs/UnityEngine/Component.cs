@@ -14,28 +14,12 @@ namespace UnityEngine
 		public GameObject gameObject { get { return go; } }
 		public Transform transform { get { return go != null ? go.transform : null; } }
 		public override string name { get { return go != null ? go.name : base.name; } set { if (go != null) go.name = value; else base.name = value; } }
-		public string tag { get { return go.tag; } set { go.tag = value; } }
 		public bool CompareTag(string tag) { return go.CompareTag(tag); }
-
-		public Component GetComponent(Type type) { return go.GetComponent(type); }
-		public Component GetComponent(string type) { return go.GetComponent(type); }
 		public T GetComponent<T>() { return go.GetComponent<T>(); }
 		public T[] GetComponents<T>() { return go.GetComponents<T>(); }
-		public Component[] GetComponents(Type type) { return go.GetComponents(type); }
-		public void GetComponents<T>(List<T> results) { go.GetComponents(results); }
-		public T GetComponentInChildren<T>() { return go.GetComponentInChildren<T>(); }
-		public T GetComponentInChildren<T>(bool includeInactive) { return go.GetComponentInChildren<T>(includeInactive); }
-		public Component GetComponentInChildren(Type t) { return go.GetComponentInChildren(t); }
-		public Component GetComponentInChildren(Type t, bool includeInactive) { return go.GetComponentInChildren(t, includeInactive); }
 		public T[] GetComponentsInChildren<T>() { return go.GetComponentsInChildren<T>(); }
 		public T[] GetComponentsInChildren<T>(bool includeInactive) { return go.GetComponentsInChildren<T>(includeInactive); }
-		public void GetComponentsInChildren<T>(bool includeInactive, List<T> result) { go.GetComponentsInChildren(includeInactive, result); }
-		public Component[] GetComponentsInChildren(Type t) { return go.GetComponentsInChildren(t); }
-		public Component[] GetComponentsInChildren(Type t, bool includeInactive) { return go.GetComponentsInChildren(t, includeInactive); }
 		public T GetComponentInParent<T>() { return go.GetComponentInParent<T>(); }
-		public Component GetComponentInParent(Type t) { return go.GetComponentInParent(t); }
-		public T[] GetComponentsInParent<T>() { return go.GetComponentsInParent<T>(); }
-		public T[] GetComponentsInParent<T>(bool includeInactive) { return go.GetComponentsInParent<T>(includeInactive); }
 
 		public void SendMessage(string methodName) { go.SendMessage(methodName); }
 		public void SendMessage(string methodName, object value) { go.SendMessage(methodName, value); }
@@ -64,10 +48,7 @@ namespace UnityEngine
 		internal List<Coroutine> coroutines = new List<Coroutine>();
 		internal List<UnityPlayer.Invocation> invokes = new List<UnityPlayer.Invocation>();
 
-		public static void print(object message) { Debug.Log(message); }
-
 		public Coroutine StartCoroutine(IEnumerator routine) { return UnityPlayer.StartRoutine(this, routine, null); }
-		public Coroutine StartCoroutine(string methodName) { return StartCoroutine(methodName, null); }
 		public Coroutine StartCoroutine(string methodName, object value)
 		{
 			var m = UnityPlayer.FindMethod(GetType(), methodName);
@@ -75,9 +56,6 @@ namespace UnityEngine
 			var r = UnityPlayer.Call(this, m, value) as IEnumerator;
 			return r == null ? null : UnityPlayer.StartRoutine(this, r, methodName);
 		}
-		public void StopCoroutine(IEnumerator routine) { foreach (var c in coroutines) if (c.Root == routine) c.Stopped = true; }
-		public void StopCoroutine(Coroutine routine) { if (routine != null) routine.Stopped = true; }
-		public void StopCoroutine(string methodName) { foreach (var c in coroutines) if (c.MethodName == methodName) c.Stopped = true; }
 		public void StopAllCoroutines() { foreach (var c in coroutines) c.Stopped = true; }
 
 		public void Invoke(string methodName, float time) { InvokeRepeating(methodName, time, -1f); }
@@ -86,9 +64,5 @@ namespace UnityEngine
 			invokes.Add(new UnityPlayer.Invocation { Method = methodName, At = Time.time + time, Rate = repeatRate });
 			UnityPlayer.Invoking(this);
 		}
-		public void CancelInvoke() { invokes.Clear(); }
-		public void CancelInvoke(string methodName) { invokes.RemoveAll(i => i.Method == methodName); }
-		public bool IsInvoking() { return invokes.Count > 0; }
-		public bool IsInvoking(string methodName) { return invokes.Exists(i => i.Method == methodName); }
 	}
 }

@@ -22,7 +22,6 @@ namespace UnityEngine
 	public sealed class WaitForSeconds : YieldInstruction
 	{
 		internal float Seconds;
-		public WaitForSeconds(float seconds) { Seconds = seconds; }
 	}
 	public sealed class WaitForEndOfFrame : YieldInstruction { }
 	public sealed class WaitForFixedUpdate : YieldInstruction { }
@@ -38,7 +37,6 @@ namespace UnityEngine
 	{
 		float until = -1f;
 		public float waitTime { get; set; }
-		public WaitForSecondsRealtime(float time) { waitTime = time; }
 		public override bool keepWaiting
 		{
 			get
@@ -52,13 +50,11 @@ namespace UnityEngine
 	public sealed class WaitUntil : CustomYieldInstruction
 	{
 		readonly Func<bool> pred;
-		public WaitUntil(Func<bool> predicate) { pred = predicate; }
 		public override bool keepWaiting { get { return !pred(); } }
 	}
 	public sealed class WaitWhile : CustomYieldInstruction
 	{
 		readonly Func<bool> pred;
-		public WaitWhile(Func<bool> predicate) { pred = predicate; }
 		public override bool keepWaiting { get { return pred(); } }
 	}
 
@@ -68,8 +64,6 @@ namespace UnityEngine
 		internal Action onActivate;
 		bool allow = true;
 		public bool isDone { get { return done; } }
-		public float progress { get { return done ? 1f : 0.9f; } }
-		public int priority { get; set; }
 		public bool allowSceneActivation { get { return allow; } set { allow = value; } }
 		public event Action<AsyncOperation> completed;
 		internal void Finish() { done = true; if (completed != null) completed(this); }

@@ -16,7 +16,6 @@ namespace UnityEngine
 
 		public GameObject() : this("New Game Object") { }
 		public GameObject(string name) { this.name = name; UnityPlayer.Register(this); tr = new Transform(); Attach(tr); }
-		public GameObject(string name, params Type[] components) : this(name) { foreach (var t in components) AddComponent(t); }
 
 		public GameObject gameObject { get { return this; } }
 		public Transform transform { get { return tr; } }
@@ -136,7 +135,6 @@ namespace UnityEngine
 		}
 
 		public static GameObject Find(string name) { return UnityPlayer.FindByPath(name, false); }
-		public static GameObject FindWithTag(string tag) { return FindGameObjectWithTag(tag); }
 		public static GameObject FindGameObjectWithTag(string tag) { var a = FindGameObjectsWithTag(tag); return a.Length > 0 ? a[0] : null; }
 		public static GameObject[] FindGameObjectsWithTag(string tag)
 		{

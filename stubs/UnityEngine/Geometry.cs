@@ -7,16 +7,11 @@ namespace UnityEngine
 	{
 		public float x, y, width, height;
 		public Rect(float x, float y, float width, float height) { this.x = x; this.y = y; this.width = width; this.height = height; }
-		public Rect(Vector2 position, Vector2 size) : this(position.x, position.y, size.x, size.y) { }
-		public Vector2 position { get { return new Vector2(x, y); } set { x = value.x; y = value.y; } }
-		public Vector2 size { get { return new Vector2(width, height); } set { width = value.x; height = value.y; } }
-		public Vector2 center { get { return new Vector2(x + width / 2f, y + height / 2f); } set { x = value.x - width / 2f; y = value.y - height / 2f; } }
 		public float xMin { get { return Math.Min(x, x + width); } set { float m = xMax; x = value; width = m - x; } }
 		public float yMin { get { return Math.Min(y, y + height); } set { float m = yMax; y = value; height = m - y; } }
 		public float xMax { get { return Math.Max(x, x + width); } set { width = value - x; } }
 		public float yMax { get { return Math.Max(y, y + height); } set { height = value - y; } }
 		public bool Contains(Vector2 p) { return p.x >= xMin && p.x < xMax && p.y >= yMin && p.y < yMax; }
-		public bool Contains(Vector3 p) { return Contains((Vector2)p); }
 		public static Rect MinMaxRect(float xmin, float ymin, float xmax, float ymax) { return new Rect(xmin, ymin, xmax - xmin, ymax - ymin); }
 		public static bool operator ==(Rect a, Rect b) { return a.Equals(b); }
 		public static bool operator !=(Rect a, Rect b) { return !a.Equals(b); }
@@ -40,9 +35,6 @@ namespace UnityEngine
 	{
 		Vector3 n; float dist;
 		public Plane(Vector3 inNormal, Vector3 inPoint) { n = inNormal.normalized; dist = -Vector3.Dot(n, inPoint); }
-		public Plane(Vector3 inNormal, float d) { n = inNormal.normalized; dist = d; }
-		public Vector3 normal { get { return n; } set { n = value; } }
-		public float distance { get { return dist; } set { dist = value; } }
 		public bool Raycast(Ray ray, out float enter)
 		{
 			float vd = Vector3.Dot(ray.direction, n), nd = -Vector3.Dot(ray.origin, n) - dist;
@@ -57,8 +49,6 @@ namespace UnityEngine
 		Vector3 c, e;
 		public Bounds(Vector3 center, Vector3 size) { c = center; e = size * 0.5f; }
 		public Vector3 center { get { return c; } set { c = value; } }
-		public Vector3 size { get { return e * 2f; } set { e = value * 0.5f; } }
-		public Vector3 extents { get { return e; } set { e = value; } }
 		public Vector3 min { get { return c - e; } set { SetMinMax(value, max); } }
 		public Vector3 max { get { return c + e; } set { SetMinMax(min, value); } }
 		public void SetMinMax(Vector3 min, Vector3 max) { e = (max - min) * 0.5f; c = min + e; }
@@ -90,7 +80,6 @@ namespace UnityEngine
 	public struct LayerMask
 	{
 		int mask;
-		public int value { get { return mask; } set { mask = value; } }
 		public static implicit operator int(LayerMask m) { return m.mask; }
 		public static implicit operator LayerMask(int i) { return new LayerMask { mask = i }; }
 	}

@@ -31,26 +31,19 @@ namespace UnityEngine
 		public static Vector3 mousePosition { get { return mouse; } }
 		public static Vector2 mouseScrollDelta { get; set; }
 		public static bool multiTouchEnabled { get; set; }
-		public static bool anyKey { get { return held.Count > 0; } }
-		public static bool anyKeyDown { get { return down.Count > 0; } }
 		public static Gyroscope gyro { get; } = new Gyroscope();
 
 		public static bool GetKey(KeyCode key) { return held.Contains(key); }
 		public static bool GetKeyDown(KeyCode key) { return down.Contains(key); }
 		public static bool GetKeyUp(KeyCode key) { return up.Contains(key); }
-		public static bool GetKey(string name) { return held.Contains(KeyOf(name)); }
-		public static bool GetKeyDown(string name) { return down.Contains(KeyOf(name)); }
-		public static bool GetKeyUp(string name) { return up.Contains(KeyOf(name)); }
 		public static bool GetMouseButton(int button) { return held.Contains(KeyCode.Mouse0 + button); }
 		public static bool GetMouseButtonDown(int button) { return down.Contains(KeyCode.Mouse0 + button); }
 		public static bool GetMouseButtonUp(int button) { return up.Contains(KeyCode.Mouse0 + button); }
 		/// <summary>An axis the start set; any other axis reads 0.</summary>
 		public static float GetAxis(string axisName) { float v; return axes.TryGetValue(axisName, out v) ? v : 0f; }
-		public static float GetAxisRaw(string axisName) { return GetAxis(axisName); }
 		public static string[] GetJoystickNames() { return (string[])joysticks.Clone(); }
 		public static int touchCount { get { return touchList.Count; } }
 		public static Touch[] touches { get { return touchList.ToArray(); } }
-		public static Touch GetTouch(int index) { return touchList[index]; }
 
 		/// <summary>A key (or Unity's name of it) as a KeyCode: "a", "space", "left shift", "[1]", "f1", "joystick button 0".</summary>
 		public static KeyCode KeyOf(string name)
@@ -78,11 +71,18 @@ namespace UnityEngine
 		public static void SetMouseButton(int button, bool pressed) { SetKey(KeyCode.Mouse0 + button, pressed); }
 		public static void SetMousePosition(float x, float y) { mouse = new Vector3(x, y, 0f); }
 		public static void SetAxis(string axisName, float value) { if (value == 0f) axes.Remove(axisName); else axes[axisName] = value; }
-		public static void SetJoystickNames(params string[] names) { joysticks = names ?? new string[0]; }
-		/// <summary>Puts a finger down or moves it.</summary>
-		public static void SetTouch(int fingerId, Vector2 position) { fingers[fingerId] = position; }
+		/// <summary>Puts a finger down or moves it; the first finger also works the mouse, as Unity simulates it.</summary>
+		public static void SetTouch(int fingerId, Vector2 position)
+		{
+			fingers[fingerId] = position;
+			if (fingerId == 0) { mouse = position; held.Add(KeyCode.Mouse0); }
+		}
 		/// <summary>Lifts a finger (or all with -1).</summary>
-		public static void EndTouch(int fingerId = -1) { if (fingerId < 0) fingers.Clear(); else fingers.Remove(fingerId); }
+		public static void EndTouch(int fingerId = -1)
+		{
+			if (fingerId < 0) fingers.Clear(); else fingers.Remove(fingerId);
+			if (fingerId <= 0) held.Remove(KeyCode.Mouse0);
+		}
 
 		internal static void ResetState()
 		{

@@ -13,7 +13,6 @@ namespace UnityEngine
 		public HideFlags hideFlags;
 
 		public virtual string name { get { return objName; } set { objName = value; } }
-		public int GetInstanceID() { return instanceId; }
 		public override string ToString() { return name + " (" + GetType().FullName + ")"; }
 		public override bool Equals(object other) { return other is Object o ? this == o : (other == null && IsDestroyed); }
 		public override int GetHashCode() { return instanceId; }
@@ -31,7 +30,6 @@ namespace UnityEngine
 		public static void Destroy(Object obj) { Destroy(obj, 0f); }
 		public static void Destroy(Object obj, float t) { if (!Dead(obj)) UnityPlayer.ScheduleDestroy(obj, t); }
 		public static void DestroyImmediate(Object obj) { if (!Dead(obj)) UnityPlayer.DestroyNow(obj); }
-		public static void DestroyImmediate(Object obj, bool allowDestroyingAssets) { DestroyImmediate(obj); }
 		public static void DontDestroyOnLoad(Object target) { UnityPlayer.KeepOnLoad(target); }
 
 		public static Object Instantiate(Object original) { return UnityPlayer.Clone(original, null, false, null, null); }
@@ -41,7 +39,6 @@ namespace UnityEngine
 		public static Object Instantiate(Object original, Vector3 position, Quaternion rotation, Transform parent) { return UnityPlayer.Clone(original, parent, true, position, rotation); }
 		public static T Instantiate<T>(T original) where T : Object { return (T)Instantiate((Object)original); }
 		public static T Instantiate<T>(T original, Transform parent) where T : Object { return (T)Instantiate((Object)original, parent); }
-		public static T Instantiate<T>(T original, Transform parent, bool worldPositionStays) where T : Object { return (T)Instantiate((Object)original, parent, worldPositionStays); }
 		public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object { return (T)Instantiate((Object)original, position, rotation); }
 		public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation, Transform parent) where T : Object { return (T)Instantiate((Object)original, position, rotation, parent); }
 

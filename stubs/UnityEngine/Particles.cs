@@ -8,10 +8,7 @@ namespace UnityEngine
 		bool playing;
 		public int particleCount;
 		[Obsolete] public bool enableEmission = true;
-		public bool isPlaying { get { return playing; } }
 		public void Play() { playing = true; }
-		public void Stop() { playing = false; }
-		public void Pause() { playing = false; }
 		public void Clear() { particleCount = 0; }
 	}
 }

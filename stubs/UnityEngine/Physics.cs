@@ -12,7 +12,6 @@ namespace UnityEngine
 	{
 		public bool enabled = true;
 		public bool isTrigger;
-		public Rigidbody attachedRigidbody { get { return GetComponentInParent<Rigidbody>(); } }
 		/// <summary>The local box the collider fills (center, size), turned into world bounds through the transform.</summary>
 		protected virtual Bounds LocalBox() { return new Bounds(Vector3.zero, Vector3.one); }
 		public virtual Bounds bounds
@@ -26,7 +25,6 @@ namespace UnityEngine
 				return w;
 			}
 		}
-		public Vector3 ClosestPoint(Vector3 position) { return bounds.ClosestPoint(position); }
 		public virtual bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance)
 		{
 			hitInfo = new RaycastHit();
@@ -102,12 +100,7 @@ namespace UnityEngine
 		public Vector3 velocity, angularVelocity, centerOfMass;
 		public bool isKinematic, useGravity = true, freezeRotation;
 		public float mass = 1f, drag, angularDrag = 0.05f;
-		public Vector3 position { get { return transform.position; } set { transform.position = value; } }
-		public Quaternion rotation { get { return transform.rotation; } set { transform.rotation = value; } }
 		public Vector3 worldCenterOfMass { get { return transform.TransformPoint(centerOfMass); } }
-		public void MovePosition(Vector3 p) { transform.position = p; }
-		public void MoveRotation(Quaternion r) { transform.rotation = r; }
-		public void AddForce(Vector3 force) { AddForce(force, ForceMode.Force); }
 		public void AddForce(Vector3 force, ForceMode mode)
 		{
 			if (isKinematic) return;
@@ -120,7 +113,6 @@ namespace UnityEngine
 				default: velocity += force; break;
 			}
 		}
-		public void AddTorque(Vector3 torque) { AddTorque(torque, ForceMode.Force); }
 		public void AddTorque(Vector3 torque, ForceMode mode) { if (!isKinematic) angularVelocity += mode == ForceMode.Force ? torque * Time.fixedDeltaTime / Math.Max(mass, 1e-7f) : torque; }
 		public void AddExplosionForce(float explosionForce, Vector3 explosionPosition, float explosionRadius, float upwardsModifier, ForceMode mode)
 		{
@@ -175,15 +167,10 @@ namespace UnityEngine
 			hitInfo = all.Length > 0 ? all[0] : new RaycastHit();
 			return all.Length > 0;
 		}
-		public static bool Raycast(Ray ray, float maxDistance = float.PositiveInfinity, int layerMask = DefaultRaycastLayers, QueryTriggerInteraction q = QueryTriggerInteraction.UseGlobal)
-		{ RaycastHit h; return Raycast(ray, out h, maxDistance, layerMask, q); }
 		public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo, float maxDistance = float.PositiveInfinity, int layerMask = DefaultRaycastLayers, QueryTriggerInteraction q = QueryTriggerInteraction.UseGlobal)
 		{ return Raycast(new Ray(origin, direction), out hitInfo, maxDistance, layerMask, q); }
 		public static bool Raycast(Vector3 origin, Vector3 direction, float maxDistance = float.PositiveInfinity, int layerMask = DefaultRaycastLayers, QueryTriggerInteraction q = QueryTriggerInteraction.UseGlobal)
 		{ RaycastHit h; return Raycast(new Ray(origin, direction), out h, maxDistance, layerMask, q); }
-
-		public static bool Linecast(Vector3 start, Vector3 end, int layerMask = DefaultRaycastLayers, QueryTriggerInteraction q = QueryTriggerInteraction.UseGlobal)
-		{ RaycastHit h; return Linecast(start, end, out h, layerMask, q); }
 		public static bool Linecast(Vector3 start, Vector3 end, out RaycastHit hitInfo, int layerMask = DefaultRaycastLayers, QueryTriggerInteraction q = QueryTriggerInteraction.UseGlobal)
 		{ var d = end - start; return Raycast(new Ray(start, d), out hitInfo, d.magnitude, layerMask, q); }
 

@@ -47,17 +47,9 @@ namespace UnityEngine
 		internal static void ResetCache() { data = null; }
 
 		public static void SetInt(string key, int value) { Data[key] = value; Save(); }
-		public static void SetFloat(string key, float value) { Data[key] = value; Save(); }
-		public static void SetString(string key, string value) { Data[key] = value ?? ""; Save(); }
-		public static int GetInt(string key) { return GetInt(key, 0); }
 		public static int GetInt(string key, int defaultValue) { object v; return Data.TryGetValue(key, out v) && v is int i ? i : defaultValue; }
-		public static float GetFloat(string key) { return GetFloat(key, 0f); }
 		public static float GetFloat(string key, float defaultValue) { object v; return Data.TryGetValue(key, out v) && v is float f ? f : defaultValue; }
-		public static string GetString(string key) { return GetString(key, ""); }
 		public static string GetString(string key, string defaultValue) { object v; return Data.TryGetValue(key, out v) && v is string s ? s : defaultValue; }
-		public static bool HasKey(string key) { return Data.ContainsKey(key); }
-		public static void DeleteKey(string key) { if (Data.Remove(key)) Save(); }
-		public static void DeleteAll() { Data.Clear(); Save(); }
 		public static void Save()
 		{
 			var sb = new StringBuilder();

@@ -8,7 +8,6 @@ namespace UnityEngine
 		public float x, y, z, w;
 		public Quaternion(float x, float y, float z, float w) { this.x = x; this.y = y; this.z = z; this.w = w; }
 		public static Quaternion identity { get { return new Quaternion(0, 0, 0, 1); } }
-		public void Set(float x, float y, float z, float w) { this.x = x; this.y = y; this.z = z; this.w = w; }
 
 		public static Quaternion operator *(Quaternion a, Quaternion b)
 		{
@@ -37,8 +36,6 @@ namespace UnityEngine
 		{
 			get { float m = (float)Math.Sqrt(Dot(this, this)); return m < 1e-10f ? identity : new Quaternion(x / m, y / m, z / m, w / m); }
 		}
-		public void Normalize() { this = normalized; }
-		public static Quaternion Normalize(Quaternion q) { return q.normalized; }
 		public static float Angle(Quaternion a, Quaternion b)
 		{
 			float d = Math.Min(Math.Abs(Dot(a, b)), 1f);
@@ -51,13 +48,6 @@ namespace UnityEngine
 			if (axis.sqrMagnitude < 1e-12f) return identity;
 			double h = angle * Mathf.Deg2Rad * 0.5; float s = (float)Math.Sin(h);
 			return new Quaternion(axis.x * s, axis.y * s, axis.z * s, (float)Math.Cos(h));
-		}
-		public void ToAngleAxis(out float angle, out Vector3 axis)
-		{
-			var q = normalized; if (q.w < 0) q = new Quaternion(-q.x, -q.y, -q.z, -q.w);
-			angle = 2f * (float)Math.Acos(Math.Min(1f, q.w)) * Mathf.Rad2Deg;
-			float s = (float)Math.Sqrt(Math.Max(0, 1 - q.w * q.w));
-			axis = s < 1e-6f ? Vector3.right : new Vector3(q.x / s, q.y / s, q.z / s);
 		}
 		public static Quaternion Euler(float x, float y, float z)
 		{
@@ -141,8 +131,6 @@ namespace UnityEngine
 			var c = Vector3.Cross(a, b);
 			return new Quaternion(c.x, c.y, c.z, 1f + d).normalized;
 		}
-		public void SetLookRotation(Vector3 view) { this = LookRotation(view); }
-		public void SetFromToRotation(Vector3 from, Vector3 to) { this = FromToRotation(from, to); }
 
 		public static Quaternion SlerpUnclamped(Quaternion a, Quaternion b, float t)
 		{
@@ -153,17 +141,10 @@ namespace UnityEngine
 			float wa = (float)(Math.Sin((1 - t) * th) / s), wb = (float)(Math.Sin(t * th) / s);
 			return new Quaternion(a.x * wa + b.x * wb, a.y * wa + b.y * wb, a.z * wa + b.z * wb, a.w * wa + b.w * wb).normalized;
 		}
-		public static Quaternion Slerp(Quaternion a, Quaternion b, float t) { return SlerpUnclamped(a, b, Mathf.Clamp01(t)); }
 		public static Quaternion LerpUnclamped(Quaternion a, Quaternion b, float t)
 		{
 			if (Dot(a, b) < 0) b = new Quaternion(-b.x, -b.y, -b.z, -b.w);
 			return new Quaternion(a.x + (b.x - a.x) * t, a.y + (b.y - a.y) * t, a.z + (b.z - a.z) * t, a.w + (b.w - a.w) * t).normalized;
-		}
-		public static Quaternion Lerp(Quaternion a, Quaternion b, float t) { return LerpUnclamped(a, b, Mathf.Clamp01(t)); }
-		public static Quaternion RotateTowards(Quaternion from, Quaternion to, float maxDegreesDelta)
-		{
-			float ang = Angle(from, to);
-			return ang == 0f ? to : SlerpUnclamped(from, to, Math.Min(1f, maxDegreesDelta / ang));
 		}
 
 		public bool Equals(Quaternion o) { return x == o.x && y == o.y && z == o.z && w == o.w; }

@@ -18,14 +18,12 @@ namespace UnityEngine
 		readonly Dictionary<string, Vector2> offsets = new Dictionary<string, Vector2>();
 		public Color color = Color.white;
 		public void SetTextureOffset(string name, Vector2 value) { offsets[name] = value; }
-		public Vector2 GetTextureOffset(string name) { Vector2 v; return offsets.TryGetValue(name, out v) ? v : Vector2.zero; }
 	}
 
 	public class MaterialPropertyBlock
 	{
 		readonly Dictionary<string, float> floats = new Dictionary<string, float>();
 		public void SetFloat(string name, float value) { floats[name] = value; }
-		public float GetFloat(string name) { float v; return floats.TryGetValue(name, out v) ? v : 0f; }
 		internal void CopyTo(MaterialPropertyBlock dest) { dest.floats.Clear(); foreach (var kv in floats) dest.floats[kv.Key] = kv.Value; }
 	}
 
@@ -38,7 +36,6 @@ namespace UnityEngine
 		public bool isVisible { get { return enabled && gameObject != null && gameObject.activeInHierarchy; } }
 		public Material material { get { if (mat == null) mat = new Material(); return mat; } set { mat = value; } }
 		public void SetPropertyBlock(MaterialPropertyBlock properties) { properties.CopyTo(block); }
-		public void GetPropertyBlock(MaterialPropertyBlock dest) { block.CopyTo(dest); }
 	}
 
 	public class MeshRenderer : Renderer { }
@@ -107,7 +104,6 @@ namespace UnityEngine
 			for (int y = 0; y < heights.GetLength(0); y++)
 				for (int x = 0; x < heights.GetLength(1); x++) h[(yBase + y) * res + xBase + x] = heights[y, x];
 		}
-		public float GetHeight(int x, int y) { return At(x, y) * size.y; }
 		// Bilinear between the four samples around (x, y) given as 0..1 of the size.
 		public float GetInterpolatedHeight(float x, float y)
 		{

@@ -61,7 +61,6 @@ namespace UnityEngine
 
 		public static AsyncOperation UnloadUnusedAssets() { var op = new AsyncOperation(); op.Finish(); return op; }
 		public static Object[] FindObjectsOfTypeAll(Type type) { return Object.FindObjectsOfTypeAll(type); }
-		public static T[] FindObjectsOfTypeAll<T>() where T : Object { return (T[])Object.FindObjectsOfTypeAll(typeof(T)); }
 	}
 
 }

@@ -42,11 +42,8 @@ namespace UnityEngine.SceneManagement
 			var d = UnityPlayer.scenes.Find(s => s.Name == name && s.Handle != UnityPlayer.KeepScene);
 			return new Scene(d != null ? d.Handle : 0);
 		}
-
 		/// <summary>Loads on the next frame, as Unity does.</summary>
-		public static void LoadScene(string sceneName) { LoadScene(sceneName, LoadSceneMode.Single); }
 		public static void LoadScene(string sceneName, LoadSceneMode mode) { LoadSceneAsync(sceneName, mode); }
-		public static AsyncOperation LoadSceneAsync(string sceneName) { return LoadSceneAsync(sceneName, LoadSceneMode.Single); }
 		public static AsyncOperation LoadSceneAsync(string sceneName, LoadSceneMode mode)
 		{
 			var op = new AsyncOperation();

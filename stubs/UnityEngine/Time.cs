@@ -9,18 +9,14 @@ namespace UnityEngine
 		static int frames;
 		public static float deltaTime { get { return inFixed ? fixedDt : dt; } }
 		public static float unscaledDeltaTime { get { return udt; } }
-		public static float smoothDeltaTime { get { return dt; } }
 		public static float fixedDeltaTime { get { return fixedDt; } set { fixedDt = value > 0.0001f ? value : 0.0001f; } }
-		public static float fixedUnscaledDeltaTime { get { return fixedDt; } }
 		public static float maximumDeltaTime = 0.3333333f;
 		public static float time { get { return (float)(inFixed ? ft : t); } }
 		public static float fixedTime { get { return (float)ft; } }
 		public static float unscaledTime { get { return (float)ut; } }
 		public static float realtimeSinceStartup { get { return (float)ut; } }
-		public static float timeSinceLevelLoad { get { return (float)(t - levelLoad); } }
 		public static float timeScale { get { return scale; } set { scale = value < 0f ? 0f : value; } }
 		public static int frameCount { get { return frames; } }
-		public static bool inFixedTimeStep { get { return inFixed; } }
 
 		internal static void ResetClock() { dt = udt = 0f; t = ut = ft = levelLoad = 0; fixedDt = 0.02f; scale = 1f; frames = 0; inFixed = false; }
 		internal static void BeginFrame()

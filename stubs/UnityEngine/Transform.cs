@@ -25,7 +25,6 @@ namespace UnityEngine
 		public Vector3 localPosition { get { return lp; } set { lp = value; hasChanged = true; } }
 		public Quaternion localRotation { get { return lr; } set { lr = value.normalized; hasChanged = true; } }
 		public Vector3 localScale { get { return ls; } set { ls = value; hasChanged = true; } }
-		public Vector3 localEulerAngles { get { return lr.eulerAngles; } set { localRotation = Quaternion.Euler(value); } }
 
 		public Vector3 position
 		{
@@ -69,8 +68,6 @@ namespace UnityEngine
 			if (was != gameObject.activeInHierarchy) UnityPlayer.ActivityChanged(gameObject);
 		}
 		static float Div(float a, float b) { return b == 0f ? 0f : a / b; }
-
-		public int GetSiblingIndex() { return par == null ? UnityPlayer.RootIndex(this) : par.children.IndexOf(this); }
 		public void SetSiblingIndex(int index)
 		{
 			if (par == null) return;
@@ -78,9 +75,6 @@ namespace UnityEngine
 			par.children.Insert(Math.Max(0, Math.Min(index, par.children.Count)), this);
 		}
 		public void SetAsFirstSibling() { SetSiblingIndex(0); }
-		public void SetAsLastSibling() { SetSiblingIndex(int.MaxValue); }
-		public void DetachChildren() { foreach (var c in children.ToArray()) c.SetParent(null, true); }
-		public bool IsChildOf(Transform parent) { for (var t = this; t != null; t = t.par) if (t == parent) return true; return false; }
 
 		public Transform Find(string n)
 		{
@@ -97,24 +91,14 @@ namespace UnityEngine
 		}
 
 		public Vector3 TransformPoint(Vector3 p) { var v = lp + lr * Vector3.Scale(ls, p); return par == null ? v : par.TransformPoint(v); }
-		public Vector3 TransformPoint(float x, float y, float z) { return TransformPoint(new Vector3(x, y, z)); }
 		public Vector3 InverseTransformPoint(Vector3 p)
 		{
 			var v = par == null ? p : par.InverseTransformPoint(p);
 			v = Quaternion.Inverse(lr) * (v - lp);
 			return new Vector3(Div(v.x, ls.x), Div(v.y, ls.y), Div(v.z, ls.z));
 		}
-		public Vector3 InverseTransformPoint(float x, float y, float z) { return InverseTransformPoint(new Vector3(x, y, z)); }
 		public Vector3 TransformDirection(Vector3 d) { return rotation * d; }
-		public Vector3 TransformDirection(float x, float y, float z) { return rotation * new Vector3(x, y, z); }
-		public Vector3 InverseTransformDirection(Vector3 d) { return Quaternion.Inverse(rotation) * d; }
-
-		public void Translate(Vector3 translation) { Translate(translation, Space.Self); }
 		public void Translate(Vector3 translation, Space relativeTo) { position += relativeTo == Space.World ? translation : TransformDirection(translation); }
-		public void Translate(float x, float y, float z) { Translate(new Vector3(x, y, z), Space.Self); }
-		public void Translate(float x, float y, float z, Space relativeTo) { Translate(new Vector3(x, y, z), relativeTo); }
-
-		public void Rotate(Vector3 eulers) { Rotate(eulers, Space.Self); }
 		public void Rotate(Vector3 eulers, Space relativeTo)
 		{
 			var q = Quaternion.Euler(eulers);
@@ -122,23 +106,12 @@ namespace UnityEngine
 			else rotation = q * rotation;
 		}
 		public void Rotate(float x, float y, float z) { Rotate(new Vector3(x, y, z), Space.Self); }
-		public void Rotate(float x, float y, float z, Space relativeTo) { Rotate(new Vector3(x, y, z), relativeTo); }
-		public void Rotate(Vector3 axis, float angle) { Rotate(axis, angle, Space.Self); }
 		public void Rotate(Vector3 axis, float angle, Space relativeTo)
 		{
 			if (relativeTo == Space.Self) localRotation = lr * Quaternion.AngleAxis(angle, axis);
 			else rotation = Quaternion.AngleAxis(angle, axis) * rotation;
 		}
-		public void RotateAround(Vector3 point, Vector3 axis, float angle)
-		{
-			var q = Quaternion.AngleAxis(angle, axis);
-			position = point + q * (position - point);
-			rotation = q * rotation;
-		}
 		[Obsolete] public void RotateAround(Vector3 axis, float angle) { rotation = Quaternion.AngleAxis(angle, axis) * rotation; }
-		public void LookAt(Transform target) { if (target != null) LookAt(target.position, Vector3.up); }
-		public void LookAt(Transform target, Vector3 worldUp) { if (target != null) LookAt(target.position, worldUp); }
-		public void LookAt(Vector3 worldPosition) { LookAt(worldPosition, Vector3.up); }
 		public void LookAt(Vector3 worldPosition, Vector3 worldUp)
 		{
 			var d = worldPosition - position;
@@ -151,8 +124,6 @@ namespace UnityEngine
 		public enum Axis { Horizontal, Vertical }
 		public Vector2 anchorMin = new Vector2(0.5f, 0.5f), anchorMax = new Vector2(0.5f, 0.5f), pivot = new Vector2(0.5f, 0.5f);
 		public Vector2 anchoredPosition, sizeDelta = new Vector2(100f, 100f);
-
-		public Rect rect { get { return new Rect(-pivot.x * sizeDelta.x, -pivot.y * sizeDelta.y, sizeDelta.x, sizeDelta.y); } }
 		public Vector2 offsetMin
 		{
 			get { return anchoredPosition - Vector2.Scale(sizeDelta, pivot); }
@@ -163,6 +134,5 @@ namespace UnityEngine
 			get { return anchoredPosition + Vector2.Scale(sizeDelta, Vector2.one - pivot); }
 			set { var d = value - offsetMax; sizeDelta += d; anchoredPosition += Vector2.Scale(d, pivot); }
 		}
-		public void SetSizeWithCurrentAnchors(Axis axis, float size) { if (axis == Axis.Horizontal) sizeDelta = new Vector2(size, sizeDelta.y); else sizeDelta = new Vector2(sizeDelta.x, size); }
 	}
 }

@@ -12,8 +12,6 @@ namespace UnityEngine.Events
 	{
 		readonly List<UnityAction> calls = new List<UnityAction>();
 		public void AddListener(UnityAction call) { calls.Add(call); }
-		public void RemoveListener(UnityAction call) { calls.Remove(call); }
-		public void RemoveAllListeners() { calls.Clear(); }
 		public void Invoke() { foreach (var d in calls.ToArray()) d(); }
 	}
 
@@ -22,8 +20,6 @@ namespace UnityEngine.Events
 	{
 		readonly List<UnityAction<T0>> calls = new List<UnityAction<T0>>();
 		public void AddListener(UnityAction<T0> call) { calls.Add(call); }
-		public void RemoveListener(UnityAction<T0> call) { calls.Remove(call); }
-		public void RemoveAllListeners() { calls.Clear(); }
 		public void Invoke(T0 arg0) { foreach (var d in calls.ToArray()) d(arg0); }
 	}
 }

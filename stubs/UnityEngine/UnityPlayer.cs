@@ -84,7 +84,6 @@ namespace UnityEngine
 
 		/// <summary>Registers the code that builds a scene that SceneManager loads by name.</summary>
 		public static void RegisterScene(string name, Action build) { sceneBuilders[name] = build; }
-		public static bool HasScene(string name) { return sceneBuilders.ContainsKey(name); }
 
 		internal static void QueueSceneOp(Action op) { sceneOps.Add(op); }
 		internal static void LoadSceneNow(string name, bool additive)
@@ -112,16 +111,6 @@ namespace UnityEngine
 			if (activeScene == handle) activeScene = 1;
 		}
 		internal static List<GameObject> Roots(int handle) { return AllObjects().FindAll(g => g.sceneHandle == handle && g.transform.parent == null && !g.isAsset); }
-
-		/// <summary>Makes g (built inside BeginScene/EndScene) a prefab: out of the scene - inactive, not woken, not found
-		/// by Find or FindObjectsOfType; Instantiate clones it, active, into the active scene and wakes the clone.</summary>
-		public static GameObject MakePrefab(GameObject g)
-		{
-			g.isAsset = true;
-			g.SetActive(false);
-			if (g.transform.parent == null) MoveToScene(g, KeepScene);
-			return g;
-		}
 		internal static int RootIndex(Transform t) { return Roots(t.gameObject.sceneHandle).IndexOf(t.gameObject); }
 		internal static void MoveToScene(GameObject g, int handle)
 		{
