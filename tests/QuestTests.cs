@@ -49,7 +49,7 @@ public class QuestTests
 		Assert.Contains("EventWin/Decline/Text", screen);
 	}
 
-	// J22: a faction service acts on the ship (repair to 70%).
+	// J22: faction services act: repair to 70%; in the faction 5 town the bank takes the cash (1000) on deposit.
 	[Fact]
 	public void QuestBoardRepairService()
 	{
@@ -58,6 +58,9 @@ public class QuestTests
 		me.case_HP.Set(me.Max_HP_case.Get() / 10);
 		Game.Run("press Canvas/UI/Town/Quests", "frames 2", "press " + Board + "/Spec0/Btn", "frames 2");
 		Assert.True(me.case_HP.Get() >= me.Max_HP_case.Get() * 7 / 10);
+		Enter("Town_5");
+		Game.Run("press Canvas/UI/Town/Quests", "frames 2", "press " + Board + "/Spec5/Btn", "frames 2");
+		Assert.Equal(1000, ConfigPanel.Deposite.Get());
 	}
 
 	// J21: declining resets the event; accepting gives the offer's reward and moves it on; arriving
