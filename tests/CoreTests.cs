@@ -12,15 +12,6 @@ public class CoreTests
 
 	static void Press(string path) { Game.Run("press " + path); }
 
-	// A new game from the main menu's Play button: no tutorial, the given difficulty button (1 high, 2 low, 3 mid).
-	static void NewGame(int difficultyButton = 3)
-	{
-		Press("Canvas/Menu/Play");
-		Game.Run("frames 2");
-		Press("Canvas/Message/MsgWin/Buttons/Btn2");
-		Press("Canvas/Message/MsgWin/Buttons/Btn" + difficultyButton);
-		Game.Run("frames 120");
-	}
 
 	// J1: a first run writes the starter saves, loads them and shows the main menu with the version.
 	[Fact]
@@ -59,7 +50,7 @@ public class CoreTests
 	public void PauseMenuStopsTimeSavesAndResumes()
 	{
 		Game.Start();
-		NewGame();
+		Game.NewGame();
 		ConfigPanel.ChangePiastr(55, false);
 		Game.Run("call H_core H_Menu MM_CallMenu", "frames 2");
 		Assert.True(H_Menu.singletone.Menu.activeSelf);
@@ -76,7 +67,7 @@ public class CoreTests
 	public void SavedProgressComesBackAfterRestart()
 	{
 		Game.Start();
-		NewGame(2);
+		Game.NewGame(2);
 		ConfigPanel.ChangePiastr(321, false);
 		ConfigPanel.AddTovarUNIVERSAL(TowarListLoad.Rum._SysIndex, 7);
 		Skills.SailSpeed.Set(2);
@@ -102,7 +93,7 @@ public class CoreTests
 	public void SlowMotionEasesAndPauseKeyToggles()
 	{
 		Game.Start();
-		NewGame();
+		Game.NewGame();
 		Game.Run("call Canvas/UI NEW_UI_aditional Ship_Map_TimeGoStop", "frames 120");
 		Game.Run("call H_core H_Core SetSlowMo_nonstatc 0.5", "frames 3");
 		Assert.InRange(Time.timeScale, 0.5001f, 0.9999f);
@@ -164,7 +155,7 @@ public class CoreTests
 	public void DamagedMapSaveFallsBackToDefaultStart()
 	{
 		Game.Start();
-		NewGame();
+		Game.NewGame();
 		File.WriteAllBytes(Path.Combine(UserDir, "nw_save10.save"), new byte[] { 1, 0, 0, 0, 7 });
 		NewGlobalMap.singletone.ShipPointVirtual = new Vector3(1f, 0f, 1f);
 		H_Core.GLOBAL_LOAD(false, false, true, false);

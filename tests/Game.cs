@@ -46,6 +46,22 @@ public static class Game
 		return string.Concat(lines.Select(Commands.Run));
 	}
 
+	// A new game from the main menu's Play button: no tutorial, then difficulty button 1 (high), 2 (low) or 3 (mid);
+	// the world map shows.
+	public static void NewGame(int difficultyButton = 3)
+	{
+		Run("press Canvas/Menu/Play", "press Canvas/Message/MsgWin/Buttons/Btn2",
+			"press Canvas/Message/MsgWin/Buttons/Btn" + difficultyButton, "frames 100");
+	}
+
+	// A new game, then off the map to sea.
+	public static Ship NewGameAtSea()
+	{
+		NewGame();
+		Run("press Canvas/UI/Map/Exit/ToSea", "frames 100");
+		return T_Core.MyShip;
+	}
+
 	public static string Screen() { return Commands.Run("screen"); }
 
 	public static T Find<T>() where T : UnityEngine.Object { return (T)UnityEngine.Object.FindObjectOfType(typeof(T)); }

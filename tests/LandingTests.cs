@@ -14,10 +14,7 @@ public class LandingTests
 	static Ship AtSea()
 	{
 		Game.Start();
-		H_Menu.singletone.Play_btn.GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
-		Game.Run("call Canvas/Message H_Message Act_Btn_2", "call Canvas/Message H_Message Act_Btn_3", "frames 100");
-		Game.Run("call Canvas/UI NEW_UI_aditional Ship_Map_TimeGoStop_nodelegat", "frames 100");
-		return T_Core.MyShip;
+		return Game.NewGameAtSea();
 	}
 
 	// A landing quest's signal, as Events gives it at the landing point; the level type is rolled on

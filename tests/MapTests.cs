@@ -12,7 +12,7 @@ public class MapTests
 	static void OpenMap()
 	{
 		Game.Start();
-		Game.Run("press Canvas/Menu/Play", "press Canvas/Message/MsgWin/Buttons/Btn2", "press Canvas/Message/MsgWin/Buttons/Btn3", "frames 60");
+		Game.NewGame();
 		Assert.True(NewGlobalMap.MapShowed);
 	}
 

@@ -10,11 +10,9 @@ public class SeaTests
 	static Ship AtSea()
 	{
 		Game.Start();
-		Game.Run("press Canvas/Menu/Play", "press Canvas/Message/MsgWin/Buttons/Btn2", "press Canvas/Message/MsgWin/Buttons/Btn3", "frames 100");
-		Assert.True(NewGlobalMap.MapShowed);
-		Game.Run("press Canvas/UI/Map/Exit/ToSea", "frames 100");
+		Ship ship = Game.NewGameAtSea();
 		Assert.False(NewGlobalMap.MapShowed);
-		return T_Core.MyShip;
+		return ship;
 	}
 
 	// An enemy or friend put on the sea at a point relative to the player's ship, as the spawn queue does.

@@ -15,13 +15,6 @@ public class UiTests
 
 	static H_camera Cam(string name) { return GameObject.Find(name).GetComponent<H_camera>(); }
 
-	// New game from the menu: no tutorial, mid difficulty, the map shows; then to sea.
-	static void NewGameAtSea()
-	{
-		Game.Run("press Canvas/Menu/Play", "press " + Msg + "/Buttons/Btn2", "press " + Msg + "/Buttons/Btn3", "frames 40",
-			"press Canvas/UI/Map/Exit/ToSea", "frames 60");
-	}
-
 	// J7: the dialog shows its text and button labels; a button closes it and runs its action.
 	[Fact]
 	public void MessageDialogShowsAndItsButtonRunsTheAction()
@@ -102,7 +95,7 @@ public class UiTests
 	public void FreeCameraKeyTogglesAndPanKeysMoveIt()
 	{
 		Game.Start();
-		NewGameAtSea();
+		Game.NewGameAtSea();
 		Game.Run("key C", "frames 2");
 		Assert.Equal("FreeCamera", H_camera.CurCamera.name);
 		H_camera free = H_camera.CurCamera;
@@ -118,7 +111,7 @@ public class UiTests
 	public void ZoomingInEntersFirstPersonAndOutLeavesIt()
 	{
 		Game.Start();
-		NewGameAtSea();
+		Game.NewGameAtSea();
 		Game.Run("hold KeypadPlus", "frames 80", "release KeypadPlus");
 		Assert.True(Auto_camera.FirstPerson);
 		Assert.Same(T_Core.MyShip.FirstPersonCampos, Cam(MainCam).Pan_As_Align_To_Object);
@@ -221,7 +214,7 @@ public class UiTests
 	public void RightClickTogglesMouseLook()
 	{
 		Game.Start();
-		NewGameAtSea();
+		Game.NewGameAtSea();
 		Game.Run("click 1 300 200");
 		Assert.True(Cam(MainCam).Rot_By_MouseMove);
 		Assert.True(Cam("H_Camera_Zoom").Rot_By_MouseMove);
