@@ -257,7 +257,7 @@ public class LandingTests
 	{
 		Explore ex = Land(1);
 		PickPistol();
-		ChestOpening chest = Object.FindObjectsOfType<ChestOpening>()[0];
+		ChestOpening chest = Game.Find<ChestOpening>();
 		ex.Personague.position = chest.OpenArea.position;
 		Game.Run("frames 20");
 		Assert.True(Explore.LockForChest);

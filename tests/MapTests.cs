@@ -16,11 +16,21 @@ public class MapTests
 		Assert.True(NewGlobalMap.MapShowed);
 	}
 
-	// The screen point over a map position, through the current (map) camera.
+	// The screen point over a map position, through the current (map) camera: it looks straight down, so the
+	// ground points of its screen rays are a linear map of the screen point, inverted here from three rays.
 	static string At(float x, float z)
 	{
-		Vector3 s = H_camera.CurCamera.GetComponent<Camera>().WorldToScreenPoint(new Vector3(x, 0f, z));
-		return s.x.ToString(CultureInfo.InvariantCulture) + " " + s.y.ToString(CultureInfo.InvariantCulture);
+		Camera c = H_camera.CurCamera.GetComponent<Camera>();
+		Vector3 o = Ground(c, 0f, 0f), u = Ground(c, 100f, 0f) - o, v = Ground(c, 0f, 100f) - o;
+		float d = u.x * v.z - u.z * v.x, px = x - o.x, pz = z - o.z;
+		float sx = 100f * (px * v.z - pz * v.x) / d, sy = 100f * (u.x * pz - u.z * px) / d;
+		return sx.ToString(CultureInfo.InvariantCulture) + " " + sy.ToString(CultureInfo.InvariantCulture);
+	}
+
+	static Vector3 Ground(Camera c, float sx, float sy)
+	{
+		Ray r = c.ScreenPointToRay(new Vector3(sx, sy, 0f));
+		return r.origin - r.direction * (r.origin.y / r.direction.y);
 	}
 
 	static Vector3[] Course()

@@ -254,12 +254,19 @@ public class UiTests
 		body.AddComponent<IK_hand>().targ = target.transform;
 		IK_hand.WeightIK = 0.8f;
 		Game.Run("frames 3");
-		Assert.Equal(target.transform.position, anim.GetIKPosition(AvatarIKGoal.LeftHand));
-		Assert.Equal(0.8f, anim.GetIKPositionWeight(AvatarIKGoal.LeftHand));
-		Assert.Equal(0.44f, anim.lookAtWeight, 3);
+		Assert.Equal(target.transform.position, Kept<Vector3>(anim, "ikPos"));
+		Assert.Equal(0.8f, Kept<float>(anim, "ikWeight"));
+		Assert.Equal(0.44f, Kept<float>(anim, "lookAtWeight"), 3);
 		Game.Run("down 1", "frames 2");
-		Assert.NotEqual(target.transform.position, anim.GetIKPosition(AvatarIKGoal.LeftHand));
+		Assert.NotEqual(target.transform.position, Kept<Vector3>(anim, "ikPos"));
 		Game.Run("up 1");
+	}
+
+	// The IK goal the Animator keeps as the game set it (the game reads none back): the left hand's, or the plain field.
+	static T Kept<T>(Animator a, string field)
+	{
+		object v = typeof(Animator).GetField(field, System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(a);
+		return v is System.Collections.Generic.Dictionary<AvatarIKGoal, T> d ? d[AvatarIKGoal.LeftHand] : (T)v;
 	}
 
 	// J26 MapHider: a fog sprite near the ship's marker fades to its floor (0.36 + 0.8 * distance).

@@ -37,7 +37,6 @@ public class RoomOptions
 public class PhotonPlayer
 {
 	public int ID = -1;
-	public string NickName = "";
 }
 
 public class Room

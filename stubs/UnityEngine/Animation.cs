@@ -12,7 +12,6 @@ namespace UnityEngine
 
 	public struct AnimatorStateInfo
 	{
-		internal string state;
 		public float normalizedTime;
 	}
 
@@ -20,20 +19,19 @@ namespace UnityEngine
 	// length per frame of game time since Play (or a trigger). Parameters and IK goals are kept as set.
 	public class Animator : Behaviour
 	{
-		class Layer { public string state; public float t0, at, weight; }
+		class Layer { public string state; public float t0, at; }
 		readonly List<Layer> layers = new List<Layer>();
 		readonly Dictionary<string, object> pars = new Dictionary<string, object>();
 		readonly Dictionary<AvatarIKGoal, Vector3> ikPos = new Dictionary<AvatarIKGoal, Vector3>();
 		readonly Dictionary<AvatarIKGoal, float> ikWeight = new Dictionary<AvatarIKGoal, float>();
 		public RuntimeAnimatorController runtimeAnimatorController;
-		public Vector3 lookAtPosition;
-		public float lookAtWeight;
+		float lookAtWeight;
 		float spd = 1f;
 
 		Layer L(int i)
 		{
 			if (i < 0) i = 0;
-			while (layers.Count <= i) layers.Add(new Layer { weight = layers.Count == 0 ? 1f : 0f });
+			while (layers.Count <= i) layers.Add(new Layer());
 			return layers[i];
 		}
 		float Norm(Layer l) { return l.t0 + (Time.time - l.at) * spd / Length(l.state); }
@@ -56,9 +54,9 @@ namespace UnityEngine
 		public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex)
 		{
 			var l = L(layerIndex);
-			return new AnimatorStateInfo { state = l.state, normalizedTime = l.state == null ? 0f : Norm(l) };
+			return new AnimatorStateInfo { normalizedTime = l.state == null ? 0f : Norm(l) };
 		}
-		public void SetLayerWeight(int layerIndex, float weight) { L(layerIndex).weight = weight; }
+		public void SetLayerWeight(int layerIndex, float weight) { }
 
 		// Each trigger leads to the state of its own name: it starts on layer 0 from 0.
 		public void SetTrigger(string name) { pars[name] = true; Play(name, 0, 0f); }
@@ -66,18 +64,15 @@ namespace UnityEngine
 		public void SetFloat(string name, float value) { pars[name] = value; }
 
 		public void SetIKPosition(AvatarIKGoal goal, Vector3 goalPosition) { ikPos[goal] = goalPosition; }
-		public Vector3 GetIKPosition(AvatarIKGoal goal) { Vector3 v; return ikPos.TryGetValue(goal, out v) ? v : Vector3.zero; }
 		public void SetIKPositionWeight(AvatarIKGoal goal, float value) { ikWeight[goal] = value; }
-		public float GetIKPositionWeight(AvatarIKGoal goal) { float v; return ikWeight.TryGetValue(goal, out v) ? v : 0f; }
-		public void SetLookAtPosition(Vector3 lookAtPosition) { this.lookAtPosition = lookAtPosition; }
+		public void SetLookAtPosition(Vector3 lookAtPosition) { }
 		public void SetLookAtWeight(float weight) { lookAtWeight = weight; }
 	}
 
-	// The legacy Animation: which clip it plays (until Stop or another Play).
+	// The legacy Animation: plays nothing (no poses).
 	public class Animation : Behaviour
 	{
-		public string playing;
-		public bool Play(string animation) { playing = animation; return true; }
-		public void Stop() { playing = null; }
+		public bool Play(string animation) { return true; }
+		public void Stop() { }
 	}
 }

@@ -1,7 +1,6 @@
 // Stands in for the Unity engine: GameObject (components, activity, tags, layers, messages, Find).
 using System;
 using System.Collections.Generic;
-using UnityEngine.SceneManagement;
 
 namespace UnityEngine
 {
@@ -19,11 +18,9 @@ namespace UnityEngine
 
 		public GameObject gameObject { get { return this; } }
 		public Transform transform { get { return tr; } }
-		public Scene scene { get { return new Scene(sceneHandle); } }
 		public bool activeSelf { get { return active; } }
 		public bool activeInHierarchy { get { return active && !IsDestroyed && (tr.parent == null || tr.parent.gameObject.activeInHierarchy); } }
 		public string tag { get { return tagName; } set { tagName = value ?? "Untagged"; } }
-		public bool CompareTag(string tag) { return tagName == tag; }
 
 		public void SetActive(bool value)
 		{
@@ -38,8 +35,7 @@ namespace UnityEngine
 		public Component AddComponent(Type componentType)
 		{
 			foreach (RequireComponent rc in componentType.GetCustomAttributes(typeof(RequireComponent), true))
-				foreach (var t in new[] { rc.m_Type0, rc.m_Type1, rc.m_Type2 })
-					if (t != null && GetComponent(t) == null) AddComponent(t);
+				if (rc.m_Type0 != null && GetComponent(rc.m_Type0) == null) AddComponent(rc.m_Type0);
 			if (typeof(Transform).IsAssignableFrom(componentType))
 			{
 				if (componentType.IsInstanceOfType(tr)) return tr;
@@ -58,11 +54,9 @@ namespace UnityEngine
 		public T AddComponent<T>() where T : Component { return (T)AddComponent(typeof(T)); }
 
 		public Component GetComponent(Type type) { foreach (var c in components) if (!c.IsDestroyed && type.IsInstanceOfType(c)) return c; return null; }
-		public Component GetComponent(string type) { foreach (var c in components) if (!c.IsDestroyed && c.GetType().Name == type) return c; return null; }
 		public T GetComponent<T>() { foreach (var c in components) if (!c.IsDestroyed && c is T t) return t; return default(T); }
 		public T[] GetComponents<T>() { var l = new List<T>(); GetComponents(l); return l.ToArray(); }
 		public void GetComponents<T>(List<T> results) { results.Clear(); foreach (var c in components) if (!c.IsDestroyed && c is T t) results.Add(t); }
-		public Component[] GetComponents(Type type) { return (Component[])Typed(type, Collect(type, false, false, false)); }
 
 		List<Component> Collect(Type type, bool children, bool includeInactive, bool first)
 		{
@@ -78,23 +72,10 @@ namespace UnityEngine
 			if (!children) return;
 			for (int i = 0; i < t.childCount; i++) { Walk(t.GetChild(i), type, true, includeInactive, first, res); if (first && res.Count > 0) return; }
 		}
-		static Array Typed(Type type, List<Component> l)
-		{
-			var a = Array.CreateInstance(typeof(Component).IsAssignableFrom(type) ? type : typeof(Component), l.Count);
-			for (int i = 0; i < l.Count; i++) a.SetValue(l[i], i);
-			return a;
-		}
 		static T[] Cast<T>(List<Component> l) { var a = new T[l.Count]; for (int i = 0; i < a.Length; i++) a[i] = (T)(object)l[i]; return a; }
 
-		public T GetComponentInChildren<T>() { return GetComponentInChildren<T>(false); }
-		public T GetComponentInChildren<T>(bool includeInactive) { var l = Collect(typeof(T), true, includeInactive, true); return l.Count > 0 ? (T)(object)l[0] : default(T); }
-		public Component GetComponentInChildren(Type type) { return GetComponentInChildren(type, false); }
-		public Component GetComponentInChildren(Type type, bool includeInactive) { var l = Collect(type, true, includeInactive, true); return l.Count > 0 ? l[0] : null; }
 		public T[] GetComponentsInChildren<T>() { return GetComponentsInChildren<T>(false); }
 		public T[] GetComponentsInChildren<T>(bool includeInactive) { return Cast<T>(Collect(typeof(T), true, includeInactive, false)); }
-		public void GetComponentsInChildren<T>(bool includeInactive, List<T> result) { result.Clear(); result.AddRange(GetComponentsInChildren<T>(includeInactive)); }
-		public Component[] GetComponentsInChildren(Type type) { return GetComponentsInChildren(type, false); }
-		public Component[] GetComponentsInChildren(Type type, bool includeInactive) { return (Component[])Typed(type, Collect(type, true, includeInactive, false)); }
 
 		List<Component> Parents(Type type, bool includeInactive, bool first)
 		{
@@ -107,35 +88,16 @@ namespace UnityEngine
 			return res;
 		}
 		public T GetComponentInParent<T>() { var l = Parents(typeof(T), false, true); return l.Count > 0 ? (T)(object)l[0] : default(T); }
-		public Component GetComponentInParent(Type type) { var l = Parents(type, false, true); return l.Count > 0 ? l[0] : null; }
-		public T[] GetComponentsInParent<T>() { return GetComponentsInParent<T>(false); }
 		public T[] GetComponentsInParent<T>(bool includeInactive) { return Cast<T>(Parents(typeof(T), includeInactive, false)); }
 
-		public void SendMessage(string methodName) { SendMessage(methodName, null, SendMessageOptions.RequireReceiver); }
 		public void SendMessage(string methodName, object value) { SendMessage(methodName, value, SendMessageOptions.RequireReceiver); }
-		public void SendMessage(string methodName, SendMessageOptions options) { SendMessage(methodName, null, options); }
 		public void SendMessage(string methodName, object value, SendMessageOptions options)
 		{
 			if (!UnityPlayer.Send(this, methodName, value) && options == SendMessageOptions.RequireReceiver)
 				Debug.LogError("SendMessage " + methodName + " has no receiver!");
 		}
-		public void BroadcastMessage(string methodName) { BroadcastMessage(methodName, null, SendMessageOptions.RequireReceiver); }
-		public void BroadcastMessage(string methodName, object parameter) { BroadcastMessage(methodName, parameter, SendMessageOptions.RequireReceiver); }
-		public void BroadcastMessage(string methodName, SendMessageOptions options) { BroadcastMessage(methodName, null, options); }
-		public void BroadcastMessage(string methodName, object parameter, SendMessageOptions options)
-		{
-			bool any = Broadcast(tr, methodName, parameter);
-			if (!any && options == SendMessageOptions.RequireReceiver) Debug.LogError("BroadcastMessage " + methodName + " has no receiver!");
-		}
-		static bool Broadcast(Transform t, string m, object p)
-		{
-			bool any = UnityPlayer.Send(t.gameObject, m, p);
-			for (int i = 0; i < t.childCount; i++) any |= Broadcast(t.GetChild(i), m, p);
-			return any;
-		}
 
 		public static GameObject Find(string name) { return UnityPlayer.FindByPath(name, false); }
-		public static GameObject FindGameObjectWithTag(string tag) { var a = FindGameObjectsWithTag(tag); return a.Length > 0 ? a[0] : null; }
 		public static GameObject[] FindGameObjectsWithTag(string tag)
 		{
 			if (tag == null) throw new NullReferenceException();
@@ -145,5 +107,4 @@ namespace UnityEngine
 
 	public enum SendMessageOptions { RequireReceiver, DontRequireReceiver }
 	public enum Space { World, Self }
-	[Flags] public enum HideFlags { None = 0, HideInHierarchy = 1, HideInInspector = 2, DontSaveInEditor = 4, NotEditable = 8, DontSaveInBuild = 16, DontUnloadUnusedAsset = 32, DontSave = 52, HideAndDontSave = 61 }
 }

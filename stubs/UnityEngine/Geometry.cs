@@ -7,14 +7,11 @@ namespace UnityEngine
 	{
 		public float x, y, width, height;
 		public Rect(float x, float y, float width, float height) { this.x = x; this.y = y; this.width = width; this.height = height; }
-		public float xMin { get { return Math.Min(x, x + width); } set { float m = xMax; x = value; width = m - x; } }
-		public float yMin { get { return Math.Min(y, y + height); } set { float m = yMax; y = value; height = m - y; } }
-		public float xMax { get { return Math.Max(x, x + width); } set { width = value - x; } }
-		public float yMax { get { return Math.Max(y, y + height); } set { height = value - y; } }
-		public bool Contains(Vector2 p) { return p.x >= xMin && p.x < xMax && p.y >= yMin && p.y < yMax; }
+		public float xMin { get { return Math.Min(x, x + width); } }
+		public float yMin { get { return Math.Min(y, y + height); } }
+		public float xMax { get { return Math.Max(x, x + width); } }
+		public float yMax { get { return Math.Max(y, y + height); } }
 		public static Rect MinMaxRect(float xmin, float ymin, float xmax, float ymax) { return new Rect(xmin, ymin, xmax - xmin, ymax - ymin); }
-		public static bool operator ==(Rect a, Rect b) { return a.Equals(b); }
-		public static bool operator !=(Rect a, Rect b) { return !a.Equals(b); }
 		public bool Equals(Rect o) { return x == o.x && y == o.y && width == o.width && height == o.height; }
 		public override bool Equals(object o) { return o is Rect r && Equals(r); }
 		public override int GetHashCode() { return x.GetHashCode() ^ y.GetHashCode() << 2 ^ width.GetHashCode() >> 2 ^ height.GetHashCode(); }
@@ -25,8 +22,8 @@ namespace UnityEngine
 	{
 		Vector3 o, d;
 		public Ray(Vector3 origin, Vector3 direction) { o = origin; d = direction.normalized; }
-		public Vector3 origin { get { return o; } set { o = value; } }
-		public Vector3 direction { get { return d; } set { d = value.normalized; } }
+		public Vector3 origin { get { return o; } }
+		public Vector3 direction { get { return d; } }
 		public Vector3 GetPoint(float distance) { return o + d * distance; }
 		public override string ToString() { return "Origin: " + o + ", Dir: " + d; }
 	}
@@ -48,9 +45,9 @@ namespace UnityEngine
 	{
 		Vector3 c, e;
 		public Bounds(Vector3 center, Vector3 size) { c = center; e = size * 0.5f; }
-		public Vector3 center { get { return c; } set { c = value; } }
-		public Vector3 min { get { return c - e; } set { SetMinMax(value, max); } }
-		public Vector3 max { get { return c + e; } set { SetMinMax(min, value); } }
+		public Vector3 center { get { return c; } }
+		public Vector3 min { get { return c - e; } }
+		public Vector3 max { get { return c + e; } }
 		public void SetMinMax(Vector3 min, Vector3 max) { e = (max - min) * 0.5f; c = min + e; }
 		public void Encapsulate(Vector3 p) { SetMinMax(Vector3.Min(min, p), Vector3.Max(max, p)); }
 		public bool Contains(Vector3 p) { var a = min; var b = max; return p.x >= a.x && p.x <= b.x && p.y >= a.y && p.y <= b.y && p.z >= a.z && p.z <= b.z; }
@@ -81,6 +78,5 @@ namespace UnityEngine
 	{
 		int mask;
 		public static implicit operator int(LayerMask m) { return m.mask; }
-		public static implicit operator LayerMask(int i) { return new LayerMask { mask = i }; }
 	}
 }

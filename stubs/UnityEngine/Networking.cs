@@ -1,8 +1,5 @@
-// Stands in for the Unity engine: UnityEngine.Networking. There is no network: a request always fails.
+// Stands in for the Unity engine: UnityEngine.Networking, the namespace the scripts import (no request is made).
 namespace UnityEngine.Networking
 {
-	public class UnityWebRequest
-	{
-		public string url, error;
-	}
+	public class UnityWebRequest { }
 }

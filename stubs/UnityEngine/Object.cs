@@ -10,7 +10,6 @@ namespace UnityEngine
 		readonly int instanceId = ++nextId;
 		string objName = "";
 		public bool IsDestroyed;
-		public HideFlags hideFlags;
 
 		public virtual string name { get { return objName; } set { objName = value; } }
 		public override string ToString() { return name + " (" + GetType().FullName + ")"; }
@@ -34,7 +33,6 @@ namespace UnityEngine
 
 		public static Object Instantiate(Object original) { return UnityPlayer.Clone(original, null, false, null, null); }
 		public static Object Instantiate(Object original, Transform parent) { return UnityPlayer.Clone(original, parent, false, null, null); }
-		public static Object Instantiate(Object original, Transform parent, bool instantiateInWorldSpace) { return UnityPlayer.Clone(original, parent, instantiateInWorldSpace, null, null); }
 		public static Object Instantiate(Object original, Vector3 position, Quaternion rotation) { return UnityPlayer.Clone(original, null, true, position, rotation); }
 		public static Object Instantiate(Object original, Vector3 position, Quaternion rotation, Transform parent) { return UnityPlayer.Clone(original, parent, true, position, rotation); }
 		public static T Instantiate<T>(T original) where T : Object { return (T)Instantiate((Object)original); }
@@ -45,7 +43,6 @@ namespace UnityEngine
 		public static Object FindObjectOfType(Type type) { var a = UnityPlayer.FindAll(type, false); return a.Length > 0 ? (Object)a.GetValue(0) : null; }
 		public static T FindObjectOfType<T>() where T : Object { return (T)FindObjectOfType(typeof(T)); }
 		public static Object[] FindObjectsOfType(Type type) { return (Object[])UnityPlayer.FindAll(type, false); }
-		public static T[] FindObjectsOfType<T>() where T : Object { return (T[])UnityPlayer.FindAll(typeof(T), false); }
 		public static Object[] FindObjectsOfTypeAll(Type type) { return (Object[])UnityPlayer.FindAll(type, true); }
 	}
 }

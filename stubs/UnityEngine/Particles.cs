@@ -5,10 +5,8 @@ namespace UnityEngine
 {
 	public class ParticleSystem : Component
 	{
-		bool playing;
-		public int particleCount;
 		[Obsolete] public bool enableEmission = true;
-		public void Play() { playing = true; }
-		public void Clear() { particleCount = 0; }
+		public void Play() { }
+		public void Clear() { }
 	}
 }

@@ -50,27 +50,6 @@ namespace UnityEngine
 		protected override Bounds LocalBox() { return new Bounds(center, size); }
 	}
 
-	public class SphereCollider : Collider
-	{
-		public Vector3 center;
-		public float radius = 0.5f;
-		float WorldRadius { get { var s = transform.lossyScale; return radius * Math.Max(Math.Abs(s.x), Math.Max(Math.Abs(s.y), Math.Abs(s.z))); } }
-		public override Bounds bounds { get { return new Bounds(transform.TransformPoint(center), Vector3.one * (2f * WorldRadius)); } }
-		public override bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance)
-		{
-			hitInfo = new RaycastHit();
-			var c = transform.TransformPoint(center); float r = WorldRadius;
-			var oc = ray.origin - c;
-			float b = Vector3.Dot(oc, ray.direction), q = oc.sqrMagnitude - r * r, disc = b * b - q;
-			if (q <= 0f || disc < 0f) return false;
-			float d = -b - (float)Math.Sqrt(disc);
-			if (d < 0f || d > maxDistance) return false;
-			var p = ray.GetPoint(d);
-			hitInfo = new RaycastHit { point = p, normal = (p - c).normalized, distance = d, collider = this };
-			return true;
-		}
-	}
-
 	public class CapsuleCollider : Collider
 	{
 		public Vector3 center;
@@ -84,22 +63,19 @@ namespace UnityEngine
 		}
 	}
 
-	public class MeshCollider : Collider { }
-
 	public struct RaycastHit
 	{
 		public Vector3 point { get; set; }
 		public Vector3 normal { get; set; }
 		public float distance { get; set; }
 		public Collider collider { get; set; }
-		public Transform transform { get { return collider != null ? collider.transform : null; } }
 	}
 
 	public class Rigidbody : Component
 	{
 		public Vector3 velocity, angularVelocity, centerOfMass;
 		public bool isKinematic, useGravity = true, freezeRotation;
-		public float mass = 1f, drag, angularDrag = 0.05f;
+		public float mass = 1f, drag;
 		public Vector3 worldCenterOfMass { get { return transform.TransformPoint(centerOfMass); } }
 		public void AddForce(Vector3 force, ForceMode mode)
 		{
@@ -113,7 +89,6 @@ namespace UnityEngine
 				default: velocity += force; break;
 			}
 		}
-		public void AddTorque(Vector3 torque, ForceMode mode) { if (!isKinematic) angularVelocity += mode == ForceMode.Force ? torque * Time.fixedDeltaTime / Math.Max(mass, 1e-7f) : torque; }
 		public void AddExplosionForce(float explosionForce, Vector3 explosionPosition, float explosionRadius, float upwardsModifier, ForceMode mode)
 		{
 			var from = explosionPosition - Vector3.up * upwardsModifier;
@@ -136,8 +111,7 @@ namespace UnityEngine
 
 	public static class Physics
 	{
-		public const int DefaultRaycastLayers = ~4, AllLayers = ~0, IgnoreRaycastLayer = 4;
-		public static Vector3 gravity = new Vector3(0, -9.81f, 0);
+		public const int DefaultRaycastLayers = ~4, AllLayers = ~0;
 		public static bool queriesHitTriggers = true;
 
 		internal static void Step(float dt)

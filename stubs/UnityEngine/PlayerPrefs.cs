@@ -48,8 +48,6 @@ namespace UnityEngine
 
 		public static void SetInt(string key, int value) { Data[key] = value; Save(); }
 		public static int GetInt(string key, int defaultValue) { object v; return Data.TryGetValue(key, out v) && v is int i ? i : defaultValue; }
-		public static float GetFloat(string key, float defaultValue) { object v; return Data.TryGetValue(key, out v) && v is float f ? f : defaultValue; }
-		public static string GetString(string key, string defaultValue) { object v; return Data.TryGetValue(key, out v) && v is string s ? s : defaultValue; }
 		public static void Save()
 		{
 			var sb = new StringBuilder();

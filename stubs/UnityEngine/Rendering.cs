@@ -9,14 +9,11 @@ namespace UnityEngine
 
 	public class Texture : Object { }
 	public class Texture2D : Texture { }
-	public class RenderTexture : Texture { }
-	public class Mesh : Object { }
 	public class Sprite : Object { }
 
 	public class Material : Object
 	{
 		readonly Dictionary<string, Vector2> offsets = new Dictionary<string, Vector2>();
-		public Color color = Color.white;
 		public void SetTextureOffset(string name, Vector2 value) { offsets[name] = value; }
 	}
 
@@ -34,7 +31,7 @@ namespace UnityEngine
 		readonly MaterialPropertyBlock block = new MaterialPropertyBlock();
 		// No cameras cull: a renderer is seen while it is enabled on an active object.
 		public bool isVisible { get { return enabled && gameObject != null && gameObject.activeInHierarchy; } }
-		public Material material { get { if (mat == null) mat = new Material(); return mat; } set { mat = value; } }
+		public Material material { get { if (mat == null) mat = new Material(); return mat; } }
 		public void SetPropertyBlock(MaterialPropertyBlock properties) { properties.CopyTo(block); }
 	}
 

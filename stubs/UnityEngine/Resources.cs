@@ -13,7 +13,6 @@ namespace UnityEngine
 		public TextAsset(string text) { data = Encoding.UTF8.GetBytes(text ?? ""); }
 		public TextAsset(byte[] bytes) { data = bytes; }
 		public string text { get { return Encoding.UTF8.GetString(data).TrimStart('\uFEFF'); } }
-		public byte[] bytes { get { return data; } }
 		public override string ToString() { return text; }
 	}
 

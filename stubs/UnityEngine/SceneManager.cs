@@ -13,12 +13,9 @@ namespace UnityEngine.SceneManagement
 		public Scene(int handle) { this.handle = handle; }
 		UnityPlayer.SceneData Data { get { int h = handle; return UnityPlayer.scenes.Find(s => s.Handle == h); } }
 		public int handle_ { get { return handle; } }
-		public string name { get { var d = Data; return d != null ? d.Name : null; } }
 		public bool isLoaded { get { var d = Data; return d != null && d.Loaded; } }
 		public bool IsValid() { return Data != null; }
 		public GameObject[] GetRootGameObjects() { return UnityPlayer.Roots(handle).ToArray(); }
-		public static bool operator ==(Scene a, Scene b) { return a.handle == b.handle; }
-		public static bool operator !=(Scene a, Scene b) { return a.handle != b.handle; }
 		public bool Equals(Scene o) { return handle == o.handle; }
 		public override bool Equals(object o) { return o is Scene s && s.handle == handle; }
 		public override int GetHashCode() { return handle; }
@@ -26,10 +23,6 @@ namespace UnityEngine.SceneManagement
 
 	public static class SceneManager
 	{
-		public static event Action<Scene, LoadSceneMode> sceneLoaded;
-		internal static void ClearEvents() { sceneLoaded = null; }
-		internal static void RaiseLoaded(Scene s, LoadSceneMode m) { if (sceneLoaded != null) sceneLoaded(s, m); }
-
 		public static Scene GetActiveScene() { return new Scene(UnityPlayer.activeScene); }
 		public static bool SetActiveScene(Scene scene)
 		{
@@ -47,14 +40,7 @@ namespace UnityEngine.SceneManagement
 		public static AsyncOperation LoadSceneAsync(string sceneName, LoadSceneMode mode)
 		{
 			var op = new AsyncOperation();
-			Action run = null;
-			run = () =>
-			{
-				if (!op.allowSceneActivation) { UnityPlayer.QueueSceneOp(run); return; }
-				UnityPlayer.LoadSceneNow(sceneName, mode == LoadSceneMode.Additive);
-				op.Finish();
-			};
-			UnityPlayer.QueueSceneOp(run);
+			UnityPlayer.QueueSceneOp(() => { UnityPlayer.LoadSceneNow(sceneName, mode == LoadSceneMode.Additive); op.Finish(); });
 			return op;
 		}
 		public static AsyncOperation UnloadSceneAsync(string sceneName) { return UnloadSceneAsync(GetSceneByName(sceneName)); }

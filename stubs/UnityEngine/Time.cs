@@ -4,12 +4,12 @@ namespace UnityEngine
 	public static class Time
 	{
 		static float dt, udt, fixedDt = 0.02f, scale = 1f;
-		static double t, ut, ft, levelLoad;
+		static double t, ut, ft;
 		static bool inFixed;
 		static int frames;
 		public static float deltaTime { get { return inFixed ? fixedDt : dt; } }
 		public static float unscaledDeltaTime { get { return udt; } }
-		public static float fixedDeltaTime { get { return fixedDt; } set { fixedDt = value > 0.0001f ? value : 0.0001f; } }
+		public static float fixedDeltaTime { get { return fixedDt; } }
 		public static float maximumDeltaTime = 0.3333333f;
 		public static float time { get { return (float)(inFixed ? ft : t); } }
 		public static float fixedTime { get { return (float)ft; } }
@@ -18,7 +18,7 @@ namespace UnityEngine
 		public static float timeScale { get { return scale; } set { scale = value < 0f ? 0f : value; } }
 		public static int frameCount { get { return frames; } }
 
-		internal static void ResetClock() { dt = udt = 0f; t = ut = ft = levelLoad = 0; fixedDt = 0.02f; scale = 1f; frames = 0; inFixed = false; }
+		internal static void ResetClock() { dt = udt = 0f; t = ut = ft = 0; fixedDt = 0.02f; scale = 1f; frames = 0; inFixed = false; }
 		internal static void BeginFrame()
 		{
 			frames++;
@@ -28,6 +28,5 @@ namespace UnityEngine
 		}
 		internal static void BeginFixed() { ft += (double)(decimal)fixedDt; inFixed = true; }
 		internal static void EndFixed() { inFixed = false; }
-		internal static void SceneLoaded() { levelLoad = t; }
 	}
 }

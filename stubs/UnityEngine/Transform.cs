@@ -11,7 +11,6 @@ namespace UnityEngine
 		internal readonly List<Transform> children = new List<Transform>();
 		Vector3 lp, ls = Vector3.one;
 		Quaternion lr = Quaternion.identity;
-		public bool hasChanged = true;
 
 		internal void MoveTo(Transform n)
 		{
@@ -22,9 +21,9 @@ namespace UnityEngine
 			children.Clear(); par = null;
 		}
 
-		public Vector3 localPosition { get { return lp; } set { lp = value; hasChanged = true; } }
-		public Quaternion localRotation { get { return lr; } set { lr = value.normalized; hasChanged = true; } }
-		public Vector3 localScale { get { return ls; } set { ls = value; hasChanged = true; } }
+		public Vector3 localPosition { get { return lp; } set { lp = value; } }
+		public Quaternion localRotation { get { return lr; } set { lr = value.normalized; } }
+		public Vector3 localScale { get { return ls; } set { ls = value; } }
 
 		public Vector3 position
 		{
@@ -36,11 +35,11 @@ namespace UnityEngine
 			get { return par == null ? lr : par.rotation * lr; }
 			set { localRotation = par == null ? value : Quaternion.Inverse(par.rotation) * value; }
 		}
-		public Vector3 eulerAngles { get { return rotation.eulerAngles; } set { rotation = Quaternion.Euler(value); } }
+		public Vector3 eulerAngles { get { return rotation.eulerAngles; } }
 		public Vector3 lossyScale { get { return par == null ? ls : Vector3.Scale(par.lossyScale, ls); } }
-		public Vector3 forward { get { return rotation * Vector3.forward; } set { rotation = Quaternion.LookRotation(value); } }
-		public Vector3 right { get { return rotation * Vector3.right; } set { rotation = Quaternion.FromToRotation(Vector3.right, value); } }
-		public Vector3 up { get { return rotation * Vector3.up; } set { rotation = Quaternion.FromToRotation(Vector3.up, value); } }
+		public Vector3 forward { get { return rotation * Vector3.forward; } }
+		public Vector3 right { get { return rotation * Vector3.right; } }
+		public Vector3 up { get { return rotation * Vector3.up; } }
 
 		public Transform parent { get { return par; } set { SetParent(value, true); } }
 		public Transform root { get { var t = this; while (t.par != null) t = t.par; return t; } }
@@ -64,7 +63,6 @@ namespace UnityEngine
 				var ps = par == null ? Vector3.one : par.lossyScale;
 				ls = new Vector3(Div(sc.x, ps.x), Div(sc.y, ps.y), Div(sc.z, ps.z));
 			}
-			hasChanged = true;
 			if (was != gameObject.activeInHierarchy) UnityPlayer.ActivityChanged(gameObject);
 		}
 		static float Div(float a, float b) { return b == 0f ? 0f : a / b; }
@@ -106,33 +104,13 @@ namespace UnityEngine
 			else rotation = q * rotation;
 		}
 		public void Rotate(float x, float y, float z) { Rotate(new Vector3(x, y, z), Space.Self); }
-		public void Rotate(Vector3 axis, float angle, Space relativeTo)
-		{
-			if (relativeTo == Space.Self) localRotation = lr * Quaternion.AngleAxis(angle, axis);
-			else rotation = Quaternion.AngleAxis(angle, axis) * rotation;
-		}
 		[Obsolete] public void RotateAround(Vector3 axis, float angle) { rotation = Quaternion.AngleAxis(angle, axis) * rotation; }
-		public void LookAt(Vector3 worldPosition, Vector3 worldUp)
-		{
-			var d = worldPosition - position;
-			if (d.sqrMagnitude > 1e-12f) rotation = Quaternion.LookRotation(d, worldUp);
-		}
 	}
 
 	public class RectTransform : Transform
 	{
-		public enum Axis { Horizontal, Vertical }
 		public Vector2 anchorMin = new Vector2(0.5f, 0.5f), anchorMax = new Vector2(0.5f, 0.5f), pivot = new Vector2(0.5f, 0.5f);
 		public Vector2 anchoredPosition, sizeDelta = new Vector2(100f, 100f);
-		public Vector2 offsetMin
-		{
-			get { return anchoredPosition - Vector2.Scale(sizeDelta, pivot); }
-			set { var d = value - offsetMin; sizeDelta -= d; anchoredPosition += Vector2.Scale(d, Vector2.one - pivot); }
-		}
-		public Vector2 offsetMax
-		{
-			get { return anchoredPosition + Vector2.Scale(sizeDelta, Vector2.one - pivot); }
-			set { var d = value - offsetMax; sizeDelta += d; anchoredPosition += Vector2.Scale(d, pivot); }
-		}
+		public Vector2 offsetMin { get { return anchoredPosition - Vector2.Scale(sizeDelta, pivot); } }
 	}
 }

@@ -7,16 +7,14 @@ namespace UnityEngine
 	[Serializable]
 	public class RectOffset
 	{
-		public int left, right, top, bottom;
 		public RectOffset() { }
-		public RectOffset(int left, int right, int top, int bottom) { this.left = left; this.right = right; this.top = top; this.bottom = bottom; }
+		public RectOffset(int left, int right, int top, int bottom) { }
 	}
 
 	public class Canvas : Behaviour { }
 
 	public class CanvasGroup : Behaviour
 	{
-		public float alpha = 1f;
 		public bool interactable = true;
 	}
 }
@@ -83,13 +81,12 @@ namespace UnityEngine.UI
 		}
 	}
 
-	// Setting text fires onValueChanged and shows it in textComponent; Select/ActivateInputField focus it.
+	// Setting text fires onValueChanged and shows it in textComponent.
 	public class InputField : Selectable
 	{
 		[Serializable] public class OnChangeEvent : UnityEvent<string> { }
 		public OnChangeEvent onValueChanged = new OnChangeEvent();
 		public Text textComponent;
-		public bool isFocused;
 		string txt = "";
 		public string text
 		{
@@ -103,8 +100,7 @@ namespace UnityEngine.UI
 				onValueChanged.Invoke(v);
 			}
 		}
-		public void ActivateInputField() { isFocused = true; }
-		public override void Select() { isFocused = true; }
+		public void ActivateInputField() { }
 	}
 
 	public class ScrollRect : MonoBehaviour

@@ -11,18 +11,16 @@ namespace UnityEngine
 {
 	public static partial class UnityPlayer
 	{
-		public class Invocation { public string Method; public float At, Rate; }
 		internal class SceneData { public int Handle; public string Name; public bool Loaded = true; }
 
 		static readonly List<GameObject> objects = new List<GameObject>();
 		static readonly List<Component> comps = new List<Component>();
 		static readonly List<Coroutine> routines = new List<Coroutine>();
-		static readonly List<MonoBehaviour> invokers = new List<MonoBehaviour>();
 		static readonly List<KeyValuePair<Object, float>> doomed = new List<KeyValuePair<Object, float>>();
 		static readonly Dictionary<string, Action> sceneBuilders = new Dictionary<string, Action>();
 		internal static readonly List<SceneData> scenes = new List<SceneData>();
 		static readonly List<Action> sceneOps = new List<Action>();
-		static int compCounter, nextScene = 3, buildDepth, buildStart;
+		static int nextScene = 3, buildDepth, buildStart;
 		internal static int activeScene = 1, loadingScene;
 		internal const int KeepScene = 2;
 
@@ -42,14 +40,13 @@ namespace UnityEngine
 		{
 			foreach (var c in comps) c.IsDestroyed = true;
 			foreach (var g in objects) g.IsDestroyed = true;
-			objects.Clear(); comps.Clear(); routines.Clear(); invokers.Clear(); doomed.Clear(); sceneOps.Clear();
+			objects.Clear(); comps.Clear(); routines.Clear(); doomed.Clear(); sceneOps.Clear();
 			scenes.Clear();
 			scenes.Add(new SceneData { Handle = 1, Name = "Main" });
 			scenes.Add(new SceneData { Handle = KeepScene, Name = "DontDestroyOnLoad" });
 			activeScene = 1; loadingScene = 0; buildDepth = 0; QuitRequested = false; focused = false;
 			Time.ResetClock(); Input.ResetState(); PlayerPrefs.ResetCache(); Screen.ResetState(); Application.ResetState();
 			Cursor.lockState = CursorLockMode.None; Cursor.visible = true;
-			Physics.gravity = new Vector3(0, -9.81f, 0); Camera.current = null; SceneManager.ClearEvents();
 			Physics.queriesHitTriggers = true; GUIUtility.systemCopyBuffer = ""; FrameTime = 0.02f; Time.maximumDeltaTime = 0.3333333f;
 			Random.InitState(12345);
 		}
@@ -99,8 +96,7 @@ namespace UnityEngine
 			int handle = loadingScene;
 			try { build(); } catch (Exception e) { LogException(e); }
 			EndScene();
-			if (!additive) { activeScene = handle; Time.SceneLoaded(); }
-			SceneManager.RaiseLoaded(new Scene(handle), additive ? LoadSceneMode.Additive : LoadSceneMode.Single);
+			if (!additive) activeScene = handle;
 		}
 		internal static void UnloadSceneNow(int handle)
 		{
@@ -111,7 +107,6 @@ namespace UnityEngine
 			if (activeScene == handle) activeScene = 1;
 		}
 		internal static List<GameObject> Roots(int handle) { return AllObjects().FindAll(g => g.sceneHandle == handle && g.transform.parent == null && !g.isAsset); }
-		internal static int RootIndex(Transform t) { return Roots(t.gameObject.sceneHandle).IndexOf(t.gameObject); }
 		internal static void MoveToScene(GameObject g, int handle)
 		{
 			g.sceneHandle = handle;
@@ -125,7 +120,7 @@ namespace UnityEngine
 
 		// ---------- registry ----------
 		internal static void Register(GameObject g) { g.sceneHandle = loadingScene != 0 ? loadingScene : activeScene; objects.Add(g); }
-		internal static void RegisterComponent(Component c) { c.order = compCounter++; comps.Add(c); }
+		internal static void RegisterComponent(Component c) { comps.Add(c); }
 		public static List<GameObject> AllObjects() { return objects.FindAll(g => !g.IsDestroyed); }
 		public static List<Component> AllComponents() { return comps.FindAll(c => !c.IsDestroyed); }
 		internal static bool IsStubType(Type t) { return t.Assembly == typeof(Object).Assembly && t.Namespace != null && t.Namespace.StartsWith("UnityEngine"); }
@@ -202,7 +197,7 @@ namespace UnityEngine
 			try
 			{
 				var r = Call(c, m, arg);
-				if (r is IEnumerator e && c is MonoBehaviour mb && !mb.IsDestroyed) StartRoutine(mb, e, null);
+				if (r is IEnumerator e && c is MonoBehaviour mb && !mb.IsDestroyed) StartRoutine(mb, e);
 			}
 			catch (Exception e) { LogException(e); }
 			return true;
@@ -289,11 +284,11 @@ namespace UnityEngine
 		static void Kill(Component c)
 		{
 			c.IsDestroyed = true;
-			if (c is MonoBehaviour mb) { mb.StopAllCoroutines(); mb.invokes.Clear(); }
+			if (c is MonoBehaviour mb) mb.StopAllCoroutines();
 		}
 
-		// ---------- coroutines and invokes ----------
-		internal static Coroutine StartRoutine(MonoBehaviour owner, IEnumerator routine, string name)
+		// ---------- coroutines ----------
+		internal static Coroutine StartRoutine(MonoBehaviour owner, IEnumerator routine)
 		{
 			if (routine == null) return null;
 			if (!owner.go.activeInHierarchy)
@@ -301,7 +296,7 @@ namespace UnityEngine
 				Debug.LogError("Coroutine couldn't be started because the the game object '" + owner.name + "' is inactive!");
 				return null;
 			}
-			var co = new Coroutine { Owner = owner, Root = routine, MethodName = name };
+			var co = new Coroutine { Owner = owner };
 			co.Stack.Push(routine);
 			owner.coroutines.Add(co);
 			routines.Add(co);
@@ -326,7 +321,6 @@ namespace UnityEngine
 				}
 				var cur = top.Current;
 				if (cur is IEnumerator nested) { co.Stack.Push(nested); continue; }
-				if (cur is WaitForSeconds ws) co.ResumeAt = Time.time + ws.Seconds;
 				if (cur is Coroutine other && (other.Done || other.Stopped)) continue;
 				co.Wait = cur;
 				return;
@@ -335,39 +329,21 @@ namespace UnityEngine
 			co.Owner.coroutines.Remove(co);
 		}
 
-		static bool Ready(Coroutine co, int phase)
+		static bool Ready(Coroutine co)
 		{
 			var w = co.Wait;
-			if (phase == 2) return w is WaitForEndOfFrame;
-			if (phase == 1) return w is WaitForFixedUpdate;
-			if (w is WaitForEndOfFrame || w is WaitForFixedUpdate || co.LastStep >= Time.frameCount) return false;
-			if (w is WaitForSeconds) return Time.time >= co.ResumeAt;
+			if (co.LastStep >= Time.frameCount) return false;
 			if (w is Coroutine other) return other.Done || other.Stopped;
 			if (w is AsyncOperation op) return op.isDone;
 			return true;
 		}
 
-		static void RunRoutines(int phase)
+		static void RunRoutines()
 		{
 			foreach (var co in routines.ToArray())
 			{
 				if (co.Done || co.Stopped || co.Owner.IsDestroyed) { routines.Remove(co); co.Owner.coroutines.Remove(co); continue; }
-				if (Ready(co, phase)) Step(co);
-			}
-		}
-
-		internal static void Invoking(MonoBehaviour mb) { if (!invokers.Contains(mb)) invokers.Add(mb); }
-		static void RunInvokes()
-		{
-			foreach (var mb in invokers.ToArray())
-			{
-				if (mb.IsDestroyed || mb.invokes.Count == 0) { invokers.Remove(mb); continue; }
-				foreach (var inv in mb.invokes.ToArray())
-				{
-					if (Time.time < inv.At || !mb.invokes.Contains(inv)) continue;
-					if (inv.Rate > 0f) inv.At += inv.Rate; else mb.invokes.Remove(inv);
-					if (!Message(mb, inv.Method)) Debug.LogError("Trying to Invoke method: " + mb.GetType().Name + "." + inv.Method + " couldn't be called.");
-				}
+				if (Ready(co)) Step(co);
 			}
 		}
 
@@ -409,7 +385,6 @@ namespace UnityEngine
 				Time.BeginFixed();
 				Broadcast("FixedUpdate");
 				Physics.Step(Time.fixedDeltaTime);
-				RunRoutines(1);
 				Time.EndFixed();
 			}
 			Broadcast("Update");
@@ -419,10 +394,8 @@ namespace UnityEngine
 					var an = mb.go.GetComponent<Animator>();
 					if (an != null && an.isActiveAndEnabled) Message(mb, "OnAnimatorIK", 0);
 				}
-			RunInvokes();
-			RunRoutines(0);
+			RunRoutines();
 			Broadcast("LateUpdate");
-			RunRoutines(2);
 			RunDestroys();
 			Input.EndFrame();
 		}
