@@ -15,9 +15,5 @@ public abstract class BaseWindow : MonoBehaviour
 		windowBody.SetActive(false);
 	}
 
-	public virtual void Close()
-	{
-		windowBody.SetActive(false);
-		GUIWindowsController.Instance.Pop();
-	}
+	public abstract void Close();
 }

@@ -12,9 +12,9 @@ public class H_Notify : MonoBehaviour
 	public static H_Notify singletone;
 	public Sprite Gold_Icon, Piastr_Icon, No_targ, Overload;
 	public GameObject[] Notify;
-	public Color NormalColor = Color.white, NegativeColor = new Color(0.97f, 0.42f, 0.26f), PositiveColor = new Color(0.6f, 1f, 0.4f);
-	public float LineHeight = 40f;
-	public int MaxShown = 6;
+	static readonly Color NormalColor = Color.white, NegativeColor = new Color(0.97f, 0.42f, 0.26f), PositiveColor = new Color(0.6f, 1f, 0.4f);
+	const float LineHeight = 40f;
+	const int MaxShown = 6;
 
 	class Item { public GameObject go; public Text text; public float time; }
 	readonly List<Item> shown = new List<Item>();
@@ -32,7 +32,7 @@ public class H_Notify : MonoBehaviour
 		if (once)
 			foreach (Item it in n.shown)
 				if (it.text.text == shownText) { it.time = Mathf.Max(it.time, seconds); return; }
-		if (n.shown.Count >= n.MaxShown) n.Remove(0);
+		if (n.shown.Count >= MaxShown) n.Remove(0);
 
 		GameObject go = new GameObject("notice");
 		go.transform.SetParent(n.Notify[0].transform, false);
@@ -43,7 +43,7 @@ public class H_Notify : MonoBehaviour
 		label.transform.SetParent(go.transform, false);
 		Text t = label.AddComponent<Text>();
 		t.text = shownText;
-		t.color = negative ? n.NegativeColor : positive ? n.PositiveColor : n.NormalColor;
+		t.color = negative ? NegativeColor : positive ? PositiveColor : NormalColor;
 		n.shown.Add(new Item { go = go, text = t, time = seconds });
 		n.Layout();
 	}
