@@ -31,12 +31,11 @@ namespace UnityEngine
 		public static RuntimePlatform platform = RuntimePlatform.LinuxPlayer;
 		public static SystemLanguage systemLanguage = SystemLanguage.English;
 		public static NetworkReachability internetReachability = NetworkReachability.ReachableViaLocalAreaNetwork;
-		public static int targetFrameRate { get; set; } = -1;
 		public static void Quit() { UnityPlayer.QuitRequested = true; }
 		internal static void ResetState()
 		{
 			version = "1.0"; platform = RuntimePlatform.LinuxPlayer; systemLanguage = SystemLanguage.English;
-			internetReachability = NetworkReachability.ReachableViaLocalAreaNetwork; targetFrameRate = -1;
+			internetReachability = NetworkReachability.ReachableViaLocalAreaNetwork;
 		}
 	}
 
@@ -44,10 +43,8 @@ namespace UnityEngine
 	{
 		public static int width { get; private set; } = 1280;
 		public static int height { get; private set; } = 720;
-		public static float dpi { get; set; } = 96f;
-		public static bool fullScreen { get; set; }
 		[Obsolete] public static bool lockCursor { get { return Cursor.lockState == CursorLockMode.Locked; } set { Cursor.lockState = value ? CursorLockMode.Locked : CursorLockMode.None; } }
-		internal static void ResetState() { width = 1280; height = 720; dpi = 96f; fullScreen = false; }
+		internal static void ResetState() { width = 1280; height = 720; }
 	}
 
 	public static class Cursor

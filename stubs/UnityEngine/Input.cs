@@ -9,9 +9,6 @@ namespace UnityEngine
 	{
 		public int fingerId { get; set; }
 		public Vector2 position { get; set; }
-		public Vector2 deltaPosition { get; set; }
-		public float deltaTime { get; set; }
-		public int tapCount { get; set; }
 		public TouchPhase phase { get; set; }
 	}
 	public class Gyroscope
@@ -29,8 +26,6 @@ namespace UnityEngine
 		static string[] joysticks = new string[0];
 
 		public static Vector3 mousePosition { get { return mouse; } }
-		public static Vector2 mouseScrollDelta { get; set; }
-		public static bool multiTouchEnabled { get; set; }
 		public static Gyroscope gyro { get; } = new Gyroscope();
 
 		public static bool GetKey(KeyCode key) { return held.Contains(key); }
@@ -86,7 +81,7 @@ namespace UnityEngine
 
 		internal static void ResetState()
 		{
-			mouse = Vector3.zero; mouseScrollDelta = Vector2.zero; multiTouchEnabled = false; joysticks = new string[0]; gyro.enabled = false;
+			mouse = Vector3.zero; joysticks = new string[0]; gyro.enabled = false;
 		}
 		internal static void BeginFrame()
 		{
@@ -100,11 +95,11 @@ namespace UnityEngine
 			{
 				Touch o; bool had = old.TryGetValue(f.Key, out o) && o.phase != TouchPhase.Ended;
 				var d = had ? f.Value - o.position : Vector2.zero;
-				touchList.Add(new Touch { fingerId = f.Key, position = f.Value, deltaPosition = d, tapCount = 1, deltaTime = Time.unscaledDeltaTime,
+				touchList.Add(new Touch { fingerId = f.Key, position = f.Value,
 					phase = !had ? TouchPhase.Began : d.sqrMagnitude > 0f ? TouchPhase.Moved : TouchPhase.Stationary });
 			}
 			foreach (var o in old.Values)
-				if (!fingers.ContainsKey(o.fingerId) && o.phase != TouchPhase.Ended) { var e = o; e.phase = TouchPhase.Ended; e.deltaPosition = Vector2.zero; touchList.Add(e); }
+				if (!fingers.ContainsKey(o.fingerId) && o.phase != TouchPhase.Ended) { var e = o; e.phase = TouchPhase.Ended; touchList.Add(e); }
 		}
 		internal static void EndFrame()
 		{
