@@ -101,12 +101,19 @@ public class LandingTests
 		Game.Run("hold W", "frames 50", "release W", "frames 20");
 		Assert.True((ex.Personague.position - start).magnitude > 0.05f);
 
-		// A shot along the camera at an enemy ahead: aim with the right button, fire on release.
-		Skeleton far = Enemy(ex.Personague.position + ex.ExplorCamera.transform.forward * 0.3f);
+		// The mouse turns the hero from 315 to 0 degrees (north), up the slope to an enemy standing higher.
+		Game.Run("mouse 200 0", "frames 60");
+		Assert.Equal(0f, Mathf.DeltaAngle(0f, ex.Personague.eulerAngles.y), 1);
+		ex.Personague.position = new Vector3(ex.Personague.position.x, 0f, 2.9f);
+		Skeleton far = Enemy(ex.Personague.position + new Vector3(0f, 0f, 0.55f));
 		far.DontMove = true;
 		Game.Run("frames 90");
 		Assert.True(ex.Weapon);
+		// A level shot along the camera (aim with the right button, fire on release) passes under it; the
+		// mouse moved up tilts the aim onto it.
 		Game.Run("down 1", "frames 40", "up 1", "frames 5");
+		Assert.Equal(100f, far.HP);
+		Game.Run("mouse 200 80", "frames 250", "down 1", "frames 40", "up 1", "frames 5");
 		Assert.Equal(100f - 34f, far.HP);
 
 		// An enemy at hand: it fights back, and sword swings kill it.
@@ -154,12 +161,25 @@ public class LandingTests
 		Explore ex = Explore.Singletone;
 		Assert.True(ex.FREE_EXPLORE);
 		Assert.NotNull(GameObject.Find(isl.Scene));
+		const string prompt = "LandingCanvas/ExitToShip/Text: Return to the ship";
+		Assert.Contains(prompt, Game.Screen());
 		PickPistol();
 		Vector3 start = ex.Personague.position;
 		Game.Run("hold W", "frames 50", "release W");
 		Assert.True((ex.Personague.position - start).magnitude > 0.05f);
-		ex.Personague.position = TerrianIniter.NearestExitLanding.GetChild(2).position;
-		Game.Run("frames 60");
+		// A fighter comes near the hero, and goes once the hero is far; so does the prompt.
+		Game.Run("frames 500");
+		Skeleton fighter = Object.FindObjectsOfType<Skeleton>().Single(s => s.AutoSpouned);
+		Assert.True((fighter.transform.position - ex.Personague.position).magnitude < 1f);
+		ex.Personague.position += new Vector3(2f, 0f, 0f);
+		Game.Run("frames 5");
+		Assert.True(fighter == null);
+		Assert.DoesNotContain(prompt, Game.Screen());
+		// Back at the landing, the prompt's key leaves.
+		ex.Personague.position = TerrianIniter.NearestExitLanding.GetChild(1).position;
+		Game.Run("frames 5");
+		Assert.Contains(prompt, Game.Screen());
+		Game.Run("key E", "frames 60");
 		Assert.False(Explore.ExploreMode);
 		Assert.False(ex.FREE_EXPLORE);
 		Assert.Null(GameObject.Find(isl.Scene));

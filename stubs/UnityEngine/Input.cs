@@ -25,7 +25,7 @@ namespace UnityEngine
 		static readonly Dictionary<string, float> axes = new Dictionary<string, float>();
 		static readonly List<Touch> touchList = new List<Touch>();
 		static readonly Dictionary<int, Vector2> fingers = new Dictionary<int, Vector2>();
-		static Vector3 mouse;
+		static Vector3 mouse, mouseBefore, mouseMoved;
 		static string[] joysticks = new string[0];
 
 		public static Vector3 mousePosition { get { return mouse; } }
@@ -39,8 +39,13 @@ namespace UnityEngine
 		public static bool GetMouseButton(int button) { return held.Contains(KeyCode.Mouse0 + button); }
 		public static bool GetMouseButtonDown(int button) { return down.Contains(KeyCode.Mouse0 + button); }
 		public static bool GetMouseButtonUp(int button) { return up.Contains(KeyCode.Mouse0 + button); }
-		/// <summary>An axis the start set; any other axis reads 0.</summary>
-		public static float GetAxis(string axisName) { float v; return axes.TryGetValue(axisName, out v) ? v : 0f; }
+		/// <summary>"Mouse X"/"Mouse Y": the mouse's move in this frame, pixels times Unity's default sensitivity 0.1; another axis
+		/// the start set; any other axis reads 0.</summary>
+		public static float GetAxis(string axisName)
+		{
+			if (axisName == "Mouse X" || axisName == "Mouse Y") return (axisName == "Mouse X" ? mouseMoved.x : mouseMoved.y) * 0.1f;
+			float v; return axes.TryGetValue(axisName, out v) ? v : 0f;
+		}
 		public static string[] GetJoystickNames() { return (string[])joysticks.Clone(); }
 		public static int touchCount { get { return touchList.Count; } }
 		public static Touch[] touches { get { return touchList.ToArray(); } }
@@ -86,11 +91,12 @@ namespace UnityEngine
 
 		internal static void ResetState()
 		{
-			mouse = Vector3.zero; mouseScrollDelta = Vector2.zero; multiTouchEnabled = false; joysticks = new string[0]; gyro.enabled = false;
+			mouse = mouseBefore = mouseMoved = Vector3.zero; mouseScrollDelta = Vector2.zero; multiTouchEnabled = false; joysticks = new string[0]; gyro.enabled = false;
 		}
 		internal static void BeginFrame()
 		{
 			down.Clear(); up.Clear();
+			mouseMoved = mouse - mouseBefore; mouseBefore = mouse;
 			foreach (var k in held) if (!prev.Contains(k)) down.Add(k);
 			foreach (var k in prev) if (!held.Contains(k)) up.Add(k);
 			var old = new Dictionary<int, Touch>();
