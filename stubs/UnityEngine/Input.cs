@@ -25,7 +25,7 @@ namespace UnityEngine
 		static readonly Dictionary<string, float> axes = new Dictionary<string, float>();
 		static readonly List<Touch> touchList = new List<Touch>();
 		static readonly Dictionary<int, Vector2> fingers = new Dictionary<int, Vector2>();
-		static Vector3 mouse, mouseBefore, mouseMoved;
+		static Vector3 mouse;
 		static string[] joysticks = new string[0];
 
 		public static Vector3 mousePosition { get { return mouse; } }
@@ -39,6 +39,7 @@ namespace UnityEngine
 		public static bool GetMouseButton(int button) { return held.Contains(KeyCode.Mouse0 + button); }
 		public static bool GetMouseButtonDown(int button) { return down.Contains(KeyCode.Mouse0 + button); }
 		public static bool GetMouseButtonUp(int button) { return up.Contains(KeyCode.Mouse0 + button); }
+		static Vector3 mouseMoved;
 		/// <summary>"Mouse X"/"Mouse Y": the mouse's move in this frame, pixels times Unity's default sensitivity 0.1; another axis
 		/// the start set; any other axis reads 0.</summary>
 		public static float GetAxis(string axisName)
@@ -74,7 +75,7 @@ namespace UnityEngine
 		/// <summary>Holds the key through the next frame, then lets it go.</summary>
 		public static void PressKey(KeyCode key) { held.Add(key); oneFrame.Add(key); }
 		public static void SetMouseButton(int button, bool pressed) { SetKey(KeyCode.Mouse0 + button, pressed); }
-		public static void SetMousePosition(float x, float y) { mouse = new Vector3(x, y, 0f); }
+		public static void SetMousePosition(float x, float y) { mouseMoved += new Vector3(x, y, 0f) - mouse; mouse = new Vector3(x, y, 0f); }
 		public static void SetAxis(string axisName, float value) { if (value == 0f) axes.Remove(axisName); else axes[axisName] = value; }
 		/// <summary>Puts a finger down or moves it; the first finger also works the mouse, as Unity simulates it.</summary>
 		public static void SetTouch(int fingerId, Vector2 position)
@@ -91,12 +92,11 @@ namespace UnityEngine
 
 		internal static void ResetState()
 		{
-			mouse = mouseBefore = mouseMoved = Vector3.zero; mouseScrollDelta = Vector2.zero; multiTouchEnabled = false; joysticks = new string[0]; gyro.enabled = false;
+			mouse = Vector3.zero; mouseScrollDelta = Vector2.zero; multiTouchEnabled = false; joysticks = new string[0]; gyro.enabled = false;
 		}
 		internal static void BeginFrame()
 		{
 			down.Clear(); up.Clear();
-			mouseMoved = mouse - mouseBefore; mouseBefore = mouse;
 			foreach (var k in held) if (!prev.Contains(k)) down.Add(k);
 			foreach (var k in prev) if (!held.Contains(k)) up.Add(k);
 			var old = new Dictionary<int, Touch>();
@@ -117,6 +117,7 @@ namespace UnityEngine
 			prev.Clear(); prev.UnionWith(held);
 			foreach (var k in oneFrame) held.Remove(k);
 			oneFrame.Clear();
+			mouseMoved = Vector3.zero;
 		}
 	}
 }
