@@ -34,8 +34,14 @@ namespace UnityEngine
 		public static bool GetMouseButton(int button) { return held.Contains(KeyCode.Mouse0 + button); }
 		public static bool GetMouseButtonDown(int button) { return down.Contains(KeyCode.Mouse0 + button); }
 		public static bool GetMouseButtonUp(int button) { return up.Contains(KeyCode.Mouse0 + button); }
-		/// <summary>An axis the start set; any other axis reads 0.</summary>
-		public static float GetAxis(string axisName) { float v; return axes.TryGetValue(axisName, out v) ? v : 0f; }
+		static Vector3 mouseMoved;
+		/// <summary>"Mouse X"/"Mouse Y": the mouse's move in this frame, pixels times Unity's default sensitivity 0.1; another axis
+		/// the start set; any other axis reads 0.</summary>
+		public static float GetAxis(string axisName)
+		{
+			if (axisName == "Mouse X" || axisName == "Mouse Y") return (axisName == "Mouse X" ? mouseMoved.x : mouseMoved.y) * 0.1f;
+			float v; return axes.TryGetValue(axisName, out v) ? v : 0f;
+		}
 		public static string[] GetJoystickNames() { return (string[])joysticks.Clone(); }
 		public static int touchCount { get { return touchList.Count; } }
 		public static Touch[] touches { get { return touchList.ToArray(); } }
@@ -64,7 +70,7 @@ namespace UnityEngine
 		/// <summary>Holds the key through the next frame, then lets it go.</summary>
 		public static void PressKey(KeyCode key) { held.Add(key); oneFrame.Add(key); }
 		public static void SetMouseButton(int button, bool pressed) { SetKey(KeyCode.Mouse0 + button, pressed); }
-		public static void SetMousePosition(float x, float y) { mouse = new Vector3(x, y, 0f); }
+		public static void SetMousePosition(float x, float y) { mouseMoved += new Vector3(x, y, 0f) - mouse; mouse = new Vector3(x, y, 0f); }
 		public static void SetAxis(string axisName, float value) { if (value == 0f) axes.Remove(axisName); else axes[axisName] = value; }
 		/// <summary>Puts a finger down or moves it; the first finger also works the mouse, as Unity simulates it.</summary>
 		public static void SetTouch(int fingerId, Vector2 position)
@@ -106,6 +112,7 @@ namespace UnityEngine
 			prev.Clear(); prev.UnionWith(held);
 			foreach (var k in oneFrame) held.Remove(k);
 			oneFrame.Clear();
+			mouseMoved = Vector3.zero;
 		}
 	}
 }
