@@ -40,7 +40,7 @@ public static partial class SceneBuilder
 	{
 		Button b = Comp<Button>(path);
 		Comp<Image>(path);
-		UIText(path + "/Text", label);
+		UIText(path + "/Text", H_Localization.GetTextLang(label));
 		if (onClick != null) b.onClick.AddListener(onClick);
 		return b;
 	}

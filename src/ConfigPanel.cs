@@ -418,6 +418,7 @@ public class ConfigPanel : MonoBehaviour
 	{
 		EnterSubWindow();
 		NEW_UI_aditional.singletne.UI_conf_skill.SetActive(true);
+		NEW_UI_aditional.singletne.UI_conf_skill.GetComponent<Skills>().RefreshSkillWindow();
 		RefreshXpPointsView();
 		RefreshAvailableSkillPoint();
 	}

@@ -12,6 +12,8 @@ public class FoliageDestr : MonoBehaviour
 
 	void Update()
 	{
+		// The bush's model and billboard follow the camera's distance as it moves.
+		GetComponent<MyLOD>().CallUpdate();
 		Explore ex = Explore.Singletone;
 		if (ex == null || HP <= 0f) return;
 		bool swinging = ex.MySwordDamageGroup.activeInHierarchy || ex.WOM_MySwordDamageGroup.activeInHierarchy;

@@ -27,6 +27,8 @@ public class H_Achieves : MonoBehaviour
 	{
 		if (singletone != null && index < singletone.AchievesAsBtn.Length && singletone.AchievesAsBtn[index] != null && singletone.AchievesAsBtn[index].transform.childCount > 1)
 			singletone.AchievesAsBtn[index].transform.GetChild(1).gameObject.SetActive(true);
+		// The copy a reset restores from takes the unlock at once, not a frame later.
+		if (index < H_Settings.saveAchieves.Length) H_Settings.saveAchieves[index].Set(AchValue[index].Get());
 		if (notify && !markOnly)
 			H_Notify.AddNotify(singletone != null ? singletone.AchieveIcon : null, 5f, true, "ach_" + index);
 		Debug.Log("Achievement " + index + " unlocked");

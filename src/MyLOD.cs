@@ -23,7 +23,7 @@ public class MyLOD : MonoBehaviour
         fadeInProps = new MaterialPropertyBlock();
         fadeOutProps = new MaterialPropertyBlock();
 
-        // Runs once here; later updates depend on outside calls to CallUpdate.
+        // Runs once here; later updates come from FoliageDestr, each frame.
         CallUpdate();
     }
 

@@ -33,9 +33,9 @@ public class CoreTests
 	{
 		Game.Start();
 		Press("Canvas/Menu/Play");
-		Assert.Contains("recomendTutor", Game.Screen());
+		Assert.Contains("You have not sailed before. Start with the tutorial?", Game.Screen());
 		Press("Canvas/Message/MsgWin/Buttons/Btn2");
-		Assert.Contains("ChooseDifficulty", Game.Screen());
+		Assert.Contains("Choose how hard the game should be.", Game.Screen());
 		Press("Canvas/Message/MsgWin/Buttons/Btn1");
 		Game.Run("frames 120");
 		Assert.False(H_Menu.singletone.Menu.activeSelf);

@@ -72,8 +72,8 @@ public class LandingTests
 		Assert.True(Explore.BoardingFinished);
 		Assert.True(Explore.Singletone.ForcesSlider.value > forces);
 		string screen = Game.Screen();
-		Assert.Contains("BoardingResult/Repair/Text: repair", screen);
-		Assert.Contains("BoardingResult/Trophy/Text: trophy", screen);
+		Assert.Contains("BoardingResult/Repair/Text: Repair", screen);
+		Assert.Contains("BoardingResult/Trophy/Text: Take the ship", screen);
 		int ships = ConfigPanel.GetTowarCountTypeUNIVERSAL(AWE_global.SlotType.SHIP);
 		Game.Run("call NewControlling NewControlling AfterBoarTrophyShip", "frames 10");
 		Assert.False(NewControlling.singletone.BoardingResult.activeSelf);

@@ -94,11 +94,11 @@ public class MapTests
 		Assert.False(Events.InTown);
 		int money = ConfigPanel.Piastr.Get();
 		Game.Run("press Canvas/Message/MsgWin/Buttons/Btn1", "frames 5");
-		Assert.Contains("Text: pay", Game.Screen());
+		Assert.Contains("Text: Pay", Game.Screen());
 		Game.Run("press Canvas/Message/MsgWin/Buttons/Btn1", "frames 5");
 		Assert.True(Events.InTown);
 		Assert.Equal(money - AdvCnfg.PortEnterPrice, ConfigPanel.Piastr.Get());
-		Assert.Contains("Text: ignore", Game.Screen());
+		Assert.Contains("Text: Refuse", Game.Screen());
 		int wages = NewControlling.AccumTeamPay;
 		Game.Run("press Canvas/Message/MsgWin/Buttons/Btn1", "frames 5");
 		Assert.Equal(0, NewControlling.AccumTeamPay);

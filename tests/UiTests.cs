@@ -22,14 +22,14 @@ public class UiTests
 		Game.Start();
 		Game.Run("press Canvas/Menu/Play");
 		string screen = Game.Screen();
-		Assert.Contains(Msg + "/Scroll/Content/Text: recomendTutor", screen);
-		Assert.Contains(Msg + "/Buttons/Btn1/Text: yes", screen);
-		Assert.Contains(Msg + "/Buttons/Btn2/Text: no", screen);
+		Assert.Contains(Msg + "/Scroll/Content/Text: You have not sailed before. Start with the tutorial?", screen);
+		Assert.Contains(Msg + "/Buttons/Btn1/Text: Yes", screen);
+		Assert.Contains(Msg + "/Buttons/Btn2/Text: No", screen);
 		Assert.DoesNotContain(Msg + "/Buttons/Btn3/Text", screen);
 		Game.Run("press " + Msg + "/Buttons/Btn2");
 		screen = Game.Screen();
-		Assert.Contains("Content/Text: ChooseDifficulty", screen);
-		Assert.Contains("Btn3/Text: mid", screen);
+		Assert.Contains("Content/Text: Choose how hard the game should be.", screen);
+		Assert.Contains("Btn3/Text: Normal", screen);
 		Game.Run("press " + Msg + "/Buttons/Btn2");
 		Assert.Equal(0.6f, H_input.Difficulty);
 		Assert.Contains("inactive", Game.Run("find " + Msg));
@@ -141,9 +141,11 @@ public class UiTests
 	public void SkillBookBuysAPointAndLearnsASkill()
 	{
 		Game.Start();
-		Game.Run("call H_core/ConfigPanel ConfigPanel ChangeXpPoints 120 true", "call H_core/ConfigPanel ConfigPanel CallHeroXP",
-			"press " + Skill + "/Book/Write");
-		Assert.Contains("Content/Text: WriteConfirm", Game.Screen());
+		BeatAShip();
+		Game.Run("press Canvas/UI/JournalBtn/Skills");
+		Assert.DoesNotContain(Skill + "/Book/Learn/Text", Game.Screen());
+		Game.Run("press " + Skill + "/Book/Write");
+		Assert.Contains("Content/Text: Spend 50 XP on one skill point?", Game.Screen());
 		Game.Run("press " + Msg + "/Buttons/Btn1");
 		Assert.Contains(Skill + "/Book/Points: 1", Game.Screen());
 		Game.Run("press " + Skill + "/Book/Skill1");
@@ -160,13 +162,42 @@ public class UiTests
 		Assert.Contains("active", Game.Run("find " + Skill + "/Book/LearnedRepair3"));
 	}
 
+	// XP as the game gives it: a beaten ship of hull 6 is worth 60.
+	static void BeatAShip()
+	{
+		T_Core.MySelf.InitShipAsPlayer(-6, 0, 0, 104, 0f, 0f, 0f, false, false, 0f);
+		T_Core.LastSpounedShip.COuntItQuest(false, true, false);
+	}
+
+	// J23 after a restart: the book opened from the HUD shows the saved points and learned marks, and the
+	// learned skill's partner stays locked.
+	[Fact]
+	public void SkillBookAfterARestartShowsPointsAndLocks()
+	{
+		Game.Start();
+		Game.NewGameAtSea();
+		BeatAShip();
+		BeatAShip();
+		Game.Run("press Canvas/UI/JournalBtn/Skills", "press " + Skill + "/Book/Write", "press " + Msg + "/Buttons/Btn1",
+			"press " + Skill + "/Book/Write", "press " + Msg + "/Buttons/Btn1", "press " + Skill + "/Book/Skill1",
+			"press " + Skill + "/Book/Learn", "call H_core H_Menu MM_CallMenu", "frames 2");
+		Game.Start(keepSaves: true);
+		Game.Run("press Canvas/UI/JournalBtn/Skills");
+		string screen = Game.Screen();
+		Assert.Contains(Skill + "/Book/Points: 1", screen);
+		Assert.DoesNotContain(Skill + "/Book/Learn/Text", screen);
+		Assert.Contains("active", Game.Run("find " + Skill + "/Book/LearnedRepair3"));
+		Game.Run("press " + Skill + "/Book/Skill0");
+		Assert.DoesNotContain(Skill + "/Book/Learn/Text", Game.Screen());
+	}
+
 	// J23 rule: with less than 50 XP the book says so and buys nothing.
 	[Fact]
 	public void SkillBookWithTooLittleXpBuysNothing()
 	{
 		Game.Start();
 		Game.Run("call H_core/ConfigPanel ConfigPanel CallHeroXP", "press " + Skill + "/Book/Write");
-		Assert.Contains("Content/Text: WriteNotEnought", Game.Screen());
+		Assert.Contains("Content/Text: You need 50 XP for a skill point.", Game.Screen());
 		Game.Run("press " + Msg + "/Buttons/Btn1");
 		Assert.Equal(0, ConfigPanel.GetTowarCountUNIVERSAL(TowarListLoad.Skill_pointTowar._SysIndex));
 	}
@@ -279,33 +310,29 @@ public class UiTests
 		Assert.Equal(0.6f, sprite.color.a, 3);
 	}
 
-	// J26 MyLOD: near the camera the model shows and the billboard hides; far away the billboard shows, faced to the camera.
+	// J26 MyLOD: a bush of the landing shows as a billboard, faced to the camera, until the hero walks up to it;
+	// then its model shows and the billboard hides.
 	[Fact]
 	public void MyLodSwapsModelAndBillboardByDistance()
 	{
-		Game.Start();
-		Vector3 cam = H_camera.CurCamera.transform.position;
-		GameObject Tree(Vector3 at, out MyLOD lod)
+		MyLOD bush = null;
+		for (int seed = 1; bush == null; seed++)
 		{
-			var tree = new GameObject("Tree");
-			tree.transform.position = at;
-			lod = tree.AddComponent<MyLOD>();
-			lod.LOD_jump = 4f;
-			lod.NotLOLDED = new GameObject("Model");
-			lod.GetFadeInMtrl = lod.NotLOLDED.AddComponent<MeshRenderer>();
-			var bb = new GameObject("Billboard");
-			bb.transform.SetParent(tree.transform, false);
-			lod.BBoard = bb.AddComponent<MeshRenderer>();
-			return tree;
+			Game.Start();
+			Game.NewGameAtSea();
+			Random.InitState(seed);
+			Explore.ExploreSignal = true;
+			Game.Run("frames 80");
+			bush = Game.Find<MyLOD>();
 		}
-		Tree(cam + new Vector3(1f, 0f, 0f), out MyLOD near);
-		Tree(cam + new Vector3(10f, 0f, 0f), out MyLOD far);
-		Game.Run("frames 1");
-		Assert.True(near.NotLOLDED.activeSelf);
-		Assert.False(near.BBoard.enabled);
-		Assert.False(far.NotLOLDED.activeSelf);
-		Assert.True(far.BBoard.enabled);
-		Assert.Equal(H_camera.CurCamera.transform.rotation.eulerAngles.y, far.BBoard.transform.rotation.eulerAngles.y, 1);
+		Explore ex = Explore.Singletone;
+		Assert.False(bush.NotLOLDED.activeSelf);
+		Assert.True(bush.BBoard.enabled);
+		Assert.Equal(H_camera.CurCamera.transform.rotation.eulerAngles.y, bush.BBoard.transform.rotation.eulerAngles.y, 1);
+		ex.Personague.position = bush.transform.position + new Vector3(0f, 0f, -0.1f);
+		Game.Run("frames 30");
+		Assert.True(bush.NotLOLDED.activeSelf);
+		Assert.False(bush.BBoard.enabled);
 	}
 
 	// J26 SkyBoxAlign: the sky stays centred just below the current camera, whichever it is.
@@ -395,5 +422,20 @@ public class UiTests
 		Assert.Contains("text: " + H_Localization.GetTextLang("notf_toofar"), screen);
 		Game.Run("frames 400");
 		Assert.DoesNotContain("notice", Game.Screen());
+	}
+
+	// The tutorial's achievement (12), given as it ends, is kept through the reload that ends it, a save from the pause menu and a restart.
+	[Fact]
+	public void TutorialAchievementSurvivesItsEndAndARestart()
+	{
+		Game.Start();
+		Game.Run("press Canvas/Menu/Tutorial", "frames 120");
+		TUT.proc = 33; // past its last step
+		Game.Run("frames 200");
+		Assert.False(TUT.TUT_enabled);
+		Assert.Equal(1, H_Achieves.AchValue[12].Get());
+		Game.Run("call H_core H_Menu MM_CallMenu", "frames 2");
+		Game.Start(keepSaves: true);
+		Assert.Equal(1, H_Achieves.AchValue[12].Get());
 	}
 }
