@@ -82,7 +82,7 @@ public static partial class SceneBuilder
 	static Toggle UIToggle(string path, bool on)
 	{
 		Toggle t = Comp<Toggle>(path);
-		UIText(path + "/Label", path.Substring(path.LastIndexOf('/') + 1));
+		UIText(path + "/Label", H_Localization.GetTextLang(path.Substring(path.LastIndexOf('/') + 1)));
 		t.isOn = on;
 		return t;
 	}

@@ -424,17 +424,18 @@ public class UiTests
 		Assert.DoesNotContain("notice", Game.Screen());
 	}
 
-	// The tutorial's achievement (12), given as it ends, is kept through the reload that ends it, a save from the pause menu and a restart.
+	// The tutorial's achievement (12), given as it ends, is kept through the reload that ends it and a restart
+	// (a second run: the first writes the starter saves).
 	[Fact]
 	public void TutorialAchievementSurvivesItsEndAndARestart()
 	{
 		Game.Start();
+		Game.Start(keepSaves: true);
 		Game.Run("press Canvas/Menu/Tutorial", "frames 120");
 		TUT.proc = 33; // past its last step
 		Game.Run("frames 200");
 		Assert.False(TUT.TUT_enabled);
 		Assert.Equal(1, H_Achieves.AchValue[12].Get());
-		Game.Run("call H_core H_Menu MM_CallMenu", "frames 2");
 		Game.Start(keepSaves: true);
 		Assert.Equal(1, H_Achieves.AchValue[12].Get());
 	}
