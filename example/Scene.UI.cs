@@ -40,7 +40,7 @@ public static partial class SceneBuilder
 	{
 		Button b = Comp<Button>(path);
 		Comp<Image>(path);
-		UIText(path + "/Text", label);
+		UIText(path + "/Text", H_Localization.GetTextLang(label));
 		if (onClick != null) b.onClick.AddListener(onClick);
 		return b;
 	}
@@ -82,7 +82,7 @@ public static partial class SceneBuilder
 	static Toggle UIToggle(string path, bool on)
 	{
 		Toggle t = Comp<Toggle>(path);
-		UIText(path + "/Label", path.Substring(path.LastIndexOf('/') + 1));
+		UIText(path + "/Label", H_Localization.GetTextLang(path.Substring(path.LastIndexOf('/') + 1)));
 		t.isOn = on;
 		return t;
 	}
