@@ -169,7 +169,7 @@ public class LandingTests
 		Assert.True((ex.Personague.position - start).magnitude > 0.05f);
 		// A fighter comes near the hero, and goes once the hero is far; so does the prompt.
 		Game.Run("frames 500");
-		Skeleton fighter = Object.FindObjectsOfType<Skeleton>().Single(s => s.AutoSpouned);
+		Skeleton fighter = Explore.AllEnemOrAllay.Single(s => s != null && s.AutoSpouned);
 		Assert.True((fighter.transform.position - ex.Personague.position).magnitude < 1f);
 		ex.Personague.position += new Vector3(2f, 0f, 0f);
 		Game.Run("frames 5");
