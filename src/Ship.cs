@@ -292,8 +292,8 @@ public class Ship : MonoBehaviour
 
 	/// <summary>
 	/// Writes the nearest ship within the squared radius to NearestEnemyShip (null if none).
-	/// onlyHostile: factions 50 or more apart; withTowers: towers count; skipBeaten: defeated or
-	/// surrendered ships don't.
+	/// onlyHostile: factions 50 or more apart; withTowers: towers count; skipBeaten: defeated ships
+	/// don't (a surrendered one does: it waits to be boarded).
 	/// </summary>
 	public void FindNearesShip(bool onlyHostile, float radius, bool withTowers, bool skipBeaten)
 	{
@@ -302,7 +302,7 @@ public class Ship : MonoBehaviour
 		foreach (Ship s in ShipsArray)
 		{
 			if (s == null || s == this || !s.gameObject.activeInHierarchy) continue;
-			if ((onlyHostile && !Hostile(s)) || (!withTowers && s.IsTower) || (skipBeaten && (s.DEFEATED || s.ESC_SURREND))) continue;
+			if ((onlyHostile && !Hostile(s)) || (!withTowers && s.IsTower) || (skipBeaten && s.DEFEATED)) continue;
 			float d = (s.transform.position - transform.position).sqrMagnitude;
 			if (d < best)
 			{
@@ -405,8 +405,8 @@ public class Ship : MonoBehaviour
 
 	/// <summary>
 	/// Takes hull, sail and crew damage (less the defences) from the ship with UniqueID attacker
-	/// (0: none); refresh alone (all 0 and true) re-applies the state. Sails below 15% open the
-	/// boarding areas; crew at 0 surrenders; hull at 0 sinks the ship.
+	/// (0: none); refresh alone (all 0 and true) re-applies the state. Crew at 0 surrenders; sails
+	/// below 15% or a surrender open the boarding areas; hull at 0 sinks the ship.
 	/// </summary>
 	public void DamageShip(int dmgCase, int dmgParus, int dmgTeam, int attacker, bool refresh)
 	{
@@ -425,10 +425,10 @@ public class Ship : MonoBehaviour
 				H_Core.ARR_parus_HP[CaseIndex - 1].Set(parus_HP.Get());
 			}
 		}
-		bool boardable = !DEFEATED && !is_Me && case_HP.Get() > 0 && parus_HP.Get() < Max_HP_parus.Get() * 0.15f && UnderAbordage == null;
+		if (team_HP.Get() <= 0 && Max_HP_team.Get() > 0 && !is_Me) ESC_SURREND = true;
+		bool boardable = !DEFEATED && !is_Me && case_HP.Get() > 0 && (parus_HP.Get() < Max_HP_parus.Get() * 0.15f || ESC_SURREND) && UnderAbordage == null;
 		if (BoardingArea1 != null && BoardingArea1.activeSelf != boardable) BoardingArea1.SetActive(boardable);
 		if (BoardingArea2 != null && BoardingArea2.activeSelf != boardable) BoardingArea2.SetActive(boardable);
-		if (team_HP.Get() <= 0 && Max_HP_team.Get() > 0 && !is_Me) ESC_SURREND = true;
 		if (case_HP.Get() <= 0 && !DEFEATED && !refresh)
 			Defeat();
 		JunkParusRefresh();

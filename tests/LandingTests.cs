@@ -53,14 +53,25 @@ public class LandingTests
 	public void J16_BoardAShipWithItsSailsDownFightAndTakeItAsTrophy()
 	{
 		Ship me = AtSea();
-		Vector3 p = me.transform.position + me.transform.right * 0.5f;
-		T_Core.MySelf.InitShipAsPlayer(-1, 0, 0, 104, p.x, p.z, 0f, false, true, 0f);
+		// A pirate on the left board, held still; chain shot (Q) at it when the board is loaded and aimed,
+		// until its crew gives up; then the ship sails alongside it.
+		Vector3 p = me.transform.position + me.transform.right * 2.5f;
+		T_Core.MySelf.InitShipAsPlayer(-1, 0, 0, 104, p.x, p.z, me.Ship_RotationCurr360, false, true, 0f);
 		Ship foe = T_Core.LastSpounedShip;
-		foe.Ship_TargetSpeed = 0f;
 		foe.is_AI = false;
-		// Sails shot down and most of its crew hit by the broadsides before.
-		foe.DamageShip(0, foe.parus_HP.Get() - foe.Max_HP_parus.Get() / 10, foe.team_HP.Get() * 4 / 5, me.UniqueID, false);
-		Game.Run("frames 250");
+		Game.Run("key Q");
+		Assert.Same(TowarListLoad.FreeAmmoKnippel, NewControlling.SelectedAmunition);
+		for (int i = 0; i < 15 && !foe.ESC_SURREND; i++) Game.Run("frames 700", "key Space");
+		Assert.True(foe.ESC_SURREND);
+		Assert.True(foe.BoardingArea2.activeSelf);
+		Game.Run("key W");
+		for (int i = 0; i < 60 && !Explore.AbordageMode; i++)
+		{
+			// Steer for the pirate's near board; sails down once there.
+			Vector3 d = foe.BoardingArea2.transform.position - me.transform.position;
+			float turn = Mathf.DeltaAngle(me.Ship_RotationCurr360, Mathf.Atan2(-d.x, -d.z) * Mathf.Rad2Deg);
+			Game.Run(d.magnitude < 0.6f ? "key S" : "frames 1", turn > 5f ? "hold D" : turn < -5f ? "hold A" : "frames 1", "frames 20", "release A", "release D");
+		}
 		Assert.True(Explore.AbordageMode);
 		Assert.Same(foe, me.UnderAbordage);
 		Assert.Contains(Explore.AllEnemOrAllay, s => s.Allay);

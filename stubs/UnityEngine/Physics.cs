@@ -13,7 +13,7 @@ namespace UnityEngine
 		public bool enabled = true;
 		public bool isTrigger;
 		/// <summary>The local box the collider fills (center, size), turned into world bounds through the transform.</summary>
-		protected virtual Bounds LocalBox() { return new Bounds(Vector3.zero, Vector3.one); }
+		protected internal virtual Bounds LocalBox() { return new Bounds(Vector3.zero, Vector3.one); }
 		public virtual Bounds bounds
 		{
 			get
@@ -25,6 +25,37 @@ namespace UnityEngine
 				return w;
 			}
 		}
+		/// <summary>A round collider's core segment (world) and radius; false for a box-like one.</summary>
+		internal virtual bool Segment(out Vector3 a, out Vector3 b, out float r) { a = b = Vector3.zero; r = 0f; return false; }
+		internal float WorldRadius(float radius) { var s = transform.lossyScale; return radius * Math.Max(Math.Abs(s.x), Math.Max(Math.Abs(s.y), Math.Abs(s.z))); }
+
+		/// <summary>How far this round collider must move to leave other (zero when apart, or when this one is box-like).</summary>
+		internal Vector3 PushOut(Collider other)
+		{
+			Vector3 a, b, a2, b2; float r, r2;
+			if (!Segment(out a, out b, out r)) return Vector3.zero;
+			if (other.Segment(out a2, out b2, out r2))
+			{
+				Vector3 p = a, q = a2;
+				for (int i = 0; i < 4; i++) { p = Physics.OnSegment(q, a, b); q = Physics.OnSegment(p, a2, b2); }
+				return Physics.Apart(p - q, r + r2, transform.right);
+			}
+			// A box: in its own frame, the segment point nearest to the box and the box point nearest to that.
+			var t = other.transform; var box = other.LocalBox(); var half = box.max - box.center;
+			Vector3 la = t.InverseTransformPoint(a) - box.center, lb = t.InverseTransformPoint(b) - box.center, lp = (la + lb) * 0.5f, lq = lp;
+			for (int i = 0; i < 4; i++)
+			{
+				for (int k = 0; k < 3; k++) lq[k] = Mathf.Clamp(lp[k], -half[k], half[k]);
+				lp = Physics.OnSegment(lq, la, lb);
+			}
+			if (lp != lq) return Physics.Apart(t.TransformPoint(lp + box.center) - t.TransformPoint(lq + box.center), r, transform.right);
+			// The core is inside: out through the nearest face.
+			var sc = t.lossyScale; int axis = 0; float depth = float.MaxValue;
+			for (int k = 0; k < 3; k++) { float d = (half[k] - Math.Abs(lp[k])) * Math.Abs(sc[k]); if (d < depth) { depth = d; axis = k; } }
+			var n = Vector3.zero; n[axis] = lp[axis] < 0f ? -1f : 1f;
+			return t.TransformDirection(n).normalized * (depth + r);
+		}
+
 		public virtual bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance)
 		{
 			hitInfo = new RaycastHit();
@@ -47,19 +78,19 @@ namespace UnityEngine
 	public class BoxCollider : Collider
 	{
 		public Vector3 center, size = Vector3.one;
-		protected override Bounds LocalBox() { return new Bounds(center, size); }
+		protected internal override Bounds LocalBox() { return new Bounds(center, size); }
 	}
 
 	public class SphereCollider : Collider
 	{
 		public Vector3 center;
 		public float radius = 0.5f;
-		float WorldRadius { get { var s = transform.lossyScale; return radius * Math.Max(Math.Abs(s.x), Math.Max(Math.Abs(s.y), Math.Abs(s.z))); } }
-		public override Bounds bounds { get { return new Bounds(transform.TransformPoint(center), Vector3.one * (2f * WorldRadius)); } }
+		internal override bool Segment(out Vector3 a, out Vector3 b, out float r) { a = b = transform.TransformPoint(center); r = WorldRadius(radius); return true; }
+		public override Bounds bounds { get { return new Bounds(transform.TransformPoint(center), Vector3.one * (2f * WorldRadius(radius))); } }
 		public override bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance)
 		{
 			hitInfo = new RaycastHit();
-			var c = transform.TransformPoint(center); float r = WorldRadius;
+			var c = transform.TransformPoint(center); float r = WorldRadius(radius);
 			var oc = ray.origin - c;
 			float b = Vector3.Dot(oc, ray.direction), q = oc.sqrMagnitude - r * r, disc = b * b - q;
 			if (q <= 0f || disc < 0f) return false;
@@ -76,7 +107,13 @@ namespace UnityEngine
 		public Vector3 center;
 		public float radius = 0.5f, height = 2f;
 		public int direction = 1;
-		protected override Bounds LocalBox()
+		internal override bool Segment(out Vector3 a, out Vector3 b, out float r)
+		{
+			var h = Vector3.zero; h[direction] = Math.Max(0f, height * 0.5f - radius);
+			a = transform.TransformPoint(center - h); b = transform.TransformPoint(center + h); r = WorldRadius(radius);
+			return true;
+		}
+		protected internal override Bounds LocalBox()
 		{
 			var s = Vector3.one * (2f * radius);
 			s[direction] = Math.Max(height, 2f * radius);
@@ -123,7 +160,7 @@ namespace UnityEngine
 			AddForce((dist > 1e-6f ? d / dist : Vector3.up) * f, mode);
 		}
 
-		/// <summary>One fixed step: a moving, non-kinematic body follows its velocity (no gravity, no contacts).</summary>
+		/// <summary>One fixed step: a moving, non-kinematic body follows its velocity (no gravity).</summary>
 		internal void Step(float dt)
 		{
 			if (isKinematic || !gameObject.activeInHierarchy) return;
@@ -140,9 +177,35 @@ namespace UnityEngine
 		public static Vector3 gravity = new Vector3(0, -9.81f, 0);
 		public static bool queriesHitTriggers = true;
 
+		/// <summary>One fixed step: the bodies move, then each non-kinematic body's solid colliders are pushed back out of the other solid colliders they entered.</summary>
 		internal static void Step(float dt)
 		{
-			foreach (var c in UnityPlayer.AllComponents()) if (c is Rigidbody rb) rb.Step(dt);
+			var bodies = new List<Rigidbody>();
+			foreach (var c in UnityPlayer.AllComponents()) if (c is Rigidbody rb) { rb.Step(dt); if (!rb.isKinematic && rb.gameObject.activeInHierarchy) bodies.Add(rb); }
+			if (bodies.Count == 0) return;
+			var solid = new List<Collider>(Colliders(AllLayers, QueryTriggerInteraction.Ignore));
+			foreach (var rb in bodies)
+				foreach (var own in rb.GetComponents<Collider>())
+					if (own.enabled && !own.isTrigger)
+						foreach (var other in solid)
+							if (!InBody(other.transform, rb.transform)) rb.transform.position += own.PushOut(other);
+		}
+
+		static bool InBody(Transform t, Transform body) { for (; t != null; t = t.parent) if (t == body) return true; return false; }
+
+		/// <summary>The point of segment a-b nearest to p.</summary>
+		internal static Vector3 OnSegment(Vector3 p, Vector3 a, Vector3 b)
+		{
+			var ab = b - a; float l = ab.sqrMagnitude;
+			return l < 1e-12f ? a : a + ab * Mathf.Clamp01(Vector3.Dot(p - a, ab) / l);
+		}
+
+		/// <summary>The move that takes two shapes d apart (nearest points) to distance reach; along fallback when they coincide.</summary>
+		internal static Vector3 Apart(Vector3 d, float reach, Vector3 fallback)
+		{
+			float m = d.magnitude;
+			if (m >= reach) return Vector3.zero;
+			return (m > 1e-6f ? d / m : fallback) * (reach - m);
 		}
 
 		static IEnumerable<Collider> Colliders(int mask, QueryTriggerInteraction q)
