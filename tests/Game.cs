@@ -64,5 +64,15 @@ public static class Game
 
 	public static string Screen() { return Commands.Run("screen"); }
 
+	// 20 frames of sailing as the player steers for point p (A or D, as it lies off the bow); returns how far it was.
+	public static float SteerFor(Vector3 p)
+	{
+		Ship me = T_Core.MyShip;
+		Vector3 d = p - me.transform.position;
+		float turn = Mathf.DeltaAngle(me.Ship_RotationCurr360, Mathf.Atan2(-d.x, -d.z) * Mathf.Rad2Deg);
+		Run(turn > 5f ? "hold D" : turn < -5f ? "hold A" : "frames 1", "frames 20", "release A", "release D");
+		return d.magnitude;
+	}
+
 	public static T Find<T>() where T : UnityEngine.Object { return (T)UnityEngine.Object.FindObjectOfType(typeof(T)); }
 }

@@ -65,13 +65,9 @@ public class LandingTests
 		Assert.True(foe.ESC_SURREND);
 		Assert.True(foe.BoardingArea2.activeSelf);
 		Game.Run("key W");
+		// Steer for its boarding area; sails down once there.
 		for (int i = 0; i < 60 && !Explore.AbordageMode; i++)
-		{
-			// Steer for the pirate's near board; sails down once there.
-			Vector3 d = foe.BoardingArea2.transform.position - me.transform.position;
-			float turn = Mathf.DeltaAngle(me.Ship_RotationCurr360, Mathf.Atan2(-d.x, -d.z) * Mathf.Rad2Deg);
-			Game.Run(d.magnitude < 0.6f ? "key S" : "frames 1", turn > 5f ? "hold D" : turn < -5f ? "hold A" : "frames 1", "frames 20", "release A", "release D");
-		}
+			if (Game.SteerFor(foe.BoardingArea2.transform.position) < 0.6f) Game.Run("key S");
 		Assert.True(Explore.AbordageMode);
 		Assert.Same(foe, me.UnderAbordage);
 		Assert.Contains(Explore.AllEnemOrAllay, s => s.Allay);

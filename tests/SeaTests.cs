@@ -93,6 +93,31 @@ public class SeaTests
 		Assert.Equal(low + 45f, nc.Morale.value);
 	}
 
+	// Steered under full sail at another ship, then at a coast tile of the open world, the ship stops at
+	// each and never sails into them.
+	[Fact]
+	public void ShipSteeredAtTheCoastStopsAtIt()
+	{
+		Ship me = AtSea();
+		Ship other = Spawn(Bow(me, 3f), ConfigPanel.FracIndex);
+		other.is_AI = false;
+		Game.Run("key W", "frames 1", "key W");
+		for (int i = 0; i < 15; i++)
+		{
+			Game.SteerFor(other.transform.position);
+			Assert.True((other.transform.position - me.transform.position).sqrMagnitude > 0.2f);
+		}
+		Assert.True((other.transform.position - me.transform.position).sqrMagnitude < 2f);
+		BoxCollider land = ((BoxCollider[])Object.FindObjectsOfType(typeof(BoxCollider)))
+			.First(b => b.name.StartsWith("CONT_") && b.bounds.Contains(new Vector3(-31f, 0f, 36f)));
+		for (int i = 0; i < 100; i++)
+		{
+			Game.SteerFor(land.transform.position);
+			Assert.True(land.bounds.SqrDistance(me.transform.position) > 0.04f);
+		}
+		Assert.True(land.bounds.SqrDistance(me.transform.position) < 1f);
+	}
+
 	[Fact]
 	public void ShotDownSailsOpenBoardingAndSunkShipDropsItsLootOnce()
 	{

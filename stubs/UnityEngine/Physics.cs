@@ -1,4 +1,4 @@
-// Stands in for the Unity engine: colliders taken as their world bounds, Rigidbody as plain state moved by its velocity, Physics queries.
+// Stands in for the Unity engine: colliders (queries take their world bounds), Rigidbody as plain state moved by its velocity with its round colliders pushed out of the solid colliders they entered, Physics queries.
 using System;
 using System.Collections.Generic;
 
