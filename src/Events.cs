@@ -373,8 +373,9 @@ public class Events : MonoBehaviour
 				return false;
 			case (int)CommandTypes.LandingPoint:
 				// The landing starts once per arrival: the ship must leave the point before it can
-				// land there again (after a lost landing it is put back on the same spot).
-				if (!Near(c, 0.02f)) { c.PassThisIF = true; return false; }
+				// land there again (after a lost landing it is put back on the same spot). A tapped course ends on the
+				// centre of a cell up to one cell (0.0318 x 0.031, diagonal 0.0444) off the point.
+				if (!Near(c, 0.045f)) { c.PassThisIF = true; return false; }
 				if (c.PassThisIF && !Explore.ExploreMode && !Explore.AbordageMode && Explore.ExploreAnsver == null)
 				{
 					c.PassThisIF = false;

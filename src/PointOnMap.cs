@@ -32,9 +32,9 @@ public class PointOnMap : MonoBehaviour
 		// Only a moved target changes the highlight, so clearing the course on leaving the map keeps it.
 		if (selection.position == lastSelection) return;
 		lastSelection = selection.position;
-		Vector3 d = selection.position - transform.position;
-		d.y = 0f;
-		// Within 0.08 map units (about two and a half cells): the target cell next to a coast town.
+		// The tapped point within 0.08 map units (about two and a half cells), not the water cell a tap on land is moved
+		// to: that lies on whichever side of the island the course arrives, up to 0.14 from a coast town.
+		Vector2 d = NewGlobalMap.singletone.Drag_targ - new Vector2(transform.position.x, transform.position.z);
 		bool on = selection.GetComponent<Renderer>().enabled && d.sqrMagnitude < 0.0064f;
 		ClickHighlight.SetActive(on);
 		if (on && IsTown) ClickedTown = true;

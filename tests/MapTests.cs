@@ -17,7 +17,7 @@ public class MapTests
 	}
 
 	// The screen point over a map position, through the current (map) camera.
-	static string At(float x, float z)
+	public static string At(float x, float z)
 	{
 		Vector3 s = H_camera.CurCamera.GetComponent<Camera>().WorldToScreenPoint(new Vector3(x, 0f, z));
 		return s.x.ToString(CultureInfo.InvariantCulture) + " " + s.y.ToString(CultureInfo.InvariantCulture);
@@ -110,6 +110,17 @@ public class MapTests
 		Assert.False(Events.InTown);
 		Assert.Null(Events.Town_Event);
 		Assert.DoesNotContain("Port Sable", Game.Screen());
+	}
+
+	// J12: a tap on the south of Saltcliff's mark gives a course to the island's south coast, 0.13 from the town (a
+	// tap on land ends on the water nearest the ship): the tap, not that end, marks the town to enter.
+	[Fact]
+	public void ATapOnACoastTownMarksItWhereverItsCourseEnds()
+	{
+		OpenMap();
+		Game.Run("click " + At(-0.77f, 0.34f), "frames 5");
+		Assert.True((Map.MySelection.position - new Vector3(-0.75f, 0f, 0.4f)).magnitude > 0.12f);
+		Assert.Contains(Map.PointsOnMap, p => p.name == "Town_2_0" && p.ClickHighlight.activeSelf);
 	}
 
 	// The course finder keeps off land all the way and finds none into a land-locked cell.

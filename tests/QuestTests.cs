@@ -126,22 +126,40 @@ public class QuestTests
 		Assert.Equal(-1, TUT.proc);
 	}
 
-	// J18 (start): a landing quest's landing point starts the scripted landing when the ship reaches it.
+	// J18 (start): a landing quest's landing point starts the scripted landing when the ship reaches it by a course
+	// tapped on the map (ending on a cell centre, 0.032 off the point), with the repair service's free ammo aboard.
 	[Fact]
 	public void LandingQuestStartsLandingAtItsPoint()
 	{
 		InTown();
 		NewEvent q = Ev("Frac_0_3");
+		Game.Run("press Canvas/UI/Town/Quests", "frames 2", "press " + Board + "/Spec0/Btn", "frames 2");
 		TakeQuest(2);
 		Accept();
 		Assert.Equal((int)CommandTypes.LandingPoint, q.SCR[q.EXE.Get()].cmd);
-		T_Core.MyShip.transform.position = new Vector3(-112f, T_Core.MyShip.transform.position.y, -80f) - NewGlobalMap.OFFSET;
-		Game.Run("frames 60");
+		Game.Run("press Canvas/UI/ConfigButtons/Back", "frames 2", "press Canvas/UI/SwitchToMap/Btn", "frames 100");
+		Game.Run("click " + MapTests.At(-0.345f, -0.25f), "frames 5");
+		Vector3 was;
+		do { was = NewGlobalMap.singletone.ShipPointVirtual; Game.Run("frames 200"); } while (NewGlobalMap.singletone.ShipPointVirtual != was);
+		Game.Run("press Canvas/UI/Map/Exit/ToSea", "frames 100");
 		Assert.Same(q, Explore.ExploreAnsver);
 		Assert.True(Explore.ExploreMode || Explore.Singletone.LandQwestWin.activeSelf);
 	}
 
 	static void Accept() { Game.Run("press " + Win + "/Accept", "frames 2"); }
+
+	// J22: the faction 6 town on map 0 is reached by a tapped course; its ammunition service tops the free ammo up to 30.
+	[Fact]
+	public void AmmunitionServiceActsInAMapZeroTown()
+	{
+		Game.Start();
+		Game.NewGame();
+		Game.Run("click " + MapTests.At(-0.3f, 0.075f), "frames 5");
+		for (int i = 0; i < 60 && !Events.InTown; i++) Game.Run("frames 100");
+		Assert.Contains("Northern Crown", Game.Screen());
+		Game.Run("press Canvas/UI/Town/Quests", "frames 2", "press " + Board + "/Spec6/Btn", "frames 2");
+		Assert.Equal(30, ConfigPanel.GetTowarCountUNIVERSAL(TowarListLoad.Free_ammo_dominion._SysIndex, 0));
+	}
 
 	// A quest's sea fight waits on the map's fight bar; taking it leaves the map and spawns the raiders
 	// next to the ship, and beating both opens the victory text.
