@@ -2,7 +2,7 @@ using UnityEngine;
 
 /// <summary>
 /// A marker on the world map (a town, a fort, a quest point). It is highlighted while the course target
-/// (NewGlobalMap.MySelection) was last set near it; a highlighted town is entered when the ship reaches the
+/// (NewGlobalMap.MySelection) was last set by a tap or drag near it; a highlighted town is entered when the ship reaches the
 /// end of its course or when the map button is pressed.
 /// </summary>
 public class PointOnMap : MonoBehaviour
