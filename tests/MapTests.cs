@@ -18,7 +18,7 @@ public class MapTests
 
 	// The screen point over a map position, through the current (map) camera: it looks straight down, so the
 	// ground points of its screen rays are a linear map of the screen point, inverted here from three rays.
-	static string At(float x, float z)
+	public static string At(float x, float z)
 	{
 		Camera c = H_camera.CurCamera.GetComponent<Camera>();
 		Vector3 o = Ground(c, 0f, 0f), u = Ground(c, 100f, 0f) - o, v = Ground(c, 0f, 100f) - o;
@@ -120,6 +120,17 @@ public class MapTests
 		Assert.False(Events.InTown);
 		Assert.Null(Events.Town_Event);
 		Assert.DoesNotContain("Port Sable", Game.Screen());
+	}
+
+	// J12: a tap on the south of Saltcliff's mark gives a course to the island's south coast, 0.13 from the town (a
+	// tap on land ends on the water nearest the ship): the tap, not that end, marks the town to enter.
+	[Fact]
+	public void ATapOnACoastTownMarksItWhereverItsCourseEnds()
+	{
+		OpenMap();
+		Game.Run("click " + At(-0.77f, 0.34f), "frames 5");
+		Assert.True((Map.MySelection.position - new Vector3(-0.75f, 0f, 0.4f)).magnitude > 0.12f);
+		Assert.Contains(Map.PointsOnMap, p => p.name == "Town_2_0" && p.ClickHighlight.activeSelf);
 	}
 
 	// The course finder keeps off land all the way and finds none into a land-locked cell.
