@@ -119,7 +119,7 @@ public static class Commands
 	{
 		var c = Target(a[1], a[2]);
 		var args = a.Skip(4).ToList();
-		var m = c.GetType().GetMethods(BindingFlags.Public | BindingFlags.Instance | BindingFlags.Static)
+		var m = c.GetType().GetMethods(BindingFlags.Public | BindingFlags.Instance)
 			.Where(x => x.Name == a[3] && args.Count <= x.GetParameters().Length && args.Count >= x.GetParameters().Count(p => !p.HasDefaultValue))
 			.OrderBy(x => x.GetParameters().Length).FirstOrDefault();
 		if (m == null) throw new MissingMethodException(c.GetType().Name, a[3]);
@@ -127,7 +127,7 @@ public static class Commands
 		var values = new object[ps.Length];
 		for (int i = 0; i < ps.Length; i++) values[i] = i < args.Count ? Convert(args[i], ps[i].ParameterType) : ps[i].DefaultValue;
 		object r;
-		try { r = m.Invoke(m.IsStatic ? null : c, values); }
+		try { r = m.Invoke(c, values); }
 		catch (TargetInvocationException e) { UnityPlayer.LogException(e.InnerException); return; }
 		if (m.ReturnType != typeof(void)) Print(Show(r));
 	}
@@ -145,21 +145,22 @@ public static class Commands
 		else if (sel is UnityEngine.UI.Toggle t) t.isOn = !t.isOn;
 	}
 
-	static MemberInfo Member(Component c, string name)
+	// set and call reach the component's instance members only, as a UI widget would; get reads statics too.
+	static MemberInfo Member(Component c, string name, BindingFlags statics = BindingFlags.Static)
 	{
 		var t = c.GetType();
-		return (MemberInfo)t.GetField(name, BindingFlags.Public | BindingFlags.Instance | BindingFlags.Static) ?? t.GetProperty(name, BindingFlags.Public | BindingFlags.Instance | BindingFlags.Static)
-			?? throw new MissingMemberException(t.Name, name);
+		var b = BindingFlags.Public | BindingFlags.Instance | statics;
+		return (MemberInfo)t.GetField(name, b) ?? t.GetProperty(name, b) ?? throw new MissingMemberException(t.Name, name);
 	}
 
 	static void Set(List<string> a)
 	{
 		var c = Target(a[1], a[2]);
-		var mi = Member(c, a[3]);
+		var mi = Member(c, a[3], BindingFlags.Default);
 		string v = string.Join(" ", a.Skip(4));
 		try
 		{
-			if (mi is FieldInfo f) f.SetValue(f.IsStatic ? null : c, Convert(v, f.FieldType));
+			if (mi is FieldInfo f) f.SetValue(c, Convert(v, f.FieldType));
 			else { var p = (PropertyInfo)mi; p.SetValue(c, Convert(v, p.PropertyType)); }
 		}
 		catch (TargetInvocationException e) { UnityPlayer.LogException(e.InnerException); }

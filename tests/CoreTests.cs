@@ -3,7 +3,7 @@ using Assets.GameClients;
 using UnityEngine;
 using Xunit;
 
-// Core game state: start, new game, pause menu, save and load, slow motion (J1, J2, J4, J5, J6).
+// Core game state: start, new game and its dialogs, pause menu, save and load, slow motion (J1, J2, J7, J4, J5, J6).
 public class CoreTests
 {
 	static string UserDir { get { return Path.Combine(Game.SaveDir, GenericGameClient.Uname()); } }
@@ -27,16 +27,25 @@ public class CoreTests
 		Assert.Equal("Captain", H_profile.singletone.PlayName.text);
 	}
 
-	// J2: play asks for the tutorial, then the difficulty; the answer sets it and the map shows with the ship at its start.
+	// J2, J7: play asks for the tutorial, then the difficulty (each dialog shows its text and button labels); the answer
+	// closes the dialog, sets the difficulty and the map shows with the ship at its start.
 	[Fact]
 	public void NewGameAsksTutorialAndDifficultyThenShowsMap()
 	{
+		const string Msg = "Canvas/Message/MsgWin";
 		Game.Start();
 		Press("Canvas/Menu/Play");
-		Assert.Contains("recomendTutor", Game.Screen());
-		Press("Canvas/Message/MsgWin/Buttons/Btn2");
-		Assert.Contains("ChooseDifficulty", Game.Screen());
-		Press("Canvas/Message/MsgWin/Buttons/Btn1");
+		string screen = Game.Screen();
+		Assert.Contains(Msg + "/Scroll/Content/Text: recomendTutor", screen);
+		Assert.Contains(Msg + "/Buttons/Btn1/Text: yes", screen);
+		Assert.Contains(Msg + "/Buttons/Btn2/Text: no", screen);
+		Assert.DoesNotContain(Msg + "/Buttons/Btn3/Text", screen);
+		Press(Msg + "/Buttons/Btn2");
+		screen = Game.Screen();
+		Assert.Contains("Content/Text: ChooseDifficulty", screen);
+		Assert.Contains("Btn3/Text: mid", screen);
+		Press(Msg + "/Buttons/Btn1");
+		Assert.Contains("inactive", Game.Run("find " + Msg));
 		Game.Run("frames 120");
 		Assert.False(H_Menu.singletone.Menu.activeSelf);
 		Assert.Equal(1.4f, H_input.Difficulty);

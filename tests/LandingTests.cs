@@ -173,11 +173,13 @@ public class LandingTests
 		PickPistol();
 		Game.Run("key Space", "frames 150");
 		Assert.True(Explore.LandFortHP < 100);
-		// The fort's last strength and a full cannon bar (it refills in 20 s, the fort's own shells
-		// would kill the hero meanwhile): the next volley brings it down and wins the level.
-		Explore.LandFortHP = 3;
-		ex.CanonsReload.fillAmount = 1f;
-		Game.Run("key Space", "frames 150");
+		// Volley after volley with a full cannon bar (it refills in 20 s, the fort's own shells would kill
+		// the hero meanwhile) bring it down and win the level.
+		for (int i = 0; i < 10 && !ex.Winner; i++)
+		{
+			ex.CanonsReload.fillAmount = 1f;
+			Game.Run("key Space", "frames 150");
+		}
 		Assert.True(ex.Winner);
 		Childer level = GameObject.Find("MAINLAND").GetComponent<Childer>();
 		Assert.True(level.FortDestr[0].activeSelf && !level.FortUnDestr[0].activeSelf);

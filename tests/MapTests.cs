@@ -58,23 +58,24 @@ public class MapTests
 		Assert.True((sea / NewGlobalMap.SCALE_COORD - Map.ShipPoint.position).magnitude < 0.01f);
 	}
 
-	// J11: a day passes: buffs run down by the hour, wages accrue, the deposit earns on day 8 and the date moves on.
+	// J11: a night passes while the ship sails the map: buffs run down by the hour, wages accrue, the deposit earns on
+	// day 8 and the date moves on.
 	[Fact]
 	public void ADayRunsBuffsDownAccruesWagesAndEarnsTheDeposit()
 	{
-		Game.Start();
+		OpenMap();
 		NewGlobalMap.Day.Set(7);
-		NewGlobalMap.DayProc = 1.5f;
+		NewGlobalMap.DayProc = 22.5f;
 		ConfigPanel.Deposite.Set(5000);
 		ConfigPanel.TotBufs[0].Set(30);
 		int pay = NewControlling.AccumTeamPay;
-		for (int h = 0; h < 24; h++) Game.Run("call NewGlobalMap NewGlobalMap DayProcAdd 1 true");
+		Game.Run("click " + At(1f, 0f));
+		for (int i = 0; i < 40 && NewGlobalMap.Day.Get() < 8; i++) Game.Run("frames 60");
 		Assert.Equal(8, NewGlobalMap.Day.Get());
 		Assert.Equal(5100, ConfigPanel.Deposite.Get());
-		Assert.Equal(6, ConfigPanel.TotBufs[0].Get());
+		Assert.Equal(30 - 2 - (int)NewGlobalMap.DayProc, ConfigPanel.TotBufs[0].Get());	// hours 23, 0 and after
 		Assert.True(NewControlling.AccumTeamPay >= pay + Team_managment_new.cnt_summ / 2);
 		Assert.Contains("Date: 8 ", Game.Screen());
-		Assert.Contains("Timer: 1:00", Game.Screen());
 	}
 
 	// J12: the course to a town ends in it; short of standing the entry costs the fee, then the crew asks for its

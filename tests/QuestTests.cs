@@ -10,20 +10,30 @@ public class QuestTests
 
 	static bool WinShown() { return M_Event_ResultWin.singletone.MySelf.activeSelf; }
 
-	// A new game (no tutorial, low difficulty), left from the map to the sea, then into Town_0
-	// (faction 0) the way its TownDetector enters it.
-	static void InTown(string town = "Town_0")
+	// A new game (no tutorial, low difficulty), then sailed on the map into Town_0 (faction 0).
+	static void InTown()
 	{
 		Game.Start();
-		Game.Run("press Canvas/Menu/Play", "frames 5", "press " + Msg + "Btn2", "frames 5", "press " + Msg + "Btn2", "frames 120",
-			"press Canvas/UI/Map/Exit/ToSea", "frames 120");
-		Enter(town);
+		Game.NewGame(2);
+		Enter("Town_0");
 	}
 
+	// Opens the map, taps the town and sails there; the map closes on arrival and its TownDetector enters it.
 	static void Enter(string town)
 	{
-		TownDetector.SysEnterTown(Ev(town), 0);
-		Game.Run("frames 5");
+		if (!NewGlobalMap.MapShowed) Game.Run("press Canvas/UI/SwitchToMap/Btn", "frames 60");
+		var flo = Ev(town).SCR[0].param_flo;
+		Game.Run("click " + At(new Vector3(flo[0], 0f, flo[1]) / NewGlobalMap.SCALE_COORD), "frames 5");
+		for (int i = 0; i < 200 && NewGlobalMap.MapShowed; i++) Game.Run("frames 100");
+		Game.Run("frames 60");
+		Assert.Same(Ev(town), Events.Town_Event);
+	}
+
+	// The screen point over a map position, through the map camera.
+	static string At(Vector3 map)
+	{
+		Vector3 s = H_camera.CurCamera.GetComponent<Camera>().WorldToScreenPoint(map);
+		return string.Format(System.Globalization.CultureInfo.InvariantCulture, "{0} {1}", s.x, s.y);
 	}
 
 	static void TakeQuest(int n)
@@ -58,13 +68,16 @@ public class QuestTests
 		me.case_HP.Set(me.Max_HP_case.Get() / 10);
 		Game.Run("press Canvas/UI/Town/Quests", "frames 2", "press " + Board + "/Spec0/Btn", "frames 2");
 		Assert.True(me.case_HP.Get() >= me.Max_HP_case.Get() * 7 / 10);
-		Enter("Town_5");
+		// Town_5 lies minutes of sailing away: entered as its TownDetector does on arrival.
+		TownDetector.SysEnterTown(Ev("Town_5"), 0);
+		Game.Run("frames 5");
 		Game.Run("press Canvas/UI/Town/Quests", "frames 2", "press " + Board + "/Spec5/Btn", "frames 2");
 		Assert.Equal(1000, ConfigPanel.Deposite.Get());
 	}
 
 	// J21: declining resets the event; accepting gives the offer's reward and moves it on; arriving
-	// opens the next text, whose choice keeps Accept off until a reward is picked, and only the pick is given.
+	// opens the next text, whose choice keeps Accept off until a reward is picked, and only the pick is given;
+	// the quest's cooldown follows.
 	[Fact]
 	public void EventTextRewardsAcceptDeclineAndChoice()
 	{
@@ -98,6 +111,11 @@ public class QuestTests
 		Assert.Equal(1, Ev("Frac_0_1_culldown").ENABLE.Get());
 		Assert.Equal(3, Ev("Frac_0_1_culldown").DaysTo_Block.Get());
 		Assert.Equal(30, Fractions.Frac2Player[0].Get());
+		// The cooldown runs out day by day.
+		Game.Run("call NewGlobalMap NewGlobalMap NextDay", "call NewGlobalMap NewGlobalMap NextDay");
+		Assert.Equal(1, Ev("Frac_0_1_culldown").ENABLE.Get());
+		Game.Run("call NewGlobalMap NewGlobalMap NextDay");
+		Assert.Equal(0, Ev("Frac_0_1_culldown").ENABLE.Get());
 	}
 
 	// J3: the tutorial starts on its own saves, its steps advance with Accept and the player's
@@ -143,8 +161,8 @@ public class QuestTests
 
 	static void Accept() { Game.Run("press " + Win + "/Accept", "frames 2"); }
 
-	// A quest's sea fight waits on the map's fight bar; taking it leaves the map and spawns the raiders
-	// next to the ship, and beating both opens the victory text.
+	// A quest's sea fight waits on the map's fight bar; taking it out of town leaves the map and spawns the
+	// raiders next to the ship, and beating both opens the victory text.
 	[Fact]
 	public void QuestShipsSpawnFromFightBarAndTheirDefeatMovesTheQuestOn()
 	{
@@ -153,10 +171,10 @@ public class QuestTests
 		TakeQuest(1);
 		Accept();
 		Assert.Equal((int)CommandTypes.SpawnShips, q.SCR[q.EXE.Get()].cmd);
-		NewGlobalMap.singletone.ShowMap(true);
-		Game.Run("frames 120");
+		Game.Run("press Canvas/UI/SwitchToMap/Btn", "frames 120");
 		Assert.Equal(1, Events.FightBAR_cnt);
-		Game.Run("press Canvas/UI/Map/FightBar/Slot0/Icon", "frames 200");
+		// Out of the town (no ships come there), then the fight taken.
+		Game.Run("click " + At(new Vector3(-0.1f, 0f, -0.2f)), "frames 300", "press Canvas/UI/Map/FightBar/Slot0/Icon", "frames 200");
 		Assert.False(NewGlobalMap.MapShowed);
 		Ship[] raiders = System.Array.FindAll(Ship.ShipsArray, s => s != null && s.InitedFromHere == q);
 		Assert.Equal(2, raiders.Length);
@@ -173,18 +191,16 @@ public class QuestTests
 		NewEvent q = Ev("Frac_0_2");
 		TakeQuest(1);
 		Accept();
-		NewGlobalMap.singletone.ShowMap(true);
-		Game.Run("frames 120");
+		Game.Run("press Canvas/UI/SwitchToMap/Btn", "frames 120");
 		for (int h = 0; h < 26; h++) NewGlobalMap.DayProcAdd(1f, true);
 		Game.Run("frames 60");
 		Assert.Equal(0, q.ENABLE.Get());
 		Assert.Equal(0, Events.FightBAR_cnt);
 	}
 
-	// A quest in progress and a finished quest's cooldown come back after a restart, and the cooldown
-	// days run out day by day.
+	// A quest in progress comes back after a restart.
 	[Fact]
-	public void QuestStateSurvivesRestartAndCooldownRunsOut()
+	public void QuestStateSurvivesRestart()
 	{
 		InTown();
 		TakeQuest(0);
@@ -196,12 +212,5 @@ public class QuestTests
 		Assert.Equal(1, Ev("Frac_0_1").ENABLE.Get());
 		Assert.Equal(2, Ev("Frac_0_1").EXE.Get());
 		Assert.Equal(1, Ev("Frac_0_2").ENABLE.Get());
-		NewEvent cd = Ev("Frac_0_1_culldown");
-		cd.ENABLE.Set(1);
-		cd.DaysTo_Block.Set(2);
-		NewGlobalMap.singletone.NextDay();
-		Assert.Equal(1, cd.ENABLE.Get());
-		NewGlobalMap.singletone.NextDay();
-		Assert.Equal(0, cd.ENABLE.Get());
 	}
 }

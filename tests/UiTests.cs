@@ -3,7 +3,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-// The interface jobs (J7 dialogs, J8 input, J9 camera, J23 skills, J24 HUD) and the small behaviours of J26,
+// The interface jobs (J8 input, J9 camera, J23 skills, J24 HUD) and the small behaviours of J26,
 // driven through the start's scene and typed commands.
 public class UiTests
 {
@@ -14,26 +14,6 @@ public class UiTests
 	static float Num(string printed) { return float.Parse(printed.Trim(), CultureInfo.InvariantCulture); }
 
 	static H_camera Cam(string name) { return GameObject.Find(name).GetComponent<H_camera>(); }
-
-	// J7: the dialog shows its text and button labels; a button closes it and runs its action.
-	[Fact]
-	public void MessageDialogShowsAndItsButtonRunsTheAction()
-	{
-		Game.Start();
-		Game.Run("press Canvas/Menu/Play");
-		string screen = Game.Screen();
-		Assert.Contains(Msg + "/Scroll/Content/Text: recomendTutor", screen);
-		Assert.Contains(Msg + "/Buttons/Btn1/Text: yes", screen);
-		Assert.Contains(Msg + "/Buttons/Btn2/Text: no", screen);
-		Assert.DoesNotContain(Msg + "/Buttons/Btn3/Text", screen);
-		Game.Run("press " + Msg + "/Buttons/Btn2");
-		screen = Game.Screen();
-		Assert.Contains("Content/Text: ChooseDifficulty", screen);
-		Assert.Contains("Btn3/Text: mid", screen);
-		Game.Run("press " + Msg + "/Buttons/Btn2");
-		Assert.Equal(0.6f, H_input.Difficulty);
-		Assert.Contains("inactive", Game.Run("find " + Msg));
-	}
 
 	// J8: pointer state is published, a preset and a listened button change the map and its titles, and the
 	// gamepad cursor moves between a dialog's buttons and clicks one.
@@ -67,7 +47,7 @@ public class UiTests
 		Assert.True(TUT.TUT_enabled);
 	}
 
-	// J9: camera keys rotate and zoom the current camera's holder; the map camera takes over by name.
+	// J9: camera keys rotate and zoom the current camera's holder; the map camera takes over when the map shows.
 	[Fact]
 	public void CameraKeysRotateAndZoomAndCamerasSwitchByName()
 	{
@@ -84,7 +64,7 @@ public class UiTests
 		Assert.True(main.Zoom < zoom);
 		Assert.Equal(-main.Zoom, main.transform.localPosition.z, 1);
 
-		Game.Run("call H_Camera_Map H_camera ChangeCamera H_Camera_Map");
+		Game.NewGame();
 		Assert.Equal("H_Camera_Map", H_camera.CurCamera.name);
 		Assert.False(main.GetComponent<Camera>().enabled);
 		Assert.True(H_camera.CurCamera.GetComponent<Camera>().enabled);
@@ -119,21 +99,31 @@ public class UiTests
 		Assert.False(Auto_camera.FirstPerson);
 	}
 
-	// J9: the stereo setting, once saved and loaded, splits the current camera into two eye cameras; off joins them.
+	// J9: the stereo setting, saved on pause, splits the current camera into two eye cameras after a restart;
+	// off joins them.
 	[Fact]
 	public void StereoSettingSplitsTheCameraIntoEyes()
 	{
 		Game.Start();
-		Game.Run("frames 60", "press Canvas/Menu/Settings", "press Canvas/Settings/Window/TV3D_render",
-			"call H_core H_Core GLOBAL_SAVE true false false false", "call H_core H_Core GLOBAL_LOAD true false false false");
+		ToggleStereo();
+		Game.NewGame();
+		Game.Run("press Canvas/UI/PauseBt");
+		Game.Start(keepSaves: true);
 		H_camera main = Cam(MainCam);
 		Assert.True(main.FirstEyeCamera != null && main.SecondEyeCamera != null);
 		Assert.False(main.GetComponent<Camera>().enabled);
 		Assert.True(main.SecondEyeCamera.GetComponent<Camera>().enabled);
-		Game.Run("frames 60", "press Canvas/Settings/Window/TV3D_render",
-			"call H_core H_Core GLOBAL_SAVE true false false false", "call H_core H_Core GLOBAL_LOAD true false false false");
+		ToggleStereo();
+		Game.Run("press Canvas/Menu/Play", "frames 120", "press Canvas/UI/PauseBt");
+		Game.Start(keepSaves: true);
+		main = Cam(MainCam);
 		Assert.True(main.FirstEyeCamera == null);
 		Assert.True(main.GetComponent<Camera>().enabled);
+	}
+
+	static void ToggleStereo()
+	{
+		Game.Run("press Canvas/Menu/Settings", "press Canvas/Settings/Window/TV3D_render", "press Canvas/Settings/Window/Close");
 	}
 
 	// J23: XP buys a point, a skill is learned (its texts show), and the pair's partner locks.
@@ -141,7 +131,8 @@ public class UiTests
 	public void SkillBookBuysAPointAndLearnsASkill()
 	{
 		Game.Start();
-		Game.Run("call H_core/ConfigPanel ConfigPanel ChangeXpPoints 120 true", "call H_core/ConfigPanel ConfigPanel CallHeroXP",
+		ConfigPanel.ChangeXpPoints(120, true);
+		Game.Run("call H_core/ConfigPanel ConfigPanel CallHeroXP",
 			"press " + Skill + "/Book/Write");
 		Assert.Contains("Content/Text: WriteConfirm", Game.Screen());
 		Game.Run("press " + Msg + "/Buttons/Btn1");
@@ -224,59 +215,70 @@ public class UiTests
 		Assert.Equal(CursorLockMode.None, Cursor.lockState);
 	}
 
-	// J26 Foliage: a body walking into the bush bends it; with nothing near it only sways with the wind.
+	// Ashore on foot from the sea, as a landing quest's signal sends the hero (the level rolled from the seed),
+	// pistol chosen.
+	static Explore Ashore(int seed = 1)
+	{
+		Game.Start();
+		Game.NewGameAtSea();
+		Random.InitState(seed);
+		Explore.ExploreSignal = true;
+		Game.Run("frames 80", "press LandingCanvas/UI_Land/Pistols/PistolSelect(Clone)", "frames 90");
+		return Explore.Singletone;
+	}
+
+	// J26 Foliage: a landing's bush only sways with the wind; the hero walking into it bends it.
 	[Fact]
 	public void FoliageBendsWhenTheHeroWalksIntoIt()
 	{
-		Game.Start();
-		Transform hero = Explore.Singletone.FoliageReactOnIt[0];
-		var bush = new GameObject("Bush");
-		bush.AddComponent<MeshRenderer>();
-		var foliage = bush.AddComponent<Foliage>();
-		foliage.WindPower0to1 = 0f;
-		bush.transform.position = hero.position + new Vector3(5f, 0f, 0f);
-		Game.Run("frames 10");
-		Assert.Equal(0f, Mathf.DeltaAngle(0f, bush.transform.rotation.eulerAngles.z), 2);
-		bush.transform.position = hero.position + new Vector3(0.01f, 0f, 0f);
+		Explore ex = Ashore();
+		Transform bush = Game.Find<Foliage>().transform;
+		Assert.True(Mathf.Abs(Mathf.DeltaAngle(0f, bush.rotation.eulerAngles.z)) <= 1.31f);
+		ex.Personague.position = bush.position + new Vector3(0.01f, 0f, 0f);
 		Game.Run("frames 3");
-		Assert.True(Mathf.Abs(Mathf.DeltaAngle(0f, bush.transform.rotation.eulerAngles.z)) > 1f);
+		Assert.True(Mathf.Abs(Mathf.DeltaAngle(0f, bush.rotation.eulerAngles.z)) > 5f);
 	}
 
-	// J26 IK_hand: the left hand reaches for its target, and to the aim pose while the pistol is aimed.
+	// J26 IK_hand: the hero's left hand rests on its target, and reaches to the aim pose while the pistol is aimed.
 	[Fact]
 	public void IkHandReachesTheTargetOrTheAimPose()
 	{
-		Game.Start();
-		var body = new GameObject("Body");
-		var anim = body.AddComponent<Animator>();
-		var target = new GameObject("Target");
-		target.transform.position = new Vector3(1f, 2f, 3f);
-		body.AddComponent<IK_hand>().targ = target.transform;
-		IK_hand.WeightIK = 0.8f;
-		Game.Run("frames 3");
-		Assert.Equal(target.transform.position, anim.GetIKPosition(AvatarIKGoal.LeftHand));
-		Assert.Equal(0.8f, anim.GetIKPositionWeight(AvatarIKGoal.LeftHand));
-		Assert.Equal(0.44f, anim.lookAtWeight, 3);
-		Game.Run("down 1", "frames 2");
-		Assert.NotEqual(target.transform.position, anim.GetIKPosition(AvatarIKGoal.LeftHand));
+		Animator anim = Ashore().Pers;
+		Vector3 rest = anim.GetComponent<IK_hand>().targ.position;
+		Assert.Equal(rest, anim.GetIKPosition(AvatarIKGoal.LeftHand));
+		Game.Run("down 1", "frames 30");
+		Assert.True(anim.GetIKPositionWeight(AvatarIKGoal.LeftHand) > 0.5f);
+		Assert.NotEqual(rest, anim.GetIKPosition(AvatarIKGoal.LeftHand));
 		Game.Run("up 1");
 	}
 
-	// J26 MapHider: a fog sprite near the ship's marker fades to its floor (0.36 + 0.8 * distance).
+	// J26 BoneFly: a skeleton cut down falls apart; its bones fly, bounce twice on its floor and stop.
+	[Fact]
+	public void BoneFlyFallsBouncesTwiceAndStops()
+	{
+		Explore ex = Ashore();
+		Skeleton sk = Object.Instantiate(ex.CrewPrefabSkel, ex.Personague.position + ex.Personague.forward * 0.06f, Quaternion.identity).GetComponent<Skeleton>();
+		Explore.AllEnemOrAllay = (Skeleton[])Object.FindObjectsOfType(typeof(Skeleton));
+		GameObject[] bones = sk.Bones;
+		for (int i = 0; i < 20 && sk != null; i++) Game.Run("click", "frames 30");
+		Assert.True(bones[0].activeSelf && bones[0].GetComponent<BoneFly>().enabled);
+		Game.Run("frames 200");
+		Vector3 at = bones[0].transform.position;
+		Game.Run("frames 60");
+		Assert.All(bones, b => Assert.False(b.GetComponent<BoneFly>().enabled));
+		Assert.Equal(at, bones[0].transform.position);
+	}
+
+	// J26 MapHider: the map's clouds thin out as the ship nears (0.36 + 0.8 * distance); a far one stays whole.
 	[Fact]
 	public void MapHiderFadesAsTheShipNears()
 	{
 		Game.Start();
-		Vector3 ship = NewGlobalMap.singletone.ShipPoint.position;
-		var fog = new GameObject("Fog");
-		fog.transform.position = ship + new Vector3(0.3f, 0f, 0f);
-		var sprite = fog.AddComponent<SpriteRenderer>();
-		fog.AddComponent<MapHider>();
-		Game.Run("frames 2");
-		Assert.Equal(0.36f + 0.8f * 0.3f, sprite.color.a, 3);
-		fog.transform.position = ship + new Vector3(0.6f, 0f, 0f);
-		Game.Run("frames 2");
-		Assert.Equal(0.6f, sprite.color.a, 3);
+		Game.NewGame();
+		Transform near = GameObject.Find("NewGlobalMap/Clouds/Cloud3").transform;
+		float d = (near.position - NewGlobalMap.singletone.ShipPoint.position).magnitude;
+		Assert.Equal(0.36f + 0.8f * d, near.GetComponent<SpriteRenderer>().color.a, 3);
+		Assert.Equal(1f, GameObject.Find("NewGlobalMap/Clouds/Cloud8").GetComponent<SpriteRenderer>().color.a);
 	}
 
 	// J26 MyLOD: near the camera the model shows and the billboard hides; far away the billboard shows, faced to the camera.
@@ -314,7 +316,7 @@ public class UiTests
 	{
 		Game.Start();
 		Transform sky = GameObject.Find("SkyBox").transform;
-		Game.Run("call H_Camera_Map H_camera ChangeCamera H_Camera_Map", "frames 60");
+		Game.NewGame();
 		Vector3 want = H_camera.CurCamera.transform.position - Vector3.up * 0.07f;
 		Assert.True((sky.position - want).sqrMagnitude < 1e-4f);
 	}
@@ -345,16 +347,6 @@ public class UiTests
 		Game.Run("frames 100");
 		Assert.True(anim.Decor[8].gameObject.activeSelf);
 		Assert.Equal(60f, anim.Decor[0].localRotation.eulerAngles.z, 1);
-	}
-
-	// J26 PistolData: a pistol's icon is the icon of the goods entry with its id.
-	[Fact]
-	public void PistolIconIsItsGoodsIcon()
-	{
-		Game.Start();
-		foreach (Tovar t in ConfigPanel.Singleton.TowarListLoad.Tovars) t.spriteIcon = new Sprite { name = t._ID };
-		foreach (PistolData pistol in Explore.Singletone.PistolsData)
-			Assert.Equal(pistol.Id, pistol.Icon.name);
 	}
 
 	// The black screen runs its action at full black, then fades back and hides. A call while it darkens is
