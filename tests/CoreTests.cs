@@ -61,7 +61,7 @@ public class CoreTests
 		Game.Start();
 		Game.NewGame();
 		ConfigPanel.ChangePiastr(55, false);
-		Game.Run("call H_core H_Menu MM_CallMenu", "frames 2");
+		Game.Run("press Canvas/UI/PauseBt", "frames 2");
 		Assert.True(H_Menu.singletone.Menu.activeSelf);
 		Assert.Equal(0f, Time.timeScale);
 		Assert.Contains("1055", File.ReadAllText(Path.Combine(UserDir, "nw_save0.save")));
@@ -83,7 +83,7 @@ public class CoreTests
 		H_Core.ARR_case_HP[0].Set(1500);
 		Vector3 spot = new Vector3(0.2f, 0f, -0.3f);
 		NewGlobalMap.singletone.ShipPointVirtual = spot;
-		Game.Run("frames 60", "call H_core H_Menu MM_CallMenu", "frames 2");
+		Game.Run("frames 60", "press Canvas/UI/PauseBt", "frames 2");
 
 		Game.Start(keepSaves: true);
 		Assert.Equal(1321, Piastr);
@@ -103,7 +103,7 @@ public class CoreTests
 	{
 		Game.Start();
 		Game.NewGame();
-		Game.Run("call Canvas/UI NEW_UI_aditional Ship_Map_TimeGoStop", "frames 120");
+		Game.Run("press Canvas/UI/Map/Exit/ToSea", "frames 120");
 		Game.Run("call H_core H_Core SetSlowMo_nonstatc 0.5", "frames 3");
 		Assert.InRange(Time.timeScale, 0.5001f, 0.9999f);
 		Game.Run("frames 60");

@@ -11,8 +11,7 @@ public class NetworkTests
 	public void LobbyConnectsCreatesARoomChatsLeavesAndTogglesTheTournament()
 	{
 		Game.Start();
-		Game.Run("call H_core H_Menu MM_Play", "frames 5", "call Canvas/Message H_Message Act_Btn_2", "frames 5",
-			"call Canvas/Message H_Message Act_Btn_2", "frames 120");
+		Game.NewGame(2);
 		H_Network net = Game.Find<H_Network>();
 		Game.Run("frames 300");
 		Assert.True(PhotonNetwork.connected);
@@ -54,8 +53,8 @@ public class NetworkTests
 	public void JoiningAFullRoomFallsBackToTheNamePanel()
 	{
 		Game.Start();
-		Game.Run("call H_core H_Menu MM_Play", "frames 5", "call Canvas/Message H_Message Act_Btn_2", "frames 5",
-			"call Canvas/Message H_Message Act_Btn_2", "frames 300");
+		Game.NewGame(2);
+		Game.Run("frames 200");
 		var full = new Room { Name = "Crew", MaxPlayers = 1, appVersion = PhotonNetwork.gameVersion, region = PhotonNetwork.serverRegion };
 		full.players.Add(new PhotonPlayer { ID = 99 });
 		PhotonNetwork.Rooms.Add(full);

@@ -183,7 +183,7 @@ public class QuestTests
 		Assert.Contains("The raiders are beaten", Game.Screen());
 	}
 
-	// Left alone for a day, the fight bar encounter is gone and its quest fails (back on the board).
+	// Left alone for a day's sailing, the fight bar encounter is gone and its quest fails (back on the board).
 	[Fact]
 	public void FightBarTimeoutFailsTheQuest()
 	{
@@ -191,9 +191,8 @@ public class QuestTests
 		NewEvent q = Ev("Frac_0_2");
 		TakeQuest(1);
 		Accept();
-		Game.Run("press Canvas/UI/SwitchToMap/Btn", "frames 120");
-		for (int h = 0; h < 26; h++) NewGlobalMap.DayProcAdd(1f, true);
-		Game.Run("frames 60");
+		// A day's sailing on the map, away from the town.
+		Game.Run("press Canvas/UI/SwitchToMap/Btn", "frames 120", "click " + At(new Vector3(0.5f, 0f, 0.2f)), "frames 1500");
 		Assert.Equal(0, q.ENABLE.Get());
 		Assert.Equal(0, Events.FightBAR_cnt);
 	}
