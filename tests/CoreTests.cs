@@ -3,7 +3,7 @@ using Assets.GameClients;
 using UnityEngine;
 using Xunit;
 
-// Core game state: start, new game, pause menu, save and load, slow motion (J1, J2, J4, J5, J6).
+// Core game state: start, new game and its dialogs, pause menu, save and load, slow motion (J1, J2, J7, J4, J5, J6).
 public class CoreTests
 {
 	static string UserDir { get { return Path.Combine(Game.SaveDir, GenericGameClient.Uname()); } }
@@ -27,16 +27,25 @@ public class CoreTests
 		Assert.Equal("Captain", H_profile.singletone.PlayName.text);
 	}
 
-	// J2: play asks for the tutorial, then the difficulty; the answer sets it and the map shows with the ship at its start.
+	// J2, J7: play asks for the tutorial, then the difficulty (each dialog shows its text and button labels); the answer
+	// closes the dialog, sets the difficulty and the map shows with the ship at its start.
 	[Fact]
 	public void NewGameAsksTutorialAndDifficultyThenShowsMap()
 	{
+		const string Msg = "Canvas/Message/MsgWin";
 		Game.Start();
 		Press("Canvas/Menu/Play");
-		Assert.Contains("You have not sailed before. Start with the tutorial?", Game.Screen());
-		Press("Canvas/Message/MsgWin/Buttons/Btn2");
-		Assert.Contains("Choose how hard the game should be.", Game.Screen());
-		Press("Canvas/Message/MsgWin/Buttons/Btn1");
+		string screen = Game.Screen();
+		Assert.Contains(Msg + "/Scroll/Content/Text: You have not sailed before. Start with the tutorial?", screen);
+		Assert.Contains(Msg + "/Buttons/Btn1/Text: Yes", screen);
+		Assert.Contains(Msg + "/Buttons/Btn2/Text: No", screen);
+		Assert.DoesNotContain(Msg + "/Buttons/Btn3/Text", screen);
+		Press(Msg + "/Buttons/Btn2");
+		screen = Game.Screen();
+		Assert.Contains("Content/Text: Choose how hard the game should be.", screen);
+		Assert.Contains("Btn3/Text: Normal", screen);
+		Press(Msg + "/Buttons/Btn1");
+		Assert.Contains("inactive", Game.Run("find " + Msg));
 		Game.Run("frames 120");
 		Assert.False(H_Menu.singletone.Menu.activeSelf);
 		Assert.Equal(1.4f, H_input.Difficulty);
@@ -52,7 +61,7 @@ public class CoreTests
 		Game.Start();
 		Game.NewGame();
 		ConfigPanel.ChangePiastr(55, false);
-		Game.Run("call H_core H_Menu MM_CallMenu", "frames 2");
+		Game.Run("press Canvas/UI/PauseBt", "frames 2");
 		Assert.True(H_Menu.singletone.Menu.activeSelf);
 		Assert.Equal(0f, Time.timeScale);
 		Assert.Contains("1055", File.ReadAllText(Path.Combine(UserDir, "nw_save0.save")));
@@ -74,7 +83,7 @@ public class CoreTests
 		H_Core.ARR_case_HP[0].Set(1500);
 		Vector3 spot = new Vector3(0.2f, 0f, -0.3f);
 		NewGlobalMap.singletone.ShipPointVirtual = spot;
-		Game.Run("frames 60", "call H_core H_Menu MM_CallMenu", "frames 2");
+		Game.Run("frames 60", "press Canvas/UI/PauseBt", "frames 2");
 
 		Game.Start(keepSaves: true);
 		Assert.Equal(1321, Piastr);
@@ -94,7 +103,7 @@ public class CoreTests
 	{
 		Game.Start();
 		Game.NewGame();
-		Game.Run("call Canvas/UI NEW_UI_aditional Ship_Map_TimeGoStop", "frames 120");
+		Game.Run("press Canvas/UI/Map/Exit/ToSea", "frames 120");
 		Game.Run("call H_core H_Core SetSlowMo_nonstatc 0.5", "frames 3");
 		Assert.InRange(Time.timeScale, 0.5001f, 0.9999f);
 		Game.Run("frames 60");
