@@ -61,9 +61,9 @@ public class QuestTests
 		me.case_HP.Set(me.Max_HP_case.Get() / 10);
 		Game.Run("press Canvas/UI/Town/Quests", "frames 2", "press " + Board + "/Spec0/Btn", "frames 2");
 		Assert.True(me.case_HP.Get() >= me.Max_HP_case.Get() * 7 / 10);
-		// Town_5 lies minutes of sailing away: entered as its TownDetector does on arrival.
-		TownDetector.SysEnterTown(Ev("Town_5"), 0);
-		Game.Run("frames 5");
+		// The free ammo top-up leaves the ship light enough to sail on to the faction 5 town.
+		Game.Run("press Canvas/UI/ConfigButtons/Back", "frames 2");
+		Enter("Town_5");
 		Game.Run("press Canvas/UI/Town/Quests", "frames 2", "press " + Board + "/Spec5/Btn", "frames 2");
 		Assert.Equal(1000, ConfigPanel.Deposite.Get());
 	}
