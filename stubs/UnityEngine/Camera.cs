@@ -1,4 +1,4 @@
-// Stands in for the Unity engine: Camera as a pinhole over Screen.width x Screen.height (draws nothing).
+// Stands in for the Unity engine: Camera as a pinhole over Screen.width x Screen.height (draws nothing), and GUIUtility's copy buffer.
 using System;
 using System.Collections.Generic;
 

@@ -370,7 +370,7 @@ namespace UnityEngine
 				if (c is MonoBehaviour mb && mb.started && mb.enabledCalled && !mb.IsDestroyed) Message(mb, message, arg);
 		}
 
-		/// <summary>Runs one frame: scene loads, Start, FixedUpdate steps, Update, coroutines, Invoke, LateUpdate, end of frame, destroys.</summary>
+		/// <summary>Runs one frame: scene loads, Start, FixedUpdate steps, Update, coroutines, LateUpdate, end of frame, destroys.</summary>
 		public static void Frame()
 		{
 			var ops = sceneOps.ToArray(); sceneOps.Clear();
