@@ -160,16 +160,19 @@ public class QuestTests
 	static void Accept() { Game.Run("press " + Win + "/Accept", "frames 2"); }
 
 	// J22: the faction 6 town on map 0 is reached by a tapped course; its ammunition service tops the free ammo up to 30.
+	// Sailing on, Port Sable is entered (a town still loaded nearby would take the ship out of it again).
 	[Fact]
 	public void AmmunitionServiceActsInAMapZeroTown()
 	{
 		Game.Start();
 		Game.NewGame();
-		Game.Run("click " + MapTests.At(-0.3f, 0.075f), "frames 5");
-		for (int i = 0; i < 60 && !Events.InTown; i++) Game.Run("frames 100");
+		Game.Run("click " + MapTests.At(0.45f, -0.356f), "frames 5");
+		for (int i = 0; i < 120 && !Events.InTown; i++) Game.Run("frames 100");
 		Assert.Contains("Northern Crown", Game.Screen());
 		Game.Run("press Canvas/UI/Town/Quests", "frames 2", "press " + Board + "/Spec6/Btn", "frames 2");
 		Assert.Equal(30, ConfigPanel.GetTowarCountUNIVERSAL(TowarListLoad.Free_ammo_dominion._SysIndex, 0));
+		Game.Run("press Canvas/UI/ConfigButtons/Back", "frames 2");
+		Enter("Town_0");
 	}
 
 	// A quest's sea fight waits on the map's fight bar; taking it out of town leaves the map and spawns the
