@@ -126,7 +126,7 @@ public class UiTests
 		Game.Run("press Canvas/Menu/Settings", "press Canvas/Settings/Window/TV3D_render", "press Canvas/Settings/Window/Close");
 	}
 
-	// J23: XP buys a point, a skill is learned (its texts show), and the pair's partner locks.
+	// J23: XP buys a point, a skill is learned (its texts show, the buttons read as words), and the pair's partner locks.
 	[Fact]
 	public void SkillBookBuysAPointAndLearnsASkill()
 	{
@@ -134,6 +134,7 @@ public class UiTests
 		BeatAShip();
 		Game.Run("press Canvas/UI/JournalBtn/Skills");
 		Assert.DoesNotContain(Skill + "/Book/Learn/Text", Game.Screen());
+		Assert.Contains(Skill + "/Book/Skill5/Text: Adjusted fire", Game.Screen());
 		Game.Run("press " + Skill + "/Book/Write");
 		Assert.Contains("Content/Text: Spend 50 XP on one skill point?", Game.Screen());
 		Game.Run("press " + Msg + "/Buttons/Btn1");
