@@ -24,7 +24,9 @@ public class Ship : MonoBehaviour
 
 	public float AUTO_reload_left, AUTO_reload_right, PrecissionTime_LEFT, PrecissionTime_RIGHT;
 	public float Ship_RotationChange, Ship_RotationCurr, Ship_RotationCurr360, Ship_TargetSpeed, Ship_CurrentSpeed;
-	public float ShowHide = -0.0166f, ShootPrecission_z = 80f, MyShootPointCount, sinkin;
+	// ShootPrecission_z: hit chance in percent at full aim; an unskilled captain's, as the player's
+	// ConfigPanel.__ShootZone_Precis starts (NewControlling sets the player's from it).
+	public float ShowHide = -0.0166f, ShootPrecission_z = 50f, MyShootPointCount, sinkin;
 	public float PoisonTimer, BlindTimer, telegrCulldownL, telegrCulldownR, SyncTime, MustBeRotation;
 	public Vector3 PrevMustBeHere, MustBeHere, MustBeHereSmooth;
 
@@ -436,7 +438,7 @@ public class Ship : MonoBehaviour
 
 	static int Reduce(int dmg, int defence)
 	{
-		return dmg <= 0 ? 0 : Mathf.Max(1, dmg - defence);
+		return Mathf.Max(0, dmg - defence);
 	}
 
 	void Defeat()

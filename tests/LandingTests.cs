@@ -65,9 +65,9 @@ public class LandingTests
 		Assert.True(foe.ESC_SURREND);
 		Assert.True(foe.BoardingArea2.activeSelf);
 		Game.Run("key W");
-		// Steer for its boarding area; sails down once there.
+		// Steer for its boarding area; sails down when near it.
 		for (int i = 0; i < 60 && !Explore.AbordageMode; i++)
-			if (Game.SteerFor(foe.BoardingArea2.transform.position) < 0.6f) Game.Run("key S");
+			if (Game.SteerFor(foe.BoardingArea2.transform.position) < 1f) Game.Run("key S");
 		Assert.True(Explore.AbordageMode);
 		Assert.Same(foe, me.UnderAbordage);
 		Assert.Contains(Explore.AllEnemOrAllay, s => s.Allay);

@@ -160,14 +160,14 @@ public class SeaTests
 		Ship me = AtSea();
 		Assert.Equal(0, me.CTRL_Shoot(NewControlling.SelectedAmunition, true, true, 1f, true, -1f, -1));
 		Ship friend = Spawn(LeftBoard(me, 5f), ConfigPanel.FracIndex);
-		int hull = me.case_HP.Get();
+		int sails = me.parus_HP.Get();
 		Game.Run("frames 900");
-		Assert.Equal(hull, me.case_HP.Get());
+		Assert.Equal(sails, me.parus_HP.Get());
 		Assert.Null(NewControlling.EnemyInAGR);
 		Ship foe = Spawn(LeftBoard(me, -5f), 104);
 		Game.Run("frames 1500");
-		Assert.True(me.case_HP.Get() < hull);
-		Assert.Equal(me.case_HP.Get(), H_Core.ARR_case_HP[me.CaseIndex - 1].Get());
+		Assert.True(me.parus_HP.Get() < sails);
+		Assert.Equal(me.parus_HP.Get(), H_Core.ARR_parus_HP[me.CaseIndex - 1].Get());
 	}
 
 	[Fact]
