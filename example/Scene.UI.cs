@@ -408,8 +408,8 @@ public static partial class SceneBuilder
 		sk.LearnBtn = UIButton(p + "/Book/Learn", "learn", sk.Learn).gameObject;
 		sk.ResetBtn = UIButton(p + "/Book/Reset", "reset", sk.ResetAct).gameObject;
 		UIButton(p + "/Book/Write", "write_book", sk.WriteBook);
-		// The button that opens the hero's skills window, beside the journal's (shown when it is).
-		UIButton(HudPath + "/JournalBtn/Skills", "skills", () => ConfigPanel.Singleton.CallHeroXP());
+		// The button that opens the hero's skills window, under Conf with the book, so it shows only where the book can.
+		UIButton(HudPath + "/Conf/Skills", "skills", () => ConfigPanel.Singleton.CallHeroXP());
 		string[] pairs = { "Repair", "Heal", "Shoot", "Artef", "Sail", "Abord" };
 		GameObject[][] learned = new GameObject[6][];
 		for (int k = 0; k < 6; k++)

@@ -57,7 +57,7 @@ public class Location_Load : MonoBehaviour
 			best.y = 0f;
 			best.Normalize();
 			PlayerSpoun.position = pos + best * bestDist;
-			PlayerSpoun.rotation = Quaternion.Euler(0f, Mathf.Atan2(best.x, best.z) * Mathf.Rad2Deg, 0f);
+			PlayerSpoun.rotation = Quaternion.Euler(0f, Mathf.Atan2(-best.x, -best.z) * Mathf.Rad2Deg, 0f);
 		}
 		return location;
 	}

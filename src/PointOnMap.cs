@@ -29,8 +29,9 @@ public class PointOnMap : MonoBehaviour
 	void Update()
 	{
 		Transform selection = NewGlobalMap.singletone.MySelection;
-		// Only a moved target changes the highlight, so clearing the course on leaving the map keeps it.
-		if (selection.position == lastSelection) return;
+		// Only a moved target or a new tap (a release off the UI, which the map takes as a target, even the same point)
+		// changes the highlight, so clearing the course on leaving the map keeps it.
+		if (selection.position == lastSelection && !(H_input.Up[0] && !H_input.OnGui)) return;
 		lastSelection = selection.position;
 		// The tapped point within 0.08 map units (about two and a half cells), not the water cell a tap on land is moved
 		// to: that lies on whichever side of the island the course arrives, up to 0.14 from a coast town.

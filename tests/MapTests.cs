@@ -116,21 +116,27 @@ public class MapTests
 		Assert.Equal(money - AdvCnfg.PortEnterPrice - wages, ConfigPanel.Piastr.Get());
 		Assert.Contains("Port Sable", Game.Screen());
 
-		T_Core.MyShip.transform.position += new Vector3(30f, 0f, 0f);
-		Game.Run("frames 60");
+		// The ship lies with its bow to sea: set sail and it leaves.
+		Game.Run("key W", "key W", "key W", "frames 1500");
 		Assert.False(Events.InTown);
 		Assert.Null(Events.Town_Event);
 		Assert.DoesNotContain("Port Sable", Game.Screen());
 	}
 
 	// J12: a tap on the south of Saltcliff's mark gives a course to the island's south coast, 0.13 from the town (a
-	// tap on land ends on the water nearest the ship): the tap, not that end, marks the town to enter.
+	// tap on land ends on the water nearest the ship): the tap, not that end, marks the town to enter, and so does the
+	// same tap on the map reopened. The map offers no skills (their book can't show there).
 	[Fact]
 	public void ATapOnACoastTownMarksItWhereverItsCourseEnds()
 	{
 		OpenMap();
+		Assert.DoesNotContain("Skills", Game.Screen());
 		Game.Run("click " + At(-0.77f, 0.34f), "frames 5");
 		Assert.True((Map.MySelection.position - new Vector3(-0.75f, 0f, 0.4f)).magnitude > 0.12f);
+		Assert.Contains(Map.PointsOnMap, p => p.name == "Town_2_0" && p.ClickHighlight.activeSelf);
+		Game.Run("press Canvas/UI/Map/Exit/ToSea", "frames 60", "press Canvas/UI/SwitchToMap/Btn", "frames 30");
+		Assert.DoesNotContain(Map.PointsOnMap, p => p.ClickHighlight.activeSelf);
+		Game.Run("click " + At(-0.77f, 0.34f), "frames 5");
 		Assert.Contains(Map.PointsOnMap, p => p.name == "Town_2_0" && p.ClickHighlight.activeSelf);
 	}
 

@@ -132,7 +132,7 @@ public class UiTests
 	{
 		Game.Start();
 		BeatAShip();
-		Game.Run("press Canvas/UI/JournalBtn/Skills");
+		Game.Run("press Canvas/UI/Conf/Skills");
 		Assert.DoesNotContain(Skill + "/Book/Learn/Text", Game.Screen());
 		Assert.Contains(Skill + "/Book/Skill5/Text: Adjusted fire", Game.Screen());
 		Game.Run("press " + Skill + "/Book/Write");
@@ -169,11 +169,11 @@ public class UiTests
 		Game.NewGameAtSea();
 		BeatAShip();
 		BeatAShip();
-		Game.Run("press Canvas/UI/JournalBtn/Skills", "press " + Skill + "/Book/Write", "press " + Msg + "/Buttons/Btn1",
+		Game.Run("press Canvas/UI/Conf/Skills", "press " + Skill + "/Book/Write", "press " + Msg + "/Buttons/Btn1",
 			"press " + Skill + "/Book/Write", "press " + Msg + "/Buttons/Btn1", "press " + Skill + "/Book/Skill1",
 			"press " + Skill + "/Book/Learn", "call H_core H_Menu MM_CallMenu", "frames 2");
 		Game.Start(keepSaves: true);
-		Game.Run("press Canvas/UI/JournalBtn/Skills");
+		Game.Run("press Canvas/UI/Conf/Skills");
 		string screen = Game.Screen();
 		Assert.Contains(Skill + "/Book/Points: 1", screen);
 		Assert.DoesNotContain(Skill + "/Book/Learn/Text", screen);
