@@ -52,6 +52,22 @@ public class QuestTests
 		Assert.Contains("EventWin/Decline/Text", screen);
 	}
 
+	// Issue 19: the board of each map-0 town starts each of its quests (its text opens) and the top bar counts the other two.
+	[Fact]
+	public void EveryMapZeroBoardStartsItsQuests()
+	{
+		InTown();
+		foreach (NewEvent t in Events.Singletone.NewEventsList.FindAll(e => e.SCR[0].cmd == 34 && e.SCR[0].param_int[0] == 0))
+			for (int n = 0; n < 3; n++)
+			{
+				Events.InTownFortFraction = t.SCR[0].param_int[1];
+				TakeQuest(n);
+				Assert.True(WinShown(), t.ID + " quest " + n);
+				Assert.Equal("2", ConfigPanel.Singleton.AvailableQwestsCounter.text);
+				Game.Run("press " + Win + "/Decline", "frames 2", "press Canvas/UI/ConfigButtons/Back", "frames 2");
+			}
+	}
+
 	// J22: faction services act: repair to 70%; in the faction 5 town the bank takes the cash (1000) on deposit.
 	[Fact]
 	public void QuestBoardRepairService()
