@@ -761,8 +761,8 @@ public class M_Event_ResultWin : MonoBehaviour
 
     /// <summary>
     /// Decline rewinds the event to its disabled, unexecuted state, clears both answers and resets
-    /// its first command's flag, then reopens the quest window. SCR[0] must have at least one bool
-    /// param.
+    /// its first command's flag, then reopens the quest window and recounts the open quests on the top
+    /// bar. SCR[0] must have at least one bool param.
     /// </summary>
     public void DeclineBtnAct()
     {
@@ -778,6 +778,7 @@ public class M_Event_ResultWin : MonoBehaviour
             Events.ShowText_Event.SCR[0].param_bool[0] = false;
             Events.ShowText_Event = null;
             QWEST_window.singletone.CallWindow();
+            ConfigPanel.Singleton.CountAvailableQwests();
         }
     }
 

@@ -52,7 +52,7 @@ public class QuestTests
 		Assert.Contains("EventWin/Decline/Text", screen);
 	}
 
-	// Issue 19: the board of each map-0 town starts each of its quests (its text opens) and the top bar counts the other two.
+	// Issue 19: the board of each map-0 town starts each of its quests (its text opens) and the top bar counts the other two, all three after a decline.
 	[Fact]
 	public void EveryMapZeroBoardStartsItsQuests()
 	{
@@ -65,6 +65,7 @@ public class QuestTests
 				Assert.True(WinShown(), t.ID + " quest " + n);
 				Assert.Equal("2", ConfigPanel.Singleton.AvailableQwestsCounter.text);
 				Game.Run("press " + Win + "/Decline", "frames 2", "press Canvas/UI/ConfigButtons/Back", "frames 2");
+				Assert.Equal("3", ConfigPanel.Singleton.AvailableQwestsCounter.text);
 			}
 	}
 
