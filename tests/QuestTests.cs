@@ -177,7 +177,7 @@ public class QuestTests
 	static void Accept() { Game.Run("press " + Win + "/Accept", "frames 2"); }
 
 	// J22: the faction 6 town on map 0 is reached by a tapped course; its ammunition service tops the free ammo up to 30.
-	// Sailing on, Port Sable is entered (a town still loaded nearby would take the ship out of it again).
+	// Sailing on, Port Sable is entered (a town still loaded nearby would take the ship out of it again); the journal names the ammunition.
 	[Fact]
 	public void AmmunitionServiceActsInAMapZeroTown()
 	{
@@ -190,6 +190,8 @@ public class QuestTests
 		Assert.Equal(30, ConfigPanel.GetTowarCountUNIVERSAL(TowarListLoad.Free_ammo_dominion._SysIndex, 0));
 		Game.Run("press Canvas/UI/ConfigButtons/Back", "frames 2");
 		Enter("Town_0");
+		Game.Run("press Canvas/UI/JournalBtn/Icon", "press Canvas/UI/Journal/Tabs/Goods", "frames 2");
+		Assert.Contains("Crown shot 30", Game.Screen());
 	}
 
 	// A quest's sea fight waits on the map's fight bar; taking it out of town leaves the map and spawns the
