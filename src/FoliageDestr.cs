@@ -9,11 +9,17 @@ public class FoliageDestr : MonoBehaviour
 {
 	public float HP = 100f;
 	bool swingHit;
+	MyLOD lod;
+
+	void Start()
+	{
+		lod = GetComponent<MyLOD>();
+	}
 
 	void Update()
 	{
 		// The bush's model and billboard follow the camera's distance as it moves.
-		GetComponent<MyLOD>().CallUpdate();
+		lod.CallUpdate();
 		Explore ex = Explore.Singletone;
 		if (ex == null || HP <= 0f) return;
 		bool swinging = ex.MySwordDamageGroup.activeInHierarchy || ex.WOM_MySwordDamageGroup.activeInHierarchy;
