@@ -125,19 +125,28 @@ public class MapTests
 
 	// J12: a tap on the south of Saltcliff's mark gives a course to the island's south coast, 0.13 from the town (a
 	// tap on land ends on the water nearest the ship): the tap, not that end, marks the town to enter, and so does the
-	// same tap on the map reopened. The map offers no skills (their book can't show there).
+	// same tap on the map reopened. The map offers no skills (their book can't show there). The ship enters the town;
+	// its port lies in water, so the map opened there keeps the ship at the town, and a course starts from it.
 	[Fact]
 	public void ATapOnACoastTownMarksItWhereverItsCourseEnds()
 	{
 		OpenMap();
 		Assert.DoesNotContain("Skills", Game.Screen());
+		Vector3 town = new Vector3(-0.7375f, 0f, 0.4f);
 		Game.Run("click " + At(-0.77f, 0.34f), "frames 5");
-		Assert.True((Map.MySelection.position - new Vector3(-0.75f, 0f, 0.4f)).magnitude > 0.12f);
+		Assert.True((Map.MySelection.position - town).magnitude > 0.12f);
 		Assert.Contains(Map.PointsOnMap, p => p.name == "Town_2_0" && p.ClickHighlight.activeSelf);
 		Game.Run("press Canvas/UI/Map/Exit/ToSea", "frames 60", "press Canvas/UI/SwitchToMap/Btn", "frames 30");
 		Assert.DoesNotContain(Map.PointsOnMap, p => p.ClickHighlight.activeSelf);
 		Game.Run("click " + At(-0.77f, 0.34f), "frames 5");
 		Assert.Contains(Map.PointsOnMap, p => p.name == "Town_2_0" && p.ClickHighlight.activeSelf);
+		for (int i = 0; i < 40 && NewGlobalMap.MapShowed; i++) Game.Run("frames 500");
+		Game.Run("frames 60");
+		Assert.True(Events.InTown);
+		Game.Run("press Canvas/UI/SwitchToMap/Btn", "frames 30");
+		Assert.True((Map.ShipPointVirtual - town).magnitude < 0.03f);
+		Game.Run("click " + At(-0.2f, -0.1f), "frames 5");
+		Assert.True((Course()[0] - town).magnitude < 0.07f);
 	}
 
 	// The course finder keeps off land all the way and finds none into a land-locked cell.
