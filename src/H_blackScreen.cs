@@ -6,8 +6,8 @@ using UnityEngine.UI;
 /// The full-screen black fade. Its object is active only while a fade runs: CallBlackScreen fades
 /// to black, runs the action at full black, then fades back and hides. ShowingPeek is true while it
 /// fades back, when the screen behind can be seen again. A call while the screen darkens is dropped
-/// (the same fade is already on its way); an action run at full black may ask for more, which run
-/// before the fade back. Runs in real time (the game may be paused).
+/// (the same fade is already on its way); a call made by an action run at full black, or in the
+/// frame after the actions ran, runs before the fade back. Runs in real time (the game may be paused).
 /// </summary>
 public class H_blackScreen : MonoBehaviour
 {
@@ -66,18 +66,21 @@ public class H_blackScreen : MonoBehaviour
 		runningActions = true;
 		try
 		{
-			while (pending != null)
+			do
 			{
-				H_Core.H_delegate run = pending;
-				pending = null;
-				run();
-			}
+				while (pending != null)
+				{
+					H_Core.H_delegate run = pending;
+					pending = null;
+					run();
+				}
+				yield return null;
+			} while (pending != null);
 		}
 		finally
 		{
 			runningActions = false;
 		}
-		yield return null;
 		ShowingPeek = true;
 		for (a = 1f; a > 0f; a -= Time.unscaledDeltaTime / FadeSeconds)
 		{

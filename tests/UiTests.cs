@@ -384,13 +384,13 @@ public class UiTests
 	}
 
 	// The black screen runs its action at full black, then fades back and hides. A call while it darkens is
-	// dropped; one made by an action at full black runs before the fade back.
+	// dropped; one made by an action at full black, or in the frame after the actions ran, runs before the fade back.
 	[Fact]
 	public void BlackScreenRunsActionsAtFullBlackThenHides()
 	{
 		Game.Start();
 		int runs = 0, nested = 0;
-		float alphaAtRun = -1f;
+		float alphaAtRun = -1f, alphaAtLate = -1f;
 		H_blackScreen.CallBlackScreen(() =>
 		{
 			runs++;
@@ -401,10 +401,13 @@ public class UiTests
 		H_blackScreen.CallBlackScreen(() => runs++);
 		Assert.True(H_blackScreen.singletone.gameObject.activeSelf);
 		Assert.Equal(0, runs);
+		while (runs == 0) Game.Run("frames 1");
+		H_blackScreen.CallBlackScreen(() => alphaAtLate = H_blackScreen.singletone.Fader.color.a);
 		Game.Run("frames 60");
 		Assert.Equal(1, runs);
 		Assert.Equal(1, nested);
 		Assert.Equal(1f, alphaAtRun);
+		Assert.Equal(1f, alphaAtLate);
 		Assert.False(H_blackScreen.singletone.gameObject.activeSelf);
 		Assert.False(H_blackScreen.ShowingPeek);
 	}
