@@ -56,7 +56,7 @@ public class AditionalCanons : MonoBehaviour
                     if (MyTeleg.MyTargets[0] != null || MyTeleg.MyTargets[1] != null)
                     {
                         // A FracIndex gap of 50 or more is treated as hostile.
-                        if ((Mathf.Abs(MyShip.FracIndex - MyTeleg.MyTargets[0].FracIndex) >= 50) ||
+                        if ((MyTeleg.MyTargets[0] != null && Mathf.Abs(MyShip.FracIndex - MyTeleg.MyTargets[0].FracIndex) >= 50) ||
                             (MyTeleg.MyTargets[1] != null && Mathf.Abs(MyShip.FracIndex - MyTeleg.MyTargets[1].FracIndex) >= 50))
                         {
                             // Aiming time accumulates only while loaded and a hostile stays
@@ -82,13 +82,13 @@ public class AditionalCanons : MonoBehaviour
                 {
                     if (MyTeleg.MyTargets[0] != null || MyTeleg.MyTargets[1] != null)
                     {
-                        if ((Mathf.Abs(MyShip.FracIndex - MyTeleg.MyTargets[0].FracIndex) >= 50) ||
+                        if ((MyTeleg.MyTargets[0] != null && Mathf.Abs(MyShip.FracIndex - MyTeleg.MyTargets[0].FracIndex) >= 50) ||
                             (MyTeleg.MyTargets[1] != null && Mathf.Abs(MyShip.FracIndex - MyTeleg.MyTargets[1].FracIndex) >= 50))
                         {
                             // Target 0 is preferred, falling back to target 1 when target 0 is not
                             // hostile.
                             TargetLinkSeconShoot = MyTeleg.MyTargets[0];
-                            if (Mathf.Abs(MyShip.FracIndex - MyTeleg.MyTargets[0].FracIndex) < 50)
+                            if (MyTeleg.MyTargets[0] == null || Mathf.Abs(MyShip.FracIndex - MyTeleg.MyTargets[0].FracIndex) < 50)
                             {
                                 if (MyTeleg.MyTargets[1] != null)
                                 {
@@ -128,7 +128,7 @@ public class AditionalCanons : MonoBehaviour
                 SeconsShoot -= Time.deltaTime;
                 if (SeconsShoot <= 0f)
                 {
-                    Vector3 pos = MyShootPoints.GetChild(UnityEngine.Random.Range(0, MyShootPoints.childCount - 1)).transform.position;
+                    Vector3 pos = MyShootPoints.GetChild(UnityEngine.Random.Range(0, MyShootPoints.childCount)).transform.position;
                     H_Sound_Music.PlayClipAt(T_Core.MySelf.Shooting[UnityEngine.Random.Range(0, 4)], pos, 1f, 1.5f, 15f);
 
                     if (FrontCanons == true)
