@@ -520,7 +520,7 @@ if(QwestList.gameObject.activeSelf==false || (LastCursorVec3 - VEC3).sqrMagnitud
                         break;
                 }
 
-                if (grid[Targ_WX, Targ_WY] == 0)
+                if (Targ_WX >= 0 && Targ_WX < 140 && Targ_WY >= 0 && Targ_WY < 70 && grid[Targ_WX, Targ_WY] == 0)
                 {
                     ShipPointVirtual = new Vector3(GridToWrldX(Targ_WX), ShipPointVirtual.y, GridToWrldY(Targ_WY));
                     break;
@@ -1850,7 +1850,7 @@ public void ShowMap(bool Show, H_Core.H_delegate MapAditionalFunc=null, bool Its
                         if (Count >= 6)
                         {
                             Debug.Log("NEED RESQUE");
-                            for (int j = 1; j < 100; j++)
+                            for (int j = 1; j < 100 && YLAST - j >= 0; j++)
                             {
                                 if (NewGlobalMap.grid[XLAST, YLAST - j] == 0)
                                 {
@@ -2195,7 +2195,7 @@ private GameObject[] seaIslands;
 
 
                     if (EVENT_X >= FROMTO_X - VisibilityDISTANCE && EVENT_X <= FROMTO_X + VisibilityDISTANCE && EVENT_Y >= FROMTO_Y - VisibilityDISTANCE && EVENT_Y <= FROMTO_Y + VisibilityDISTANCE
-                        && (Mathf.Abs(EVENT_Y) != VisibilityDISTANCE || Mathf.Abs(EVENT_X) != VisibilityDISTANCE))
+                        && (Mathf.Abs(EVENT_Y - FROMTO_Y) != VisibilityDISTANCE || Mathf.Abs(EVENT_X - FROMTO_X) != VisibilityDISTANCE))
                 {
                         if (string.IsNullOrEmpty(E.SCR[0].param_strLOC) == false)
                         {
@@ -2323,7 +2323,7 @@ private GameObject[] seaIslands;
                 {
                     if (j >= 0 && j < 70)
                     {
-                            if (Mathf.Abs(i) != VisibilityDISTANCE2 || Mathf.Abs(j) != VisibilityDISTANCE2)
+                            if (Mathf.Abs(i - FROMTO_X) != VisibilityDISTANCE2 || Mathf.Abs(j - FROMTO_Y) != VisibilityDISTANCE2)
                             {
                                 if (prefIndex[i, j] > 0 && prefGO[i, j] == null)
                                 {
@@ -2415,7 +2415,7 @@ private GameObject[] seaIslands;
 
 
                         if (EVENT_X >= FROMTO_X - VisibilityDISTANCE && EVENT_X <= FROMTO_X + VisibilityDISTANCE && EVENT_Y >= FROMTO_Y - VisibilityDISTANCE && EVENT_Y <= FROMTO_Y + VisibilityDISTANCE
-                            && (Mathf.Abs(EVENT_Y) != VisibilityDISTANCE || Mathf.Abs(EVENT_X) != VisibilityDISTANCE))
+                            && (Mathf.Abs(EVENT_Y - FROMTO_Y) != VisibilityDISTANCE || Mathf.Abs(EVENT_X - FROMTO_X) != VisibilityDISTANCE))
                         {
 
                                 if (E.SCR[i].microLocation == null)
