@@ -429,7 +429,7 @@ public class TownDetector : MonoBehaviour {
 			InRange=(T_Core.MyShip.transform.position-transform.position).sqrMagnitude<35f;
 			
 			
-			// An enemy in aggro counts as being out of range. If the player is in a town, this
+			// An enemy in aggro counts as being out of range. If the player is in this town, this
 			// also forces the leave path below.
 			if (NewControlling.EnemyInAGR!=null)
 			{
@@ -448,7 +448,7 @@ public class TownDetector : MonoBehaviour {
 					TownAreaMy.transform.parent=this.transform;
 				}
 				
-				if (Events.InTown)
+				if (Events.InTown && Events.Town_Event==eventLink)
 				{
 					
 					

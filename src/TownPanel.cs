@@ -26,8 +26,8 @@ public class TownPanel : MonoBehaviour {
 				gameObject.SetActive(false);
 			}else{
 				
+				NEW_UI_aditional.singletne.UI_top_title.text=H_Localization.GetTextLang(Events.Town_Event.NAME,string.Empty);
 				if(Events.InTownFortFraction!=-1){
-					NEW_UI_aditional.singletne.UI_top_title.text=H_Localization.GetTextLang(Events.Town_Event.NAME,string.Empty);
 					NEW_UI_aditional.singletne.UI_fraction.text=H_Localization.GetTextLang("fracName"+Events.InTownFortFraction.ToString(),string.Empty);
 
 					ConfigPanel.Singleton.CountAvailableQwests();

@@ -115,12 +115,31 @@ public class MapTests
 		Assert.Equal(0, NewControlling.AccumTeamPay);
 		Assert.Equal(money - AdvCnfg.PortEnterPrice - wages, ConfigPanel.Piastr.Get());
 		Assert.Contains("Port Sable", Game.Screen());
+		// Another port's detector, the ship out of its reach, leaves it in this one.
+		TownDetector other = new GameObject("Town_1").AddComponent<TownDetector>();
+		other.eventLink = Events.Singletone.NewEventsList.Find(e => e.ID == "Town_1");
+		other.transform.position = T_Core.MyShip.transform.position + new Vector3(50f, 0f, 0f);
+		other.timer = 100f;
+		Game.Run("frames 5");
+		Assert.True(Events.InTown);
+		Object.Destroy(other.gameObject);
 
 		// The ship lies with its bow to sea: set sail and it leaves.
 		Game.Run("key W", "key W", "key W", "frames 1500");
 		Assert.False(Events.InTown);
 		Assert.Null(Events.Town_Event);
 		Assert.DoesNotContain("Port Sable", Game.Screen());
+	}
+
+	// J12: a port of no faction shows its name all the same.
+	[Fact]
+	public void ATownOfNoFactionShowsItsName()
+	{
+		OpenMap();
+		Events.Singletone.NewEventsList.Find(e => e.ID == "Town_0").SCR[0].param_int[1] = -1;
+		Game.Run("click " + At(-0.2f, -0.1f), "frames 5");
+		for (int i = 0; i < 40 && !Events.InTown; i++) Game.Run("frames 100");
+		Assert.Contains("TopTitle/Text: Port Sable", Game.Screen());
 	}
 
 	// J12: a tap on the south of Saltcliff's mark gives a course to the island's south coast, 0.13 from the town (a

@@ -177,7 +177,7 @@ public class QuestTests
 	static void Accept() { Game.Run("press " + Win + "/Accept", "frames 2"); }
 
 	// J22: the faction 6 town on map 0 is reached by a tapped course; its ammunition service tops the free ammo up to 30.
-	// Sailing on, Port Sable is entered (a town still loaded nearby would take the ship out of it again); the journal names the ammunition.
+	// Sailing on, Port Sable is entered; the journal names the ammunition.
 	[Fact]
 	public void AmmunitionServiceActsInAMapZeroTown()
 	{
