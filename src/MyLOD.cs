@@ -1,8 +1,8 @@
 using UnityEngine;
 
 /// <summary>
-/// Cross-fades a full model and a camera-facing billboard by squared camera distance. LOD_jump is
-/// the squared distance where both cutoffs are 0.5.
+/// Cross-fades a full model and a camera-facing billboard by squared camera distance. At LOD_jump
+/// the model's cutoff is 0.5 and the billboard's 1.
 /// </summary>
 public class MyLOD : MonoBehaviour
 {
@@ -31,16 +31,19 @@ public class MyLOD : MonoBehaviour
     {
         float sqrdist = (BBoard.transform.position - H_camera.CurCamera.transform.position).sqrMagnitude;
         // With c = (sqrdist − LOD_jump) × 1.8, the mesh hides at c ≥ 1 and the billboard hides at
-        // c ≤ −1. Both show within about ±0.56 of LOD_jump.
+        // c ≤ 0. Both show within about 0.56 beyond LOD_jump, their cutoffs adding up to 1.5.
         float c = sqrdist - LOD_jump;
         c *= 1.8f;
         cutoff = 0.5f + c * 0.5f;
+        if (cutoff < 0.5f)
+        {
+            cutoff = 0.5f;
+        }
         // Property blocks are written only when the cutoff changes.
         if (cutoff != oldCutoffMesh)
         {
             oldCutoffMesh = cutoff;
 
-            // Below 0.5 nothing is written, so the mesh keeps its last written cutoff.
             if (cutoff >= 0.5f && cutoff <= 1f)
             {
                 fadeInProps.SetFloat("_ICutoff", cutoff);
