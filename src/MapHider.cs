@@ -39,12 +39,12 @@ public class MapHider : MonoBehaviour
 		{
 			// Steps down 0.3 per call and never below the target. It does not fade back in.
 			alpha -= 0.3f;
+			if (alpha <= a) alpha = a;
 			if (alpha <= 0)
 			{
 				alpha = 0;
 				gameObject.SetActive(false);
 			}
-			if (alpha <= a) alpha = a;
             SpriteRenderer.color = new Color(0.882f, 0.862f, 0.862f, alpha);
 		}
 	}

@@ -1669,7 +1669,7 @@ public class NewControlling : MonoBehaviour
                     if (Roter > 360)
                         Roter -= 360;
                     if (Roter < 0)
-                        Roter = Roter;
+                        Roter += 360;
                     shturwal.rotation = Quaternion.Euler(0, 0, Roter);
                 }
 
