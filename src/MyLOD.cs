@@ -1,8 +1,8 @@
 using UnityEngine;
 
 /// <summary>
-/// Cross-fades a full model and a camera-facing billboard by squared camera distance. At LOD_jump
-/// the model's cutoff is 0.5 and the billboard's 1.
+/// Cross-fades a full model and a camera-facing billboard by squared camera distance. LOD_jump is
+/// the squared distance where both cutoffs are 0.5.
 /// </summary>
 public class MyLOD : MonoBehaviour
 {
@@ -31,7 +31,7 @@ public class MyLOD : MonoBehaviour
     {
         float sqrdist = (BBoard.transform.position - H_camera.CurCamera.transform.position).sqrMagnitude;
         // With c = (sqrdist − LOD_jump) × 1.8, the mesh hides at c ≥ 1 and the billboard hides at
-        // c ≤ 0. Both show within about 0.56 beyond LOD_jump, their cutoffs adding up to 1.5.
+        // c ≤ −1. Both show within about ±0.56 of LOD_jump.
         float c = sqrdist - LOD_jump;
         c *= 1.8f;
         cutoff = 0.5f + c * 0.5f;
@@ -67,7 +67,7 @@ public class MyLOD : MonoBehaviour
 
         }
 
-        cutoff = 1f - c * 0.5f;
+        cutoff = 0.5f - c * 0.5f;
         if (cutoff < 0.5f)
         {
             cutoff = 0.5f;
