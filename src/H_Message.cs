@@ -59,7 +59,8 @@ public class H_Message : BaseWindow
 	public static H_Core.H_delegate _BtnFunc3;
 
 	/// <summary>
-	/// Takes priority over the static delegates and is cleared after one button press.
+	/// Takes priority over the static delegates. A button press clears it before running it, and the
+	/// delegate forms clear it when they open the dialog.
 	/// </summary>
 	private Action<int> _callback;
 
@@ -105,8 +106,9 @@ public class H_Message : BaseWindow
 		Close();
 		if (_callback != null)
 		{
-			_callback(0);
+			Action<int> callback = _callback;
 			_callback = null;
+			callback(0);
 		}
 		else if (_BtnFunc1 != null)
 		{
@@ -119,8 +121,9 @@ public class H_Message : BaseWindow
 		Close();
 		if (_callback != null)
 		{
-			_callback(1);
+			Action<int> callback = _callback;
 			_callback = null;
+			callback(1);
 		}
 		else if (_BtnFunc2 != null)
 		{
@@ -133,8 +136,9 @@ public class H_Message : BaseWindow
 		Close();
 		if (_callback != null)
 		{
-			_callback(2);
+			Action<int> callback = _callback;
 			_callback = null;
+			callback(2);
 		}
 		else if (_BtnFunc3 != null)
 		{
@@ -147,6 +151,7 @@ public class H_Message : BaseWindow
 		singletone.Open();
 		GUIWindowsController.Instance.Push(singletone, rememberCurrent: false);
 		singletone.MessageText.text = TextFormatting.FormatGameText(H_Localization.GetTextLang(MsgText, MsgText));
+		singletone._callback = null;
 		_BtnFunc1 = BtnFunc1;
 		_BtnFunc2 = BtnFunc2;
 		_BtnFunc3 = BtnFunc3;
@@ -165,6 +170,7 @@ public class H_Message : BaseWindow
 		singletone.Open();
 		GUIWindowsController.Instance.Push(singletone, rememberCurrent: false);
 		singletone.MessageText.text = TextFormatting.FormatGameText(H_Localization.GetTextLang(MsgText, MsgText));
+		singletone._callback = null;
 		_BtnFunc1 = BtnFunc1;
 		_BtnFunc2 = BtnFunc2;
 		singletone.Btns[0].gameObject.SetActive(value: true);
@@ -206,6 +212,7 @@ public class H_Message : BaseWindow
 		singletone.Open();
 		GUIWindowsController.Instance.Push(singletone, rememberCurrent: false);
 		singletone.MessageText.text = TextFormatting.FormatGameText(H_Localization.GetTextLang(MsgText, MsgText));
+		singletone._callback = null;
 		_BtnFunc1 = BtnFunc1;
 		singletone.Btns[0].gameObject.SetActive(value: true);
 		singletone.Btns[1].gameObject.SetActive(value: false);
@@ -264,6 +271,7 @@ public class H_Message : BaseWindow
 			stringBuilder.Remove(stringBuilder.Length - 1, 1);
 		}
 		singletone.MessageText.text = stringBuilder.ToString();
+		singletone._callback = null;
 		_BtnFunc1 = BtnFunc1;
 		singletone.Btns[0].gameObject.SetActive(value: true);
 		singletone.Btns[1].gameObject.SetActive(value: false);

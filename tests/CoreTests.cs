@@ -52,6 +52,19 @@ public class CoreTests
 		Assert.True(H_Core.Main_Gameplay);
 		Assert.True(NewGlobalMap.MapShowed);
 		Assert.Equal(new Vector3(-0.1086863f, 0f, -0.1626346f), NewGlobalMap.singletone.ShipPointVirtual);
+
+		// A callback dialog opened from a callback's button keeps its callback; one left unanswered gives way
+		// to the next dialog's delegate.
+		int answer = -1;
+		bool ran = false;
+		H_Message.ShowMessage("recomendTutor", "yes", "no", i => H_Message.ShowMessage("ChooseDifficulty", "yes", "no", j => answer = j));
+		Press(Msg + "/Buttons/Btn1");
+		Press(Msg + "/Buttons/Btn2");
+		Assert.Equal(1, answer);
+		H_Message.ShowMessage("recomendTutor", "yes", "no", i => answer = 5);
+		H_Message.ShowMessage("ChooseDifficulty", "ok", () => ran = true);
+		Press(Msg + "/Buttons/Btn1");
+		Assert.True(ran);
 	}
 
 	// J4: the pause menu stops time and saves the progress; resume runs time again.
