@@ -121,7 +121,7 @@ public class QWEST_window : MonoBehaviour
 			
 			int differ = 200 - count;
 			
-			if(differ != 0)
+			if(differ > 0)
 			{
 				H_Notify.AddNotify( ConfigPanel.GetIconTovar(TowarListLoad.Free_ammo_pirates), 5.0f, false, "+" + differ.ToString() + " ", false, false, true);
 				ConfigPanel.AddTovarUNIVERSAL( TowarListLoad.Free_ammo_pirates._SysIndex , differ , 0 , false , false);
@@ -613,7 +613,7 @@ public class QWEST_window : MonoBehaviour
 		{
 		// While the window is open, a second call closes it through Call_BACK, unless
 		// refreshQuests is set, in which case the contents are rebuilt.
-		if(!MyWindow.activeSelf || !refreshQuests)
+		if(!MyWindow.activeSelf || refreshQuests)
 		{
 			ConfigPanel.Singleton.EnterSubWindow();
 

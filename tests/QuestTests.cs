@@ -29,9 +29,11 @@ public class QuestTests
 		Assert.Same(Ev(town), Events.Town_Event);
 	}
 
+	// The Quests button opens the board, or closes it when it is open.
 	static void TakeQuest(int n)
 	{
-		Game.Run("press Canvas/UI/Town/Quests", "frames 2", "press " + Board + "/Quest" + n, "frames 2");
+		if (!QWEST_window.singletone.MyWindow.activeSelf) Game.Run("press Canvas/UI/Town/Quests", "frames 2");
+		Game.Run("press " + Board + "/Quest" + n, "frames 2");
 	}
 
 	// J22: the board shows the faction's reputation and quests; a quest starts with its offer.
@@ -45,6 +47,10 @@ public class QuestTests
 		string screen = Game.Screen();
 		Assert.Contains("Royal Navy: Courier run", screen);
 		Assert.Contains("Quest0/State: Available", screen);
+		// A second press closes the board, a third opens it again.
+		Game.Run("press Canvas/UI/Town/Quests", "frames 2");
+		Assert.Contains("inactive", Game.Run("find " + Board));
+		Game.Run("press Canvas/UI/Town/Quests", "frames 2");
 		Game.Run("press " + Board + "/Quest0", "frames 2");
 		Assert.Equal(1, Ev("Frac_0_1").ENABLE.Get());
 		screen = Game.Screen();
