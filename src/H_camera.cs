@@ -701,7 +701,7 @@ public class H_camera : MonoBehaviour
                     CurCamera.GetComponent<AudioListener>().enabled = false;
                 }
                 //Weather Particals;
-                if (CurCamera.transform.childCount != 0)
+                if (CurCamera.transform.childCount != 0 && CurCamera.transform.GetChild(1).GetComponent<ParticleSystem>() != null)
                 {
                     CurCamera.transform.GetChild(0).GetComponent<ParticleSystem>().enableEmission = false;//Rain
                     CurCamera.transform.GetChild(1).GetComponent<ParticleSystem>().enableEmission = false;//Wind
@@ -763,7 +763,7 @@ public class H_camera : MonoBehaviour
                 CameraLink.GetComponent<H_camera>().ResetStereo3D();
 
                 //Optimizing Weather Particals;
-                if (CurCamera.transform.childCount != 0)
+                if (CurCamera.transform.childCount != 0 && CurCamera.transform.GetChild(1).GetComponent<ParticleSystem>() != null)
                 {
                     CurCamera.transform.GetChild(0).GetComponent<ParticleSystem>().enableEmission = Events.RAIN;//Rain
                     CurCamera.transform.GetChild(1).GetComponent<ParticleSystem>().enableEmission = Events.WIND;//Wind
