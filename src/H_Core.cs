@@ -220,15 +220,17 @@ public class H_Core : MonoBehaviour
 
 
 	/// <summary>
-	/// Copies save files from the persistent data root into /backup, overwriting older copies. Runs
-	/// only when nw_save0.save exists at the root and the player's hull is above 10. Missing files
-	/// are skipped.
+	/// Copies save files from the save folder (the signed-in user's, else /default) into /backup
+	/// under the persistent data root, overwriting older copies. Runs only when nw_save0.save exists
+	/// in the save folder and the player's hull is above 10. Missing files are skipped.
 	/// </summary>
 	public static void SavesBackup()
 	{
 		string root = Application.persistentDataPath;
 
-		if (File.Exists(root + "/nw_save0.save") && T_Core.MyShip != null && T_Core.MyShip.case_HP != null && T_Core.MyShip.case_HP.Get() > 10)
+		string saves = root + (Assets.GameClients.GenericGameClient.IsInitialized() && Assets.GameClients.GenericGameClient.IsUserSigned() ? "/" + Assets.GameClients.GenericGameClient.Uname() : H_Core.defPathForSaves);
+
+		if (File.Exists(saves + "/nw_save0.save") && T_Core.MyShip != null && T_Core.MyShip.case_HP != null && T_Core.MyShip.case_HP.Get() > 10)
 		{
 			string backupDir = root + "/backup";
 
@@ -241,9 +243,9 @@ public class H_Core : MonoBehaviour
 
 			foreach (string fileName in backupFiles)
 			{
-				if (File.Exists(root + "/" + fileName))
+				if (File.Exists(saves + "/" + fileName))
 				{
-					File.Copy(root + "/" + fileName, backupDir + "/" + fileName, true);
+					File.Copy(saves + "/" + fileName, backupDir + "/" + fileName, true);
 				}
 			}
 		}
@@ -372,9 +374,9 @@ public class H_Core : MonoBehaviour
 
 			for (int j = 0; j < ConfigPanel.Singleton.AllSlots_eqindx.Length; j++)
 			{
-				if (ConfigPanel.Singleton.AllSlots_New[j].MyPerkLink_1 == ConfigPanel.Singleton.AllSlots_New[j].Auto_InedxNumber || ConfigPanel.Singleton.AllSlots_New[j].MyPerkLink_2 == ConfigPanel.Singleton.AllSlots_New[j].Auto_InedxNumber)
+				if (ConfigPanel.Singleton.AllSlots_New[i].MyPerkLink_1 == ConfigPanel.Singleton.AllSlots_New[i].Auto_InedxNumber || ConfigPanel.Singleton.AllSlots_New[i].MyPerkLink_2 == ConfigPanel.Singleton.AllSlots_New[i].Auto_InedxNumber)
 				{
-					if (ConfigPanel.Singleton.AllSlots_New[j].EquipType != AWE_global.SlotType.Officer_Abordage && ConfigPanel.Singleton.AllSlots_New[j].EquipType != AWE_global.SlotType.Officer_Canon && ConfigPanel.Singleton.AllSlots_New[j].EquipType != AWE_global.SlotType.Officer_Parus)
+					if (ConfigPanel.Singleton.AllSlots_New[i].EquipType != AWE_global.SlotType.Officer_Abordage && ConfigPanel.Singleton.AllSlots_New[i].EquipType != AWE_global.SlotType.Officer_Canon && ConfigPanel.Singleton.AllSlots_New[i].EquipType != AWE_global.SlotType.Officer_Parus)
 					{
 						ConfigPanel.Singleton.AllSlots_New[i].BuyedPerkSlot = false;
 					}
@@ -493,9 +495,9 @@ public class H_Core : MonoBehaviour
 				Time.timeScale = H_Core.SystemSlowMo;
 			}
 
-			// Pitch follows the time scale only on frames where the scale changed and is not 1.
+			// Pitch follows the time scale only on frames where the scale changed.
 			// Sources at exactly the world origin are left alone.
-			if (H_Core.SystemSlowMo != 1f && systemSlowMo != H_Core.SystemSlowMo)
+			if (systemSlowMo != H_Core.SystemSlowMo)
 			{
 				foreach (AudioSource audioSource in UnityEngine.Object.FindObjectsOfType(typeof(AudioSource)))
 				{
@@ -1798,6 +1800,8 @@ public class H_Core : MonoBehaviour
 
 				var version = 0;
 
+				StreamReader streamReader = null;
+
 				try
 				{
 
@@ -1814,7 +1818,7 @@ public class H_Core : MonoBehaviour
 
 						fileStream.Close();
 
-						var streamReader = File.OpenText(path);
+						streamReader = File.OpenText(path);
 
 						u = float.Parse(streamReader.ReadLine().Replace(rep_it, rep_on));
 
@@ -1898,6 +1902,11 @@ public class H_Core : MonoBehaviour
 					binaryReader.Close();
 
 					fileStream.Close();
+
+					if (streamReader != null)
+					{
+						streamReader.Close();
+					}
 				}
 			}
 

@@ -140,7 +140,7 @@ public class H_Network : MonoBehaviour
                             //делаем нпц невидимыми
                             int _cmd = Events.Singletone.NewEventsList[p].SCR[N].cmd;
                             int cmdnext = 0;
-                            if (_cmd == 78 && N + 2 < Events.Singletone.NewEventsList[p].SCR.Count)
+                            if (_cmd == 78 && N + 1 < Events.Singletone.NewEventsList[p].SCR.Count)
                             {
                                 cmdnext = Events.Singletone.NewEventsList[p].SCR[N + 1].cmd;
                             }
@@ -237,7 +237,7 @@ public class H_Network : MonoBehaviour
         for (int i = 0; i < PlayersNameList.Length; i++)
         {
             if (PlayersNameList[i] != null)
-                if(PlayersNameList[i].Length > 2)
+                if(PlayersNameList[i].Length > 1)
             players_name.text += PlayersNameList[i] + "\n";
         }
     }

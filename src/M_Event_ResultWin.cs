@@ -451,6 +451,7 @@ public class M_Event_ResultWin : MonoBehaviour
             {
                 this.Choose[i].gameObject.SetActive(i < IamMoves);
                 this.Choose[i].GetComponent<Image>().color = Color.white * 0.95f;
+                this.Choose[i].transform.GetChild(1).GetComponent<Image>().color = Color.white;
             }
 
             int moves_N = 0;
