@@ -417,6 +417,9 @@ public class H_Core : MonoBehaviour
 		// Writes the starter save files on first run so the load below finds them.
 		H_Core.PROCREATE_FILES(false);
 
+		// Sets the separator swap that GLOBAL_LOAD applies to floats from this system's decimal separator.
+		H_Core.GetReplaceChar();
+
 		H_Core.GLOBAL_LOAD(true, true, false, true);
 
 		T_Core.MySelf.SingletonePC.ChangeQuality(H_input.WaterQuality);

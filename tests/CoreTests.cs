@@ -1,3 +1,4 @@
+using System.Globalization;
 using System.IO;
 using Assets.GameClients;
 using UnityEngine;
@@ -108,6 +109,16 @@ public class CoreTests
 		Press("Canvas/Menu/Play");
 		Game.Run("frames 120");
 		Assert.Equal(spot, NewGlobalMap.singletone.ShipPointVirtual);
+
+		// On a system with a decimal comma the saved fractions come back as saved.
+		CultureInfo culture = CultureInfo.CurrentCulture;
+		CultureInfo.CurrentCulture = new CultureInfo("de-DE");
+		try
+		{
+			Game.Start(keepSaves: true);
+			Assert.Equal(0.6f, H_input.Difficulty);
+		}
+		finally { CultureInfo.CurrentCulture = culture; }
 	}
 
 	// J6: slow motion eases the time scale to its target; the pause key stops time and a second press eases it back.
