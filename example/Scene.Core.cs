@@ -97,8 +97,8 @@ public static partial class SceneBuilder
 		H_Menu menu = Comp<H_Menu>("H_core");
 		menu.Menu = Obj(MenuPath);
 		menu.versionText = UIText(MenuPath + "/Version", "");
-		// As the inspector wires them: Play, Resume and Tutorial also close the menu, and Play offers Resume from then on.
-		menu.Play_btn = UIButton(MenuPath + "/Play", "play", () => { menu.Menu.SetActive(false); menu.Resume_btn.SetActive(true); menu.MM_Play(); }).gameObject;
+		// As the inspector wires them: Play, Resume and Tutorial also close the menu.
+		menu.Play_btn = UIButton(MenuPath + "/Play", "play", () => { menu.Menu.SetActive(false); menu.MM_Play(); }).gameObject;
 		menu.Tutorial_Shine = Obj(MenuPath + "/Play/Shine");
 		menu.Resume_btn = UIButton(MenuPath + "/Resume", "resume", () => { menu.Menu.SetActive(false); menu.MM_ResumeOrPause(false); }).gameObject;
 		menu.Resume_btn.SetActive(false);

@@ -116,6 +116,7 @@ public class H_Menu : MonoBehaviour
 			MapLoader.singletone.LOAD_MAP(NewGlobalMap.CurrentMapNumber);
 			T_Core.MyShip.transform.position = Vector3.zero;
 			Play_btn.SetActive(value: false);
+			Resume_btn.SetActive(value: true);
 			H_Core.Main_Gameplay = true;
 			H_InterfacePresetup.singletone.StarterUserUI.SetActive(value: true);
 			H_InterfacePresetup.singletone.NewTutorial.SetActive(value: false);

@@ -78,6 +78,7 @@ public class CoreTests
 		Game.Run("press Canvas/UI/PauseBt", "frames 2");
 		Assert.True(H_Menu.singletone.Menu.activeSelf);
 		Assert.Equal(0f, Time.timeScale);
+		Assert.False(H_Menu.singletone.Play_btn.activeSelf);
 		Assert.Contains("1055", File.ReadAllText(Path.Combine(UserDir, "nw_save0.save")));
 		Press("Canvas/Menu/Resume");
 		Game.Run("frames 100");
