@@ -445,12 +445,14 @@ public partial class Explore : MonoBehaviour {
                                 }
                             }
 
-                        // C# % keeps the sign, so negative results are wrapped here. Example: -200
-                        // becomes 160.
+                        // C# % keeps the sign, so results are wrapped into -180..180 here. Example:
+                        // -200 becomes 160, and 200 becomes -160.
                         RotDelta = Rot - SmoothRot;
                         RotDelta = RotDelta % 360.0f;
                         if (RotDelta < -180.0f)
                             RotDelta += 360.0f;
+                        else if (RotDelta > 180.0f)
+                            RotDelta -= 360.0f;
                         // Turning is ignored while blocking, aiming, attacking, switching weapons,
                         // at a chest, or reacting to a hit.
                         if (Block || AIM || Attack != 0 || showRapire != 0.0f || LockForChest || DamageAction != 0)

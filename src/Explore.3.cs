@@ -78,10 +78,6 @@ public partial class Explore : MonoBehaviour
 			this.UI_HideShow[i].SetActive(true);
 		}
 		this.SwitchPers.SetActive(false);
-		for (int j = 0; j < this.UI_HideShow.Length; j++)
-		{
-			this.UI_HideShow[j].SetActive(false);
-		}
 		this.UI_CanonZalp.gameObject.SetActive(!Explore.AbordageMode);
 		this.UI_HPbarShadow.SetActive(true);
 		this.UI_HPbar.SetActive(true);

@@ -105,7 +105,7 @@ public partial class Explore : MonoBehaviour
                     if (H_Settings.singletone.LockCursorInWindow.isOn)
                     {
                         Cursor.lockState = CursorLockMode.None;
-                        Cursor.lockState = CursorLockMode.Locked;
+                        Cursor.lockState = CursorLockMode.Confined;
 
                     }
                     else Cursor.lockState = CursorLockMode.None;

@@ -122,6 +122,8 @@ public class Skeleton : MonoBehaviour {
   /// silent hit: no block roll, no hurt sounds and no flinch animation.
   /// </summary>
   public void DamageIt(float Value, bool IsShoot, bool SwordSound, Transform FromWho, bool Ouch = true) {
+    // A dead fighter takes no more hits (a dead crab keeps its collider).
+    if (HP <= 0) return;
     if (Allay) {
       // Team defence reduces damage taken by allies, with a floor of 2. For example, 10 damage
       // against 9 defence becomes 2.
@@ -193,8 +195,7 @@ public class Skeleton : MonoBehaviour {
         //далее запуск анимации умирания
         if (IsShoot || HumanMode || IsCrabe) {
           if (IsCrabe) {
-            // The -1000 guard keeps a crab hit again after death from replaying its death sound
-            // and clip.
+            // The -1000 guard plays the crab's death sound and clip once.
             if (ImStandWalkRun != -1000) {
               ImStandWalkRun = -1000;
               CrabeDeathSound.Play();
@@ -436,10 +437,10 @@ public class Skeleton : MonoBehaviour {
             NearestTargArg = null;
           }
     //============
+    // Only human, non-crab fighters play win poses.
+    if (!HumanMode || IsCrabe)
+      Victory = 0;
     if (Victory > 0) {
-      // Only human, non-crab fighters play win poses.
-      if (!HumanMode || IsCrabe)
-        Victory = 0;
       if (Victory == 1) {
         Z = Random.Range(1, 4);
         MyAnim.Play("HQ_Win" + Z.ToString());
@@ -565,7 +566,7 @@ public class Skeleton : MonoBehaviour {
               } else
                 NearestTargArg.GetComponent<Skeleton>().DamageIt(Random.Range(25f, 42f) * H_input.Difficulty, false, true, transform);
             }
-          } else// the target is the player
+          } else if (NearestTargArg != null)// the target is the player
             if (HumanMode)
               Explore.Singletone.DamagePlayer(Random.Range(10f, 18f) * H_input.Difficulty, false, true);
             else

@@ -75,8 +75,11 @@ public class LandingTests
 		Assert.Contains("Flintlock pistol", Game.Screen());
 		PickPistol();
 		float forces = Explore.Singletone.ForcesSlider.value;
+		Game.Run("set Canvas/Settings/Window/LockCursorInWindow Toggle isOn true");
 		for (int i = 0; i < 40 && !Explore.BoardingFinished; i++) Game.Run("frames 250");
 		Assert.True(Explore.BoardingFinished);
+		// The cursor kept in the window (the setting) stays free to click the result.
+		Assert.Equal(CursorLockMode.Confined, Cursor.lockState);
 		Assert.True(Explore.Singletone.ForcesSlider.value > forces);
 		string screen = Game.Screen();
 		Assert.Contains("BoardingResult/Repair/Text: Repair", screen);
@@ -102,8 +105,11 @@ public class LandingTests
 		Assert.Contains("SwitchPers/Woman/Text", Game.Screen());
 		Game.Run("press LandingCanvas/UI_Land/SwitchPers/Woman");
 		Assert.Same(ex.PersWoman, ex.Pers);
+		// A HUD piece that the scene hides during the choice shows once the pistol is picked.
+		ex.UI_HideShow = new[] { new GameObject("HUD") };
 		PickPistol();
 		Assert.False(ex.UI_PistolsPanel.gameObject.activeSelf);
+		Assert.True(ex.UI_HideShow[0].activeSelf);
 		Vector3 start = ex.Personague.position;
 		Game.Run("hold W", "frames 50", "release W", "frames 20");
 		Assert.True((ex.Personague.position - start).magnitude > 0.05f);
@@ -123,12 +129,29 @@ public class LandingTests
 		Game.Run("mouse 200 80", "frames 250", "down 1", "frames 40", "up 1", "frames 5");
 		Assert.Equal(100f - 34f, far.HP);
 
-		// An enemy at hand: it fights back, and sword swings kill it.
+		// An enemy at hand, even one told of a victory (a skeleton has no win pose): it fights back, and
+		// sword swings kill it.
 		Skeleton sk = Enemy(ex.Personague.position + ex.Personague.forward * 0.06f);
+		sk.Victory = 1;
 		for (int i = 0; i < 20 && ex.UI_HP.value >= 100f; i++) Game.Run("frames 25");
 		Assert.True(ex.UI_HP.value < 100f);
 		for (int i = 0; i < 20 && sk != null; i++) Game.Run("click", "frames 30");
 		Assert.True(sk == null);
+
+		// An ally whose foe falls on the frame its swing lands hurts no one, not the hero either.
+		Skeleton ally = Enemy(ex.Personague.position + new Vector3(0.5f, 0f, -0.5f)), foe = Enemy(ally.transform.position + Vector3.right * 0.05f);
+		ally.Allay = true;
+		for (int i = 0; i < 500 && !(ally.Attack <= 2.3f && ally.Attack + Time.deltaTime > 2.3f); i++) Game.Run("frames 1");
+		foe.DamageIt(500f, true, false, null);
+		float hp = ex.UI_HP.value;
+		Game.Run("frames 1");
+		Assert.Equal(hp, ex.UI_HP.value);
+
+		// A sweep of the mouse past 180 degrees (900 pixels, 202.5): the hero turns back the short way, and
+		// the turn clip's speed follows that short turn.
+		Game.Run("frames 60", "mouse 1100 80");
+		var pars = (Dictionary<string, object>)typeof(Animator).GetField("pars", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(ex.Pers);
+		Assert.InRange((float)pars["RotSpeed"], 0.1f, 180f * 0.09f);
 	}
 
 	[Fact]
@@ -182,6 +205,12 @@ public class LandingTests
 		Game.Run("frames 5");
 		Assert.True(fighter == null);
 		Assert.DoesNotContain(prompt, Game.Screen());
+		// A crab shot dead pays its piastres once; a shot at its body pays no more.
+		Skeleton crab = Object.Instantiate(ex.CradPrefab, ex.Personague.position + Vector3.right * 0.3f, Quaternion.identity).GetComponent<Skeleton>();
+		crab.DamageIt(200f, true, false, ex.Personague);
+		int piastres = ConfigPanel.Piastr.Get();
+		crab.DamageIt(20f, true, false, ex.Personague);
+		Assert.Equal(piastres, ConfigPanel.Piastr.Get());
 		// Back at the landing, the prompt's key leaves.
 		ex.Personague.position = TerrianIniter.NearestExitLanding.GetChild(1).position;
 		Game.Run("frames 5");
