@@ -860,7 +860,7 @@ public partial class Explore : MonoBehaviour
                     {
                         TotDestrStepR = 1;
                         H_camera.ShakeOnce(40);
-                        H_Sound_Music.PlayClipAt(T_Core.MySelf.AllLandingFX[21], MAINLAND.GetComponent<Childer>().TotLinkL.transform.position, 1, 0.5f, 2);
+                        H_Sound_Music.PlayClipAt(T_Core.MySelf.AllLandingFX[21], MAINLAND.GetComponent<Childer>().TotLinkR.transform.position, 1, 0.5f, 2);
                         for (int ii = 0; ii < 20; ii++)
                         {
                             MAINLAND.GetComponent<Childer>().TotLinkR.Childs[ii].parent = null;
@@ -886,7 +886,7 @@ public partial class Explore : MonoBehaviour
                     if (TotemL.value < 14)
                     {
                         H_camera.ShakeOnce(40);
-                        H_Sound_Music.PlayClipAt(T_Core.MySelf.AllLandingFX[21], MAINLAND.GetComponent<Childer>().TotLinkL.transform.position, 1, 0.5f, 2);
+                        H_Sound_Music.PlayClipAt(T_Core.MySelf.AllLandingFX[21], MAINLAND.GetComponent<Childer>().TotLinkR.transform.position, 1, 0.5f, 2);
                         if (TotDestrStepR == 0)
                         {
                             for (int ii = 0; ii < 20; ii++)

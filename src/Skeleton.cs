@@ -134,7 +134,7 @@ public class Skeleton : MonoBehaviour {
     bool B = false;
     if (HumanMode && CanUseBlock && Ouch)
       if (!IsShoot)
-        B = Random.Range(0, 100) > BlockChance;
+        B = Random.Range(0, 100) < BlockChance;
     if (B) {//BLOCK SWORD
       Attack = 0;
       BlockAction = 1;
@@ -357,7 +357,7 @@ public class Skeleton : MonoBehaviour {
             ArgTimer = Random.Range(5f, 30f);
             // After boarding, fighters wander by picking a random crew spawn point as their target
             // every 5-30 s.
-            NearestTargArg = T_Core.MyShip.CrewSpounPoints.GetChild(Random.Range(0, T_Core.MyShip.CrewSpounPoints.childCount - 1)).transform;
+            NearestTargArg = T_Core.MyShip.CrewSpounPoints.GetChild(Random.Range(0, T_Core.MyShip.CrewSpounPoints.childCount)).transform;
           }
         }
         if (ArgTimer <= 0 && !Explore.BoardingFinished) {//only during the boarding
