@@ -1218,7 +1218,7 @@ public class H_Core : MonoBehaviour
 
 						Cursor.lockState = CursorLockMode.None;
 
-						Cursor.lockState = CursorLockMode.Locked;
+						Cursor.lockState = CursorLockMode.Confined;
 
 					}
 					else
@@ -2163,10 +2163,10 @@ public class H_Core : MonoBehaviour
 			if (H_Settings.singletone.LockCursorInWindow.isOn)
 			{
 
-				// Set to None first, so Locked is applied as a fresh change.
+				// Set to None first, so Confined is applied as a fresh change.
 				Cursor.lockState = CursorLockMode.None;
 
-				Cursor.lockState = CursorLockMode.Locked;
+				Cursor.lockState = CursorLockMode.Confined;
 
 			}
 			else
