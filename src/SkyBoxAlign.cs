@@ -2,11 +2,11 @@ using UnityEngine;
 
 public class SkyBoxAlign : MonoBehaviour
 {
-    public static MeshRenderer MyRneder;
+    public static MeshRenderer MyRenderer;
 
     void Awake()
     {
-        MyRneder = GetComponent<MeshRenderer>();
+        MyRenderer = GetComponent<MeshRenderer>();
     }
 
     void LateUpdate()
