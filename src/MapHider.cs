@@ -31,15 +31,15 @@ public class MapHider : MonoBehaviour
 	{
 		// The target alpha works out to clamp01(2.5*d - 0.5) for distance d. d = 0.2 gives 0, d =
 		// 0.4 gives 0.5, and d of 0.6 or more gives 1.
-		var a = 1.5f - H_math.FindDistance3D(coordCheck, transform.position) * 2.5f;
-		a = Mathf.Clamp01(1 - a);
+		var targetAlpha = 1.5f - H_math.FindDistance3D(coordCheck, transform.position) * 2.5f;
+		targetAlpha = Mathf.Clamp01(1 - targetAlpha);
 		var alpha = SpriteRenderer.color.a;
 
-		if (alpha > a)
+		if (alpha > targetAlpha)
 		{
 			// Steps down 0.3 per call and never below the target. It does not fade back in.
 			alpha -= 0.3f;
-			if (alpha <= a) alpha = a;
+			if (alpha <= targetAlpha) alpha = targetAlpha;
 			if (alpha <= 0)
 			{
 				alpha = 0;
@@ -65,16 +65,16 @@ public class MapHider : MonoBehaviour
 		{
 			// The target alpha works out to clamp01(0.36 + 0.8*d). d = 0 gives 0.36, and d of 0.8
 			// or more gives 1. The sprite is only darkened, never brightened.
-			var a = 0.8f - H_math.FindDistance3D(NewGlobalMap.singletone.ShipPoint.position, originPosition);
-			a = Mathf.Clamp01(1 - a * 0.8f);
+			var targetAlpha = 0.8f - H_math.FindDistance3D(NewGlobalMap.singletone.ShipPoint.position, originPosition);
+			targetAlpha = Mathf.Clamp01(1 - targetAlpha * 0.8f);
 			var alpha = SpriteRenderer.color.a;
 
-			if (alpha > a)
+			if (alpha > targetAlpha)
 			{
-                SpriteRenderer.color = new Color(0.882f, 0.862f, 0.862f, a);
+                SpriteRenderer.color = new Color(0.882f, 0.862f, 0.862f, targetAlpha);
 			}
 
-			if (a == 0)
+			if (targetAlpha == 0)
 			{
 				gameObject.SetActive(false);
 			}
