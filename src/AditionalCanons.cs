@@ -141,8 +141,8 @@ public class AditionalCanons : MonoBehaviour
                     }
 
                     H_light.PutLight(pos, 0.5f, UnityEngine.Random.Range(9, 14), new Color(0.3686f, 0.5098f, 0.745f));
-                    GameObject O = Instantiate(T_Core.MySelf.AllSnarTypeList[1], pos, H_math.ZeroAngle) as GameObject;
-                    CanonBall CB = O.GetComponent<CanonBall>();
+                    GameObject Ball = Instantiate(T_Core.MySelf.AllSnarTypeList[1], pos, H_math.ZeroAngle);
+                    CanonBall CB = Ball.GetComponent<CanonBall>();
                     CB.Owner = MyShip;
                     CB.CanonTovar = TowarListLoad.FreeAmmoKnippel;
                     // The last shot of each volley is a deliberate miss into the water. It lands
@@ -150,13 +150,13 @@ public class AditionalCanons : MonoBehaviour
                     // gives 3, jittered ±0.7 on x and z, at y −0.07.
                     if (shoots == 1)
                     {
-                        Vector3 mytarg = TargetLinkSeconShoot.transform.position;
-                        mytarg = (mytarg * 3f + pos) / 4f;
-                        mytarg.x += UnityEngine.Random.Range(-0.7F, 0.7F);
-                        mytarg.y = -0.07F;
-                        mytarg.z += UnityEngine.Random.Range(-0.7F, 0.7F);
+                        Vector3 missPoint = TargetLinkSeconShoot.transform.position;
+                        missPoint = (missPoint * 3f + pos) / 4f;
+                        missPoint.x += UnityEngine.Random.Range(-0.7F, 0.7F);
+                        missPoint.y = -0.07F;
+                        missPoint.z += UnityEngine.Random.Range(-0.7F, 0.7F);
 
-                        CB.FlyToMiss = mytarg;
+                        CB.FlyToMiss = missPoint;
                         CB.FlyTo = TargetLinkSeconShoot.transform;
                         CB.ToWater = true;
                     }
@@ -174,7 +174,7 @@ public class AditionalCanons : MonoBehaviour
                         CB.FlyTo = targetCanonSpounPoint.GetChild(UnityEngine.Random.Range(0, targetCanonSpounPoint.childCount)).transform;
                         if(TargetLinkSeconShoot.UnderAbordage != null && Explore.AbordageMode == true)
                         {
-                            GameObject Hit = Instantiate(Explore.Singletone.HitFromShipTelegraph, CB.FlyTo.position + Vector3.up * 0.005f, H_math.ZeroAngle) as GameObject;
+                            GameObject Hit = Instantiate(Explore.Singletone.HitFromShipTelegraph, CB.FlyTo.position + Vector3.up * 0.005f, H_math.ZeroAngle);
                             Hit.GetComponent<LandShoot>().shoot = true;
                             Hit.GetComponent<LandShoot>().timer = 1.2f;
                             CB.HitFX_layer1 = null;
