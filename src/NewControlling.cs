@@ -13,7 +13,7 @@ public class NewControlling : MonoBehaviour
     /// <summary>
     /// Counts down in Update and resets to 0.5, gating ship spawning.
     /// </summary>
-    private float OncePerHalSec = 0.5f;
+    private float OncePerHalfSec = 0.5f;
 
 
     [SerializeField]
@@ -44,23 +44,23 @@ public class NewControlling : MonoBehaviour
         int maxaligns = CamAlign.Length;
 
         List<Ship> ships = new List<Ship>();
-        int ignorenum_counter = 0;
-        // planed is true only when no alignment slot is currently active, which means this is a
+        int countedShips = 0;
+        // freshFill is true only when no alignment slot is currently active, which means this is a
         // fresh fill. Only then is the list sorted by distance and the first slot auto-clicked.
-        bool planed = !Array.Exists<GameObject>(CamAlign, c => c.activeSelf);
+        bool freshFill = !Array.Exists<GameObject>(CamAlign, c => c.activeSelf);
         // The scan stops once maxaligns ships have been counted, and only ships that are neither
         // surrendered nor towers are counted. Surrendered ships and towers are still collected, so
         // the list can hold more than maxaligns entries.
-        for (int is_hostid = 0; is_hostid < Ship.ShipsArray.Length && ignorenum_counter < maxaligns; is_hostid++)
+        for (int i = 0; i < Ship.ShipsArray.Length && countedShips < maxaligns; i++)
         {
-            Ship sss = Ship.ShipsArray[is_hostid];
+            Ship ship = Ship.ShipsArray[i];
             // Only active, undefeated ships with CaseIndex up to 12 and FracIndex of at least 100
             // are shown.
-            if (sss.gameObject.activeSelf && !sss.DEFEATED && sss.CaseIndex <= 12 && sss.FracIndex >= 100)
+            if (ship.gameObject.activeSelf && !ship.DEFEATED && ship.CaseIndex <= 12 && ship.FracIndex >= 100)
             {
-                ships.Add(sss);
-                if (!sss.ESC_SURREND && !sss.IsTower)
-                    ignorenum_counter++;
+                ships.Add(ship);
+                if (!ship.ESC_SURREND && !ship.IsTower)
+                    countedShips++;
             }
         }
 
@@ -82,7 +82,7 @@ public class NewControlling : MonoBehaviour
         });
         // On a first fill this sort reorders the whole list by squared distance to the player's
         // ship alone. The priority order from the sort above does not carry through.
-        if (planed)
+        if (freshFill)
             ships.Sort((e1, e2) =>
             {
                 return ((e1.transform.position - T_Core.MyShip.transform.position).sqrMagnitude).CompareTo((e2.transform.position - T_Core.MyShip.transform.position).sqrMagnitude);
@@ -90,25 +90,25 @@ public class NewControlling : MonoBehaviour
 
         for (int i = 0; i < ships.Count && i < maxaligns; i++)
         {
-            Ship sss = ships[i];
+            Ship ship = ships[i];
 
-            Sprite ss = null;
-            if (sss.Sys_config == "SYS_kraken" || sss.Sys_config == "SYS_crab" || sss.Sys_config == "SYS_unicorn" || sss.Sys_config == "SYS_dragon")
-                ss = AutoFocusIcons.MonsterIcon;
-            else if (sss.IsTower)
-                ss = AutoFocusIcons.FortIcon;
+            Sprite icon = null;
+            if (ship.Sys_config == "SYS_kraken" || ship.Sys_config == "SYS_crab" || ship.Sys_config == "SYS_unicorn" || ship.Sys_config == "SYS_dragon")
+                icon = AutoFocusIcons.MonsterIcon;
+            else if (ship.IsTower)
+                icon = AutoFocusIcons.FortIcon;
             else
-                ss = AutoFocusIcons.ShipIcons[sss.CaseIndex];
-            CamAlignIcon[i].sprite = ss;
+                icon = AutoFocusIcons.ShipIcons[ship.CaseIndex];
+            CamAlignIcon[i].sprite = icon;
 
             // CamShipLink[i] is what Update reads every half second to fill CamAlignHP[i].
-            CamShipLink[i] = sss;
+            CamShipLink[i] = ship;
             if (!CamAlign[i].activeSelf)
                 CamAlign[i].SetActive(true);
         }
 
         // The first slot is auto-clicked only on a fresh fill and never while the tutorial runs.
-        if (planed && CamAlign[0].activeSelf && !TUT.TUT_enabled)
+        if (freshFill && CamAlign[0].activeSelf && !TUT.TUT_enabled)
             CamAlign[0].GetComponent<Button>().onClick.Invoke();
 
         // This is stored for the comparison at the top of the next call.
@@ -166,17 +166,17 @@ public class NewControlling : MonoBehaviour
     {
         if(Team_managment_new.cnt_summ==0)
             Team_managment_new.singletone.Refresh();
-        int RomReq = 1 + Team_managment_new.cnt_summ / 6;
-        if (RomReq < 1)
-            RomReq = 1;
+        int RumReq = 1 + Team_managment_new.cnt_summ / 6;
+        if (RumReq < 1)
+            RumReq = 1;
         // Rum is spent and morale raised only if the player answers "yes".
-        H_Core.H_delegate hh = new H_Core.H_delegate(() =>
+        H_Core.H_delegate drinkRum = new H_Core.H_delegate(() =>
         {
-            ConfigPanel.DecTowarUNIVERSAL(TowarListLoad.Rum._SysIndex, RomReq, 0);
-            H_Notify.AddNotify(ConfigPanel.GetIconTovar(TowarListLoad.Rum), 5f, false, "-" + RomReq.ToString() + " ", false, true, false, -1, false); ;
+            ConfigPanel.DecTowarUNIVERSAL(TowarListLoad.Rum._SysIndex, RumReq, 0);
+            H_Notify.AddNotify(ConfigPanel.GetIconTovar(TowarListLoad.Rum), 5f, false, "-" + RumReq.ToString() + " ", false, true, false, -1, false); ;
             singletone.ChangeMorale(50, 45, 40);
         });
-        H_Message.ShowMessage(H_Localization.GetTextLang("rum_party", string.Empty).Replace("$", RomReq.ToString()), "yes", "no", hh, null, null);
+        H_Message.ShowMessage(H_Localization.GetTextLang("rum_party", string.Empty).Replace("$", RumReq.ToString()), "yes", "no", drinkRum, null, null);
        
     }
 
@@ -207,11 +207,11 @@ public class NewControlling : MonoBehaviour
 
         if(Team_managment_new.cnt_summ==0)
             Team_managment_new.singletone.Refresh();
-        int RomReq = 1 + Team_managment_new.cnt_summ / 6;
-        if (RomReq < 1)
-            RomReq = 1;
+        int RumReq = 1 + Team_managment_new.cnt_summ / 6;
+        if (RumReq < 1)
+            RumReq = 1;
         // Rum is offered only below 66 morale and only with enough rum for the current crew.
-        AllowDrinkRum = Morale.value < 66f && !(ConfigPanel.GetTowarCountUNIVERSAL(TowarListLoad.Rum._SysIndex, 0) < RomReq);
+        AllowDrinkRum = Morale.value < 66f && !(ConfigPanel.GetTowarCountUNIVERSAL(TowarListLoad.Rum._SysIndex, 0) < RumReq);
         if (Team_managment_new.cnt_summ == 0)
             Team_managment_new.singletone.Refresh();
         // Shown daily pay is crew/2 times 1, 2 or 3 as morale falls. For example, 13 crew shows
@@ -298,60 +298,60 @@ public class NewControlling : MonoBehaviour
             CurrTeam += ConfigPanel.GetTowarCountTypeUNIVERSAL(AWE_global.SlotType.Team_wunded, 0);
             for (int i = 0; i < ConfigPanel.__TeamMAX - CurrTeam; i++)
             {
-                Tovar tgetted = null;
+                Tovar gainedTovar = null;
                 // Range(0, 90) gives 0..89, so each of the nine ranks has a 1-in-9 chance. The
                 // last branch covers 80..89.
                 int revardVal = UnityEngine.Random.Range(0, 90);
 
                 if (revardVal < 10)
                 {
-                    tgetted = TowarListLoad.TEAM_rank_A2;
-                    ConfigPanel.AddTovarUNIVERSAL(tgetted._SysIndex, 1, 0, false, true);
+                    gainedTovar = TowarListLoad.TEAM_rank_A2;
+                    ConfigPanel.AddTovarUNIVERSAL(gainedTovar._SysIndex, 1, 0, false, true);
                 }
                 else if (revardVal < 20)
                 {
-                    tgetted = TowarListLoad.TEAM_rank_A3;
-                    ConfigPanel.AddTovarUNIVERSAL(tgetted._SysIndex, 1, 0, false, true);
+                    gainedTovar = TowarListLoad.TEAM_rank_A3;
+                    ConfigPanel.AddTovarUNIVERSAL(gainedTovar._SysIndex, 1, 0, false, true);
                 }
                 else if (revardVal < 30)
                 {
-                    tgetted = TowarListLoad.TEAM_rank_A4;
-                    ConfigPanel.AddTovarUNIVERSAL(tgetted._SysIndex, 1, 0, false, true);
+                    gainedTovar = TowarListLoad.TEAM_rank_A4;
+                    ConfigPanel.AddTovarUNIVERSAL(gainedTovar._SysIndex, 1, 0, false, true);
                 }
                 else if (revardVal < 40)
                 {
-                    tgetted = TowarListLoad.TEAM_rank_C2;
-                    ConfigPanel.AddTovarUNIVERSAL(tgetted._SysIndex, 1, 0, false, true);
+                    gainedTovar = TowarListLoad.TEAM_rank_C2;
+                    ConfigPanel.AddTovarUNIVERSAL(gainedTovar._SysIndex, 1, 0, false, true);
                 }
                 else if (revardVal < 50)
                 {
-                    tgetted = TowarListLoad.TEAM_rank_C3;
-                    ConfigPanel.AddTovarUNIVERSAL(tgetted._SysIndex, 1, 0, false, true);
+                    gainedTovar = TowarListLoad.TEAM_rank_C3;
+                    ConfigPanel.AddTovarUNIVERSAL(gainedTovar._SysIndex, 1, 0, false, true);
                 }
                 else if (revardVal < 60)
                 {
-                    tgetted = TowarListLoad.TEAM_rank_C4;
-                    ConfigPanel.AddTovarUNIVERSAL(tgetted._SysIndex, 1, 0, false, true);
+                    gainedTovar = TowarListLoad.TEAM_rank_C4;
+                    ConfigPanel.AddTovarUNIVERSAL(gainedTovar._SysIndex, 1, 0, false, true);
                 }
                 else if (revardVal < 70)
                 {
-                    tgetted = TowarListLoad.TEAM_rank_P2;
-                    ConfigPanel.AddTovarUNIVERSAL(tgetted._SysIndex, 1, 0, false, true);
+                    gainedTovar = TowarListLoad.TEAM_rank_P2;
+                    ConfigPanel.AddTovarUNIVERSAL(gainedTovar._SysIndex, 1, 0, false, true);
                 }
                 else if (revardVal < 80)
                 {
-                    tgetted = TowarListLoad.TEAM_rank_P3;
-                    ConfigPanel.AddTovarUNIVERSAL(tgetted._SysIndex, 1, 0, false, true);
+                    gainedTovar = TowarListLoad.TEAM_rank_P3;
+                    ConfigPanel.AddTovarUNIVERSAL(gainedTovar._SysIndex, 1, 0, false, true);
                 }
                 else if (revardVal <= 100)
                 {
-                    tgetted = TowarListLoad.TEAM_rank_P4;
-                    ConfigPanel.AddTovarUNIVERSAL(tgetted._SysIndex, 1, 0, false, true);
+                    gainedTovar = TowarListLoad.TEAM_rank_P4;
+                    ConfigPanel.AddTovarUNIVERSAL(gainedTovar._SysIndex, 1, 0, false, true);
                 }
 
-                if (tgetted != null)
+                if (gainedTovar != null)
                 {
-                    H_Notify.AddNotify(ConfigPanel.GetIconTovar(tgetted), 3f, false, "+1", false, false, true, -1, false);
+                    H_Notify.AddNotify(ConfigPanel.GetIconTovar(gainedTovar), 3f, false, "+1", false, false, true, -1, false);
                 }
             }
             Team_managment_new.singletone.Refresh();
@@ -377,9 +377,9 @@ public class NewControlling : MonoBehaviour
     /// </summary>
     public void AfterBoarTrophyShip()
     {
-        Tovar tgetted = null;
+        Tovar gainedTovar = null;
         if (H_Core.DLC_LANDING && WasUnderBoarding.CaseIndex == 10)
-            tgetted = ConfigPanel.Singleton.TowarListLoad.Tovars[350];
+            gainedTovar = ConfigPanel.Singleton.TowarListLoad.Tovars[350];
         else
         for (int i = 30; i < ConfigPanel.Singleton.TowarListLoad.Tovars.Count; i++)
         {
@@ -388,7 +388,7 @@ public class NewControlling : MonoBehaviour
             {
                 if (CurrentTovar._UnvrsalSysIndex == WasUnderBoarding.ParamsLink.CaseIndex)
                 {
-                    tgetted = CurrentTovar;
+                    gainedTovar = CurrentTovar;
                     break;
                 }
             }
@@ -401,10 +401,10 @@ public class NewControlling : MonoBehaviour
             WasUnderBoarding.team_HP.Set(0);
             H_Network.singletone.ShpFrmClnt(WasUnderBoarding.UniqueID, WasUnderBoarding.case_HP.Get(), 0, false);
         }
-        if (tgetted != null)
+        if (gainedTovar != null)
         {
-            ConfigPanel.AddTovarUNIVERSAL(tgetted._SysIndex, 1, 0, false, false);
-            H_Notify.AddNotify(ConfigPanel.GetIconTovar(tgetted), 5f, false, "+1", false, false, true, -1, false);
+            ConfigPanel.AddTovarUNIVERSAL(gainedTovar._SysIndex, 1, 0, false, false);
+            H_Notify.AddNotify(ConfigPanel.GetIconTovar(gainedTovar), 5f, false, "+1", false, false, true, -1, false);
         }
         BoardingResult.SetActive(false);
         H_input.Hide_Cursor();
@@ -1000,7 +1000,7 @@ public class NewControlling : MonoBehaviour
     private bool RightSound, LeftSound;
 
     private static float timer05, timer01;
-    private static int BlockUnzoomOneFrame;
+    private static int BlockUnzoomFrames;
     private bool wasCameraZoom;
     private float ZoomAwait;
     private float wasZoom_targ;
@@ -1023,7 +1023,7 @@ public class NewControlling : MonoBehaviour
                         H_Network.singletone.NewChatInput.gameObject.SetActive(false);
                         SetZoom(true);
                         // This blocks the unzoom click for 10 frames.
-                        BlockUnzoomOneFrame = 10;
+                        BlockUnzoomFrames = 10;
                     }
                 }
             }
@@ -1073,15 +1073,15 @@ public class NewControlling : MonoBehaviour
             if (timer3D > 3600 && NewGlobalMap.MapShowed)
             {
                 timer3D = 0;
-                H_Core.H_delegate yestt = delegate ()
+                H_Core.H_delegate turnOff3D = delegate ()
                 {
                     H_Settings.singletone.TV3D_render.isOn = false;
                 };
-                H_Core.H_delegate noo = delegate ()
+                H_Core.H_delegate close = delegate ()
                 {
                 };
                 // "close" does nothing. "off" turns the 3D render toggle off.
-                H_Message.ShowMessage("TooLong3D", "close", "off", noo, yestt, null);
+                H_Message.ShowMessage("TooLong3D", "close", "off", close, turnOff3D, null);
             }
         }
         else if (timer3D != 0)
@@ -1103,17 +1103,17 @@ public class NewControlling : MonoBehaviour
                 }
                 // Key and gamepad movement is a fixed 0.1 units per frame after the 20x factor,
                 // independent of frame time.
-                Vector2 avaliableMoving = Vector2.zero;
+                Vector2 keyMoving = Vector2.zero;
                 if (H_input.Gamepad_Downed[H_input.singletone.Gamepad_Map[18]] || Input.GetKey(KeyCode.A))
-                    avaliableMoving.x = 0.005f;
+                    keyMoving.x = 0.005f;
                 if (H_input.Gamepad_Downed[H_input.singletone.Gamepad_Map[19]] || Input.GetKey(KeyCode.D))
-                    avaliableMoving.x = -0.005f;
+                    keyMoving.x = -0.005f;
                 if (H_input.Gamepad_Downed[H_input.singletone.Gamepad_Map[16]] || Input.GetKey(KeyCode.W))
-                    avaliableMoving.y = -0.005f;
+                    keyMoving.y = -0.005f;
                 if (H_input.Gamepad_Downed[H_input.singletone.Gamepad_Map[17]] || Input.GetKey(KeyCode.S))
-                    avaliableMoving.y = 0.005f;
+                    keyMoving.y = 0.005f;
 
-                T_Core.MyShip.transform.position += new Vector3(avaliableMoving.y * 20f * sin + avaliableMoving.x * 20f * cos, 0, -(avaliableMoving.x * 20f * sin - avaliableMoving.y * 20f * cos));
+                T_Core.MyShip.transform.position += new Vector3(keyMoving.y * 20f * sin + keyMoving.x * 20f * cos, 0, -(keyMoving.x * 20f * sin - keyMoving.y * 20f * cos));
             }
             if (Input.GetKeyDown((KeyCode)H_Settings.singletone.KeysArray[38]) ||
                 Input.GetKeyDown((KeyCode)H_Settings.singletone.KeysArray[39]))
@@ -1133,22 +1133,22 @@ public class NewControlling : MonoBehaviour
 
             // This is the camera yaw relative to the ship's heading, in 0..360. C# % keeps the
             // sign of the dividend, so negatives are wrapped.
-            float VectoRotation = (H_camera.CurCamera.Rot_Z - T_Core.MyShip.Ship_RotationCurr360) % 360;
-            if (VectoRotation < 0f)
-                VectoRotation += 360f;
+            float relativeYaw = (H_camera.CurCamera.Rot_Z - T_Core.MyShip.Ship_RotationCurr360) % 360;
+            if (relativeYaw < 0f)
+                relativeYaw += 360f;
 
             // A relative angle below 180 means the camera faces the left board, so the left gun
             // elevation is shown and adjusted.
-            if (VectoRotation < 180f)
+            if (relativeYaw < 180f)
                 CanonRotation_text.text = ShootRotationL.ToString("0.0") + "°";
             else
                 CanonRotation_text.text = ShootRotationR.ToString("0.0") + "°";
             if (Auto_camera.FirstPerson)
             {
-                float was = T_Core.MyShip.ShowHide;
+                float wasShowHide = T_Core.MyShip.ShowHide;
                 // In first person, the map is raised while looking between 123 and 167 degrees
                 // relative to the ship, and lowered otherwise.
-                if (VectoRotation > 123f && VectoRotation < 167f)
+                if (relativeYaw > 123f && relativeYaw < 167f)
                 {
                     H_math.Flow(ref T_Core.MyShip.ShowHide, -0.0088f, 1, 2, false);
                     H_math.Fade(ref T_Core.MyShip.ShowHide, -0.0088f, 0.003f, false);
@@ -1161,14 +1161,14 @@ public class NewControlling : MonoBehaviour
                     H_math.Fade(ref T_Core.MyShip.ShowHide, -0.0166f, 0.001f, false);
                 }
                 // The map object is moved only when ShowHide actually changed.
-                if (was != T_Core.MyShip.ShowHide)
+                if (wasShowHide != T_Core.MyShip.ShowHide)
                     T_Core.MyShip.MapFP.transform.localPosition = new Vector3(-0.0122f, T_Core.MyShip.ShowHide, 0.01651f);
             }
             // Unscaled time keeps aiming speed the same in slow motion. For example,
             // __Rotate_speed 200 gives 20 degrees per second.
             if (PressedINC || PressedINC_keyb)
             {
-                if (VectoRotation < 180f)
+                if (relativeYaw < 180f)
                 {
                     ShootRotationL -= (ConfigPanel.__Rotate_speed * 0.1f) * Time.unscaledDeltaTime;
                     // In the tutorial, elevation is held to ±30 degrees instead of
@@ -1195,7 +1195,7 @@ public class NewControlling : MonoBehaviour
             }
             if (PressedDEC || PressedDEC_keyb)
             {
-                if (VectoRotation < 180f)
+                if (relativeYaw < 180f)
                 {
                     ShootRotationL += (ConfigPanel.__Rotate_speed * 0.1f) * Time.unscaledDeltaTime;
                     if (TUT.TUT_enabled)
@@ -1349,10 +1349,10 @@ public class NewControlling : MonoBehaviour
                                     PickUpMoney += Count;
                                 else
                                 {
-                                    Tovar tgetted = ConfigPanel.Singleton.TowarListLoad.Tovars[Type];
+                                    Tovar gainedTovar = ConfigPanel.Singleton.TowarListLoad.Tovars[Type];
                                     if (ConfigPanel.AddTovarUNIVERSAL(Type, Count, 0, false, true))
-                                        H_Notify.AddNotify(ConfigPanel.GetIconTovar(tgetted), 5f, false, "+" + Count.ToString() + " ",
-                                            tgetted._Type == AWE_global.SlotType.Flag || tgetted._Type == AWE_global.SlotType.Fraction, false, true, -1, false);
+                                        H_Notify.AddNotify(ConfigPanel.GetIconTovar(gainedTovar), 5f, false, "+" + Count.ToString() + " ",
+                                            gainedTovar._Type == AWE_global.SlotType.Flag || gainedTovar._Type == AWE_global.SlotType.Fraction, false, true, -1, false);
                                 }
                             }
                             else
@@ -1371,10 +1371,10 @@ public class NewControlling : MonoBehaviour
                                     ConfigPanel.ChangePiastr(Count, true, true);
                                 else
                                 {
-                                    Tovar tgetted = ConfigPanel.Singleton.TowarListLoad.Tovars[Type];
+                                    Tovar gainedTovar = ConfigPanel.Singleton.TowarListLoad.Tovars[Type];
                                     if (ConfigPanel.AddTovarUNIVERSAL(Type, Count, 0, false, true))
-                                        H_Notify.AddNotify(ConfigPanel.GetIconTovar(tgetted), 5f, false, "+" + Count.ToString() + " ",
-                                            tgetted._Type == AWE_global.SlotType.Flag || tgetted._Type == AWE_global.SlotType.Fraction, false, true, -1, false);
+                                        H_Notify.AddNotify(ConfigPanel.GetIconTovar(gainedTovar), 5f, false, "+" + Count.ToString() + " ",
+                                            gainedTovar._Type == AWE_global.SlotType.Flag || gainedTovar._Type == AWE_global.SlotType.Fraction, false, true, -1, false);
                                 }
                             }
                         }
@@ -1444,26 +1444,26 @@ public class NewControlling : MonoBehaviour
                         {
                             // The clicked sea point is tested by a downward ray from height 6 over
                             // 6.5 units. If anything is hit, no course is set.
-                            Vector3 vv = new Vector3(H_input.PlaneIntersect[0].x, 6.0f, H_input.PlaneIntersect[0].z);
-                            bool check2 = false;
+                            Vector3 rayStart = new Vector3(H_input.PlaneIntersect[0].x, 6.0f, H_input.PlaneIntersect[0].z);
+                            bool rejected = false;
                             if (TUT.TUT_enabled && TUT.proc == 20)
                             {
                                 // At tutorial step 20, a click close to the fixed tutorial point
                                 // (squared distance 7, about 2.65 units) is snapped onto that
-                                // point. Any farther click is rejected through check2.
-                                if ((vv + NewGlobalMap.OFFSET - new Vector3(31.41f, 6f, -85.13f)).sqrMagnitude > 7f)
+                                // point. Any farther click sets rejected.
+                                if ((rayStart + NewGlobalMap.OFFSET - new Vector3(31.41f, 6f, -85.13f)).sqrMagnitude > 7f)
                                 {
-                                    check2 = true;
+                                    rejected = true;
                                 }
                                 else
                                 {
-                                    vv = new Vector3(31.41f, 6.0f, -85.13f) - NewGlobalMap.OFFSET;
+                                    rayStart = new Vector3(31.41f, 6.0f, -85.13f) - NewGlobalMap.OFFSET;
                                     H_input.PlaneIntersect[0].x = 31.41f - NewGlobalMap.OFFSET.x;
                                     H_input.PlaneIntersect[0].z = -85.13f - NewGlobalMap.OFFSET.z;
                                 }
                             }
 
-                            if (!check2 && !(Physics.Raycast(vv, Vector3.down, 6.5f)))
+                            if (!rejected && !(Physics.Raycast(rayStart, Vector3.down, 6.5f)))
                             {
                                 PointTarget = true;
                                 SetParusSpeed(1f);
@@ -1514,64 +1514,64 @@ public class NewControlling : MonoBehaviour
                     float MaxProc = MaxTemp + 0.05f;
                     float MinProc = MinTemp + 0.05f;
 
-                    float f = H_math.GetAngle2D(T_Core.MyShip.transform.position.x, T_Core.MyShip.transform.position.z, Patch.x, -Patch.y);
-                    float c = T_Core.MyShip.Ship_RotationCurr;
-                    float b1 = H_math.AngularInterpol_RAD_noTimeFactor(c, f, MaxProc * 0.8f);
-                    float b2 = H_math.AngularInterpol_RAD_noTimeFactor(c, f, MaxProc * 0.4f);
-                    float b3 = H_math.AngularInterpol_RAD_noTimeFactor(c, f, MaxProc * 0.2f);
+                    float targetAngle = H_math.GetAngle2D(T_Core.MyShip.transform.position.x, T_Core.MyShip.transform.position.z, Patch.x, -Patch.y);
+                    float shipAngle = T_Core.MyShip.Ship_RotationCurr;
+                    float b1 = H_math.AngularInterpol_RAD_noTimeFactor(shipAngle, targetAngle, MaxProc * 0.8f);
+                    float b2 = H_math.AngularInterpol_RAD_noTimeFactor(shipAngle, targetAngle, MaxProc * 0.4f);
+                    float b3 = H_math.AngularInterpol_RAD_noTimeFactor(shipAngle, targetAngle, MaxProc * 0.2f);
 
-                    bool check7 = false;
+                    bool rudderSet = false;
                     // The rudder target steps down from 1 to 0.5 to 0.2 as the remaining turn
                     // falls below 80%, 40% and 20% of MaxTemp. When none applies, it eases back to
                     // 0.
                     if (b1 > (MaxTemp * 0.8f))
                     {
                         H_math.Fade(ref T_Core.MyShip.Ship_RotationChange, 1.0f, 2.0f, false);
-                        check7 = true;
+                        rudderSet = true;
                     }
                     else if (b1 < -(MaxTemp * 0.8f))
                     {
                         H_math.Fade(ref T_Core.MyShip.Ship_RotationChange, -1.0f, 2.0f, false);
-                        check7 = true;
+                        rudderSet = true;
                     }
-                    if (!check7)
+                    if (!rudderSet)
                     {
                         if (b2 > (MaxTemp * 0.4f))
                         {
                             H_math.Fade(ref T_Core.MyShip.Ship_RotationChange, 0.5f, 2.0f, false);
-                            check7 = true;
+                            rudderSet = true;
                         }
                         else if (b2 < -(MaxTemp * 0.4f))
                         {
                             H_math.Fade(ref T_Core.MyShip.Ship_RotationChange, -0.5f, 2.0f, false);
-                            check7 = true;
+                            rudderSet = true;
                         }
-                        if (!check7)
+                        if (!rudderSet)
                         {
                             if (b3 > (MaxTemp * 0.2f))
                             {
                                 H_math.Fade(ref T_Core.MyShip.Ship_RotationChange, 0.2f, 2.0f, false);
-                                check7 = true;
+                                rudderSet = true;
                             }
                             else if (b3 < -(MaxTemp * 0.2f))
                             {
                                 H_math.Fade(ref T_Core.MyShip.Ship_RotationChange, -0.2f, 2.0f, false);
-                                check7 = true;
+                                rudderSet = true;
                             }
                         }
                     }
 
-                    if (!check7)
+                    if (!rudderSet)
                         H_math.Fade(ref T_Core.MyShip.Ship_RotationChange, 0.0f, 2.0f, false);
 
                     float Dist = H_math.FindDistance3D_opt(T_Core.MyShip.transform.position, new Vector3(Patch.x, 0f, -Patch.y));
-                    int check2 = 0;
-                    float a1 = H_math.AngularInterpol_RAD_noTimeFactor(c, f, MinProc);
+                    int offCourse = 0;
+                    float a1 = H_math.AngularInterpol_RAD_noTimeFactor(shipAngle, targetAngle, MinProc);
                     if (Mathf.Abs(a1) > MinTemp)
-                        check2++;
-                    float a2 = H_math.AngularInterpol_RAD_noTimeFactor(c, f, MaxProc);
+                        offCourse++;
+                    float a2 = H_math.AngularInterpol_RAD_noTimeFactor(shipAngle, targetAngle, MaxProc);
                     if (Mathf.Abs(a2) > MaxTemp)
-                        check2++;
+                        offCourse++;
                     // Arriving within 1.8 units ends click-to-sail, furls the sails and centres
                     // the rudder.
                     if (Dist < 1.8f)
@@ -1713,14 +1713,14 @@ public class NewControlling : MonoBehaviour
                             {
                                 if (ConfigPanel.Unvrs_item_Count[i].Get() > 0 && ConfigPanel.Unvrs_item_Where[i].Get() == 0 && ConfigPanel.Unvrs_item_Towar[i].Get() >= 0)
                                 {
-                                    Tovar TammeTovar = ConfigPanel.Singleton.TowarListLoad.Tovars[ConfigPanel.Unvrs_item_Towar[i].Get()];
-                                    if (TammeTovar._Type == AWE_global.SlotType.Canonballs)
+                                    Tovar ammoTovar = ConfigPanel.Singleton.TowarListLoad.Tovars[ConfigPanel.Unvrs_item_Towar[i].Get()];
+                                    if (ammoTovar._Type == AWE_global.SlotType.Canonballs)
                                     {
-                                        if (TammeTovar == SelectedAmunition)
+                                        if (ammoTovar == SelectedAmunition)
                                         {
                                             SelectedFound = true;
                                         }
-                                        else if (TammeTovar != SelectedAmunition && SelectedFound)
+                                        else if (ammoTovar != SelectedAmunition && SelectedFound)
                                         {
                                             Setted = true;
                                             SetAmunition(i, false);
@@ -1737,8 +1737,8 @@ public class NewControlling : MonoBehaviour
                                 {
                                     if (ConfigPanel.Unvrs_item_Count[i].Get() > 0 && ConfigPanel.Unvrs_item_Where[i].Get() == 0 && ConfigPanel.Unvrs_item_Towar[i].Get() >= 0)
                                     {
-                                        Tovar TammeTovar = ConfigPanel.Singleton.TowarListLoad.Tovars[ConfigPanel.Unvrs_item_Towar[i].Get()];
-                                        if (TammeTovar._Type == AWE_global.SlotType.Canonballs && TammeTovar != SelectedAmunition)
+                                        Tovar ammoTovar = ConfigPanel.Singleton.TowarListLoad.Tovars[ConfigPanel.Unvrs_item_Towar[i].Get()];
+                                        if (ammoTovar._Type == AWE_global.SlotType.Canonballs && ammoTovar != SelectedAmunition)
                                         {
                                             SetAmunition(i, false);
                                             break;
@@ -1802,18 +1802,18 @@ public class NewControlling : MonoBehaviour
             }
             if (zoom)
             {
-                // BlockUnzoomOneFrame is set to 10 when zoom opens. The click that opened zoom
+                // BlockUnzoomFrames is set to 10 when zoom opens. The click that opened zoom
                 // cannot close it during those frames.
                 if (H_input.Click[0] || Input.GetKeyDown((KeyCode)H_Settings.singletone.KeysArray[20])
                     || Input.GetKeyDown((KeyCode)H_Settings.singletone.KeysArray[21]))
                 {
-                    if (BlockUnzoomOneFrame == 0 && !H_Network.singletone.MAIN_List.activeInHierarchy && !H_Network.singletone.NewChatInput.gameObject.activeSelf
+                    if (BlockUnzoomFrames == 0 && !H_Network.singletone.MAIN_List.activeInHierarchy && !H_Network.singletone.NewChatInput.gameObject.activeSelf
                         && !H_Menu.singletone.Menu.activeSelf && !settingsWindows.activeSelf)
                         SetZoom(false);
                 }
             }
-            if (BlockUnzoomOneFrame > 0)
-                BlockUnzoomOneFrame--;
+            if (BlockUnzoomFrames > 0)
+                BlockUnzoomFrames--;
             // This guards the division when no artefact energy pool exists.
             if ((ConfigPanel.__ArtefMagicMax != 0) && (ConfigPanel.ActiveArtefacts != -1))
                 ArtefactPower.value = ((float)ConfigPanel.__ArtefMagicCUR) / ((float)ConfigPanel.__ArtefMagicMax);
@@ -1831,13 +1831,13 @@ public class NewControlling : MonoBehaviour
                 }
                 else
                 {
-                    float PREPREP = T_Core.MyShip.ShootPrecission_z;
+                    float precisionZ = T_Core.MyShip.ShootPrecission_z;
                     // The shown accuracy is ShootPrecission_z times the same 0.3..1 factor
                     // ShootBoard uses. For example, z = 80 at half the aim time gives 80*0.65 =
                     // 52%.
-                    float PREPROC = PREPREP * (0.3f + 0.7f / PrecissionShootTime * T_Core.MyShip.PrecissionTime_LEFT);
+                    float accuracy = precisionZ * (0.3f + 0.7f / PrecissionShootTime * T_Core.MyShip.PrecissionTime_LEFT);
                     if (T_Core.MyShip.PrecissionTime_LEFT > 0f)
-                        NEW_UI_aditional.singletne.ReloadTimeL.text = Mathf.RoundToInt(PREPROC) + "%";
+                        NEW_UI_aditional.singletne.ReloadTimeL.text = Mathf.RoundToInt(accuracy) + "%";
                     else
                         NEW_UI_aditional.singletne.ReloadTimeL.text = string.Empty;
                     NEW_UI_aditional.singletne.ReloadTimeL_img.fillAmount = 0.5f;
@@ -1863,10 +1863,10 @@ public class NewControlling : MonoBehaviour
                 }
                 else
                 {
-                    float PREPREP = T_Core.MyShip.ShootPrecission_z;
-                    float PREPROC = PREPREP * (0.3f + 0.7f / PrecissionShootTime * T_Core.MyShip.PrecissionTime_RIGHT);
+                    float precisionZ = T_Core.MyShip.ShootPrecission_z;
+                    float accuracy = precisionZ * (0.3f + 0.7f / PrecissionShootTime * T_Core.MyShip.PrecissionTime_RIGHT);
                     if (T_Core.MyShip.PrecissionTime_RIGHT > 0f)
-                        NEW_UI_aditional.singletne.ReloadTimeR.text = Mathf.RoundToInt(PREPROC) + "%";
+                        NEW_UI_aditional.singletne.ReloadTimeR.text = Mathf.RoundToInt(accuracy) + "%";
                     else
                         NEW_UI_aditional.singletne.ReloadTimeR.text = string.Empty;
                     NEW_UI_aditional.singletne.ReloadTimeR_img.fillAmount = 0.5f;
@@ -1929,22 +1929,22 @@ public class NewControlling : MonoBehaviour
                 {
                     // Outside the tutorial, an AI ship beyond 1900 units is destroyed unless some
                     // map ship lies within 1800 units of it in world terms.
-                    GameObject sha = T_Core.MyShip.FindFarShip(1900f);
-                    if (sha != null && sha.GetComponent<Ship>().is_AI)
+                    GameObject farShip = T_Core.MyShip.FindFarShip(1900f);
+                    if (farShip != null && farShip.GetComponent<Ship>().is_AI)
                     {
-                        bool iseexist = false;
+                        bool mapShipNear = false;
                         for (int i = 0; i < Ship.MapShipsArray.Length; i++)
                         {
                             float tdist = H_math.FindDistance2D_opt(new Vector2(Ship.MapShipsArray[i].transform.position.x * NewGlobalMap.SCALE_COORD - NewGlobalMap.OFFSET.x,
-                                Ship.MapShipsArray[i].transform.position.z * NewGlobalMap.SCALE_COORD - NewGlobalMap.OFFSET.z), new Vector2(sha.transform.position.x, sha.transform.position.z));
+                                Ship.MapShipsArray[i].transform.position.z * NewGlobalMap.SCALE_COORD - NewGlobalMap.OFFSET.z), new Vector2(farShip.transform.position.x, farShip.transform.position.z));
                             if (tdist < 1800)
                             {
-                                iseexist = true;
+                                mapShipNear = true;
                             }
                         }
-                        if (!iseexist)
+                        if (!mapShipNear)
                         {
-                            Destroy(sha);
+                            Destroy(farShip);
                         }
                     }
                 }
@@ -2009,12 +2009,12 @@ public class NewControlling : MonoBehaviour
                         T_Core.MyShip.UnderAbordage.lastHitedBy = T_Core.MyShip;
                         T_Core.MyShip.NearestEnemyShip.BoardedOnce = true;
 
-                        H_Core.H_delegate kk = new H_Core.H_delegate(() =>
+                        H_Core.H_delegate startBoarding = new H_Core.H_delegate(() =>
                         {
 
                             Explore.Singletone.InitBoarding();
                         });
-                        H_blackScreen.CallBlackScreen(kk);
+                        H_blackScreen.CallBlackScreen(startBoarding);
                     }
                 }
                 else if (PCBoardingWaiter.activeSelf)
@@ -2024,12 +2024,12 @@ public class NewControlling : MonoBehaviour
                 }
             }
         }
-        OncePerHalSec -= Time.deltaTime;
-        if (OncePerHalSec < 0)
+        OncePerHalfSec -= Time.deltaTime;
+        if (OncePerHalfSec < 0)
         {
-            // Resetting to exactly 0.5 lets the spawn block below test OncePerHalSec == 0.5f. That
+            // Resetting to exactly 0.5 lets the spawn block below test OncePerHalfSec == 0.5f. That
             // is true only on reset frames, so at most one queued ship spawns per half second.
-            OncePerHalSec = 0.5f;
+            OncePerHalfSec = 0.5f;
         }
 
 
@@ -2037,7 +2037,7 @@ public class NewControlling : MonoBehaviour
 
         #region shipInit
         // shipCreate
-        if (Events.init_count != -1 && OncePerHalSec == 0.5f)
+        if (Events.init_count != -1 && OncePerHalfSec == 0.5f)
         {
             if (!H_Network.TournamentMode)
             {
@@ -2057,17 +2057,17 @@ public class NewControlling : MonoBehaviour
         {
             // The ship's world position is converted to map grid cells. OpenWorld runs only when
             // the cell changes.
-            int writeX = NewGlobalMap.WrldToGridX((T_Core.MyShip.transform.position.x + NewGlobalMap.OFFSET.x) / NewGlobalMap.SCALE_COORD), writeY = NewGlobalMap.WrldToGridY((T_Core.MyShip.transform.position.z + NewGlobalMap.OFFSET.z) / NewGlobalMap.SCALE_COORD);
+            int gridX = NewGlobalMap.WrldToGridX((T_Core.MyShip.transform.position.x + NewGlobalMap.OFFSET.x) / NewGlobalMap.SCALE_COORD), gridY = NewGlobalMap.WrldToGridY((T_Core.MyShip.transform.position.z + NewGlobalMap.OFFSET.z) / NewGlobalMap.SCALE_COORD);
             // -7777 marks "no cell yet". The first frame adopts the current cell without
             // triggering OpenWorld.
             if (PrevOWcrdX == -7777)
-                PrevOWcrdX = writeX;
+                PrevOWcrdX = gridX;
             if (PrevOWcrdY == -7777)
-                PrevOWcrdY = writeY;
-            if ((PrevOWcrdX != writeX) || (PrevOWcrdY != writeY))
+                PrevOWcrdY = gridY;
+            if ((PrevOWcrdX != gridX) || (PrevOWcrdY != gridY))
             {
-                PrevOWcrdX = writeX;
-                PrevOWcrdY = writeY;
+                PrevOWcrdX = gridX;
+                PrevOWcrdY = gridY;
                 NewGlobalMap.singletone.OpenWorld(false, true);
             }
             // The day advances 0.019 per second of scaled time. The second argument is true while
@@ -2090,10 +2090,10 @@ public class NewControlling : MonoBehaviour
                 // these steps, not units.
                 if ((T_Core.MyShip.transform.position - NewGlobalMap.OpenWrldLastCrd).sqrMagnitude > 95f)
                 {
-                    Vector3 vv = ((T_Core.MyShip.transform.position + NewGlobalMap.OFFSET) / NewGlobalMap.SCALE_COORD);
-                    vv.y = 0;
-                    NewGlobalMap.singletone.ShipPoint.position = vv;
-                    NewGlobalMap.singletone.ShipPointVirtual = vv;
+                    Vector3 mapPos = ((T_Core.MyShip.transform.position + NewGlobalMap.OFFSET) / NewGlobalMap.SCALE_COORD);
+                    mapPos.y = 0;
+                    NewGlobalMap.singletone.ShipPoint.position = mapPos;
+                    NewGlobalMap.singletone.ShipPointVirtual = mapPos;
                     NewGlobalMap.singletone.WayPoints[NewGlobalMap.WriteFromOpenWorld].gameObject.SetActive(true);
                     NewGlobalMap.singletone.WayPoints[NewGlobalMap.WriteFromOpenWorld].sprite = NewGlobalMap.singletone.PassedPointWay;
                     NewGlobalMap.singletone.WayPoints[NewGlobalMap.WriteFromOpenWorld].transform.localRotation = Quaternion.Euler(0, 0, -T_Core.MyShip.Ship_RotationCurr360 + 90);
