@@ -173,7 +173,7 @@ public class NewControlling : MonoBehaviour
         H_Core.H_delegate drinkRum = new H_Core.H_delegate(() =>
         {
             ConfigPanel.DecTowarUNIVERSAL(TowarListLoad.Rum._SysIndex, RumReq, 0);
-            H_Notify.AddNotify(ConfigPanel.GetIconTovar(TowarListLoad.Rum), 5f, false, "-" + RumReq.ToString() + " ", false, true, false, -1, false); ;
+            H_Notify.AddNotify(ConfigPanel.GetIconTovar(TowarListLoad.Rum), 5f, false, "-" + RumReq.ToString() + " ", false, true, false, -1, false);
             singletone.ChangeMorale(50, 45, 40);
         });
         H_Message.ShowMessage(H_Localization.GetTextLang("rum_party", string.Empty).Replace("$", RumReq.ToString()), "yes", "no", drinkRum, null, null);
@@ -278,7 +278,7 @@ public class NewControlling : MonoBehaviour
             Cursor.lockState = CursorLockMode.Locked;
             // The exit area is spawned at the first-person camera position and the exit timer
             // restarts.
-            Explore.Singletone.ExitAreaInited = UnityEngine.Object.Instantiate(Explore.Singletone.ExitAreaPref, T_Core.MyShip.FirstPersonCampos.position, H_math.ZeroAngle) as GameObject;
+            Explore.Singletone.ExitAreaInited = UnityEngine.Object.Instantiate(Explore.Singletone.ExitAreaPref, T_Core.MyShip.FirstPersonCampos.position, H_math.ZeroAngle);
             Explore.ExitTimer = 0;
         }
     }
@@ -366,7 +366,7 @@ public class NewControlling : MonoBehaviour
             BoardingResult.SetActive(false);
             H_input.Hide_Cursor();
             Cursor.lockState = CursorLockMode.Locked;
-            Explore.Singletone.ExitAreaInited = UnityEngine.Object.Instantiate(Explore.Singletone.ExitAreaPref, T_Core.MyShip.FirstPersonCampos.position, H_math.ZeroAngle) as GameObject;
+            Explore.Singletone.ExitAreaInited = UnityEngine.Object.Instantiate(Explore.Singletone.ExitAreaPref, T_Core.MyShip.FirstPersonCampos.position, H_math.ZeroAngle);
             Explore.ExitTimer = 0;
         }
     }
@@ -409,7 +409,7 @@ public class NewControlling : MonoBehaviour
         BoardingResult.SetActive(false);
         H_input.Hide_Cursor();
         Cursor.lockState = CursorLockMode.Locked;
-        Explore.Singletone.ExitAreaInited = UnityEngine.Object.Instantiate(Explore.Singletone.ExitAreaPref, T_Core.MyShip.FirstPersonCampos.position, H_math.ZeroAngle) as GameObject;
+        Explore.Singletone.ExitAreaInited = UnityEngine.Object.Instantiate(Explore.Singletone.ExitAreaPref, T_Core.MyShip.FirstPersonCampos.position, H_math.ZeroAngle);
         Explore.ExitTimer = 0;
     }
 
@@ -932,7 +932,7 @@ public class NewControlling : MonoBehaviour
         T_Core.MyShip.PrecissionTime_RIGHT = 0f;
         // Full aim time scales with hull efficiency. For example, __ShootZone_PrecisTime 23 gives
         // 2.3 s at Efective_Case 1 and 2.3/0.55 ≈ 4.2 s at 0.5.
-        PrecissionShootTime = ((float)ConfigPanel.__ShootZone_PrecisTime) * 0.1f / (0.1f + ConfigPanel.Efective_Case * 0.9f);
+        PrecissionShootTime = ConfigPanel.__ShootZone_PrecisTime * 0.1f / (0.1f + ConfigPanel.Efective_Case * 0.9f);
         if (SelectedAmunition != null)
         {
             T_Core.MyShip.Telegraph_LEFT.SetParams_Line(T_Core.MyShip.Telegraph_LEFT.Radius, WIDE);
