@@ -106,10 +106,10 @@ public class Skills : SingletonMonoBehaviour<Skills>
             // enables at a total of 3, so at least one point comes back.
             RefundedPts -= 2;
 
-            int compensate = RefundedPts * SkillPrice;
+            int refund = RefundedPts * SkillPrice;
 
-            ConfigPanel.AddTovarUNIVERSAL(SkillCurrency._SysIndex, compensate);
-            H_Notify.AddNotify(SkillCurrencyIcon, 3f, false, "+" + compensate);
+            ConfigPanel.AddTovarUNIVERSAL(SkillCurrency._SysIndex, refund);
+            H_Notify.AddNotify(SkillCurrencyIcon, 3f, false, "+" + refund);
 
             RefreshSkillWindow();
             ConfigPanel.CalculateShipParametrs(true);
@@ -220,19 +220,18 @@ public class Skills : SingletonMonoBehaviour<Skills>
         Selector.gameObject.SetActive(true);
         Selector.position = ButtonsPos[index].position;
 
-        string str = H_Localization.GetTextLang("skill_" + index);
+        string skillText = H_Localization.GetTextLang("skill_" + index);
         // The localized text must contain "##". The part before it is the description, with '#'
         // meaning a line break, followed by four "##"-separated level texts. Without "##",
         // Substring receives -1 and throws.
-        int SkillList = str.IndexOf("##");
+        int levelsStart = skillText.IndexOf("##");
 
-        var s = str.Substring(0, SkillList).Replace('#', '\n');
-        Desription.text = s;
+        Desription.text = skillText.Substring(0, levelsStart).Replace('#', '\n');
 
-        string[] strings = str.Substring(SkillList, str.Length - SkillList).Split(new string[] { "##" }, StringSplitOptions.RemoveEmptyEntries);
-        if (strings.Length == 4)
+        string[] levelTexts = skillText.Substring(levelsStart, skillText.Length - levelsStart).Split(new string[] { "##" }, StringSplitOptions.RemoveEmptyEntries);
+        if (levelTexts.Length == 4)
         {
-            for (int i = 0; i < 4; i++) SkillLevelTexts[i].text = strings[i];
+            for (int i = 0; i < 4; i++) SkillLevelTexts[i].text = levelTexts[i];
             int level = 0;
             // Index / 2 picks the pair whose combined level caps learning at 4.
             if (index <= 1) { level = RepairLim.Get() + RepairVal.Get(); }
@@ -306,16 +305,15 @@ public class Skills : SingletonMonoBehaviour<Skills>
         Selector.gameObject.SetActive(true);
         Selector.position = ButtonsPos[skillSelected].position;
 
-        string str = H_Localization.GetTextLang("skill_" + skillSelected);
-        int SkillList = str.IndexOf("##");
+        string skillText = H_Localization.GetTextLang("skill_" + skillSelected);
+        int levelsStart = skillText.IndexOf("##");
 
-        var s = str.Substring(0, SkillList).Replace('#', '\n');
-        Desription.text = s;
+        Desription.text = skillText.Substring(0, levelsStart).Replace('#', '\n');
 
-        string[] strings = str.Substring(SkillList, str.Length - SkillList).Split(new string[] { "##" }, StringSplitOptions.RemoveEmptyEntries);
-        if (strings.Length == 4)
+        string[] levelTexts = skillText.Substring(levelsStart, skillText.Length - levelsStart).Split(new string[] { "##" }, StringSplitOptions.RemoveEmptyEntries);
+        if (levelTexts.Length == 4)
         {
-            for (int i = 0; i < 4; i++) SkillLevelTexts[i].text = strings[i];
+            for (int i = 0; i < 4; i++) SkillLevelTexts[i].text = levelTexts[i];
         }
     }
 }
