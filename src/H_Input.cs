@@ -41,7 +41,6 @@ public class H_input: MonoBehaviour {
 	public static bool[] Gamepad_Up = new bool[48];
 	public static float[] Gamepad_Axis = new float[14];
 	KeyCode FetchKey() {
-		int CodeAmount = System.Enum.GetNames(typeof(KeyCode)).Length; 
 		KeyCode PressedKey = KeyCode.None;
 		// Scans from Joystick1Button0 up to, but not including, Joystick4Button19, and returns the
 		// first held key or KeyCode.None.
@@ -304,7 +303,6 @@ public class H_input: MonoBehaviour {
 	public static Vector2 MMcoordRAW;
 	public static Vector2 Mouse_Move_delta;
 	void LateUpdate () {
-		bool tru = true;
 		// Both axes are divided by the width, so x spans 0-1 and y spans 0 to height/width. On
 		// 1920x1080, pixel (960, 540) becomes (0.5, 0.28125). On that screen the 0.02 drag
 		// threshold is about 38 px and the 0.05 double-tap radius about 96 px.
@@ -362,7 +360,7 @@ public class H_input: MonoBehaviour {
 			}
 			if (Down [i]) {
 			
-				OnGui = EventSystem.current.IsPointerOverGameObjectCP () || TouchDown_IN_controll_Object == tru;
+				OnGui = EventSystem.current.IsPointerOverGameObjectCP () || TouchDown_IN_controll_Object;
 				// Downed is cleared on the press frame, so the else-if chain below never treats a
 				// press as a drag in the same frame.
 				Downed [i] = false;
@@ -397,35 +395,35 @@ public class H_input: MonoBehaviour {
 					// The ray always uses the mouse position rather than coord[i], for both
 					// pointer indices. In stereo, the eye camera is chosen by DefaultCamAction. If
 					// the ray misses the plane, PlaneIntersect keeps its last value.
-					Ray r = H_camera.CurCamera.GetComponent<Camera> ().ScreenPointToRay (Input.mousePosition);
+					Ray ray = H_camera.CurCamera.GetComponent<Camera> ().ScreenPointToRay (Input.mousePosition);
 					if (H_camera.Stereo3D) {
 						if (H_UI_Resizer.DefaultCamAction) {
-							r = H_camera.CurCamera.FirstEyeCamera.GetComponent<Camera> ().ScreenPointToRay (Input.mousePosition);
+							ray = H_camera.CurCamera.FirstEyeCamera.GetComponent<Camera> ().ScreenPointToRay (Input.mousePosition);
 						} else {
-							r = H_camera.CurCamera.SecondEyeCamera.GetComponent<Camera> ().ScreenPointToRay (Input.mousePosition);
+							ray = H_camera.CurCamera.SecondEyeCamera.GetComponent<Camera> ().ScreenPointToRay (Input.mousePosition);
 						}
 					}
 					float distance;
 					
-					if (intersPlane.Raycast (r, out distance)) {
-						PlaneIntersect [i] = r.GetPoint (distance);	
+					if (intersPlane.Raycast (ray, out distance)) {
+						PlaneIntersect [i] = ray.GetPoint (distance);	
 					}
 			} else if(Downed[i]) {
 				delta[i] = start[i] - coord[i];
 				Frame_delta[i] = coord[i] - prevframe[i];
 				prevframe[i] = coord[i];
-					Ray r= H_camera.CurCamera.GetComponent<Camera> ().ScreenPointToRay (Input.mousePosition);
+					Ray ray= H_camera.CurCamera.GetComponent<Camera> ().ScreenPointToRay (Input.mousePosition);
 					if (H_camera.Stereo3D) {
 						if (H_UI_Resizer.DefaultCamAction) {
-							r = H_camera.CurCamera.FirstEyeCamera.GetComponent<Camera> ().ScreenPointToRay (Input.mousePosition);
+							ray = H_camera.CurCamera.FirstEyeCamera.GetComponent<Camera> ().ScreenPointToRay (Input.mousePosition);
 						} else {
-							r = H_camera.CurCamera.SecondEyeCamera.GetComponent<Camera> ().ScreenPointToRay (Input.mousePosition);
+							ray = H_camera.CurCamera.SecondEyeCamera.GetComponent<Camera> ().ScreenPointToRay (Input.mousePosition);
 						}
 					}
 					float distance;
 					
-					if (intersPlane.Raycast (r, out distance)) {
-						PlaneIntersect [i] = r.GetPoint (distance);	
+					if (intersPlane.Raycast (ray, out distance)) {
+						PlaneIntersect [i] = ray.GetPoint (distance);	
 					}
 					// Moving latches once the pointer leaves the press point by more than 0.02 on
 					// either axis and stays set until release. A drag that returns to its start is
@@ -556,19 +554,19 @@ public class H_input: MonoBehaviour {
 
 		singletone.Gamepad_Cursor.SetActive (Link != null && UseGamepad.isOn);
 
-		int GamepadSupportedConnect = Input.GetJoystickNames().Length;
-		Image Img = singletone.Gamepad_Cursor.transform.GetChild(0).GetComponent<Image>();
+		int joystickCount = Input.GetJoystickNames().Length;
+		Image cursorIcon = singletone.Gamepad_Cursor.transform.GetChild(0).GetComponent<Image>();
 		// Controller names of one character or fewer count as no controller.
-		bool show = (UseGamepad.isOn && GamepadSupportedConnect > 0 && Input.GetJoystickNames()[0].Length > 1) || (GamepadSupportedConnect > 1 && Input.GetJoystickNames()[1].Length > 1) || (GamepadSupportedConnect > 2 && Input.GetJoystickNames()[2].Length > 1);
-		singletone.Gamepad_Cursor.GetComponent<Image>().enabled = show;
-		Img.enabled = show;
+		bool showCursor = (UseGamepad.isOn && joystickCount > 0 && Input.GetJoystickNames()[0].Length > 1) || (joystickCount > 1 && Input.GetJoystickNames()[1].Length > 1) || (joystickCount > 2 && Input.GetJoystickNames()[2].Length > 1);
+		singletone.Gamepad_Cursor.GetComponent<Image>().enabled = showCursor;
+		cursorIcon.enabled = showCursor;
 		if(Gamepad_Cursor.activeSelf) {
 			Gamepad_CheckConnect -= H_Core.TF;
 			if (Gamepad_CheckConnect < 0f) {
-				Image Img2 = Gamepad_Cursor.transform.GetChild(0).GetComponent<Image>();
-				bool show2 = (GamepadSupportedConnect > 0 && Input.GetJoystickNames()[0].Length > 1) || (GamepadSupportedConnect > 1 && Input.GetJoystickNames()[1].Length > 1) || (GamepadSupportedConnect > 2 && Input.GetJoystickNames()[2].Length > 1);
-				Gamepad_Cursor.GetComponent<Image>().enabled = show2;
-				Img2.enabled = show2;
+				Image checkedIcon = Gamepad_Cursor.transform.GetChild(0).GetComponent<Image>();
+				bool padConnected = (joystickCount > 0 && Input.GetJoystickNames()[0].Length > 1) || (joystickCount > 1 && Input.GetJoystickNames()[1].Length > 1) || (joystickCount > 2 && Input.GetJoystickNames()[2].Length > 1);
+				Gamepad_Cursor.GetComponent<Image>().enabled = padConnected;
+				checkedIcon.enabled = padConnected;
 				Gamepad_CheckConnect = 2f;
 			}
 		}
@@ -577,7 +575,7 @@ public class H_input: MonoBehaviour {
 			// them wins.
 			float Distance = 100000000f;
 			Transform Best = null;
-			Vector2 selfVec = new Vector2 (Gamepad_Cursor.transform.position.x, Gamepad_Cursor.transform.position.y);
+			Vector2 cursorPos = new Vector2 (Gamepad_Cursor.transform.position.x, Gamepad_Cursor.transform.position.y);
 			if (Link != null && Link.Length > 0) {
 				if (Gamepad_Down [Gamepad_Map[6]]) {
 					if (GamepadAddon.CurrLinkList == 5 || GamepadAddon.CurrLinkList == 8) {
@@ -585,16 +583,16 @@ public class H_input: MonoBehaviour {
 						// also candidates; child 0 never is.
 						for (int i = 1; i < ConfigPanel.Singleton.ItemsPredlog_LIST.childCount; i++) {
 							if (ConfigPanel.Singleton.ItemsPredlog_LIST.GetChild (i).gameObject.activeInHierarchy) {
-								Vector2 otherVec = new Vector2 (ConfigPanel.Singleton.ItemsPredlog_LIST.GetChild (i).position.x, ConfigPanel.Singleton.ItemsPredlog_LIST.GetChild (i).position.y);
-								Vector2 ActualVec = otherVec - selfVec;
-								float CurrentDist = ActualVec.sqrMagnitude;
+								Vector2 candidatePos = new Vector2 (ConfigPanel.Singleton.ItemsPredlog_LIST.GetChild (i).position.x, ConfigPanel.Singleton.ItemsPredlog_LIST.GetChild (i).position.y);
+								Vector2 toCandidate = candidatePos - cursorPos;
+								float CurrentDist = toCandidate.sqrMagnitude;
 								// A squared distance above 10 (about 3.2 units) skips the control
 								// the cursor already sits on. The y > |x| test keeps only targets
 								// within 45 degrees of straight up; the other directions use -y,
 								// -x and x the same way.
 								if (CurrentDist > 10) {
 									if (CurrentDist < Distance) {
-										if (ActualVec.y > Mathf.Abs (ActualVec.x)) {
+										if (toCandidate.y > Mathf.Abs (toCandidate.x)) {
 											Distance = CurrentDist;
 											Best = ConfigPanel.Singleton.ItemsPredlog_LIST.GetChild (i);
 										}
@@ -609,12 +607,12 @@ public class H_input: MonoBehaviour {
 							// plus any RectTransform with neither a Button nor a Slider, so scroll
 							// areas can be reached.
 							if (item.GetComponent<Button> () != null && item.GetComponent<Button> ().interactable || item.GetComponent<Toggle> () != null && item.GetComponent<Toggle> ().interactable || item.GetComponent<Slider> () != null && item.GetComponent<Slider> ().interactable || item.GetComponent<RectTransform> () != null && item.GetComponent<Button> () == null && item.GetComponent<Slider> () == null) {
-								Vector2 otherVec = new Vector2 (item.transform.position.x, item.transform.position.y);
-								Vector2 ActualVec = otherVec - selfVec;
-								float CurrentDist = ActualVec.sqrMagnitude;
+								Vector2 candidatePos = new Vector2 (item.transform.position.x, item.transform.position.y);
+								Vector2 toCandidate = candidatePos - cursorPos;
+								float CurrentDist = toCandidate.sqrMagnitude;
 								if (CurrentDist > 10) {
 									if (CurrentDist < Distance) {
-										if (ActualVec.y > Mathf.Abs (ActualVec.x)) {
+										if (toCandidate.y > Mathf.Abs (toCandidate.x)) {
 											Distance = CurrentDist;
 											Best = item;
 										}
@@ -628,12 +626,12 @@ public class H_input: MonoBehaviour {
 					if (GamepadAddon.CurrLinkList == 5 || GamepadAddon.CurrLinkList == 8) {
 						for (int i = 1; i < ConfigPanel.Singleton.ItemsPredlog_LIST.childCount; i++) {
 							if (ConfigPanel.Singleton.ItemsPredlog_LIST.GetChild (i).gameObject.activeInHierarchy) {
-								Vector2 otherVec = new Vector2 (ConfigPanel.Singleton.ItemsPredlog_LIST.GetChild (i).position.x, ConfigPanel.Singleton.ItemsPredlog_LIST.GetChild (i).position.y);
-								Vector2 ActualVec = otherVec - selfVec;
-								float CurrentDist = ActualVec.sqrMagnitude;
+								Vector2 candidatePos = new Vector2 (ConfigPanel.Singleton.ItemsPredlog_LIST.GetChild (i).position.x, ConfigPanel.Singleton.ItemsPredlog_LIST.GetChild (i).position.y);
+								Vector2 toCandidate = candidatePos - cursorPos;
+								float CurrentDist = toCandidate.sqrMagnitude;
 								if (CurrentDist > 10) {
 									if (CurrentDist < Distance) {
-										if (-ActualVec.y > Mathf.Abs (ActualVec.x)) {
+										if (-toCandidate.y > Mathf.Abs (toCandidate.x)) {
 											Distance = CurrentDist;
 											Best = ConfigPanel.Singleton.ItemsPredlog_LIST.GetChild (i);
 										}
@@ -645,12 +643,12 @@ public class H_input: MonoBehaviour {
 					foreach(Transform item in Link) {
 						if (item.gameObject.activeInHierarchy) {
 							if (item.GetComponent<Button> () != null && item.GetComponent<Button> ().interactable || item.GetComponent<Toggle> () != null && item.GetComponent<Toggle> ().interactable || item.GetComponent<Slider> () != null && item.GetComponent<Slider> ().interactable || item.GetComponent<RectTransform> () != null && item.GetComponent<Button> () == null && item.GetComponent<Slider> () == null) {
-								Vector2 otherVec = new Vector2 (item.transform.position.x, item.transform.position.y);
-								Vector2 ActualVec = otherVec - selfVec;
-								float CurrentDist = ActualVec.sqrMagnitude;
+								Vector2 candidatePos = new Vector2 (item.transform.position.x, item.transform.position.y);
+								Vector2 toCandidate = candidatePos - cursorPos;
+								float CurrentDist = toCandidate.sqrMagnitude;
 								if (CurrentDist > 10) {
 									if (CurrentDist < Distance) {
-										if (-ActualVec.y > Mathf.Abs (ActualVec.x)) {
+										if (-toCandidate.y > Mathf.Abs (toCandidate.x)) {
 											Distance = CurrentDist;
 											Best = item;
 										}
@@ -664,12 +662,12 @@ public class H_input: MonoBehaviour {
 					if (GamepadAddon.CurrLinkList == 5 || GamepadAddon.CurrLinkList == 8) {
 						for (int i = 1; i < ConfigPanel.Singleton.ItemsPredlog_LIST.childCount; i++) {
 							if (ConfigPanel.Singleton.ItemsPredlog_LIST.GetChild (i).gameObject.activeInHierarchy) {
-								Vector2 otherVec = new Vector2 (ConfigPanel.Singleton.ItemsPredlog_LIST.GetChild (i).position.x, ConfigPanel.Singleton.ItemsPredlog_LIST.GetChild (i).position.y);
-								Vector2 ActualVec = otherVec - selfVec;
-								float CurrentDist = ActualVec.sqrMagnitude;
+								Vector2 candidatePos = new Vector2 (ConfigPanel.Singleton.ItemsPredlog_LIST.GetChild (i).position.x, ConfigPanel.Singleton.ItemsPredlog_LIST.GetChild (i).position.y);
+								Vector2 toCandidate = candidatePos - cursorPos;
+								float CurrentDist = toCandidate.sqrMagnitude;
 								if (CurrentDist > 10) {
 									if (CurrentDist < Distance) {
-										if (-ActualVec.x > Mathf.Abs (ActualVec.y)) {
+										if (-toCandidate.x > Mathf.Abs (toCandidate.y)) {
 											Distance = CurrentDist;
 											Best = ConfigPanel.Singleton.ItemsPredlog_LIST.GetChild (i);
 										}
@@ -686,12 +684,12 @@ public class H_input: MonoBehaviour {
 					foreach(Transform item in Link) {
 						if (item.gameObject.activeInHierarchy) {
 							if (item.GetComponent<Button> () != null && item.GetComponent<Button> ().interactable || item.GetComponent<Toggle> () != null && item.GetComponent<Toggle> ().interactable || item.GetComponent<Slider> () != null && item.GetComponent<Slider> ().interactable || item.GetComponent<RectTransform> () != null && item.GetComponent<Button> () == null && item.GetComponent<Slider> () == null) {
-								Vector2 otherVec = new Vector2 (item.transform.position.x, item.transform.position.y);
-								Vector2 ActualVec = otherVec - selfVec;
-								float CurrentDist = ActualVec.sqrMagnitude;
+								Vector2 candidatePos = new Vector2 (item.transform.position.x, item.transform.position.y);
+								Vector2 toCandidate = candidatePos - cursorPos;
+								float CurrentDist = toCandidate.sqrMagnitude;
 								if (CurrentDist > 10) {
 									if (CurrentDist < Distance) {
-										if (-ActualVec.x > Mathf.Abs (ActualVec.y)) {
+										if (-toCandidate.x > Mathf.Abs (toCandidate.y)) {
 											Distance = CurrentDist;
 											Best = item;
 										}
@@ -705,12 +703,12 @@ public class H_input: MonoBehaviour {
 					if (GamepadAddon.CurrLinkList == 5 || GamepadAddon.CurrLinkList == 8) {
 						for (int i = 1; i < ConfigPanel.Singleton.ItemsPredlog_LIST.childCount; i++) {
 							if (ConfigPanel.Singleton.ItemsPredlog_LIST.GetChild (i).gameObject.activeInHierarchy) {
-								Vector2 otherVec = new Vector2 (ConfigPanel.Singleton.ItemsPredlog_LIST.GetChild (i).position.x, ConfigPanel.Singleton.ItemsPredlog_LIST.GetChild (i).position.y);
-								Vector2 ActualVec = otherVec - selfVec;
-								float CurrentDist = ActualVec.sqrMagnitude;
+								Vector2 candidatePos = new Vector2 (ConfigPanel.Singleton.ItemsPredlog_LIST.GetChild (i).position.x, ConfigPanel.Singleton.ItemsPredlog_LIST.GetChild (i).position.y);
+								Vector2 toCandidate = candidatePos - cursorPos;
+								float CurrentDist = toCandidate.sqrMagnitude;
 								if (CurrentDist > 10) {
 									if (CurrentDist < Distance) {
-										if (ActualVec.x > Mathf.Abs (ActualVec.y)) {
+										if (toCandidate.x > Mathf.Abs (toCandidate.y)) {
 											Distance = CurrentDist;
 											Best = ConfigPanel.Singleton.ItemsPredlog_LIST.GetChild (i);
 										}
@@ -727,12 +725,12 @@ public class H_input: MonoBehaviour {
 					foreach(Transform item in Link) {
 						if (item.gameObject.activeInHierarchy) {
 							if (item.GetComponent<Button> () != null && item.GetComponent<Button> ().interactable || item.GetComponent<Toggle> () != null && item.GetComponent<Toggle> ().interactable || item.GetComponent<Slider> () != null && item.GetComponent<Slider> ().interactable || item.GetComponent<RectTransform> () != null && item.GetComponent<Button> () == null && item.GetComponent<Slider> () == null) {
-								Vector2 otherVec = new Vector2 (item.transform.position.x, item.transform.position.y);
-								Vector2 ActualVec = otherVec - selfVec;
-								float CurrentDist = ActualVec.sqrMagnitude;
+								Vector2 candidatePos = new Vector2 (item.transform.position.x, item.transform.position.y);
+								Vector2 toCandidate = candidatePos - cursorPos;
+								float CurrentDist = toCandidate.sqrMagnitude;
 								if (CurrentDist > 10) {
 									if (CurrentDist < Distance) {
-										if (ActualVec.x > Mathf.Abs (ActualVec.y)) {
+										if (toCandidate.x > Mathf.Abs (toCandidate.y)) {
 											Distance = CurrentDist;
 											Best = item;
 										}
@@ -784,9 +782,9 @@ public class H_input: MonoBehaviour {
 								if (GamepadAddon.CurrLinkList == 5 || GamepadAddon.CurrLinkList == 8) {
 									for(int i = 1 ; i < ConfigPanel.Singleton.ItemsPredlog_LIST.childCount; i ++) {
 										if(ConfigPanel.Singleton.ItemsPredlog_LIST.GetChild(i).gameObject.activeInHierarchy) {
-											Vector2 otherVec = new Vector2 (ConfigPanel.Singleton.ItemsPredlog_LIST.GetChild(i).position.x, ConfigPanel.Singleton.ItemsPredlog_LIST.GetChild(i).position.y);
-											Vector2 ActualVec = otherVec - selfVec;
-											float CurrentDist = ActualVec.sqrMagnitude;
+											Vector2 candidatePos = new Vector2 (ConfigPanel.Singleton.ItemsPredlog_LIST.GetChild(i).position.x, ConfigPanel.Singleton.ItemsPredlog_LIST.GetChild(i).position.y);
+											Vector2 toCandidate = candidatePos - cursorPos;
+											float CurrentDist = toCandidate.sqrMagnitude;
 											if (CurrentDist < Distance) {
 												Distance = CurrentDist;
 												Best = ConfigPanel.Singleton.ItemsPredlog_LIST.GetChild (i);
@@ -797,9 +795,9 @@ public class H_input: MonoBehaviour {
 								foreach (Transform item in Link) {
 									if (item.gameObject.activeInHierarchy) {
 										if (item.GetComponent<Button> () != null && item.GetComponent<Button> ().interactable || item.GetComponent<Toggle> () != null && item.GetComponent<Toggle> ().interactable || item.GetComponent<Slider> () != null && item.GetComponent<Slider> ().interactable || item.GetComponent<RectTransform> () != null && item.GetComponent<Button> () == null && item.GetComponent<Slider> () == null) {
-											Vector2 otherVec = new Vector2 (item.transform.position.x, item.transform.position.y);
-											Vector2 ActualVec = otherVec - selfVec;
-											float CurrentDist = ActualVec.sqrMagnitude;
+											Vector2 candidatePos = new Vector2 (item.transform.position.x, item.transform.position.y);
+											Vector2 toCandidate = candidatePos - cursorPos;
+											float CurrentDist = toCandidate.sqrMagnitude;
 											if (CurrentDist < Distance) {
 												Distance = CurrentDist;
 												Best = item;
