@@ -145,7 +145,7 @@ public class H_camera : MonoBehaviour
 
 
     //Calculation Values
-    float CalcValue;
+    float InHandTimer;
     public float TARGposOfsX;
     public float TARGposOfsY;
     public float TARGposOfsZ;
@@ -180,35 +180,35 @@ public class H_camera : MonoBehaviour
         {
             // CurCamera must be set before this runs. Only x and y of the eye offset are rewritten
             // here, and z keeps whatever it had.
-            Vector3 SideCalcDst = FirstEyeCamera.transform.localPosition;
+            Vector3 eyePos = FirstEyeCamera.transform.localPosition;
             if (CurCamera.gameObject.name == "CameraNPC")
             {
                 // The eye offset shrinks by context. With Stereo3D_eyeDst 0.001 it is 0.0001 on
                 // CameraNPC, 0.00025 under abordage, 0.00006 in first person and 0.001 otherwise.
                 // The second eye mirrors these values with the opposite sign.
-                SideCalcDst.x = -Stereo3D_eyeDst * 0.1f; //Normalized Planet Shaking;
+                eyePos.x = -Stereo3D_eyeDst * 0.1f; //Normalized Planet Shaking;
             }
             else
             {
                 if (T_Core.MyShip != null && T_Core.MyShip.UnderAbordage != null)
                 {
-                    SideCalcDst.x = -Stereo3D_eyeDst * 0.25f; //not so much as other world normalize
+                    eyePos.x = -Stereo3D_eyeDst * 0.25f; //not so much as other world normalize
                 }
                 else
                 {
                     if (Auto_camera.FirstPerson)
                     {
-                        SideCalcDst.x = -Stereo3D_eyeDst * 0.06f; //need to be small distance in 1st person other way - detonation in eyes!
+                        eyePos.x = -Stereo3D_eyeDst * 0.06f; //need to be small distance in 1st person other way - detonation in eyes!
                     }
                     else
                     {
-                        SideCalcDst.x = -Stereo3D_eyeDst;
+                        eyePos.x = -Stereo3D_eyeDst;
                     }
                 }
             }
-            SideCalcDst.y = 0;
+            eyePos.y = 0;
 
-            FirstEyeCamera.transform.localPosition = SideCalcDst;
+            FirstEyeCamera.transform.localPosition = eyePos;
             // The eyes are turned in opposite directions by Stereo3D_depth degrees of yaw: the
             // first eye by +depth, the second by -depth.
             FirstEyeCamera.transform.localRotation = Quaternion.Euler(0, Stereo3D_depth, 0);
@@ -218,31 +218,31 @@ public class H_camera : MonoBehaviour
         //Second Eye Settings
         if (SecondEyeCamera != null)
         {
-            Vector3 SideCalcDst = SecondEyeCamera.transform.localPosition;
+            Vector3 eyePos = SecondEyeCamera.transform.localPosition;
             if (CurCamera.gameObject.name == "CameraNPC")
             {
-                SideCalcDst.x = Stereo3D_eyeDst  * 0.1f; //Normalized Planet Shaking;
+                eyePos.x = Stereo3D_eyeDst  * 0.1f; //Normalized Planet Shaking;
             }
             else
             {
                 if (T_Core.MyShip != null && T_Core.MyShip.UnderAbordage != null)
                 {
-                    SideCalcDst.x = Stereo3D_eyeDst * 0.25f; //not so much as other world normalize
+                    eyePos.x = Stereo3D_eyeDst * 0.25f; //not so much as other world normalize
                 }
                 else
                 {
                     if (Auto_camera.FirstPerson)
                     {
-                        SideCalcDst.x = Stereo3D_eyeDst * 0.06f; //need to be small distance in 1st person other way - detonation in eyes!
+                        eyePos.x = Stereo3D_eyeDst * 0.06f; //need to be small distance in 1st person other way - detonation in eyes!
                     }
                     else
                     {
-                        SideCalcDst.x = Stereo3D_eyeDst;
+                        eyePos.x = Stereo3D_eyeDst;
                     }
                 }
             }
-            SideCalcDst.y = 0;
-            SecondEyeCamera.transform.localPosition = SideCalcDst;
+            eyePos.y = 0;
+            SecondEyeCamera.transform.localPosition = eyePos;
             SecondEyeCamera.transform.localRotation = Quaternion.Euler(0, -Stereo3D_depth, 0);
         }
     }
@@ -334,11 +334,11 @@ public class H_camera : MonoBehaviour
                 }
 
                 //Transform.Position;
-                Vector3 SideCalcDst = SecondEyeCamera.transform.localPosition;
-                SideCalcDst.x = Stereo3D_eyeDst;
-                SideCalcDst.y = 0;
-                SideCalcDst.z = 0;
-                SecondEyeCamera.transform.localPosition = SideCalcDst;
+                Vector3 eyePos = SecondEyeCamera.transform.localPosition;
+                eyePos.x = Stereo3D_eyeDst;
+                eyePos.y = 0;
+                eyePos.z = 0;
+                SecondEyeCamera.transform.localPosition = eyePos;
                 SecondEyeCamera.transform.localRotation = Quaternion.Euler(0, -Stereo3D_depth, 0);
                 SecondEyeCamera.transform.localScale = CurCamera.transform.localScale;
                 //Transform.Position;
@@ -362,7 +362,7 @@ public class H_camera : MonoBehaviour
 
                 //Destorying Holder;
 
-                GameObject FisrtCamHolder = FirstEyeCamera.transform.parent.gameObject;
+                GameObject FirstCamHolder = FirstEyeCamera.transform.parent.gameObject;
 
                 FirstEyeCamera.transform.parent = CurCamera.transform;
                 FirstEyeCamera.GetComponent<Camera>().enabled = true;
@@ -378,11 +378,11 @@ public class H_camera : MonoBehaviour
                 }
 
                 //Transform.Position;
-                SideCalcDst = FirstEyeCamera.transform.localPosition;
-                SideCalcDst.x = -Stereo3D_eyeDst;
-                SideCalcDst.y = 0;
-                SideCalcDst.z = 0;
-                FirstEyeCamera.transform.localPosition = SideCalcDst;
+                eyePos = FirstEyeCamera.transform.localPosition;
+                eyePos.x = -Stereo3D_eyeDst;
+                eyePos.y = 0;
+                eyePos.z = 0;
+                FirstEyeCamera.transform.localPosition = eyePos;
                 FirstEyeCamera.transform.localRotation = Quaternion.Euler(0, Stereo3D_depth, 0);
                 FirstEyeCamera.transform.localScale = CurCamera.transform.localScale;
                 //Transform.Position;
@@ -397,7 +397,7 @@ public class H_camera : MonoBehaviour
                 DestroyImmediate(FirstEyeCamera.GetComponent<AudioReverbFilter>());
 
                 //Destorying Holder Container Copy;
-                DestroyImmediate(FisrtCamHolder);
+                DestroyImmediate(FirstCamHolder);
 
                 // The scene is drawn only through the eyes. The eyes take the original culling
                 // mask, and the original camera is left with mask 0 and disabled.
@@ -666,25 +666,25 @@ public class H_camera : MonoBehaviour
         if (CurCamera == null || CurCamera.GetComponent<Camera>() != CameraLink)
         {
             //Saving Rot Of Camera;
-            H_camera Camtmp = CameraLink.GetComponent<H_camera>();
+            H_camera nextCamera = CameraLink.GetComponent<H_camera>();
             // The first switch to a camera stores its rotation. Every later switch restores that
             // stored rotation, since nothing in this class clears CapturetAngle.
-            if (!Camtmp.CapturetAngle)
+            if (!nextCamera.CapturetAngle)
             {
-                Camtmp.wasRot = CameraLink.transform.localRotation;
-                Camtmp.RotX_was = Camtmp.Rot_X;
-                Camtmp.RotZ_was = Camtmp.Rot_Z;
-                Camtmp.CapturetAngle = true;
+                nextCamera.wasRot = CameraLink.transform.localRotation;
+                nextCamera.RotX_was = nextCamera.Rot_X;
+                nextCamera.RotZ_was = nextCamera.Rot_Z;
+                nextCamera.CapturetAngle = true;
             }
             else
             {
-                CameraLink.transform.localRotation = Camtmp.wasRot;
-                Camtmp.Targ_Rot_X = Camtmp.Rot_X = Camtmp.RotX_was;
-                Camtmp.Targ_Rot_Z = Camtmp.Rot_Z = Camtmp.RotZ_was;
+                CameraLink.transform.localRotation = nextCamera.wasRot;
+                nextCamera.Targ_Rot_X = nextCamera.Rot_X = nextCamera.RotX_was;
+                nextCamera.Targ_Rot_Z = nextCamera.Rot_Z = nextCamera.RotZ_was;
             }
 
             //Disabling Current Camera;
-            Camtmp.Rot_As_Fallow_Active = false;
+            nextCamera.Rot_As_Fallow_Active = false;
             if (CurCamera != null)
             {
                 CurCamera.enabled = false;
@@ -826,18 +826,18 @@ public class H_camera : MonoBehaviour
             // The old camera must be taken before switching, because ChangeCamera replaces
             // CurCamera. FreeCameraMode flips only at the end of this method, so both ChangeCamera
             // calls run with the old value.
-            H_camera CameraCopy = H_camera.CurCamera;
+            H_camera oldCamera = H_camera.CurCamera;
             H_camera.ChangeCamera("FreeCamera");
 
-            H_camera.CurCamera.PaningX = CameraCopy.PaningX;
-            H_camera.CurCamera.PaningY = CameraCopy.PaningY;
-            H_camera.CurCamera.PaningZ = CameraCopy.PaningZ;
+            H_camera.CurCamera.PaningX = oldCamera.PaningX;
+            H_camera.CurCamera.PaningY = oldCamera.PaningY;
+            H_camera.CurCamera.PaningZ = oldCamera.PaningZ;
 
-            H_camera.CurCamera.Zoom = CameraCopy.Zoom;
+            H_camera.CurCamera.Zoom = oldCamera.Zoom;
             H_camera.CurCamera.InHand_Mode = false;
 
-            H_camera.CurCamera.transform.parent.transform.position = CameraCopy.transform.position;
-            H_camera.CurCamera.transform.parent.transform.rotation = CameraCopy.transform.rotation;
+            H_camera.CurCamera.transform.parent.transform.position = oldCamera.transform.position;
+            H_camera.CurCamera.transform.parent.transform.rotation = oldCamera.transform.rotation;
 
             if (Explore.ExploreMode)
             {
@@ -850,7 +850,7 @@ public class H_camera : MonoBehaviour
 
             H_camera.CurCamera.Smooth_Camera_Paning = false;
 
-            // This overrides the Y from both the copy and the explore position.
+            // This overrides the Y from both the old camera and the explore position.
             CurCamera.PaningY = 0.22f;
 
             Auto_camera.FirstPerson = false;
@@ -1035,11 +1035,11 @@ public class H_camera : MonoBehaviour
         {
             // Every 0.2 to 0.7 s a new random target within ±InHand_Amplituda is picked on each
             // axis. The offset is then moved toward it and applied as a delta, like the shake.
-            CalcValue -= Time.deltaTime;
+            InHandTimer -= Time.deltaTime;
 
-            if (CalcValue < 0)
+            if (InHandTimer < 0)
             {
-                CalcValue = UnityEngine.Random.Range(0.2f, 0.7f);
+                InHandTimer = UnityEngine.Random.Range(0.2f, 0.7f);
                 TARGposOfsX = UnityEngine.Random.Range(-InHand_Amplituda, InHand_Amplituda);
                 TARGposOfsY = UnityEngine.Random.Range(-InHand_Amplituda, InHand_Amplituda);
                 TARGposOfsZ = UnityEngine.Random.Range(-InHand_Amplituda, InHand_Amplituda);
@@ -1133,10 +1133,10 @@ public class H_camera : MonoBehaviour
             //Pos Shaking:
             transform.localPosition += new Vector3((dYrotOfs) * 0.01f, (dXrotOfs) * 0.01f, (dZrotOfs) * 0.01f);
             //rot shaking;
-            Vector3 of = transform.localRotation.eulerAngles;
+            Vector3 euler = transform.localRotation.eulerAngles;
             // Position shake uses the same deltas, scaled by 0.01 and crossed: the Y delta goes to
             // x and the X delta goes to y. Both are skipped in free mode.
-            transform.localRotation = Quaternion.Euler(of.x + dXrotOfs, of.y + dYrotOfs, of.z + dZrotOfs);
+            transform.localRotation = Quaternion.Euler(euler.x + dXrotOfs, euler.y + dYrotOfs, euler.z + dZrotOfs);
             // rot shaking done;
         }
 
@@ -1390,19 +1390,19 @@ public class H_camera : MonoBehaviour
             // space.
             if (transform.parent.parent == null)
             {
-                Vector3 mPos = transform.parent.position;
-                mPos.x = PaningX_targ;
-                mPos.y = PaningY_targ;
-                mPos.z = PaningZ_targ;
-                transform.parent.position = mPos;
+                Vector3 holderPos = transform.parent.position;
+                holderPos.x = PaningX_targ;
+                holderPos.y = PaningY_targ;
+                holderPos.z = PaningZ_targ;
+                transform.parent.position = holderPos;
             }
             else
             {
-                Vector3 mPos = transform.parent.localPosition;
-                mPos.x = PaningX_targ;
-                mPos.y = PaningY_targ;
-                mPos.z = PaningZ_targ;
-                transform.parent.localPosition = mPos;
+                Vector3 holderPos = transform.parent.localPosition;
+                holderPos.x = PaningX_targ;
+                holderPos.y = PaningY_targ;
+                holderPos.z = PaningZ_targ;
+                transform.parent.localPosition = holderPos;
             }
         }
 
@@ -1411,11 +1411,11 @@ public class H_camera : MonoBehaviour
         {
             Vector3 diffPos = Rot_As_Fallow_object.position - transform.parent.position;
 
-            Quaternion Calcu = Quaternion.LookRotation(diffPos);
-            Rot_X = Calcu.eulerAngles.x;
+            Quaternion lookRot = Quaternion.LookRotation(diffPos);
+            Rot_X = lookRot.eulerAngles.x;
             // Yaw is taken relative to the holder's parent, so following needs a grandparent
             // transform.
-            Rot_Z = Calcu.eulerAngles.y - transform.parent.parent.rotation.eulerAngles.y;
+            Rot_Z = lookRot.eulerAngles.y - transform.parent.parent.rotation.eulerAngles.y;
         }
 
         //Camera rotation
@@ -1432,9 +1432,9 @@ public class H_camera : MonoBehaviour
                     // In free mode the holder is turned directly and its roll is zeroed after
                     // every turn.
                     transform.parent.transform.Rotate((-MouseDeltaY) * Rot_Speed * H_Settings.singletone.Cam.value, (MouseDeltaX) * Rot_Speed * H_Settings.singletone.Cam.value, 0);
-                    Quaternion Calc = transform.rotation;
-                    Calc.eulerAngles = new Vector3(Calc.eulerAngles.x, Calc.eulerAngles.y, 0);
-                    transform.parent.transform.rotation = Calc;//Setting No Roll;
+                    Quaternion noRollRot = transform.rotation;
+                    noRollRot.eulerAngles = new Vector3(noRollRot.eulerAngles.x, noRollRot.eulerAngles.y, 0);
+                    transform.parent.transform.rotation = noRollRot;//Setting No Roll;
 
                 }
                 else
@@ -1907,9 +1907,9 @@ public class H_camera : MonoBehaviour
             {
                 // A double tap jumps to whichever bound is farther away. With Zoom 2, min 1.3 and
                 // max 5.5, the distances are 3.5 and 0.7, so Zoom becomes 5.5.
-                float a = Mathf.Abs(Zoom - Zoom_max);
-                float b = Mathf.Abs(Zoom - Zoom_min);
-                if (a > b)
+                float toMax = Mathf.Abs(Zoom - Zoom_max);
+                float toMin = Mathf.Abs(Zoom - Zoom_min);
+                if (toMax > toMin)
                 {
                     Zoom = Zoom_max;
                 }
@@ -1992,15 +1992,15 @@ public class H_camera : MonoBehaviour
         H_math.Flow(ref Zoom_targ, Zoom, SmoothPowerPanMin0, SmoothPowerPanMin0 + 1, true);
         H_math.Flow(ref Zoom_targ, Zoom, SmoothPowerPanMin0, SmoothPowerPanMin0 + 1, true);
 
-        Vector3 calc = transform.localPosition;
+        Vector3 camPos = transform.localPosition;
         // The camera sits Zoom_targ units behind the holder along local -z. Awake put the holder
         // Zoom units in front of the camera, so the first frame places the camera back where it
         // started in the scene.
-        calc.z = -Zoom_targ + posOfsZ;
+        camPos.z = -Zoom_targ + posOfsZ;
 
         if (!FreeCameraMode)
         {
-            transform.localPosition = calc;
+            transform.localPosition = camPos;
         }      // applying the zoom
 
         //SETTING BACK FOR TOURNAMENT - 2X TEST;
