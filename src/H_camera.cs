@@ -296,15 +296,13 @@ public class H_camera : MonoBehaviour
             }
 
 
-            Vector3 LocalPos = CurCamera.transform.localPosition;
-
             //Second Eye Camera;
             if (SecondEyeCamera == null)
             {
                 // Instantiating the copy runs its own Awake. That Awake wraps the copy in a fresh
                 // holder and disables its Camera, because CurCamera is already set. The holder is
                 // picked up and destroyed below, and the Camera is switched back on.
-                SecondEyeCamera = Instantiate(CurCamera.gameObject) as GameObject;
+                SecondEyeCamera = Instantiate(CurCamera.gameObject);
 
                 // Destroy is deferred to the end of the frame, so childCount does not shrink
                 // during the loop and every child of the copy is removed.
@@ -353,7 +351,7 @@ public class H_camera : MonoBehaviour
                 DestroyImmediate(SecondCamHolder);
 
                 //First Eye Camera;
-                FirstEyeCamera = Instantiate(CurCamera.gameObject) as GameObject;
+                FirstEyeCamera = Instantiate(CurCamera.gameObject);
 
                 for (int i = 0; i < FirstEyeCamera.transform.childCount; i++)
                 {
@@ -1660,11 +1658,10 @@ public class H_camera : MonoBehaviour
         if (Rot_Limited_X)
         {
             //Fixed 360 Bug;
-            float mixer = 0;
             // The X limit window is built around x, the limit direction raised by whole turns
             // until it is at least 360. Direction 22 gives 382; direction -3 gives 357 and then
             // 717.
-            float x = (Rot_Limit_X_direction + mixer);
+            float x = Rot_Limit_X_direction;
             for (; x < 360; x += 360)
             {
 
@@ -1675,7 +1672,7 @@ public class H_camera : MonoBehaviour
             // window. A Rot_X of exactly 360 is left as it is.
             while (Rot_X > 360)
             {
-                Rot_X -= 360; ;
+                Rot_X -= 360;
             }
             while (x - Rot_X > 180)
             {
@@ -1700,7 +1697,7 @@ public class H_camera : MonoBehaviour
             }
             while (Rot_Z > 360)
             {
-                Rot_Z -= 360; ;
+                Rot_Z -= 360;
             }
             while (x - Rot_Z > 180)
             {
