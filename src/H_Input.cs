@@ -44,9 +44,9 @@ public class H_input: MonoBehaviour {
 		KeyCode PressedKey = KeyCode.None;
 		// Scans from Joystick1Button0 up to, but not including, Joystick4Button19, and returns the
 		// first held key or KeyCode.None.
-		for(int a = (int)KeyCode.Joystick1Button0 ; a < (int)KeyCode.Joystick4Button19 ; a ++) {
-			if(Input.GetKey((KeyCode)a)) {
-				PressedKey = (KeyCode)a;
+		for(int code = (int)KeyCode.Joystick1Button0 ; code < (int)KeyCode.Joystick4Button19 ; code ++) {
+			if(Input.GetKey((KeyCode)code)) {
+				PressedKey = (KeyCode)code;
 				break;
 			}
 		}
@@ -231,9 +231,9 @@ public class H_input: MonoBehaviour {
 		// too, but buttons created after Start get none. Buttons named ROT_LEFT, ROT_RIGHT or
 		// NO_SOUND opt out.
 		Button[] AllButtons = (Button[])Resources.FindObjectsOfTypeAll (typeof(Button));
-		foreach (var item in AllButtons) {
-			if (item.name != "ROT_LEFT" && item.name != "ROT_RIGHT" && item.name != "NO_SOUND") {
-				item.onClick.AddListener (() => {
+		foreach (var button in AllButtons) {
+			if (button.name != "ROT_LEFT" && button.name != "ROT_RIGHT" && button.name != "NO_SOUND") {
+				button.onClick.AddListener (() => {
 					H_Sound_Music.PlayClipAt (UI_ClickSound, Vector3.zero, 0.7f, 3f, 25f);
 				});
 			}
