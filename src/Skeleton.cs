@@ -43,25 +43,25 @@ public class Skeleton : MonoBehaviour {
   /// </summary>
   int ImStandWalkRun;//0-stand 1-walk 2-run
   float Agranimation;
-  float AttackPrepear;
+  float AttackPrepare;
   public float Victory;
   public float Attack, DamageItFromPlayer;
   public float HP = 140f;
   const float Scaler = 0.238f;
   //--------------
   public void AgrNearest() {
-    foreach (Skeleton A in Explore.AllEnemOrAllay) {
-      if (A != null && A != this && A.NearestTargArg == null && A.Allay == Allay) {
-        float D = (A.transform.transform.position - transform.position).magnitude;
+    foreach (Skeleton Mate in Explore.AllEnemOrAllay) {
+      if (Mate != null && Mate != this && Mate.NearestTargArg == null && Mate.Allay == Allay) {
+        float Dist = (Mate.transform.position - transform.position).magnitude;
         //---------------------------------------
-        if (D < 0.1303f) {
-          A.NearestTargArg = NearestTargArg;
-          if (!A.IsCrabe) {
-            if (!A.HumanMode && Random.Range(0, 100) > 30)
-              H_Sound_Music.PlayClipAt(Explore.Singletone.SkelHrrr[Random.Range(0, Explore.Singletone.SkelHrrr.Length)], A.transform.position, 0.7f, 0.1f, 0.5f);
-            if (!A.HumanMode && HP > 0)
-              A.MyAnim.SetTrigger("Agr");
-            A.Agranimation = 0;
+        if (Dist < 0.1303f) {
+          Mate.NearestTargArg = NearestTargArg;
+          if (!Mate.IsCrabe) {
+            if (!Mate.HumanMode && Random.Range(0, 100) > 30)
+              H_Sound_Music.PlayClipAt(Explore.Singletone.SkelHrrr[Random.Range(0, Explore.Singletone.SkelHrrr.Length)], Mate.transform.position, 0.7f, 0.1f, 0.5f);
+            if (!Mate.HumanMode && HP > 0)
+              Mate.MyAnim.SetTrigger("Agr");
+            Mate.Agranimation = 0;
           }
         }
       }
@@ -89,7 +89,7 @@ public class Skeleton : MonoBehaviour {
     for (int ik = 0; ik < OldCloth.Length; ik++)
       OldCloth[ik].SetActive(Random.Range(0, 100) > 50);    
     //--------
-    AttackPrepear = Random.Range(0.1f, 0.8f);
+    AttackPrepare = Random.Range(0.1f, 0.8f);
     if (!IsCrabe)
       MyAnim.Play("Idle", 0, Random.Range(0f, 0.8f));
     if  (HumanMode)
@@ -131,20 +131,20 @@ public class Skeleton : MonoBehaviour {
       if (Value < 2) Value = 2;
     }
     //----Block check---
-    bool B = false;
+    bool Blocked = false;
     if (HumanMode && CanUseBlock && Ouch)
       if (!IsShoot)
-        B = Random.Range(0, 100) < BlockChance;
-    if (B) {//BLOCK SWORD
+        Blocked = Random.Range(0, 100) < BlockChance;
+    if (Blocked) {//BLOCK SWORD
       Attack = 0;
       BlockAction = 1;
       NearestTargArg = FromWho;
     } else {//not block
-      GameObject O = Instantiate(T_Core.MySelf.HPDamage, transform.position + Vector3.up * 0.035f, H_math.ZeroAngle) as GameObject;
+      GameObject DamageText = Instantiate(T_Core.MySelf.HPDamage, transform.position + Vector3.up * 0.035f, H_math.ZeroAngle);
       int TextVal = Mathf.RoundToInt(Value);
       // The text is built before the tutorial zeroing below, so an ally in the tutorial shows a
       // number but loses no HP.
-      O.GetComponent<TextMesh>().text = (-(TextVal)).ToString();
+      DamageText.GetComponent<TextMesh>().text = (-(TextVal)).ToString();
       //TUTORIAL
       if (Allay && TUT.TUT_enabled)
         Value = 0f;
@@ -169,11 +169,11 @@ public class Skeleton : MonoBehaviour {
           H_Sound_Music.PlayClipAt(Explore.Singletone.SkelHrrr[Random.Range(0, Explore.Singletone.SkelHrrr.Length)], transform.position, 0.7f, 0.1f, 0.4f);
       //=======HP CONTROLLED SHELL DISABLE=====
       bool HatWasOut = false;
-      // HatPiuPiu ensures the hat falls only once, the first time HP drops below 70. OldCloth
+      // HatFallen ensures the hat falls only once, the first time HP drops below 70. OldCloth
       // needs at least 4 entries when it is not empty.
-      if (HP < 70 && !HatPiuPiu) {
+      if (HP < 70 && !HatFallen) {
         HatWasOut = true;
-        HatPiuPiu = true;
+        HatFallen = true;
         if (OldCloth.Length > 0 && OldCloth[3].activeSelf) {
           OldCloth[3].transform.parent = transform.parent;
           OldCloth[3].GetComponent<BoneFly>().enabled = true;
@@ -211,7 +211,7 @@ public class Skeleton : MonoBehaviour {
             ImStandWalkRun = -1000;
             GetComponent<CapsuleCollider>().enabled = false;
           }
-          AttackPrepear = 0;
+          AttackPrepare = 0;
           Attack = 0;
           enabled = false;
           MyRigid.isKinematic = true;
@@ -330,20 +330,20 @@ public class Skeleton : MonoBehaviour {
       }
     }
   }
-  bool HatPiuPiu;
+  bool HatFallen;
   float ArgTimer;
-  int Z;
+  int AnimIndex;
   void Update() {
     // Holds the distance to the chosen target for the whole frame. The search uses it to keep the
     // nearest candidate, and it then gates movement and the melee hit range. 1000 means no target,
     // so no hit can land.
-    float RayCastLoc = 1000;//NEEDED TO ATTACK THE BLOB
+    float TargetDist = 1000;//NEEDED TO ATTACK THE BLOB
     //автозачистка
     if (AutoSpouned) {
-      float D1 = (transform.position - Explore.Singletone.Personague.position).sqrMagnitude;
+      float PlayerSqrDist = (transform.position - Explore.Singletone.Personague.position).sqrMagnitude;
       // The comparison is squared, so an auto-spawned fighter is removed beyond about 1.58 units
       // (the square root of 2.5) from the player.
-      if (D1 > 2.5f)
+      if (PlayerSqrDist > 2.5f)
         Destroy(gameObject);
     }
     //============
@@ -352,25 +352,25 @@ public class Skeleton : MonoBehaviour {
         ArgTimer -= Time.deltaTime;
         if (Explore.BoardingFinished) {//aggr redirection after board done
           if (NearestTargArg != null)
-            RayCastLoc = (transform.position - NearestTargArg.position).magnitude;
+            TargetDist = (transform.position - NearestTargArg.position).magnitude;
           if (ArgTimer <= 0) {//change aggro every N secs
             ArgTimer = Random.Range(5f, 30f);
             // After boarding, fighters wander by picking a random crew spawn point as their target
             // every 5-30 s.
-            NearestTargArg = T_Core.MyShip.CrewSpounPoints.GetChild(Random.Range(0, T_Core.MyShip.CrewSpounPoints.childCount)).transform;
+            NearestTargArg = T_Core.MyShip.CrewSpounPoints.GetChild(Random.Range(0, T_Core.MyShip.CrewSpounPoints.childCount));
           }
         }
         if (ArgTimer <= 0 && !Explore.BoardingFinished) {//only during the boarding
           ArgTimer = Random.Range(.4f, 1.5f);
           //----FIND NEAREST TARGET----
-          foreach (Skeleton A in Explore.AllEnemOrAllay) {//избивать моего супротивника
-            if (A != null && Allay != A.Allay && A != this && A.gameObject.activeSelf && A.HP > 0) {
-              float D = (transform.position - A.transform.position).magnitude;
-              if (D < RayCastLoc)
-                if (!Allay && D < Explore.AgrRadius && !Explore.Singletone.FREE_EXPLORE || !Allay && D < Explore.AgrRadius * 2 && Explore.Singletone.FREE_EXPLORE ||
-                  Allay && D < Explore.AgrRadius * 4) {
-                  RayCastLoc = D;//update distance to nearest
-                  NearestTargArg = A.transform;
+          foreach (Skeleton Foe in Explore.AllEnemOrAllay) {//избивать моего супротивника
+            if (Foe != null && Allay != Foe.Allay && Foe != this && Foe.gameObject.activeSelf && Foe.HP > 0) {
+              float Dist = (transform.position - Foe.transform.position).magnitude;
+              if (Dist < TargetDist)
+                if (!Allay && Dist < Explore.AgrRadius && !Explore.Singletone.FREE_EXPLORE || !Allay && Dist < Explore.AgrRadius * 2 && Explore.Singletone.FREE_EXPLORE ||
+                  Allay && Dist < Explore.AgrRadius * 4) {
+                  TargetDist = Dist;//update distance to nearest
+                  NearestTargArg = Foe.transform;
                   if (!HumanMode) {
                     if (Explore.AbordageMode) {//ck rnd
                       if (Random.Range(0, 100) > 80)
@@ -387,13 +387,13 @@ public class Skeleton : MonoBehaviour {
             }
           }
           //--------------------------
-          float Dist0 = (transform.position - Explore.Singletone.Personague.position).magnitude;
+          float PlayerDist = (transform.position - Explore.Singletone.Personague.position).magnitude;
           // The player is checked after the fighters, only by enemies, only while the player's HP
           // bar is above 0, and only if closer than the best fighter found.
-          if (!Allay && Dist0 < RayCastLoc)
-            if (Dist0 < Explore.AgrRadius && Explore.Singletone.UI_HP.value > 0 && !Explore.Singletone.FREE_EXPLORE 
-              || Dist0 < Explore.AgrRadius * 2 && Explore.Singletone.UI_HP.value > 0 && Explore.Singletone.FREE_EXPLORE) {
-              RayCastLoc = Dist0;//update distance to nearest
+          if (!Allay && PlayerDist < TargetDist)
+            if (PlayerDist < Explore.AgrRadius && Explore.Singletone.UI_HP.value > 0 && !Explore.Singletone.FREE_EXPLORE 
+              || PlayerDist < Explore.AgrRadius * 2 && Explore.Singletone.UI_HP.value > 0 && Explore.Singletone.FREE_EXPLORE) {
+              TargetDist = PlayerDist;//update distance to nearest
               NearestTargArg = Explore.Singletone.Personague;
               if (!HumanMode) {
                 if (Explore.AbordageMode) {//ck rnd
@@ -415,7 +415,7 @@ public class Skeleton : MonoBehaviour {
     if (!Explore.BoardingFinished && NearestTargArg != null && HP > 0) {
       // This refresh happens after the search, so the attack hit check below uses this frame's
       // distance.
-      RayCastLoc = (transform.position - NearestTargArg.position).magnitude;
+      TargetDist = (transform.position - NearestTargArg.position).magnitude;
       // If the target is the player and the player has no HP left, the fighter drops the target.
       if (NearestTargArg.GetComponent<Skeleton>() == null && Explore.Singletone.UI_HP.value <= 0) {
         NearestTargArg = null;
@@ -442,8 +442,8 @@ public class Skeleton : MonoBehaviour {
       Victory = 0;
     if (Victory > 0) {
       if (Victory == 1) {
-        Z = Random.Range(1, 4);
-        MyAnim.Play("HQ_Win" + Z.ToString());
+        AnimIndex = Random.Range(1, 4);
+        MyAnim.Play("HQ_Win" + AnimIndex.ToString());
         ImStandWalkRun = 888;
       }
       Victory += Time.deltaTime;
@@ -460,8 +460,8 @@ public class Skeleton : MonoBehaviour {
         if (!HumanMode)
           MyAnim.SetTrigger("GetDamage");//HURT SHORT
         else {
-          Z = Random.Range(0, 12);
-          MyAnim.Play("Hited (" + Z.ToString() + ")");
+          AnimIndex = Random.Range(0, 12);
+          MyAnim.Play("Hited (" + AnimIndex.ToString() + ")");
         }
         ImStandWalkRun = 777;
       }
@@ -479,8 +479,8 @@ public class Skeleton : MonoBehaviour {
         if (!HumanMode)
           MyAnim.SetTrigger("Block");
         else {
-          Z = Random.Range(0, 16);
-          MyAnim.Play("Block (" + Z.ToString() + ")");
+          AnimIndex = Random.Range(0, 16);
+          MyAnim.Play("Block (" + AnimIndex.ToString() + ")");
         }
         //----звук удара - блока
         H_Sound_Music.PlayClipAt(Explore.Singletone.BlockHit[Random.Range(0, Explore.Singletone.BlockHit.Length)], transform.position, 0.88f, .1f, .6f);
@@ -506,25 +506,25 @@ public class Skeleton : MonoBehaviour {
         if (IsCrabe)
           GetComponent<Animation>().Play("CRAB_Attack");
         else if (HumanMode) {
-          Z = Random.Range(0, 36);
-          MyAnim.Play("HQ_A (" + Z.ToString() + ")");
+          AnimIndex = Random.Range(0, 36);
+          MyAnim.Play("HQ_A (" + AnimIndex.ToString() + ")");
           Attack = 1.8f;
         } else
           MyAnim.SetTrigger("Attack1");
         //----
         ImStandWalkRun = 555;
       }
-      float Atk = Attack;
+      float PrevAttack = Attack;
       Attack += Time.deltaTime;
       //------
       if (HumanMode) {
         float Move = 0;
         // The lunge speed depends on the chosen attack clip index; clips not listed stay in place.
-        if (Z == 2 || Z == 3 || Z == 5 || Z == 8 || Z == 12 || Z == 13 || Z == 14 || Z == 16 || Z == 17 || Z == 18 || Z == 19 || Z == 23 || Z == 24 || Z == 25 || Z == 26)
+        if (AnimIndex == 2 || AnimIndex == 3 || AnimIndex == 5 || AnimIndex == 8 || AnimIndex == 12 || AnimIndex == 13 || AnimIndex == 14 || AnimIndex == 16 || AnimIndex == 17 || AnimIndex == 18 || AnimIndex == 19 || AnimIndex == 23 || AnimIndex == 24 || AnimIndex == 25 || AnimIndex == 26)
           Move = 0.5f;
-        if (Z == 11 || Z == 21 || Z == 22 || Z == 27 || Z == 28)
+        if (AnimIndex == 11 || AnimIndex == 21 || AnimIndex == 22 || AnimIndex == 27 || AnimIndex == 28)
           Move = 0.8f;
-        if (Z == 1 || Z == 4)
+        if (AnimIndex == 1 || AnimIndex == 4)
           Move = 1.5f;
         MyRigid.velocity = transform.forward * Move * 1.2f * Time.deltaTime;
       }
@@ -542,25 +542,25 @@ public class Skeleton : MonoBehaviour {
       // The human entry sets Attack to 1.8, so the whoosh plays on the entry frame and the hit
       // lands about 0.5 s later. A skeleton swings at 0.8 s and hits at 1.3 s; a crab hits at 0.8
       // s and ends at 1.2 s.
-      if (Atk <= 1.8f && Attack > 1.8f)
+      if (PrevAttack <= 1.8f && Attack > 1.8f)
         H_Sound_Music.PlayClipAt(Explore.Singletone.SwordWhoos[Random.Range(0, Explore.Singletone.SwordWhoos.Length)], transform.position, 0.4f, 0.1f, 0.4f);
       //===HIT==== SFX
-      if (!IsCrabe && Atk <= 2.3f && Attack > 2.3f || IsCrabe && Atk <= 1.8f && Attack > 1.8f) {//2.3f = 11 frame
+      if (!IsCrabe && PrevAttack <= 2.3f && Attack > 2.3f || IsCrabe && PrevAttack <= 1.8f && Attack > 1.8f) {//2.3f = 11 frame
         if (IsCrabe)
           H_Sound_Music.PlayClipAt(T_Core.MySelf.AllLandingFX[Random.Range(1, 5)], transform.position, 1f, .5f, 1.2f);
         // Damage is dealt only on the single frame the timer crosses the hit mark, and only if the
         // target was in reach at the start of the frame.
-        if (!IsCrabe && RayCastLoc < 0.082f || IsCrabe && RayCastLoc < 0.14f) {
+        if (!IsCrabe && TargetDist < 0.082f || IsCrabe && TargetDist < 0.14f) {
           if (NearestTargArg != null && NearestTargArg.GetComponent<Skeleton>() != null) {
             if (NearestTargArg.GetComponent<Skeleton>().Allay != Allay) {
               if (HumanMode) {
                 if (Allay) {
                   // Random.Range with ints excludes the max, so allied damage runs from min to
                   // max-1, plus 3 while buff 7 is active.
-                  int D = Random.Range(ConfigPanel.__AbordDamage_min, ConfigPanel.__AbordDamage_max);
+                  int Damage = Random.Range(ConfigPanel.__AbordDamage_min, ConfigPanel.__AbordDamage_max);
                   if (ConfigPanel.TotBufs[7].Get() > 0)
-                    D += 3;
-                  NearestTargArg.GetComponent<Skeleton>().DamageIt(D, false, true, transform);
+                    Damage += 3;
+                  NearestTargArg.GetComponent<Skeleton>().DamageIt(Damage, false, true, transform);
                 } else
                   NearestTargArg.GetComponent<Skeleton>().DamageIt(Random.Range(7f, 14f) * H_input.Difficulty, false, true, transform);
               } else
@@ -585,54 +585,54 @@ public class Skeleton : MonoBehaviour {
           ImStandWalkRun = 0;
         }
         // Keeps the yaw and clears any pitch or roll.
-        float AY = transform.rotation.eulerAngles.y;
-        transform.rotation = Quaternion.Euler(0f, AY, 0f);
+        float Yaw = transform.rotation.eulerAngles.y;
+        transform.rotation = Quaternion.Euler(0f, Yaw, 0f);
       } else
         if (NearestTargArg != null) {//MOVE TO TARGET - прицел на таргет
-          Vector3 ZZ = NearestTargArg.position;
+          Vector3 Goal = NearestTargArg.position;
           // -- CORN FIX -- 
-          bool Apoint = false;
+          bool ViaWaypoint = false;
 		  // Outside boarding, the fighter steers via a fixed waypoint when the waypoint is closer
 		  // to both itself and its target than they are to each other. The 0.005 bias favours the
 		  // direct path. The 0.003/0.002 thresholds mean the fighter has reached the waypoint.
 		  // Between points 2 and 3, the one with the shorter total path wins.
 		  if (!Explore.AbordageMode && Explore.ExploreMode) {
-		    Vector3 APoint1 = new Vector3(-0.22f, 0.0254f, 1.244f);
-            Vector3 APoint2 = new Vector3(-0.4964f, 0.085f, 1.977f);
-            Vector3 APoint3 = new Vector3(0.2514f, 0.085f, 1.977f);
+		    Vector3 Waypoint1 = new Vector3(-0.22f, 0.0254f, 1.244f);
+            Vector3 Waypoint2 = new Vector3(-0.4964f, 0.085f, 1.977f);
+            Vector3 Waypoint3 = new Vector3(0.2514f, 0.085f, 1.977f);
             //
-            float ZZZ1 = (transform.position - ZZ).sqrMagnitude + 0.005f;
-            float ZZZ2 = (transform.position - APoint1).sqrMagnitude;
-            float ZZZ2_ = (ZZ - APoint1).sqrMagnitude;
-            float ZZZ3 = (transform.position - APoint2).sqrMagnitude;
-            float ZZZ3_ = (ZZ - APoint2).sqrMagnitude;
-            float ZZZ4 = (transform.position - APoint3).sqrMagnitude;
-            float ZZZ4_ = (ZZ - APoint3).sqrMagnitude;
+            float DirectDist = (transform.position - Goal).sqrMagnitude + 0.005f;
+            float ToWaypoint1 = (transform.position - Waypoint1).sqrMagnitude;
+            float Waypoint1ToGoal = (Goal - Waypoint1).sqrMagnitude;
+            float ToWaypoint2 = (transform.position - Waypoint2).sqrMagnitude;
+            float Waypoint2ToGoal = (Goal - Waypoint2).sqrMagnitude;
+            float ToWaypoint3 = (transform.position - Waypoint3).sqrMagnitude;
+            float Waypoint3ToGoal = (Goal - Waypoint3).sqrMagnitude;
             //
-            if (ZZZ2 > 0.003f && ZZZ1 > ZZZ2 && ZZZ1 > ZZZ2_) { ZZ = APoint1; Apoint = true; }
+            if (ToWaypoint1 > 0.003f && DirectDist > ToWaypoint1 && DirectDist > Waypoint1ToGoal) { Goal = Waypoint1; ViaWaypoint = true; }
             else
-              if (ZZZ3 > 0.003f && ZZZ1 > ZZZ3 && ZZZ1 > ZZZ3_ && ZZZ3 + ZZZ3_ < ZZZ4 + ZZZ4_) { ZZ = APoint2; Apoint = true; }
+              if (ToWaypoint2 > 0.003f && DirectDist > ToWaypoint2 && DirectDist > Waypoint2ToGoal && ToWaypoint2 + Waypoint2ToGoal < ToWaypoint3 + Waypoint3ToGoal) { Goal = Waypoint2; ViaWaypoint = true; }
             else
-              if (ZZZ4 > 0.002f && ZZZ1 > ZZZ4 && ZZZ1 > ZZZ4_ && ZZZ3 + ZZZ3_ > ZZZ4 + ZZZ4_) { ZZ = APoint3; Apoint = true; }
+              if (ToWaypoint3 > 0.002f && DirectDist > ToWaypoint3 && DirectDist > Waypoint3ToGoal && ToWaypoint2 + Waypoint2ToGoal > ToWaypoint3 + Waypoint3ToGoal) { Goal = Waypoint3; ViaWaypoint = true; }
           }
           // --------------
-          float AY = transform.rotation.eulerAngles.y;
+          float Yaw = transform.rotation.eulerAngles.y;
           // Converts radians to degrees.
-          float BY = H_math.GetAngle2D(transform.position.x, transform.position.z, ZZ.x, ZZ.z) * 57.29578f + 180;
+          float TargetYaw = H_math.GetAngle2D(transform.position.x, transform.position.z, Goal.x, Goal.z) * 57.29578f + 180;
           // A crab faces 90° off its path because it walks sideways, with its velocity mostly
           // along transform.right.
           if (IsCrabe)
-            BY += -90;
+            TargetYaw += -90;
           // While unsticking, the fighter heads 110° off its course to one side.
           if (ShootAIM == 0 && UnStuckTimer > 0) {
             UnStuckTimer -= Time.deltaTime;
             if (UnStuckDirection)
-              BY += -110;
+              TargetYaw += -110;
             else
-              BY += 110;
+              TargetYaw += 110;
           }
-          H_math.AngularFlow_GRAD(ref AY, BY, 1, 2, false);
-          transform.rotation = Quaternion.Euler(0f, AY, 0f);
+          H_math.AngularFlow_GRAD(ref Yaw, TargetYaw, 1, 2, false);
+          transform.rotation = Quaternion.Euler(0f, Yaw, 0f);
 
           if (!HumanMode) {// IDLE sounds of skelet-neighbor
             if (IdleSnd < 0) {
@@ -660,7 +660,7 @@ public class Skeleton : MonoBehaviour {
               Agranimation -= Time.deltaTime;
             else //выстрел не даст завыстреливаться сразу же в дальнейшем
             //аим не даст на ходу стрельнуть	
-              if (ShootAIM != 0 && !Apoint) {
+              if (ShootAIM != 0 && !ViaWaypoint) {
                 if (ImStandWalkRun != 4 && HP > 0) {
                   ImStandWalkRun = 4;
                   MyAnim.SetTrigger("AIM");
@@ -684,41 +684,41 @@ public class Skeleton : MonoBehaviour {
                     Explore.Singletone.BulletTrail.transform.Translate(-Explore.Singletone.BulletTrail.transform.forward * 0.6f * Scaler, Space.World);
                     Explore.Singletone.BulletTrail.Play();
                   }
-                  RaycastHit hit5;
+                  RaycastHit hit;
                   // The reach is 10.5 × 0.238 ≈ 2.5 units. The first collider hit, of any kind,
                   // takes the bullet.
-                  if (Physics.Linecast(ShootPFX.transform.position, ShootPFX.transform.position - Explore.Singletone.BulletTrail.transform.forward * 10.5f * Scaler, out hit5)) {
-                    Explore.Singletone.BulletHit.transform.position = hit5.point + hit5.normal * 0.01f * Scaler;
+                  if (Physics.Linecast(ShootPFX.transform.position, ShootPFX.transform.position - Explore.Singletone.BulletTrail.transform.forward * 10.5f * Scaler, out hit)) {
+                    Explore.Singletone.BulletHit.transform.position = hit.point + hit.normal * 0.01f * Scaler;
                     Explore.Singletone.BulletHit.Play();
                     //----
-                    H_Sound_Music.PlayClipAt(T_Core.MySelf.BoardingHit[Random.Range(0, T_Core.MySelf.BoardingHit.Length)], hit5.point, 1f, .3f, .8f);
+                    H_Sound_Music.PlayClipAt(T_Core.MySelf.BoardingHit[Random.Range(0, T_Core.MySelf.BoardingHit.Length)], hit.point, 1f, .3f, .8f);
                     //
-                    if (hit5.collider.GetComponent<Skeleton>() != null && hit5.collider.GetComponent<Skeleton>().Allay != Allay) {
+                    if (hit.collider.GetComponent<Skeleton>() != null && hit.collider.GetComponent<Skeleton>().Allay != Allay) {
                       if (Allay) {
                         if (Explore.Level_Type == 7)
-                          hit5.collider.GetComponent<Skeleton>().DamageIt(25, true, false, transform);
+                          hit.collider.GetComponent<Skeleton>().DamageIt(25, true, false, transform);
                         else
-                          hit5.collider.GetComponent<Skeleton>().DamageIt(ConfigPanel.__AbordReload, true, false, transform);
+                          hit.collider.GetComponent<Skeleton>().DamageIt(ConfigPanel.__AbordReload, true, false, transform);
                       }
                       else
-                        hit5.collider.GetComponent<Skeleton>().DamageIt(20, true, false, transform);
-                    } else if (hit5.collider.transform == Explore.Singletone.Personague) {
+                        hit.collider.GetComponent<Skeleton>().DamageIt(20, true, false, transform);
+                    } else if (hit.collider.transform == Explore.Singletone.Personague) {
                       if (Allay)
                         Explore.Singletone.DamagePlayer(7, true, true);
                       else
                         Explore.Singletone.DamagePlayer(20, true, true);
-                    } else if (hit5.collider.gameObject.name[0] == 'B' && hit5.collider.gameObject.name[1] == 'O' && hit5.collider.gameObject.name[2] == 'C') {//BOC = BOChKA
-                      Instantiate(Explore.Singletone.ExplosionPrefab, hit5.collider.transform.position, H_math.ZeroAngle);
-                      hit5.collider.gameObject.SetActive(false);
-                      H_light.PutLight(hit5.collider.transform.position + Vector3.up * 0.01f, 0.595f, 5f, (Color.red + Color.yellow) * 0.5f);
+                    } else if (hit.collider.gameObject.name[0] == 'B' && hit.collider.gameObject.name[1] == 'O' && hit.collider.gameObject.name[2] == 'C') {//BOC = BOChKA
+                      Instantiate(Explore.Singletone.ExplosionPrefab, hit.collider.transform.position, H_math.ZeroAngle);
+                      hit.collider.gameObject.SetActive(false);
+                      H_light.PutLight(hit.collider.transform.position + Vector3.up * 0.01f, 0.595f, 5f, (Color.red + Color.yellow) * 0.5f);
                       // Barrel splash damage applies only while boarding is unfinished and no exit
                       // area is set.
                       if (Explore.Singletone.ExitAreaInited == null && !Explore.BoardingFinished)//was inited - can attack when entered exit 
-                        Explore.Singletone.SplashDamage(hit5.collider.transform.position, 0.15f, 70f, false);
+                        Explore.Singletone.SplashDamage(hit.collider.transform.position, 0.15f, 70f, false);
                       if (Explore.Singletone.ExitAreaInited == null && !Explore.BoardingFinished && !Explore.AbordageMode)
-                        Explore.Singletone.FoliageReactOnIt[1].transform.position = hit5.collider.transform.position;
+                        Explore.Singletone.FoliageReactOnIt[1].transform.position = hit.collider.transform.position;
                       H_camera.ShakeOnce(20f);
-                      H_Sound_Music.PlayClipAt(Explore.Singletone.Explosions[Random.Range(0, Explore.Singletone.Explosions.Length)], hit5.collider.transform.position, 1f, 0.4f, 2f);
+                      H_Sound_Music.PlayClipAt(Explore.Singletone.Explosions[Random.Range(0, Explore.Singletone.Explosions.Length)], hit.collider.transform.position, 1f, 0.4f, 2f);
                     }
                   }
                 }
@@ -727,7 +727,7 @@ public class Skeleton : MonoBehaviour {
               else if (Attack == 0 && HP > 0) {
                 // Ranges: run beyond 0.124, walk beyond 0.061 (crab 0.1), otherwise stand and
                 // swing. Walk-only fighters walk at any distance.
-                if (RayCastLoc > 0.124f && !ImOnlyWalk) {//run
+                if (TargetDist > 0.124f && !ImOnlyWalk) {//run
                   // DontMove fighters hold still but still attack once in reach.
                   if (!DontMove) {
                     if (ImStandWalkRun != 2) {
@@ -748,7 +748,7 @@ public class Skeleton : MonoBehaviour {
                       ImStandWalkRun = 0;
                     }
                   }
-                } else if (!IsCrabe && RayCastLoc > 0.061f || IsCrabe && RayCastLoc > 0.1f) {//walk is too far
+                } else if (!IsCrabe && TargetDist > 0.061f || IsCrabe && TargetDist > 0.1f) {//walk is too far
                   if (!DontMove) {
                     if (ImStandWalkRun != 1) {
                       if (IsCrabe)
@@ -776,7 +776,7 @@ public class Skeleton : MonoBehaviour {
                     }
                   }
                 }
-                if (!IsCrabe && RayCastLoc > 0.061f || IsCrabe && RayCastLoc > 0.1f) {//CHECK STUCK
+                if (!IsCrabe && TargetDist > 0.061f || IsCrabe && TargetDist > 0.1f) {//CHECK STUCK
                   // Moving less than 0.0007 in a frame counts as stuck. After 0.7 s stuck, the
                   // fighter detours for 1.8 s to a random side.
                   if ((transform.position - prevCrd).magnitude < 0.0007f) {
@@ -803,13 +803,13 @@ public class Skeleton : MonoBehaviour {
                       MyAnim.SetTrigger("Stand");
                     ImStandWalkRun = 0;
                   }
-                  AttackPrepear -= Time.deltaTime;
+                  AttackPrepare -= Time.deltaTime;
                   // A new swing starts when this countdown expires; humans swing less often.
-                  if (AttackPrepear < 0) {
+                  if (AttackPrepare < 0) {
                     if (HumanMode)
-                      AttackPrepear = Random.Range(0.5f, 1.4f);
+                      AttackPrepare = Random.Range(0.5f, 1.4f);
                     else
-                      AttackPrepear = Random.Range(0.1f, 0.8f);
+                      AttackPrepare = Random.Range(0.1f, 0.8f);
                     Attack = 1;
                   }
                 }
@@ -829,7 +829,7 @@ public class Skeleton : MonoBehaviour {
               }
           } else {//гуляют бездельники
             // After boarding, fighters stroll to their spawn point until within 0.075, then idle.
-            if (RayCastLoc > 0.075f) {
+            if (TargetDist > 0.075f) {
               if (ImStandWalkRun != 10) {
                 if (HumanMode)
                   MyAnim.SetTrigger("UnarmWalk");
