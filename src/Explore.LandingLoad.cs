@@ -478,27 +478,27 @@ public partial class Explore : MonoBehaviour {
     // Rejected points are drawn again with no retry limit and no yield. CheckInAztec must accept
     // some point in these five zones, or this frame never ends.
     while (InitRandSkeletons > 0) {
-      Vector3 V = new Vector3();
+      Vector3 spawnPoint = new Vector3();
       switch (Random.Range(0, 5)) {
         case 0:
-          V = new Vector3(Random.Range(-0.508f, 0.518f), 0.076f, Random.Range(1.633f, 1.91f));
+          spawnPoint = new Vector3(Random.Range(-0.508f, 0.518f), 0.076f, Random.Range(1.633f, 1.91f));
           break;
         case 1:
-          V = new Vector3(Random.Range(-1.092f, 0.893f), 0.1276f, Random.Range(2.33f, 2.902f));
+          spawnPoint = new Vector3(Random.Range(-1.092f, 0.893f), 0.1276f, Random.Range(2.33f, 2.902f));
           break;
         case 2:
-          V = new Vector3(Random.Range(-0.547f, 0.312f), 0.2661f, Random.Range(3.53f, 4.188f));
+          spawnPoint = new Vector3(Random.Range(-0.547f, 0.312f), 0.2661f, Random.Range(3.53f, 4.188f));
           break;
         case 3:
-          V = new Vector3(Random.Range(-1.475f, -1.11f), 0.2661f, Random.Range(3.52f, 3.86f));
+          spawnPoint = new Vector3(Random.Range(-1.475f, -1.11f), 0.2661f, Random.Range(3.52f, 3.86f));
           break;
         case 4:
-          V = new Vector3(Random.Range(0.889f, 1.248f), 0.2661f, Random.Range(3.518f, 3.883f));
+          spawnPoint = new Vector3(Random.Range(0.889f, 1.248f), 0.2661f, Random.Range(3.518f, 3.883f));
           break;
       }
 
-      if (CheckInAztec(V)) {
-        Instantiate(CrewPrefabSkel, V, Quaternion.Euler(0, Random.Range(0, 360f), 0));
+      if (CheckInAztec(spawnPoint)) {
+        Instantiate(CrewPrefabSkel, spawnPoint, Quaternion.Euler(0, Random.Range(0, 360f), 0));
         InitRandSkeletons--;
       }
     }

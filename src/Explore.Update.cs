@@ -70,9 +70,9 @@ public partial class Explore : MonoBehaviour
                         H_camera.ChangeCamera("H_Camera_Killed");
                         // The killed camera sits over the ship at the height of the first crew
                         // spawn point.
-                        Vector3 OffMid = T_Core.MyShip.transform.position;
-                        OffMid.y = T_Core.MyShip.CrewSpounPoints.GetChild(0).transform.position.y;
-                        Auto_camera.singletone.transform.position = OffMid;
+                        Vector3 KilledCamPos = T_Core.MyShip.transform.position;
+                        KilledCamPos.y = T_Core.MyShip.CrewSpounPoints.GetChild(0).position.y;
+                        Auto_camera.singletone.transform.position = KilledCamPos;
                         if (H_Settings.singletone.LockCursorInWindow.isOn)
                         {
                             Cursor.lockState = CursorLockMode.None;
@@ -96,7 +96,7 @@ public partial class Explore : MonoBehaviour
                         }
                         // Handed to ShowMap as its callback. Leaving the landing, clearing the
                         // open world and saving run in this order.
-                        H_Core.H_delegate FadeAnim = delegate
+                        H_Core.H_delegate LeaveToMap = delegate
                         {
                             ExitBoarding(false, true);
                             NewGlobalMap.singletone.ClearOpenWorld();
@@ -105,7 +105,7 @@ public partial class Explore : MonoBehaviour
                             NewGlobalMap.AnyMapMovement = true;
                             NewGlobalMap.AllowSpounLoot = true;
                         };
-                        NewGlobalMap.singletone.ShowMap(true, FadeAnim);
+                        NewGlobalMap.singletone.ShowMap(true, LeaveToMap);
                     }
 
                 }
@@ -117,17 +117,17 @@ public partial class Explore : MonoBehaviour
             // yet. Setting currentIsland stops the check from firing again.
             if(NEW_UI_aditional.singletne.UI_fight.activeSelf == false && NewGlobalMap.CurrentMapNumber == 3 && SingletonMonoBehaviour<MapController>.Instance != null && currentIsland == null)
             {
-                int Count = SingletonMonoBehaviour<MapController>.Instance.GetIslandsCount();
-                for (int i = 0; i < Count; i++)
+                int IslandCount = SingletonMonoBehaviour<MapController>.Instance.GetIslandsCount();
+                for (int i = 0; i < IslandCount; i++)
                 {
-                    Island temp = SingletonMonoBehaviour<MapController>.Instance.GetIsland(i);
-                    if (temp.terrainIniter != null && temp.terrainIniter.NearestLanding != null && temp.terrainIniter.NearestLanding.gameObject.activeSelf)
+                    Island island = SingletonMonoBehaviour<MapController>.Instance.GetIsland(i);
+                    if (island.terrainIniter != null && island.terrainIniter.NearestLanding != null && island.terrainIniter.NearestLanding.gameObject.activeSelf)
                     {
                         // Squared distance: 0.7 is about 0.84 units.
-                        float ddd = (T_Core.MyShip.transform.position - temp.terrainIniter.NearestLanding.transform.position).sqrMagnitude;
-                        if (ddd < 0.7f)
+                        float landingDist = (T_Core.MyShip.transform.position - island.terrainIniter.NearestLanding.transform.position).sqrMagnitude;
+                        if (landingDist < 0.7f)
                         {
-                            currentIsland = temp.terrainIniter;
+                            currentIsland = island.terrainIniter;
                             H_Core.SetSlowMo(1f);
                             NEW_UI_aditional.singletne.UI_fight_victory_speedUP.SetActive(false);
                             DestroyAllShips();
@@ -160,7 +160,7 @@ public partial class Explore : MonoBehaviour
                     Destroy(loot.gameObject);
                 }
                 SpounFX = false;
-                H_Core.H_delegate GoOnEx = delegate 
+                H_Core.H_delegate LoadLanding = delegate 
                 {
                     LandingLoad();
                 };
@@ -169,7 +169,7 @@ public partial class Explore : MonoBehaviour
                 {
                     LandQwestWin.SetActive(true); 
                 }
-                H_blackScreen.CallBlackScreen(GoOnEx);
+                H_blackScreen.CallBlackScreen(LoadLanding);
             }
         }
         else
@@ -430,16 +430,16 @@ public partial class Explore : MonoBehaviour
                     {
                         EquipUnequipDecide = 0;
                         EnemyNear = false;
-                        foreach (Skeleton temps in AllEnemOrAllay){if (temps != null && temps.gameObject.activeSelf &&  !temps.Allay && temps.HP > 0) { float dist = (temps.transform.position - Personague.position).sqrMagnitude; if (dist < 0.7f) { EnemyNear = true; break; } } }
+                        foreach (Skeleton fighter in AllEnemOrAllay){if (fighter != null && fighter.gameObject.activeSelf &&  !fighter.Allay && fighter.HP > 0) { float dist = (fighter.transform.position - Personague.position).sqrMagnitude; if (dist < 0.7f) { EnemyNear = true; break; } } }
                         bool ChestsCollision = false;
-                        if (!EnemyNear && !AbordageMode){foreach (ChestOpening temps in AllChests) { if (temps != null && !temps.Take1) { float dist = (temps.OpenArea.position - Personague.position).sqrMagnitude; if (dist < 0.02f) { ChestsCollision = true; break; } } }}
+                        if (!EnemyNear && !AbordageMode){foreach (ChestOpening chest in AllChests) { if (chest != null && !chest.Take1) { float dist = (chest.OpenArea.position - Personague.position).sqrMagnitude; if (dist < 0.02f) { ChestsCollision = true; break; } } }}
                         if (!ChestsCollision && !AbordageMode && AllFoliageDestr != null)
                         {
-                            foreach (FoliageDestr temps in AllFoliageDestr)
+                            foreach (FoliageDestr foliage in AllFoliageDestr)
                             {
-                                if (temps != null && temps.gameObject.activeSelf && temps.HP > 0)
+                                if (foliage != null && foliage.gameObject.activeSelf && foliage.HP > 0)
                                 {
-                                    float dist = (temps.transform.position - Personague.position).sqrMagnitude;
+                                    float dist = (foliage.transform.position - Personague.position).sqrMagnitude;
                                     if (dist < 0.03f) { EnemyNear = true; break; }
                                 }
                             }
@@ -472,8 +472,8 @@ public partial class Explore : MonoBehaviour
                                 trace.x += UnityEngine.Random.Range(-0.4f, 0.4f) * Scaler;
                                 trace.z += UnityEngine.Random.Range(-0.4f, 0.4f) * Scaler;
                                 trace.y = SetZcoord(trace) + 0.00119f;
-                                GameObject tempe = Instantiate(HitFromShipTelegraph, trace, H_math.ZeroAngle);
-                                tempe.GetComponent<LandShoot>().FromFort = true;
+                                GameObject shell = Instantiate(HitFromShipTelegraph, trace, H_math.ZeroAngle);
+                                shell.GetComponent<LandShoot>().FromFort = true;
                             }
                         }
 
@@ -494,8 +494,8 @@ public partial class Explore : MonoBehaviour
                                 // Integer Random.Range excludes the top, so 3 or 4 follow-ups come
                                 // after this first shot.
                                 FortShootUsCount = UnityEngine.Random.Range(3,5);
-                                GameObject tempe = Instantiate(HitFromShipTelegraph, trace, H_math.ZeroAngle);
-                                tempe.GetComponent<LandShoot>().FromFort = true;
+                                GameObject shell = Instantiate(HitFromShipTelegraph, trace, H_math.ZeroAngle);
+                                shell.GetComponent<LandShoot>().FromFort = true;
                             }
                         }
                     }
@@ -513,8 +513,8 @@ public partial class Explore : MonoBehaviour
                             {
                                 setSeveral = UnityEngine.Random.Range(0.15f, 0.6f);
                                 trace = FortShootTo.transform.GetChild(UnityEngine.Random.Range(0, FortShootTo.transform.childCount)).position;
-                                GameObject tempe = Instantiate(HitFromShipTelegraph, trace, Quaternion.Euler(90,0,0));
-                                tempe.transform.localScale *= 2f;
+                                GameObject shell = Instantiate(HitFromShipTelegraph, trace, Quaternion.Euler(90,0,0));
+                                shell.transform.localScale *= 2f;
                             }
                             else
                             {
@@ -550,18 +550,18 @@ public partial class Explore : MonoBehaviour
                                 trace = FortShootTo.transform.GetChild(UnityEngine.Random.Range(0,FortShootTo.transform.childCount)).position;
                                 setSeveral = UnityEngine.Random.Range(0.15f, 0.6f);
                                 setSeveralCnt = 7;
-                                GameObject tempe = Instantiate(HitFromShipTelegraph, trace, Quaternion.Euler(90, 0, 0));
-                                tempe.transform.localScale *= 2f;
+                                GameObject shell = Instantiate(HitFromShipTelegraph, trace, Quaternion.Euler(90, 0, 0));
+                                shell.transform.localScale *= 2f;
                             }
                             else
                             {
                                 bool AimOk = true;
                                 if (FREE_EXPLORE)
                                 {
-                                    float ddd2 = (T_Core.MyShip.transform.position - Personague.position).sqrMagnitude;
+                                    float shipDist = (T_Core.MyShip.transform.position - Personague.position).sqrMagnitude;
                                     // In free exploration the ship must be within about 24 units
                                     // (575 squared).
-                                    AimOk = ddd2 < 575f;
+                                    AimOk = shipDist < 575f;
                                 }
                                 if (AimOk)
                                 {
@@ -936,17 +936,17 @@ public partial class Explore : MonoBehaviour
                 // of LevelTYPE[0] needs at least 24 children.
                 if (Level_Type == 0)
                 {
-                    int bicap = 0;
-                    foreach (Skeleton temps in AllEnemOrAllay) { if (temps != null && !temps.Allay && temps.HP > 0) { bicap++; } }
+                    int enemiesLeft = 0;
+                    foreach (Skeleton fighter in AllEnemOrAllay) { if (fighter != null && !fighter.Allay && fighter.HP > 0) { enemiesLeft++; } }
                     if (MAINLAND.GetComponent<Childer>().LevelTYPE[0] != null)
                     {
-                        for (int ii = 0; ii < 24; ii++) { MAINLAND.GetComponent<Childer>().LevelTYPE[0].transform.GetChild(0).GetChild(ii).gameObject.SetActive((ii < bicap)); }
+                        for (int ii = 0; ii < 24; ii++) { MAINLAND.GetComponent<Childer>().LevelTYPE[0].transform.GetChild(0).GetChild(ii).gameObject.SetActive((ii < enemiesLeft)); }
                     }
                     // Length also counts allies and destroyed entries, so the bar may not start
                     // full. With an empty array this is 0/0 (NaN), and the win fires in the same
                     // pass.
-                    CntBar.value = (float)(bicap) / (float)(AllEnemOrAllay.Length);
-                    if (bicap == 0 && !Winner)
+                    CntBar.value = (float)enemiesLeft / AllEnemOrAllay.Length;
+                    if (enemiesLeft == 0 && !Winner)
                     {
                         Winner = true;
                         LandQwestCounter.SetActive(false);
@@ -977,7 +977,7 @@ public partial class Explore : MonoBehaviour
                         TempArray = (FindObjectsOfType(typeof(FireTrail)) as FireTrail[]);
                     }
                     int fireSum = 0;
-                    foreach (FireTrail firetrails in TempArray) { if (firetrails.Final && firetrails.Burned) { fireSum++; } }
+                    foreach (FireTrail trail in TempArray) { if (trail.Final && trail.Burned) { fireSum++; } }
                     // Type 2: five final trails must burn.
                     CntBar.value = fireSum / 5f;
                     if (fireSum == 5 && !Winner)
@@ -997,7 +997,7 @@ public partial class Explore : MonoBehaviour
                 if (Level_Type == 5)
                 {
                     float crabehp = 0;
-                    foreach (Skeleton temps in AllEnemOrAllay) { if (temps != null && !temps.Allay && temps.HP > 0 && temps.IsCrabe) { crabehp += temps.HP; } }
+                    foreach (Skeleton fighter in AllEnemOrAllay) { if (fighter != null && !fighter.Allay && fighter.HP > 0 && fighter.IsCrabe) { crabehp += fighter.HP; } }
                     // Type 5: the bar is full at 600 total crab HP.
                     CntBar.value = crabehp / 600f;
                     if (crabehp <= 0 && !Winner)
@@ -1021,13 +1021,13 @@ public partial class Explore : MonoBehaviour
                 }
                 if (Level_Type == 7)
                 {
-                    int emCapsule = 0;
-                    int allCapsule = 0;
-                    foreach (Skeleton temps in AllEnemOrAllay) { if (temps != null && temps.HP > 0) { if (!temps.Allay) { emCapsule++; } else { allCapsule++; } } }
+                    int enemiesAlive = 0;
+                    int alliesAlive = 0;
+                    foreach (Skeleton fighter in AllEnemOrAllay) { if (fighter != null && fighter.HP > 0) { if (!fighter.Allay) { enemiesAlive++; } else { alliesAlive++; } } }
                     // Type 7: each cleared wave spawns the next, of 7, 8, 9, 10 and 11 skeletons.
                     // The sixth clear overall wins. The bar counts living allies out of 11.
-                    CntBar.value = allCapsule / 11f;
-                    if (emCapsule == 0 && !Winner)
+                    CntBar.value = alliesAlive / 11f;
+                    if (enemiesAlive == 0 && !Winner)
                     {
                         LandQwestWaves++;
                         if (LandQwestWaves == 1)
@@ -1111,10 +1111,10 @@ public partial class Explore : MonoBehaviour
         // rollback.
         if (FREE_EXPLORE && ConnectedToTerrian != null)
         {
-            float Step = -0.035f;
+            float MinHeight = -0.035f;
             Vector3 coordLast = SetZcoordTerra(WasPersCoord, ConnectedToTerrian, 0, true);
             Vector3 coordCurrent = SetZcoordTerra(Personague.position,ConnectedToTerrian, 0, true);
-            if ((coordLast.y > Step && coordCurrent.y > Step || coordCurrent.y > coordLast.y) && Mathf.Abs(coordLast.y - coordCurrent.y) < 0.025f)
+            if ((coordLast.y > MinHeight && coordCurrent.y > MinHeight || coordCurrent.y > coordLast.y) && Mathf.Abs(coordLast.y - coordCurrent.y) < 0.025f)
             {
                 // Go on and then;
             }
