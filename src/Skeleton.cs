@@ -585,8 +585,7 @@ public class Skeleton : MonoBehaviour {
           ImStandWalkRun = 0;
         }
         // Keeps the yaw and clears any pitch or roll.
-        float Yaw = transform.rotation.eulerAngles.y;
-        transform.rotation = Quaternion.Euler(0f, Yaw, 0f);
+        transform.rotation = Quaternion.Euler(0f, transform.rotation.eulerAngles.y, 0f);
       } else
         if (NearestTargArg != null) {//MOVE TO TARGET - прицел на таргет
           Vector3 Goal = NearestTargArg.position;
