@@ -33,12 +33,12 @@ public partial class Explore : MonoBehaviour
             float allyHP = UI_HP.value;
             if (allyHP < 0) allyHP = 0;
             float enemyHP = 0;
-            foreach (Skeleton a in AllEnemOrAllay)
+            foreach (Skeleton unit in AllEnemOrAllay)
             {
                 // Units at zero or less health count for neither side.
-                if (a.HP <= 0) continue;
-                if (a.Allay) allyHP += a.HP;
-                else enemyHP += a.HP;
+                if (unit.HP <= 0) continue;
+                if (unit.Allay) allyHP += unit.HP;
+                else enemyHP += unit.HP;
             }
             // The slider shows the allied share of all living health, from 0 (enemy only) to 1
             // (allies only).
@@ -70,10 +70,10 @@ public partial class Explore : MonoBehaviour
                 {
                     H_Sound_Music.PlayClipAt(VictoryCrowd, Personague.position, 0.9f, 0.7f, 5);
 
-                    foreach (Skeleton K in AllEnemOrAllay)
+                    foreach (Skeleton unit in AllEnemOrAllay)
                     {
-                        if (K == null || K.HP <= 0) continue;
-                        K.Victory = 1;
+                        if (unit == null || unit.HP <= 0) continue;
+                        unit.Victory = 1;
                     }
 
                     BoardingFinished = true;
@@ -82,21 +82,21 @@ public partial class Explore : MonoBehaviour
                     NewControlling.singletone.BRcannotRepair.SetActive((T_Core.MyShip.parus_HP.Get() == T_Core.MyShip.Max_HP_parus.Get() && T_Core.MyShip.case_HP.Get() == T_Core.MyShip.Max_HP_case.Get()));
                     // The crew is summed over four slot types. Hiring is blocked once this total
                     // reaches __TeamMAX.
-                    int crewVSDOB = ConfigPanel.GetTowarCountTypeUNIVERSAL(AWE_global.SlotType.Team_Abordage);
-                    crewVSDOB += ConfigPanel.GetTowarCountTypeUNIVERSAL(AWE_global.SlotType.Team_Canon);
-                    crewVSDOB += ConfigPanel.GetTowarCountTypeUNIVERSAL(AWE_global.SlotType.Team_Parus);
-                    crewVSDOB += ConfigPanel.GetTowarCountTypeUNIVERSAL(AWE_global.SlotType.Team_wunded);
-                    NewControlling.singletone.BRcannotDobor.SetActive(crewVSDOB >= ConfigPanel.__TeamMAX);
-                    int trofeyShipIndex = -1;
+                    int crewCount = ConfigPanel.GetTowarCountTypeUNIVERSAL(AWE_global.SlotType.Team_Abordage);
+                    crewCount += ConfigPanel.GetTowarCountTypeUNIVERSAL(AWE_global.SlotType.Team_Canon);
+                    crewCount += ConfigPanel.GetTowarCountTypeUNIVERSAL(AWE_global.SlotType.Team_Parus);
+                    crewCount += ConfigPanel.GetTowarCountTypeUNIVERSAL(AWE_global.SlotType.Team_wunded);
+                    NewControlling.singletone.BRcannotDobor.SetActive(crewCount >= ConfigPanel.__TeamMAX);
+                    int trophyShipIndex = -1;
                     // The search starts at index 30, so earlier list entries are never matched as
                     // a trophy ship.
                     for (int i = 30; i < ConfigPanel.Singleton.TowarListLoad.Tovars.Count; i++)
                     {
-                        Tovar T = ConfigPanel.Singleton.TowarListLoad.Tovars[i];
-                        if (T._Type == AWE_global.SlotType.SHIP && T._UnvrsalSysIndex == T_Core.MyShip.UnderAbordage.ParamsLink.CaseIndex)
+                        Tovar tovar = ConfigPanel.Singleton.TowarListLoad.Tovars[i];
+                        if (tovar._Type == AWE_global.SlotType.SHIP && tovar._UnvrsalSysIndex == T_Core.MyShip.UnderAbordage.ParamsLink.CaseIndex)
                         {
-                            trofeyShipIndex = T._UnvrsalSysIndex + 1;
-                            NewControlling.singletone.TrophyShipIcon.sprite = ConfigPanel.GetIconTovar(T);
+                            trophyShipIndex = tovar._UnvrsalSysIndex + 1;
+                            NewControlling.singletone.TrophyShipIcon.sprite = ConfigPanel.GetIconTovar(tovar);
                             break;
                         }
                     }
@@ -212,21 +212,21 @@ public partial class Explore : MonoBehaviour
 
 
 
-        Ship Oponent = T_Core.MyShip.UnderAbordage;
-        Oponent.Telegraph_LEFT.SetVisible(false);
-        Oponent.Telegraph_RIGHT.SetVisible(false);
-        Oponent.BoardingArea1.SetActive(false);
-        Oponent.BoardingArea2.SetActive(false);
-        Oponent.Ship_CurrentSpeed = 0;
-        Oponent.Ship_TargetSpeed = 0;
-        Oponent.GetComponent<Rigidbody>().isKinematic = true;
-        Oponent.GetComponent<CapsuleCollider>().enabled = false;
-        Oponent.enabled = false;
-        Oponent.MyNewVisualTransform.localRotation = Quaternion.Euler(0, 0, 0);
-        Oponent.MyVisualTransform.localRotation = Quaternion.Euler(90, 0, 0);
-        Oponent.SetShipView(2);
-        Oponent.transform.rotation = Quaternion.Euler(0, 180, 0);
-        Oponent.MyFireSound.Pause();
+        Ship Opponent = T_Core.MyShip.UnderAbordage;
+        Opponent.Telegraph_LEFT.SetVisible(false);
+        Opponent.Telegraph_RIGHT.SetVisible(false);
+        Opponent.BoardingArea1.SetActive(false);
+        Opponent.BoardingArea2.SetActive(false);
+        Opponent.Ship_CurrentSpeed = 0;
+        Opponent.Ship_TargetSpeed = 0;
+        Opponent.GetComponent<Rigidbody>().isKinematic = true;
+        Opponent.GetComponent<CapsuleCollider>().enabled = false;
+        Opponent.enabled = false;
+        Opponent.MyNewVisualTransform.localRotation = Quaternion.Euler(0, 0, 0);
+        Opponent.MyVisualTransform.localRotation = Quaternion.Euler(90, 0, 0);
+        Opponent.SetShipView(2);
+        Opponent.transform.rotation = Quaternion.Euler(0, 180, 0);
+        Opponent.MyFireSound.Pause();
 
 
 
@@ -240,46 +240,45 @@ public partial class Explore : MonoBehaviour
 
         // The opponent is offset by both ships' BoardingSizer local positions, so the hulls meet
         // side by side. The 180 degree turn set above makes it face the player's ship.
-        pos = Self.transform.position + Self.BoardingSizer.localPosition + Oponent.BoardingSizer.localPosition;
+        pos = Self.transform.position + Self.BoardingSizer.localPosition + Opponent.BoardingSizer.localPosition;
 
-        pos.y = GetShipHeight(Oponent.CaseIndex);
-        Oponent.transform.position = pos;
-        PolygonCollider algoritmCollider = Self.boardingCollider;
+        pos.y = GetShipHeight(Opponent.CaseIndex);
+        Opponent.transform.position = pos;
+        PolygonCollider selfCollider = Self.boardingCollider;
 
-        PolygonCollider opponentCollider = Oponent.boardingCollider;
+        PolygonCollider opponentCollider = Opponent.boardingCollider;
 
-        Vector3[] myTRG;
+        Vector3[] boardingArea;
 
         // Ships with the same case index use the full boarding area. Different hulls use only the
         // smallest shared area with the opponent's collider.
-        if (Self.CaseIndex == Oponent.CaseIndex) myTRG = algoritmCollider.GetBoardingAreaAsPolygon();
-        else myTRG = algoritmCollider.GetSmallestBoardingAreaAsPolygon(opponentCollider);
+        if (Self.CaseIndex == Opponent.CaseIndex) boardingArea = selfCollider.GetBoardingAreaAsPolygon();
+        else boardingArea = selfCollider.GetSmallestBoardingAreaAsPolygon(opponentCollider);
 
 
 
 
-        Vector3[] _Aw = algoritmCollider.GetPoints();
+        Vector3[] originalPoints = selfCollider.GetPoints();
 
 
 
 
         // The walls are built from the union of the own outline, the boarding area and the
         // opponent's outline. The polygon points are overwritten step by step here.
-        List<Vector3> Path = algoritmCollider.FindPolygonUnion(myTRG);
-        algoritmCollider.SetPoints(Path.ToArray());
-        Path = algoritmCollider.FindPolygonUnion(opponentCollider.GetPolygonTransformed(algoritmCollider));
-        algoritmCollider.SetPoints(Path.ToArray());
-        algoritmCollider.BuildWallCollider(Path.ToArray());
+        List<Vector3> Path = selfCollider.FindPolygonUnion(boardingArea);
+        selfCollider.SetPoints(Path.ToArray());
+        Path = selfCollider.FindPolygonUnion(opponentCollider.GetPolygonTransformed(selfCollider));
+        selfCollider.SetPoints(Path.ToArray());
+        selfCollider.BuildWallCollider(Path.ToArray());
 
         // This puts back the collider's original outline, so only the built wall keeps the merged
         // shape.
-        algoritmCollider.SetPoints(_Aw);
+        selfCollider.SetPoints(originalPoints);
 
 
         Personague.position = T_Core.MyShip.FirstPersonCampos.position;
         pos = Personague.position;
-        var мелкийХак = pos;
-        Personague.position = мелкийХак;
+        Personague.position = pos;
         SetZcoord(Personague, 0);
 
         ExplorCamera.Rot_X = 0;
@@ -298,35 +297,35 @@ public partial class Explore : MonoBehaviour
 
         var useAllay = T_Core.MyShip;
 
-        int allayHP = useAllay.team_HP.Get();
-        int allayMah = useAllay.Max_HP_team.Get();
+        int teamHP = useAllay.team_HP.Get();
+        int teamMax = useAllay.Max_HP_team.Get();
 
         // The thresholds add up, so a lower health ratio passes every higher step too. At 30% team
         // health this gives 120 - 20 - 20 - 20 - 15 = 45, and below 25% it gives 30.
-        int DAllayHP = 120;
-        if (allayHP < allayMah * 0.80f) DAllayHP -= 20;
-        if (allayHP < allayMah * 0.75f) DAllayHP -= 20;
-        if (allayHP < allayMah * 0.50f) DAllayHP -= 20;
-        if (allayHP < allayMah * 0.40f) DAllayHP -= 15;
-        if (allayHP < allayMah * 0.25f) DAllayHP -= 15;
+        int unitHP = 120;
+        if (teamHP < teamMax * 0.80f) unitHP -= 20;
+        if (teamHP < teamMax * 0.75f) unitHP -= 20;
+        if (teamHP < teamMax * 0.50f) unitHP -= 20;
+        if (teamHP < teamMax * 0.40f) unitHP -= 15;
+        if (teamHP < teamMax * 0.25f) unitHP -= 15;
 
         // Ranks are filled from A5 down, one unit per spawn point. Points beyond the total crew
         // stay empty, and crew beyond the point count is not spawned at all.
         for (int i = 0; i < T_Core.MyShip.CrewSpounPoints.childCount; i++)
         {
-            GameObject currK = null;
+            GameObject unit = null;
             // Random.Range with ints excludes the upper bound, so this picks prefab 8 or 9. The
             // lower ranks below follow the same pattern.
-            if (i < ColvoA5) currK = Instantiate(Singletone.CrewPrefab[UnityEngine.Random.Range(8, 10)], T_Core.MyShip.CrewSpounPoints.GetChild(i).position + Vector3.up * 0.01f, H_math.ZeroAngle);
-            else if (i < ColvoA5 + ColvoA4) currK = Instantiate(Singletone.CrewPrefab[UnityEngine.Random.Range(6, 8)], T_Core.MyShip.CrewSpounPoints.GetChild(i).position + Vector3.up * 0.01f, H_math.ZeroAngle);
-            else if (i < ColvoA5 + ColvoA4 + ColvoA3) currK = Instantiate(Singletone.CrewPrefab[UnityEngine.Random.Range(4, 6)], T_Core.MyShip.CrewSpounPoints.GetChild(i).position + Vector3.up * 0.01f, H_math.ZeroAngle);
-            else if (i < ColvoA5 + ColvoA4 + ColvoA3 + ColvoA2) currK = Instantiate(Singletone.CrewPrefab[UnityEngine.Random.Range(2, 4)], T_Core.MyShip.CrewSpounPoints.GetChild(i).position + Vector3.up * 0.01f, H_math.ZeroAngle);
-            else if (i < ColvoA5 + ColvoA4 + ColvoA3 + ColvoA2 + ColvoA1) currK = Instantiate(Singletone.CrewPrefab[1], T_Core.MyShip.CrewSpounPoints.GetChild(i).position + Vector3.up * 0.01f, H_math.ZeroAngle);
+            if (i < ColvoA5) unit = Instantiate(Singletone.CrewPrefab[UnityEngine.Random.Range(8, 10)], T_Core.MyShip.CrewSpounPoints.GetChild(i).position + Vector3.up * 0.01f, H_math.ZeroAngle);
+            else if (i < ColvoA5 + ColvoA4) unit = Instantiate(Singletone.CrewPrefab[UnityEngine.Random.Range(6, 8)], T_Core.MyShip.CrewSpounPoints.GetChild(i).position + Vector3.up * 0.01f, H_math.ZeroAngle);
+            else if (i < ColvoA5 + ColvoA4 + ColvoA3) unit = Instantiate(Singletone.CrewPrefab[UnityEngine.Random.Range(4, 6)], T_Core.MyShip.CrewSpounPoints.GetChild(i).position + Vector3.up * 0.01f, H_math.ZeroAngle);
+            else if (i < ColvoA5 + ColvoA4 + ColvoA3 + ColvoA2) unit = Instantiate(Singletone.CrewPrefab[UnityEngine.Random.Range(2, 4)], T_Core.MyShip.CrewSpounPoints.GetChild(i).position + Vector3.up * 0.01f, H_math.ZeroAngle);
+            else if (i < ColvoA5 + ColvoA4 + ColvoA3 + ColvoA2 + ColvoA1) unit = Instantiate(Singletone.CrewPrefab[1], T_Core.MyShip.CrewSpounPoints.GetChild(i).position + Vector3.up * 0.01f, H_math.ZeroAngle);
 
-            if (currK != null)
+            if (unit != null)
             {
-                currK.GetComponent<Skeleton>().Allay = true;
-                currK.GetComponent<Skeleton>().HP = DAllayHP;
+                unit.GetComponent<Skeleton>().Allay = true;
+                unit.GetComponent<Skeleton>().HP = unitHP;
             }
         }
 
@@ -355,17 +354,17 @@ public partial class Explore : MonoBehaviour
 
         var useEnemy = T_Core.MyShip.UnderAbordage;
 
-        allayHP = useEnemy.team_HP.Get();
-        allayMah = useEnemy.Max_HP_team.Get();
+        teamHP = useEnemy.team_HP.Get();
+        teamMax = useEnemy.Max_HP_team.Get();
 
         // This works like the ally table but starts at 130 and every step is 20. At 30% team
         // health it gives 130 - 80 = 50, and below 25% it gives 30.
-        DAllayHP = 130;
-        if (allayHP < allayMah * 0.80f) DAllayHP -= 20;
-        if (allayHP < allayMah * 0.75f) DAllayHP -= 20;
-        if (allayHP < allayMah * 0.50f) DAllayHP -= 20;
-        if (allayHP < allayMah * 0.40f) DAllayHP -= 20;
-        if (allayHP < allayMah * 0.25f) DAllayHP -= 20;
+        unitHP = 130;
+        if (teamHP < teamMax * 0.80f) unitHP -= 20;
+        if (teamHP < teamMax * 0.75f) unitHP -= 20;
+        if (teamHP < teamMax * 0.50f) unitHP -= 20;
+        if (teamHP < teamMax * 0.40f) unitHP -= 20;
+        if (teamHP < teamMax * 0.25f) unitHP -= 20;
 
 
 
@@ -379,61 +378,61 @@ public partial class Explore : MonoBehaviour
             // nothing, and every point gets the skeleton prefab instead.
             for (int i = 0; i <= T_Core.MyShip.UnderAbordage.CrewSpounPoints.childCount; i++)
             {
-                bool iv = false;
-                GameObject currK = null;
+                bool atWheel = false;
+                GameObject unit = null;
                 
                 if (T_Core.MyShip.UnderAbordage.FracIndex % 100 != 1)
                 {
                     if (i == T_Core.MyShip.UnderAbordage.CrewSpounPoints.childCount)
                     {
-                        iv = true;
-                        currK = Instantiate(Singletone.CrewPrefab[10], T_Core.MyShip.UnderAbordage.Wheel.transform.position - Vector3.forward * 0.1f, H_math.ZeroAngle);
+                        atWheel = true;
+                        unit = Instantiate(Singletone.CrewPrefab[10], T_Core.MyShip.UnderAbordage.Wheel.transform.position - Vector3.forward * 0.1f, H_math.ZeroAngle);
                     }
                     else
                     {
-                        if (i < ColvoA5) currK = Instantiate(Singletone.CrewPrefab[UnityEngine.Random.Range(8, 10)], T_Core.MyShip.UnderAbordage.CrewSpounPoints.GetChild(i).position + Vector3.up * 0.01f, H_math.ZeroAngle);
-                        else if (i < ColvoA5 + ColvoA4) currK = Instantiate(Singletone.CrewPrefab[UnityEngine.Random.Range(6, 8)], T_Core.MyShip.UnderAbordage.CrewSpounPoints.GetChild(i).position + Vector3.up * 0.01f, H_math.ZeroAngle);
-                        else if (i < ColvoA5 + ColvoA4 + ColvoA3) currK = Instantiate(Singletone.CrewPrefab[UnityEngine.Random.Range(4, 6)], T_Core.MyShip.UnderAbordage.CrewSpounPoints.GetChild(i).position + Vector3.up * 0.01f, H_math.ZeroAngle);
-                        else if (i < ColvoA5 + ColvoA4 + ColvoA3 + ColvoA2) currK = Instantiate(Singletone.CrewPrefab[UnityEngine.Random.Range(2, 4)], T_Core.MyShip.UnderAbordage.CrewSpounPoints.GetChild(i).position + Vector3.up * 0.01f, H_math.ZeroAngle);
-                        else if (i < ColvoA5 + ColvoA4 + ColvoA3 + ColvoA2 + ColvoA1) currK = Instantiate(Singletone.CrewPrefab[1], T_Core.MyShip.UnderAbordage.CrewSpounPoints.GetChild(i).position + Vector3.up * 0.01f, H_math.ZeroAngle);
+                        if (i < ColvoA5) unit = Instantiate(Singletone.CrewPrefab[UnityEngine.Random.Range(8, 10)], T_Core.MyShip.UnderAbordage.CrewSpounPoints.GetChild(i).position + Vector3.up * 0.01f, H_math.ZeroAngle);
+                        else if (i < ColvoA5 + ColvoA4) unit = Instantiate(Singletone.CrewPrefab[UnityEngine.Random.Range(6, 8)], T_Core.MyShip.UnderAbordage.CrewSpounPoints.GetChild(i).position + Vector3.up * 0.01f, H_math.ZeroAngle);
+                        else if (i < ColvoA5 + ColvoA4 + ColvoA3) unit = Instantiate(Singletone.CrewPrefab[UnityEngine.Random.Range(4, 6)], T_Core.MyShip.UnderAbordage.CrewSpounPoints.GetChild(i).position + Vector3.up * 0.01f, H_math.ZeroAngle);
+                        else if (i < ColvoA5 + ColvoA4 + ColvoA3 + ColvoA2) unit = Instantiate(Singletone.CrewPrefab[UnityEngine.Random.Range(2, 4)], T_Core.MyShip.UnderAbordage.CrewSpounPoints.GetChild(i).position + Vector3.up * 0.01f, H_math.ZeroAngle);
+                        else if (i < ColvoA5 + ColvoA4 + ColvoA3 + ColvoA2 + ColvoA1) unit = Instantiate(Singletone.CrewPrefab[1], T_Core.MyShip.UnderAbordage.CrewSpounPoints.GetChild(i).position + Vector3.up * 0.01f, H_math.ZeroAngle);
                     }
                 }
                 else
                 {
                     if (i < T_Core.MyShip.UnderAbordage.CrewSpounPoints.childCount)
                     {
-                        currK = Instantiate(Singletone.CrewPrefabSkel, T_Core.MyShip.UnderAbordage.CrewSpounPoints.GetChild(i).position + Vector3.up * 0.01f, H_math.ZeroAngle);
+                        unit = Instantiate(Singletone.CrewPrefabSkel, T_Core.MyShip.UnderAbordage.CrewSpounPoints.GetChild(i).position + Vector3.up * 0.01f, H_math.ZeroAngle);
                     }
                 }
 
 
                 // A unit without UnityHighlight is left as spawned, with no side, health or tint
                 // set.
-                if (currK != null && currK.GetComponent<Skeleton>().UnityHighlight != null)
+                if (unit != null && unit.GetComponent<Skeleton>().UnityHighlight != null)
                 {
-                    currK.GetComponent<Skeleton>().Allay = false;
+                    unit.GetComponent<Skeleton>().Allay = false;
 
-                    if (iv)
-                        currK.GetComponent<Skeleton>().HP = (140 + DAllayHP) / 2f;
-                    else currK.GetComponent<Skeleton>().HP = DAllayHP;
+                    if (atWheel)
+                        unit.GetComponent<Skeleton>().HP = (140 + unitHP) / 2f;
+                    else unit.GetComponent<Skeleton>().HP = unitHP;
 
 
-                    currK.GetComponent<Skeleton>().UnityHighlight.color = Color.red;
+                    unit.GetComponent<Skeleton>().UnityHighlight.color = Color.red;
 
-                    if (currK.GetComponent<Skeleton>().UnityHighlight.transform.childCount > 0)
+                    if (unit.GetComponent<Skeleton>().UnityHighlight.transform.childCount > 0)
                     {
                         // Units not in HumanMode get a green tint instead of the red set above.
                         // This assumes the highlight's first child has at least 7 children.
-                        if (!currK.GetComponent<Skeleton>().HumanMode)
+                        if (!unit.GetComponent<Skeleton>().HumanMode)
                         {
-                            currK.GetComponent<Skeleton>().UnityHighlight.color = new Color32(68, 118, 0, 255);
-                            currK.GetComponent<Skeleton>().UnityHighlight.transform.GetChild(0).GetComponent<SpriteRenderer>().color = new Color32(83, 144, 0, 109);
-                            for (int ii = 0; ii < 7; ii++) currK.GetComponent<Skeleton>().UnityHighlight.transform.GetChild(0).GetChild(ii).GetComponent<SpriteRenderer>().color = new Color32(75, 167, 0, 144);
+                            unit.GetComponent<Skeleton>().UnityHighlight.color = new Color32(68, 118, 0, 255);
+                            unit.GetComponent<Skeleton>().UnityHighlight.transform.GetChild(0).GetComponent<SpriteRenderer>().color = new Color32(83, 144, 0, 109);
+                            for (int ii = 0; ii < 7; ii++) unit.GetComponent<Skeleton>().UnityHighlight.transform.GetChild(0).GetChild(ii).GetComponent<SpriteRenderer>().color = new Color32(75, 167, 0, 144);
                         }
                         else
                         {
-                            currK.GetComponent<Skeleton>().UnityHighlight.transform.GetChild(0).GetComponent<SpriteRenderer>().color = new Color32(255, 0, 0, 109);
-                            for (int ii = 0; ii < 7; ii++) currK.GetComponent<Skeleton>().UnityHighlight.transform.GetChild(0).GetChild(ii).GetComponent<SpriteRenderer>().color = new Color32(255, 16, 0, 144);
+                            unit.GetComponent<Skeleton>().UnityHighlight.transform.GetChild(0).GetComponent<SpriteRenderer>().color = new Color32(255, 0, 0, 109);
+                            for (int ii = 0; ii < 7; ii++) unit.GetComponent<Skeleton>().UnityHighlight.transform.GetChild(0).GetChild(ii).GetComponent<SpriteRenderer>().color = new Color32(255, 16, 0, 144);
                         }
                     }
                 }
@@ -716,13 +715,13 @@ public partial class Explore : MonoBehaviour
 
             // The camera change and world restore run through the black screen callback.
             // UnloadUnusedAssets below is started right away and does not wait for it.
-            H_Core.H_delegate aaa = delegate ()
+            H_Core.H_delegate afterBlackScreen = delegate ()
                                     {
                                         H_camera.ChangeCamera("H_Camera_Main");
                                         sysExitDLCLanding();
                                         return;
                                     };
-            H_blackScreen.CallBlackScreen(aaa);
+            H_blackScreen.CallBlackScreen(afterBlackScreen);
             Resources.UnloadUnusedAssets();
 
         }
