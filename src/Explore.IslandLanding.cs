@@ -12,10 +12,10 @@ public partial class Explore : MonoBehaviour
         BoardingFinished = false;
         PlayerDied = false;
         DestroyAllShips(); // need to destroy all free ships
-        Object[] TofDestroy = FindObjectsOfType(typeof(reparentIt));
-        foreach (reparentIt ros in TofDestroy)
+        Object[] toDestroy = FindObjectsOfType(typeof(reparentIt));
+        foreach (reparentIt reparented in toDestroy)
         {
-            Destroy(ros.gameObject);
+            Destroy(reparented.gameObject);
         }
         
         Attack = 0;
@@ -93,15 +93,15 @@ public partial class Explore : MonoBehaviour
         // the character 0.14 to its left and 0.05 forward.
         if (TerrianIniter.NearestExitLanding.childCount == 4)
         {
-            Vector3 go = TerrianIniter.NearestExitLanding.GetChild(1).position;
-            Explore.Singletone.Personague.transform.position = go;
-            WasPersCoord = go;
+            Vector3 spawnPos = TerrianIniter.NearestExitLanding.GetChild(1).position;
+            Explore.Singletone.Personague.transform.position = spawnPos;
+            WasPersCoord = spawnPos;
         }
         else
         {
-            Vector3 go = TerrianIniter.NearestExitLanding.position - TerrianIniter.NearestExitLanding.right * 0.14f + TerrianIniter.NearestExitLanding.forward * 0.05f;
-            Explore.Singletone.Personague.transform.position = go;
-            WasPersCoord = go;
+            Vector3 spawnPos = TerrianIniter.NearestExitLanding.position - TerrianIniter.NearestExitLanding.right * 0.14f + TerrianIniter.NearestExitLanding.forward * 0.05f;
+            Explore.Singletone.Personague.transform.position = spawnPos;
+            WasPersCoord = spawnPos;
         }
         ExplorCamera.Rot_X = 0;
         // Rot and SmoothRot start equal, so the character does not turn on arrival.
