@@ -7,9 +7,9 @@ using UnityEngine;
 public class Foliage : MonoBehaviour
 {
     public float WindPower0to1 = 0.2f;
-    private Renderer myself;
+    private Renderer myRenderer;
     private float timerRot;
-    private float StartRot;
+    private float startRotZ;
 
     private float TransportTensionAmplitudeTimer;
     private float TransportTensionDst;
@@ -20,16 +20,16 @@ public class Foliage : MonoBehaviour
 
     private void Awake()
     {
-        myself = GetComponent<Renderer>();
+        myRenderer = GetComponent<Renderer>();
         timerRot = UnityEngine.Random.Range(0f, H_math.PI2);
-        StartRot = transform.rotation.eulerAngles.z;
+        startRotZ = transform.rotation.eulerAngles.z;
         startRot = transform.rotation.eulerAngles;
     }
 
     private void FixedUpdate()
     {
         // Off-screen plants freeze, including their spring motion.
-        if (myself.isVisible == true)
+        if (myRenderer.isVisible == true)
         {
             if(SoundCulldown > 0f)
             {
@@ -107,7 +107,7 @@ public class Foliage : MonoBehaviour
             float dyRot = H_math.RADcos(timerRot) * WindPower0to1 * 6.5f;
 
             // Tension tilts z fully and x by half.
-            transform.rotation = Quaternion.Euler(startRot.x + TransportTensionDst * 0.5f, startRot.y, StartRot + dyRot + TransportTensionDst);
+            transform.rotation = Quaternion.Euler(startRot.x + TransportTensionDst * 0.5f, startRot.y, startRotZ + dyRot + TransportTensionDst);
         }
         
     }

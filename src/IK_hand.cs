@@ -2,7 +2,7 @@ using UnityEngine;
 
 public class IK_hand : MonoBehaviour
 {
-    private Animator mySelf;
+    private Animator myAnimator;
 
     public Transform targ;
 
@@ -13,7 +13,7 @@ public class IK_hand : MonoBehaviour
 
     private void Start ()
     {
-        mySelf = GetComponent<Animator>();
+        myAnimator = GetComponent<Animator>();
     }
 
     private void Update ()
@@ -34,18 +34,18 @@ public class IK_hand : MonoBehaviour
                 (Explore.MinShootTimer != 0f)||
                 (Explore.Singletone.UIBTN_SignalShoot==true))
             {
-                mySelf.SetIKPosition(AvatarIKGoal.LeftHand, transform.position + new Vector3(transform.forward.x + (transform.right.x * 0.15F), transform.forward.y - ((Explore.RotCZ - 5F) * 0.035F), transform.forward.z + (transform.right.z * 0.15F)) * 2F * 0.238f);
+                myAnimator.SetIKPosition(AvatarIKGoal.LeftHand, transform.position + new Vector3(transform.forward.x + (transform.right.x * 0.15F), transform.forward.y - ((Explore.RotCZ - 5F) * 0.035F), transform.forward.z + (transform.right.z * 0.15F)) * 2F * 0.238f);
             }
             else
             {
-                mySelf.SetIKPosition(AvatarIKGoal.LeftHand, targ.position);
+                myAnimator.SetIKPosition(AvatarIKGoal.LeftHand, targ.position);
             }
 
-            mySelf.SetIKPositionWeight(AvatarIKGoal.LeftHand, WeightIK);
+            myAnimator.SetIKPositionWeight(AvatarIKGoal.LeftHand, WeightIK);
 
             // The head looks just right of targ, at 55% of the hand weight.
-            mySelf.SetLookAtPosition(targ.position + transform.right * 0.02f);
-            mySelf.SetLookAtWeight(WeightIK * 0.55f);
+            myAnimator.SetLookAtPosition(targ.position + transform.right * 0.02f);
+            myAnimator.SetLookAtWeight(WeightIK * 0.55f);
         }
     }
 }

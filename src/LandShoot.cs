@@ -42,14 +42,13 @@ public class LandShoot : MonoBehaviour
             }
 
             H_light.PutLight(pos, 1.5f, UnityEngine.Random.Range(9, 14), new Color(0.3686f, 0.5098f, 0.745f));
-            GameObject O = Instantiate(T_Core.MySelf.AllSnarTypeList[0], pos, H_math.ZeroAngle) as GameObject;
-            CanonBall CB = O.GetComponent<CanonBall>();
-            Vector3 mytarg = transform.position;
+            GameObject ballObject = Instantiate(T_Core.MySelf.AllSnarTypeList[0], pos, H_math.ZeroAngle);
+            CanonBall ball = ballObject.GetComponent<CanonBall>();
 
-            CB.FlyToMiss = mytarg;
-            CB.FlyTo = Explore.Singletone.Personague;
-            CB.ToWater = true;
-            CB.ToWaterNoSoundOrFx = true;
+            ball.FlyToMiss = transform.position;
+            ball.FlyTo = Explore.Singletone.Personague;
+            ball.ToWater = true;
+            ball.ToWaterNoSoundOrFx = true;
         }
 
         if (timer > 1.5f)
