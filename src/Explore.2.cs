@@ -83,7 +83,7 @@ public partial class Explore : MonoBehaviour {
                 // The first frame it fails with AIM true fires once through the else branch. A
                 // nonzero MinShootTimer counts as held input, so a short tap still aims until the
                 // timer fades to 0.
-                if ((H_input.Downed[1] || H_input.Gamepad_Downed[H_input.singletone.Gamepad_Map[13]] || MinShootTimer != 0 || UIBTN_SignalShoot) && NeedRelaod == false && MicroRelaod <= 0 && !AIM_breaked && Attack == 0 && Block == false && BlockAction == 0 && DamageAction == 0 && showRapire == 0.0f)
+                if ((H_input.Downed[1] || H_input.Gamepad_Downed[H_input.singletone.Gamepad_Map[13]] || MinShootTimer != 0 || UIBTN_SignalShoot) && NeedReload == false && MicroReload <= 0 && !AIM_breaked && Attack == 0 && Block == false && BlockAction == 0 && DamageAction == 0 && showRapire == 0.0f)
                 {
 
                     if (!AIM)
@@ -136,18 +136,18 @@ public partial class Explore : MonoBehaviour {
                         H_Sound_Music.PlayClipAt(T_Core.MySelf.BoardingShoot[Random.Range(0, 3)], ShootPFX.transform.position, 1f, 0.5f, 3f);
                         H_light.PutLight(ShootPFX.transform.position, 0.595f, 5f, (Color.white + Color.red + Color.yellow) * 0.333f);
                         AIM = false;
-                        MicroRelaod = 0.5f;
+                        MicroReload = 0.5f;
 
-                        // Each shot uses 1/Shoots of Relaod. Starting from 1 with Shoots = 4, the
-                        // values are 0.75, 0.5, 0.25 and 0, so the fourth shot sets NeedRelaod.
+                        // Each shot uses 1/Shoots of Reload. Starting from 1 with Shoots = 4, the
+                        // values are 0.75, 0.5, 0.25 and 0, so the fourth shot sets NeedReload.
                         // The 0.1 threshold absorbs float rounding, so with Shoots = 3 the third
                         // shot still counts even if a tiny remainder is left.
-                        Relaod -= 1f / (float)PistolSelected.Shoots;
-                        if (Relaod < 0.1f)
+                        Reload -= 1f / (float)PistolSelected.Shoots;
+                        if (Reload < 0.1f)
                         {
-                            NeedRelaod = true;
+                            NeedReload = true;
                             UI_ShootIcon.color = Color.white * 0.7f;
-                            Relaod = 0;
+                            Reload = 0;
                         }
 
                         if (Pistol.activeInHierarchy)

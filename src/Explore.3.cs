@@ -55,7 +55,7 @@ public partial class Explore : MonoBehaviour
 				IK_hand.WeightIK = 0f;
 				Explore.showAimWeight = 0f;
 				this.AIM = false;
-				Explore.MicroRelaod = 0f;
+				Explore.MicroReload = 0f;
 				H_camera.CurCamera.GetComponent<Camera>().fieldOfView = 57f;
 				this.UI_Shoot.gameObject.SetActive(false);
 				this.UI_block.SetActive(false);
@@ -625,7 +625,7 @@ public partial class Explore : MonoBehaviour
 						Explore.showAimWeight = 0f;
 						Explore.showRapireWeight = 0f;
 						this.AIM = false;
-						Explore.MicroRelaod = 0f;
+						Explore.MicroReload = 0f;
 					}
 				}
 				else if (UnityEngine.Random.value > 0.5f)

@@ -603,21 +603,21 @@ public partial class Explore : MonoBehaviour
 
                     if (PistolSelected != null)
                     {
-                        H_math.Fade(ref MicroRelaod,0,1,false);
-                        if (NeedRelaod)
+                        H_math.Fade(ref MicroReload,0,1,false);
+                        if (NeedReload)
                         {
                             // A refill takes PistolSelected.Reload seconds; e.g. 2 gives 0.5 per
                             // second. A Reload of 0 yields infinity, which the clamp below turns
                             // into an instant refill.
-                            Relaod += (1f / PistolSelected.Reload) * Time.deltaTime;
-                            if (Relaod >= 1)
+                            Reload += (1f / PistolSelected.Reload) * Time.deltaTime;
+                            if (Reload >= 1)
                             {
-                                NeedRelaod = false;
-                                Relaod = 1;
+                                NeedReload = false;
+                                Reload = 1;
                                 UI_ShootIcon.color = Color.white;
                             }
                         }
-                        UI_ShootReload.fillAmount = Relaod;
+                        UI_ShootReload.fillAmount = Reload;
                     }
                 } // *** Fire Taymer and control;
                 else if (!AbordageMode && CanonsReload.fillAmount < 1)

@@ -568,7 +568,7 @@ public partial class Explore : MonoBehaviour
         AIM_breaked = true;
         IK_hand.WeightIK = 0;
         AIM = false;
-        MicroRelaod = 0;
+        MicroReload = 0;
 
         if (Auto_camera.FirstPerson && ChangeCamera) H_camera.CurCamera.Exit_firstPerson();
 
@@ -687,7 +687,7 @@ public partial class Explore : MonoBehaviour
         AIM_breaked = true;
         IK_hand.WeightIK = 0;
         AIM = false;
-        MicroRelaod = 0;
+        MicroReload = 0;
 
 
         if (!NewGlobalMap.MapShowed && Auto_camera.FirstPerson) H_camera.CurCamera.Exit_firstPerson();

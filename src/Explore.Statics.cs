@@ -26,9 +26,9 @@ public partial class Explore : MonoBehaviour
     public static float AgrRadius = 0.42f;
     public static bool AbordageMode = false;
     public static bool PlayerExitFromLocation = false;
-    private static float Relaod = 1f;
-    public static float MicroRelaod = 0f;
-    private static bool NeedRelaod = false;
+    private static float Reload = 1f;
+    public static float MicroReload = 0f;
+    private static bool NeedReload = false;
     public static float showRapireWeight = 0f;
     public static float showAimWeight = 0f;
     public static float Attack = 0f;
