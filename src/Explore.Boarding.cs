@@ -287,11 +287,11 @@ public partial class Explore : MonoBehaviour
         Personague.rotation = Quaternion.Euler(0, SmoothRot, 0);
 
 
-        int ColvoA1 = ConfigPanel.GetTowarCountUNIVERSAL(TowarListLoad.TEAM_rank_A1._SysIndex);
-        int ColvoA2 = ConfigPanel.GetTowarCountUNIVERSAL(TowarListLoad.TEAM_rank_A2._SysIndex);
-        int ColvoA3 = ConfigPanel.GetTowarCountUNIVERSAL(TowarListLoad.TEAM_rank_A3._SysIndex);
-        int ColvoA4 = ConfigPanel.GetTowarCountUNIVERSAL(TowarListLoad.TEAM_rank_A4._SysIndex);
-        int ColvoA5 = ConfigPanel.GetTowarCountUNIVERSAL(TowarListLoad.TEAM_rank_A5._SysIndex);
+        int crewA1 = ConfigPanel.GetTowarCountUNIVERSAL(TowarListLoad.TEAM_rank_A1._SysIndex);
+        int crewA2 = ConfigPanel.GetTowarCountUNIVERSAL(TowarListLoad.TEAM_rank_A2._SysIndex);
+        int crewA3 = ConfigPanel.GetTowarCountUNIVERSAL(TowarListLoad.TEAM_rank_A3._SysIndex);
+        int crewA4 = ConfigPanel.GetTowarCountUNIVERSAL(TowarListLoad.TEAM_rank_A4._SysIndex);
+        int crewA5 = ConfigPanel.GetTowarCountUNIVERSAL(TowarListLoad.TEAM_rank_A5._SysIndex);
 
 
 
@@ -316,11 +316,11 @@ public partial class Explore : MonoBehaviour
             GameObject unit = null;
             // Random.Range with ints excludes the upper bound, so this picks prefab 8 or 9. The
             // lower ranks below follow the same pattern.
-            if (i < ColvoA5) unit = Instantiate(Singletone.CrewPrefab[UnityEngine.Random.Range(8, 10)], T_Core.MyShip.CrewSpounPoints.GetChild(i).position + Vector3.up * 0.01f, H_math.ZeroAngle);
-            else if (i < ColvoA5 + ColvoA4) unit = Instantiate(Singletone.CrewPrefab[UnityEngine.Random.Range(6, 8)], T_Core.MyShip.CrewSpounPoints.GetChild(i).position + Vector3.up * 0.01f, H_math.ZeroAngle);
-            else if (i < ColvoA5 + ColvoA4 + ColvoA3) unit = Instantiate(Singletone.CrewPrefab[UnityEngine.Random.Range(4, 6)], T_Core.MyShip.CrewSpounPoints.GetChild(i).position + Vector3.up * 0.01f, H_math.ZeroAngle);
-            else if (i < ColvoA5 + ColvoA4 + ColvoA3 + ColvoA2) unit = Instantiate(Singletone.CrewPrefab[UnityEngine.Random.Range(2, 4)], T_Core.MyShip.CrewSpounPoints.GetChild(i).position + Vector3.up * 0.01f, H_math.ZeroAngle);
-            else if (i < ColvoA5 + ColvoA4 + ColvoA3 + ColvoA2 + ColvoA1) unit = Instantiate(Singletone.CrewPrefab[1], T_Core.MyShip.CrewSpounPoints.GetChild(i).position + Vector3.up * 0.01f, H_math.ZeroAngle);
+            if (i < crewA5) unit = Instantiate(Singletone.CrewPrefab[UnityEngine.Random.Range(8, 10)], T_Core.MyShip.CrewSpounPoints.GetChild(i).position + Vector3.up * 0.01f, H_math.ZeroAngle);
+            else if (i < crewA5 + crewA4) unit = Instantiate(Singletone.CrewPrefab[UnityEngine.Random.Range(6, 8)], T_Core.MyShip.CrewSpounPoints.GetChild(i).position + Vector3.up * 0.01f, H_math.ZeroAngle);
+            else if (i < crewA5 + crewA4 + crewA3) unit = Instantiate(Singletone.CrewPrefab[UnityEngine.Random.Range(4, 6)], T_Core.MyShip.CrewSpounPoints.GetChild(i).position + Vector3.up * 0.01f, H_math.ZeroAngle);
+            else if (i < crewA5 + crewA4 + crewA3 + crewA2) unit = Instantiate(Singletone.CrewPrefab[UnityEngine.Random.Range(2, 4)], T_Core.MyShip.CrewSpounPoints.GetChild(i).position + Vector3.up * 0.01f, H_math.ZeroAngle);
+            else if (i < crewA5 + crewA4 + crewA3 + crewA2 + crewA1) unit = Instantiate(Singletone.CrewPrefab[1], T_Core.MyShip.CrewSpounPoints.GetChild(i).position + Vector3.up * 0.01f, H_math.ZeroAngle);
 
             if (unit != null)
             {
@@ -338,15 +338,15 @@ public partial class Explore : MonoBehaviour
 
 
 
-        int ColvoE1 = T_Core.MyShip.UnderAbordage.CrewSpounPoints.childCount / 5;
+        int enemyPerRank = T_Core.MyShip.UnderAbordage.CrewSpounPoints.childCount / 5;
 
-        ColvoA1 = ColvoE1;
-        ColvoA2 = ColvoE1;
-        ColvoA3 = ColvoE1;
-        ColvoA4 = ColvoE1;
+        crewA1 = enemyPerRank;
+        crewA2 = enemyPerRank;
+        crewA3 = enemyPerRank;
+        crewA4 = enemyPerRank;
         // Enemy ranks are split evenly over the spawn points, and the remainder goes to the top
         // rank. For example, 12 points give 2 each for A1 to A4 and 4 for A5.
-        ColvoA5 = T_Core.MyShip.UnderAbordage.CrewSpounPoints.childCount - ColvoA1 - ColvoA2 - ColvoA3 - ColvoA4;
+        crewA5 = T_Core.MyShip.UnderAbordage.CrewSpounPoints.childCount - crewA1 - crewA2 - crewA3 - crewA4;
 
 
         
@@ -390,11 +390,11 @@ public partial class Explore : MonoBehaviour
                     }
                     else
                     {
-                        if (i < ColvoA5) unit = Instantiate(Singletone.CrewPrefab[UnityEngine.Random.Range(8, 10)], T_Core.MyShip.UnderAbordage.CrewSpounPoints.GetChild(i).position + Vector3.up * 0.01f, H_math.ZeroAngle);
-                        else if (i < ColvoA5 + ColvoA4) unit = Instantiate(Singletone.CrewPrefab[UnityEngine.Random.Range(6, 8)], T_Core.MyShip.UnderAbordage.CrewSpounPoints.GetChild(i).position + Vector3.up * 0.01f, H_math.ZeroAngle);
-                        else if (i < ColvoA5 + ColvoA4 + ColvoA3) unit = Instantiate(Singletone.CrewPrefab[UnityEngine.Random.Range(4, 6)], T_Core.MyShip.UnderAbordage.CrewSpounPoints.GetChild(i).position + Vector3.up * 0.01f, H_math.ZeroAngle);
-                        else if (i < ColvoA5 + ColvoA4 + ColvoA3 + ColvoA2) unit = Instantiate(Singletone.CrewPrefab[UnityEngine.Random.Range(2, 4)], T_Core.MyShip.UnderAbordage.CrewSpounPoints.GetChild(i).position + Vector3.up * 0.01f, H_math.ZeroAngle);
-                        else if (i < ColvoA5 + ColvoA4 + ColvoA3 + ColvoA2 + ColvoA1) unit = Instantiate(Singletone.CrewPrefab[1], T_Core.MyShip.UnderAbordage.CrewSpounPoints.GetChild(i).position + Vector3.up * 0.01f, H_math.ZeroAngle);
+                        if (i < crewA5) unit = Instantiate(Singletone.CrewPrefab[UnityEngine.Random.Range(8, 10)], T_Core.MyShip.UnderAbordage.CrewSpounPoints.GetChild(i).position + Vector3.up * 0.01f, H_math.ZeroAngle);
+                        else if (i < crewA5 + crewA4) unit = Instantiate(Singletone.CrewPrefab[UnityEngine.Random.Range(6, 8)], T_Core.MyShip.UnderAbordage.CrewSpounPoints.GetChild(i).position + Vector3.up * 0.01f, H_math.ZeroAngle);
+                        else if (i < crewA5 + crewA4 + crewA3) unit = Instantiate(Singletone.CrewPrefab[UnityEngine.Random.Range(4, 6)], T_Core.MyShip.UnderAbordage.CrewSpounPoints.GetChild(i).position + Vector3.up * 0.01f, H_math.ZeroAngle);
+                        else if (i < crewA5 + crewA4 + crewA3 + crewA2) unit = Instantiate(Singletone.CrewPrefab[UnityEngine.Random.Range(2, 4)], T_Core.MyShip.UnderAbordage.CrewSpounPoints.GetChild(i).position + Vector3.up * 0.01f, H_math.ZeroAngle);
+                        else if (i < crewA5 + crewA4 + crewA3 + crewA2 + crewA1) unit = Instantiate(Singletone.CrewPrefab[1], T_Core.MyShip.UnderAbordage.CrewSpounPoints.GetChild(i).position + Vector3.up * 0.01f, H_math.ZeroAngle);
                     }
                 }
                 else

@@ -13,7 +13,7 @@ public class Foliage : MonoBehaviour
 
     private float TransportTensionAmplitudeTimer;
     private float TransportTensionDst;
-    private float rozgon;
+    private float tensionVelocity;
     private Vector3 startRot;
 
     private float SoundCulldown;
@@ -61,7 +61,7 @@ public class Foliage : MonoBehaviour
                     { 
                         TransportTensionDst = (0.05f - dist) * 300f;
                     }
-                    rozgon = 0f;
+                    tensionVelocity = 0f;
                 }
             }
 
@@ -70,30 +70,30 @@ public class Foliage : MonoBehaviour
             // coasts and overshoots, which gives the wobble.
             if(TransportTensionDst > 2f)
             {
-                if(rozgon<0f)
+                if(tensionVelocity<0f)
                 {
-                    rozgon -= 40f * Time.fixedDeltaTime;
+                    tensionVelocity -= 40f * Time.fixedDeltaTime;
                 }
                 else
                 {
-                    rozgon -= 80f * Time.fixedDeltaTime;
+                    tensionVelocity -= 80f * Time.fixedDeltaTime;
                 }
             }
             
             if (TransportTensionDst < -2f)
             {
-                if (rozgon > 0f)
+                if (tensionVelocity > 0f)
                 {
-                    rozgon += 40f * Time.fixedDeltaTime;
+                    tensionVelocity += 40f * Time.fixedDeltaTime;
                 }
                 else
                 {
-                    rozgon += 80f * Time.fixedDeltaTime;
+                    tensionVelocity += 80f * Time.fixedDeltaTime;
                 }
             }
             
 
-            TransportTensionDst += rozgon * Time.fixedDeltaTime;
+            TransportTensionDst += tensionVelocity * Time.fixedDeltaTime;
 
             // Wind phase speed runs from 2 rad/s at wind 0 to 7 rad/s at wind 1. The wrap keeps
             // the float small.
