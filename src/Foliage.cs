@@ -7,29 +7,29 @@ using UnityEngine;
 public class Foliage : MonoBehaviour
 {
     public float WindPower0to1 = 0.2f;
-    private Renderer myself;
+    private Renderer myRenderer;
     private float timerRot;
-    private float StartRot;
+    private float startRotZ;
 
     private float TransportTensionAmplitudeTimer;
     private float TransportTensionDst;
-    private float rozgon;
+    private float tensionVelocity;
     private Vector3 startRot;
 
     private float SoundCulldown;
 
     private void Awake()
     {
-        myself = GetComponent<Renderer>();
+        myRenderer = GetComponent<Renderer>();
         timerRot = UnityEngine.Random.Range(0f, H_math.PI2);
-        StartRot = transform.rotation.eulerAngles.z;
+        startRotZ = transform.rotation.eulerAngles.z;
         startRot = transform.rotation.eulerAngles;
     }
 
     private void FixedUpdate()
     {
         // Off-screen plants freeze, including their spring motion.
-        if (myself.isVisible == true)
+        if (myRenderer.isVisible == true)
         {
             if(SoundCulldown > 0f)
             {
@@ -61,7 +61,7 @@ public class Foliage : MonoBehaviour
                     { 
                         TransportTensionDst = (0.05f - dist) * 300f;
                     }
-                    rozgon = 0f;
+                    tensionVelocity = 0f;
                 }
             }
 
@@ -70,30 +70,30 @@ public class Foliage : MonoBehaviour
             // coasts and overshoots, which gives the wobble.
             if(TransportTensionDst > 2f)
             {
-                if(rozgon<0f)
+                if(tensionVelocity<0f)
                 {
-                    rozgon -= 40f * Time.fixedDeltaTime;
+                    tensionVelocity -= 40f * Time.fixedDeltaTime;
                 }
                 else
                 {
-                    rozgon -= 80f * Time.fixedDeltaTime;
+                    tensionVelocity -= 80f * Time.fixedDeltaTime;
                 }
             }
             
             if (TransportTensionDst < -2f)
             {
-                if (rozgon > 0f)
+                if (tensionVelocity > 0f)
                 {
-                    rozgon += 40f * Time.fixedDeltaTime;
+                    tensionVelocity += 40f * Time.fixedDeltaTime;
                 }
                 else
                 {
-                    rozgon += 80f * Time.fixedDeltaTime;
+                    tensionVelocity += 80f * Time.fixedDeltaTime;
                 }
             }
             
 
-            TransportTensionDst += rozgon * Time.fixedDeltaTime;
+            TransportTensionDst += tensionVelocity * Time.fixedDeltaTime;
 
             // Wind phase speed runs from 2 rad/s at wind 0 to 7 rad/s at wind 1. The wrap keeps
             // the float small.
@@ -107,7 +107,7 @@ public class Foliage : MonoBehaviour
             float dyRot = H_math.RADcos(timerRot) * WindPower0to1 * 6.5f;
 
             // Tension tilts z fully and x by half.
-            transform.rotation = Quaternion.Euler(startRot.x + TransportTensionDst * 0.5f, startRot.y, StartRot + dyRot + TransportTensionDst);
+            transform.rotation = Quaternion.Euler(startRot.x + TransportTensionDst * 0.5f, startRot.y, startRotZ + dyRot + TransportTensionDst);
         }
         
     }
