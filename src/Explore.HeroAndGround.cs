@@ -111,23 +111,23 @@ public partial class Explore : MonoBehaviour
 	public Vector3 SetZcoordTerra(Vector3 what, Terrain terr, float offset = 0f, bool CheckPirs = false)
 	{
 		// The same fixed offsets are used in SetZcoord, so keep both places equal.
-		float num = terr.SampleHeight(what) - 15.7f - 0.19929f;
+		float height = terr.SampleHeight(what) - 15.7f - 0.19929f;
 		if (CheckPirs && TerrianIniterDet.Nearest != null && TerrianIniterDet.Nearest.Town)
 		{
 			// The ray starts 20 above and runs 40, so piers up to 20 above or below the point are
 			// found. Only PirsTown layers are hit, and a pier only ever raises the height.
 			Vector3 origin = what + Vector3.up * 20f;
-			RaycastHit raycastHit;
-			if (Physics.Raycast(origin, Vector3.down, out raycastHit, 40f, this.PirsTown))
+			RaycastHit pierHit;
+			if (Physics.Raycast(origin, Vector3.down, out pierHit, 40f, this.PirsTown))
 			{
-				origin = raycastHit.point;
-				if (origin.y > num)
+				origin = pierHit.point;
+				if (origin.y > height)
 				{
-					num = origin.y;
+					height = origin.y;
 				}
 			}
 		}
-		what.y = num + offset;
+		what.y = height + offset;
 		return what;
 	}
 
@@ -139,21 +139,21 @@ public partial class Explore : MonoBehaviour
 			if (this.ConnectedToTerrian != null)
 			{
 				Vector3 position = what.position;
-				float num = this.ConnectedToTerrian.SampleHeight(position) - 15.7f - 0.19929f;
+				float height = this.ConnectedToTerrian.SampleHeight(position) - 15.7f - 0.19929f;
 				if (CheckPirs && TerrianIniterDet.Nearest != null && TerrianIniterDet.Nearest.Town)
 				{
 					Vector3 origin = what.position + Vector3.up * 20f;
-					RaycastHit raycastHit;
-					if (Physics.Raycast(origin, Vector3.down, out raycastHit, 40f, this.PirsTown))
+					RaycastHit pierHit;
+					if (Physics.Raycast(origin, Vector3.down, out pierHit, 40f, this.PirsTown))
 					{
-						origin = raycastHit.point;
-						if (origin.y > num)
+						origin = pierHit.point;
+						if (origin.y > height)
 						{
-							num = origin.y;
+							height = origin.y;
 						}
 					}
 				}
-				position.y = num + offset;
+				position.y = height + offset;
 				what.position = position;
 				return;
 			}
@@ -162,373 +162,373 @@ public partial class Explore : MonoBehaviour
 		{
 			// This offset is measured from my ship. Its x decides which ship's table is used; the
 			// tables read only z.
-			Vector3 vector = what.position - T_Core.MyShip.transform.position;
-			float num2 = 0.2293f;
-			int num3 = T_Core.MyShip.CaseIndex;
+			Vector3 fromShip = what.position - T_Core.MyShip.transform.position;
+			float height = 0.2293f;
+			int caseIndex = T_Core.MyShip.CaseIndex;
 			// Past the boarding line the other ship's case index applies, and z is negated before
 			// its table is read.
-			if (vector.x < T_Core.MyShip.BoardingSizer.transform.localPosition.x)
+			if (fromShip.x < T_Core.MyShip.BoardingSizer.transform.localPosition.x)
 			{
-				num3 = T_Core.MyShip.UnderAbordage.CaseIndex;
-				vector.z = -vector.z;
+				caseIndex = T_Core.MyShip.UnderAbordage.CaseIndex;
+				fromShip.z = -fromShip.z;
 			}
 			// Each case index has its own deck profile: linear ramps between z bounds and flat
-			// heights past them. num2 stays at its 0.2293 default where nothing matches. For case
+			// heights past them. height stays at its 0.2293 default where nothing matches. For case
 			// 2, z = 0.32 gives 0.2293 + 1.4763942 * 0.025 ≈ 0.2662.
-			if (num3 == 2)
+			if (caseIndex == 2)
 			{
-				if (vector.z >= 0.295f && vector.z <= 0.3416f)
+				if (fromShip.z >= 0.295f && fromShip.z <= 0.3416f)
 				{
-					num2 = 0.2293f + 1.4763942f * (vector.z - 0.295f);
+					height = 0.2293f + 1.4763942f * (fromShip.z - 0.295f);
 				}
-				else if (vector.z > 0.3416f)
+				else if (fromShip.z > 0.3416f)
 				{
-					num2 = 0.295f;
+					height = 0.295f;
 				}
 			}
-			else if (num3 == 3)
+			else if (caseIndex == 3)
 			{
-				float num4 = 0.2293f;
-				float num5 = 0.298f;
-				float num6 = 0.287f;
-				float num7 = 0.3545f;
-				if (vector.z >= num6 && vector.z <= num7)
+				float deck = 0.2293f;
+				float posLevel = 0.298f;
+				float posRampStart = 0.287f;
+				float posRampEnd = 0.3545f;
+				if (fromShip.z >= posRampStart && fromShip.z <= posRampEnd)
 				{
-					num2 = num4 + (num5 - num4) / (num7 - num6) * (vector.z - num6);
+					height = deck + (posLevel - deck) / (posRampEnd - posRampStart) * (fromShip.z - posRampStart);
 				}
-				else if (vector.z > num7)
+				else if (fromShip.z > posRampEnd)
 				{
-					num2 = num5;
+					height = posLevel;
 				}
 			}
-			else if (num3 == 4)
+			else if (caseIndex == 4)
 			{
-				float num8 = 0.2303f;
-				float num9 = 0.294f;
-				float num10 = 0.318f;
-				float num11 = 0.3832f;
-				if (vector.z >= num10 && vector.z <= num11)
+				float deck = 0.2303f;
+				float posLevel = 0.294f;
+				float posRampStart = 0.318f;
+				float posRampEnd = 0.3832f;
+				if (fromShip.z >= posRampStart && fromShip.z <= posRampEnd)
 				{
-					num2 = num8 + (num9 - num8) / (num11 - num10) * (vector.z - num10);
+					height = deck + (posLevel - deck) / (posRampEnd - posRampStart) * (fromShip.z - posRampStart);
 				}
-				else if (vector.z > num11)
+				else if (fromShip.z > posRampEnd)
 				{
-					num2 = num9;
+					height = posLevel;
 				}
 			}
-			else if (num3 == 5)
+			else if (caseIndex == 5)
 			{
-				float num12 = 0.229f;
-				float num13 = 0.297f;
-				float num14 = 0.275f;
-				float num15 = 0.3175f;
-				float num16 = 0.3879f;
-				float num17 = -0.3303f;
-				float num18 = -0.3802f;
-				if (vector.z >= num15 && vector.z <= num16)
+				float deck = 0.229f;
+				float posLevel = 0.297f;
+				float negLevel = 0.275f;
+				float posRampStart = 0.3175f;
+				float posRampEnd = 0.3879f;
+				float negRampStart = -0.3303f;
+				float negRampEnd = -0.3802f;
+				if (fromShip.z >= posRampStart && fromShip.z <= posRampEnd)
 				{
-					num2 = num12 + (num13 - num12) / (num16 - num15) * (vector.z - num15);
+					height = deck + (posLevel - deck) / (posRampEnd - posRampStart) * (fromShip.z - posRampStart);
 				}
-				else if (vector.z >= num18 && vector.z <= num17)
+				else if (fromShip.z >= negRampEnd && fromShip.z <= negRampStart)
 				{
-					num2 = num12 + (num14 - num12) / (num18 - num17) * (vector.z - num17);
+					height = deck + (negLevel - deck) / (negRampEnd - negRampStart) * (fromShip.z - negRampStart);
 				}
-				else if (vector.z > num16)
+				else if (fromShip.z > posRampEnd)
 				{
-					num2 = num13;
+					height = posLevel;
 				}
-				else if (vector.z < num18)
+				else if (fromShip.z < negRampEnd)
 				{
-					num2 = num14;
+					height = negLevel;
 				}
 			}
-			else if (num3 == 6)
+			else if (caseIndex == 6)
 			{
-				float num19 = 0.2285f;
-				float num20 = 0.305f;
-				float num21 = 0.28f;
-				float num22 = 0.354f;
-				float num23 = 0.3384f;
-				float num24 = 0.4153f;
-				float num25 = 0.5547f;
-				float num26 = 0.6091f;
-				float num27 = -0.4153f;
-				float num28 = -0.4719f;
+				float deck = 0.2285f;
+				float posLevel1 = 0.305f;
+				float negLevel = 0.28f;
+				float posLevel2 = 0.354f;
+				float posRamp1Start = 0.3384f;
+				float posRamp1End = 0.4153f;
+				float posRamp2Start = 0.5547f;
+				float posRamp2End = 0.6091f;
+				float negRampStart = -0.4153f;
+				float negRampEnd = -0.4719f;
 				// Ramp ranges are tested before the open-ended plateaus, and the plateaus from the
 				// farthest bound inward. Reordering these branches changes the height for those z.
-				if (vector.z >= num23 && vector.z <= num24)
+				if (fromShip.z >= posRamp1Start && fromShip.z <= posRamp1End)
 				{
-					num2 = num19 + (num20 - num19) / (num24 - num23) * (vector.z - num23);
+					height = deck + (posLevel1 - deck) / (posRamp1End - posRamp1Start) * (fromShip.z - posRamp1Start);
 				}
-				else if (vector.z >= num25 && vector.z <= num26)
+				else if (fromShip.z >= posRamp2Start && fromShip.z <= posRamp2End)
 				{
-					num2 = num20 + (num22 - num20) / (num26 - num25) * (vector.z - num25);
+					height = posLevel1 + (posLevel2 - posLevel1) / (posRamp2End - posRamp2Start) * (fromShip.z - posRamp2Start);
 				}
-				else if (vector.z >= num28 && vector.z <= num27)
+				else if (fromShip.z >= negRampEnd && fromShip.z <= negRampStart)
 				{
-					num2 = num19 + (num21 - num19) / (num28 - num27) * (vector.z - num27);
+					height = deck + (negLevel - deck) / (negRampEnd - negRampStart) * (fromShip.z - negRampStart);
 				}
-				else if (vector.z > num25)
+				else if (fromShip.z > posRamp2Start)
 				{
-					num2 = num22;
+					height = posLevel2;
 				}
-				else if (vector.z > num24)
+				else if (fromShip.z > posRamp1End)
 				{
-					num2 = num20;
+					height = posLevel1;
 				}
-				else if (vector.z < num28)
+				else if (fromShip.z < negRampEnd)
 				{
-					num2 = num21;
-				}
-			}
-			else if (num3 == 7)
-			{
-				float num29 = 0.2293f;
-				float num30 = 0.313f;
-				float num31 = 0.2889f;
-				float num32 = 0.366f;
-				float num33 = 0.502f;
-				float num34 = 0.597f;
-				float num35 = 0.728f;
-				float num36 = 0.797f;
-				float num37 = -0.4727f;
-				float num38 = -0.54f;
-				if (vector.z >= num33 && vector.z <= num34)
-				{
-					num2 = num29 + (num30 - num29) / (num34 - num33) * (vector.z - num33);
-				}
-				else if (vector.z >= num35 && vector.z <= num36)
-				{
-					num2 = num30 + (num32 - num30) / (num36 - num35) * (vector.z - num35);
-				}
-				else if (vector.z >= num38 && vector.z <= num37)
-				{
-					num2 = num29 + (num31 - num29) / (num38 - num37) * (vector.z - num37);
-				}
-				else if (vector.z > num35)
-				{
-					num2 = num32;
-				}
-				else if (vector.z > num34)
-				{
-					num2 = num30;
-				}
-				else if (vector.z < num38)
-				{
-					num2 = num31;
+					height = negLevel;
 				}
 			}
-			else if (num3 == 8)
+			else if (caseIndex == 7)
 			{
-				float num39 = 0.2293f;
-				float num40 = 0.316f;
-				float num41 = 0.2913f;
-				float num42 = 0.3707f;
-				float num43 = 0.4949f;
-				float num44 = 0.5848f;
-				float num45 = 0.7226f;
-				float num46 = 0.7986f;
-				float num47 = -0.4992f;
-				float num48 = -0.5679f;
-				if (vector.z >= num43 && vector.z <= num44)
+				float deck = 0.2293f;
+				float posLevel1 = 0.313f;
+				float negLevel = 0.2889f;
+				float posLevel2 = 0.366f;
+				float posRamp1Start = 0.502f;
+				float posRamp1End = 0.597f;
+				float posRamp2Start = 0.728f;
+				float posRamp2End = 0.797f;
+				float negRampStart = -0.4727f;
+				float negRampEnd = -0.54f;
+				if (fromShip.z >= posRamp1Start && fromShip.z <= posRamp1End)
 				{
-					num2 = num39 + (num40 - num39) / (num44 - num43) * (vector.z - num43);
+					height = deck + (posLevel1 - deck) / (posRamp1End - posRamp1Start) * (fromShip.z - posRamp1Start);
 				}
-				else if (vector.z >= num45 && vector.z <= num46)
+				else if (fromShip.z >= posRamp2Start && fromShip.z <= posRamp2End)
 				{
-					num2 = num40 + (num42 - num40) / (num46 - num45) * (vector.z - num45);
+					height = posLevel1 + (posLevel2 - posLevel1) / (posRamp2End - posRamp2Start) * (fromShip.z - posRamp2Start);
 				}
-				else if (vector.z >= num48 && vector.z <= num47)
+				else if (fromShip.z >= negRampEnd && fromShip.z <= negRampStart)
 				{
-					num2 = num39 + (num41 - num39) / (num48 - num47) * (vector.z - num47);
+					height = deck + (negLevel - deck) / (negRampEnd - negRampStart) * (fromShip.z - negRampStart);
 				}
-				else if (vector.z > num45)
+				else if (fromShip.z > posRamp2Start)
 				{
-					num2 = num42;
+					height = posLevel2;
 				}
-				else if (vector.z > num44)
+				else if (fromShip.z > posRamp1End)
 				{
-					num2 = num40;
+					height = posLevel1;
 				}
-				else if (vector.z < num48)
+				else if (fromShip.z < negRampEnd)
 				{
-					num2 = num41;
+					height = negLevel;
 				}
 			}
-			else if (num3 == 10)
+			else if (caseIndex == 8)
 			{
-				float num49 = 0.2263f;
-				float num50 = 0.313f;
-				float num51 = 0.313f;
-				float num52 = 0.3511f;
-				float num53 = 0.4294f;
-				float num54 = 0.4433f;
-				float num55 = -0.0342f;
-				float num56 = 0.0388f;
-				float num57 = 0.4271f;
-				float num58 = 0.4627f;
-				float num59 = 0.5208f;
-				float num60 = 0.5862f;
-				float num61 = 0.8243f;
-				float num62 = -0.3286f;
-				float num63 = -0.4022f;
-				if (vector.z >= num55 && vector.z <= num56)
+				float deck = 0.2293f;
+				float posLevel1 = 0.316f;
+				float negLevel = 0.2913f;
+				float posLevel2 = 0.3707f;
+				float posRamp1Start = 0.4949f;
+				float posRamp1End = 0.5848f;
+				float posRamp2Start = 0.7226f;
+				float posRamp2End = 0.7986f;
+				float negRampStart = -0.4992f;
+				float negRampEnd = -0.5679f;
+				if (fromShip.z >= posRamp1Start && fromShip.z <= posRamp1End)
 				{
-					num2 = num49 + (num50 - num49) / (num56 - num55) * (vector.z - num55);
+					height = deck + (posLevel1 - deck) / (posRamp1End - posRamp1Start) * (fromShip.z - posRamp1Start);
 				}
-				else if (vector.z >= num57 && vector.z <= num58)
+				else if (fromShip.z >= posRamp2Start && fromShip.z <= posRamp2End)
 				{
-					num2 = num50 + (num52 - num50) / (num58 - num57) * (vector.z - num57);
+					height = posLevel1 + (posLevel2 - posLevel1) / (posRamp2End - posRamp2Start) * (fromShip.z - posRamp2Start);
 				}
-				else if (vector.z >= num59 && vector.z <= num60)
+				else if (fromShip.z >= negRampEnd && fromShip.z <= negRampStart)
 				{
-					num2 = num52 + (num53 - num52) / (num60 - num59) * (vector.z - num59);
+					height = deck + (negLevel - deck) / (negRampEnd - negRampStart) * (fromShip.z - negRampStart);
 				}
-				else if (vector.z >= num60 && vector.z <= num61)
+				else if (fromShip.z > posRamp2Start)
 				{
-					num2 = num53 + (num54 - num53) / (num61 - num60) * (vector.z - num60);
+					height = posLevel2;
 				}
-				else if (vector.z >= num63 && vector.z <= num62)
+				else if (fromShip.z > posRamp1End)
 				{
-					num2 = num49 + (num51 - num49) / (num63 - num62) * (vector.z - num62);
+					height = posLevel1;
 				}
-				else if (vector.z > num57)
+				else if (fromShip.z < negRampEnd)
 				{
-					num2 = num52;
-				}
-				else if (vector.z > num56)
-				{
-					num2 = num50;
-				}
-				else if (vector.z < num63)
-				{
-					num2 = num51;
+					height = negLevel;
 				}
 			}
-			else if (num3 == 11)
+			else if (caseIndex == 10)
 			{
-				float num64 = 0.2293f;
-				float num65 = 0.2417f;
-				float num66 = 0.2461f;
-				float num67 = 0.3079f;
-				float num68 = 0.006f;
-				float num69 = 0.0165f;
-				float num70 = 0.2622f;
-				float num71 = 0.2924f;
-				float num72 = -0.3673f;
-				float num73 = -0.4654f;
-				if (vector.z >= num68 && vector.z <= num69)
+				float deck = 0.2263f;
+				float posLevel1 = 0.313f;
+				float negLevel = 0.313f;
+				float posLevel2 = 0.3511f;
+				float posLevel3 = 0.4294f;
+				float posLevel4 = 0.4433f;
+				float posRamp1Start = -0.0342f;
+				float posRamp1End = 0.0388f;
+				float posRamp2Start = 0.4271f;
+				float posRamp2End = 0.4627f;
+				float posRamp3Start = 0.5208f;
+				float posRamp3End = 0.5862f;
+				float posRamp4End = 0.8243f;
+				float negRampStart = -0.3286f;
+				float negRampEnd = -0.4022f;
+				if (fromShip.z >= posRamp1Start && fromShip.z <= posRamp1End)
 				{
-					num2 = num64 + (num65 - num64) / (num69 - num68) * (vector.z - num68);
+					height = deck + (posLevel1 - deck) / (posRamp1End - posRamp1Start) * (fromShip.z - posRamp1Start);
 				}
-				else if (vector.z >= num70 && vector.z <= num71)
+				else if (fromShip.z >= posRamp2Start && fromShip.z <= posRamp2End)
 				{
-					num2 = num65 + (num67 - num65) / (num71 - num70) * (vector.z - num70);
+					height = posLevel1 + (posLevel2 - posLevel1) / (posRamp2End - posRamp2Start) * (fromShip.z - posRamp2Start);
 				}
-				else if (vector.z >= num73 && vector.z <= num72)
+				else if (fromShip.z >= posRamp3Start && fromShip.z <= posRamp3End)
 				{
-					num2 = num64 + (num66 - num64) / (num73 - num72) * (vector.z - num72);
+					height = posLevel2 + (posLevel3 - posLevel2) / (posRamp3End - posRamp3Start) * (fromShip.z - posRamp3Start);
 				}
-				else if (vector.z > num70)
+				else if (fromShip.z >= posRamp3End && fromShip.z <= posRamp4End)
 				{
-					num2 = num67;
+					height = posLevel3 + (posLevel4 - posLevel3) / (posRamp4End - posRamp3End) * (fromShip.z - posRamp3End);
 				}
-				else if (vector.z > num69)
+				else if (fromShip.z >= negRampEnd && fromShip.z <= negRampStart)
 				{
-					num2 = num65;
+					height = deck + (negLevel - deck) / (negRampEnd - negRampStart) * (fromShip.z - negRampStart);
 				}
-				else if (vector.z < num73)
+				else if (fromShip.z > posRamp2Start)
 				{
-					num2 = num66;
+					height = posLevel2;
+				}
+				else if (fromShip.z > posRamp1End)
+				{
+					height = posLevel1;
+				}
+				else if (fromShip.z < negRampEnd)
+				{
+					height = negLevel;
 				}
 			}
-			else if (num3 == 12)
+			else if (caseIndex == 11)
 			{
-				float num74 = 0.2293f;
-				float num75 = 0.3155f;
-				float num76 = 0.2869f;
-				float num77 = 0.3213f;
-				float num78 = 0.187f;
-				float num79 = 0.3196f;
-				float num80 = -0.0302f;
-				float num81 = -0.5066f;
-				float num82 = -0.5066f;
-				float num83 = -0.7143f;
-				if (vector.z >= num78 && vector.z <= num79)
+				float deck = 0.2293f;
+				float posLevel1 = 0.2417f;
+				float negLevel = 0.2461f;
+				float posLevel2 = 0.3079f;
+				float posRamp1Start = 0.006f;
+				float posRamp1End = 0.0165f;
+				float posRamp2Start = 0.2622f;
+				float posRamp2End = 0.2924f;
+				float negRampStart = -0.3673f;
+				float negRampEnd = -0.4654f;
+				if (fromShip.z >= posRamp1Start && fromShip.z <= posRamp1End)
 				{
-					num2 = num74 + (num75 - num74) / (num79 - num78) * (vector.z - num78);
+					height = deck + (posLevel1 - deck) / (posRamp1End - posRamp1Start) * (fromShip.z - posRamp1Start);
 				}
-				else if (vector.z >= num81 && vector.z <= num80)
+				else if (fromShip.z >= posRamp2Start && fromShip.z <= posRamp2End)
 				{
-					num2 = num74 + (num76 - num74) / (num81 - num80) * (vector.z - num80);
+					height = posLevel1 + (posLevel2 - posLevel1) / (posRamp2End - posRamp2Start) * (fromShip.z - posRamp2Start);
 				}
-				else if (vector.z <= num82)
+				else if (fromShip.z >= negRampEnd && fromShip.z <= negRampStart)
 				{
-					num2 = num76 + (num77 - num76) / (num83 - num82) * (vector.z - num82);
+					height = deck + (negLevel - deck) / (negRampEnd - negRampStart) * (fromShip.z - negRampStart);
 				}
-				else if (vector.z > num79)
+				else if (fromShip.z > posRamp2Start)
 				{
-					num2 = num75;
+					height = posLevel2;
+				}
+				else if (fromShip.z > posRamp1End)
+				{
+					height = posLevel1;
+				}
+				else if (fromShip.z < negRampEnd)
+				{
+					height = negLevel;
+				}
+			}
+			else if (caseIndex == 12)
+			{
+				float deck = 0.2293f;
+				float posLevel = 0.3155f;
+				float negLevel1 = 0.2869f;
+				float negLevel2 = 0.3213f;
+				float posRampStart = 0.187f;
+				float posRampEnd = 0.3196f;
+				float negRamp1Start = -0.0302f;
+				float negRamp1End = -0.5066f;
+				float negRamp2Start = -0.5066f;
+				float negRamp2End = -0.7143f;
+				if (fromShip.z >= posRampStart && fromShip.z <= posRampEnd)
+				{
+					height = deck + (posLevel - deck) / (posRampEnd - posRampStart) * (fromShip.z - posRampStart);
+				}
+				else if (fromShip.z >= negRamp1End && fromShip.z <= negRamp1Start)
+				{
+					height = deck + (negLevel1 - deck) / (negRamp1End - negRamp1Start) * (fromShip.z - negRamp1Start);
+				}
+				else if (fromShip.z <= negRamp2Start)
+				{
+					height = negLevel1 + (negLevel2 - negLevel1) / (negRamp2End - negRamp2Start) * (fromShip.z - negRamp2Start);
+				}
+				else if (fromShip.z > posRampEnd)
+				{
+					height = posLevel;
 				}
 			}
 			// Low deck heights get a lift near the boarding line: at 0.02 from BoardingSizer's
 			// local x the bonus is (0.07 - 0.02) * 0.45 = 0.0225. It peaks at 0.0315 on the line
 			// and is zero beyond 0.07.
-			if (num2 <= 0.2417f)
+			if (height <= 0.2417f)
 			{
-				float num84 = Mathf.Abs(T_Core.MyShip.BoardingSizer.transform.localPosition.x - vector.x);
-				num84 = 0.07f - num84;
-				if (num84 < 0f)
+				float lift = Mathf.Abs(T_Core.MyShip.BoardingSizer.transform.localPosition.x - fromShip.x);
+				lift = 0.07f - lift;
+				if (lift < 0f)
 				{
-					num84 = 0f;
+					lift = 0f;
 				}
-				num2 += num84 * 0.45f;
+				height += lift * 0.45f;
 			}
-			Vector3 position2 = what.position;
-			position2.y = num2 + offset;
-			what.position = position2;
+			Vector3 position = what.position;
+			position.y = height + offset;
+			what.position = position;
 			return;
 		}
 		else
 		{
-			float num85 = 0.537f;
-			float num86 = 0.321f;
+			float upperStep = 0.537f;
+			float lowerStep = 0.321f;
 			// The landing slope is tabulated in unscaled units, so the position is divided by
 			// Scaler here and the height multiplied back on assignment.
-			Vector3 vector2 = what.position / Explore.Scaler;
-			float num87 = 0.1f;
-			if (vector2.z >= 5.227f && vector2.z <= 5.391f)
+			Vector3 unscaled = what.position / Explore.Scaler;
+			float height = 0.1f;
+			if (unscaled.z >= 5.227f && unscaled.z <= 5.391f)
 			{
 				// 0.16399956 is the span 5.391 - 5.227. At its middle, z = 5.309, the height is
 				// 0.1 + 0.221 * 0.5 ≈ 0.2105 before scaling.
-				num87 = 0.1f + (num86 - 0.1f) / 0.16399956f * (vector2.z - 5.227f);
+				height = 0.1f + (lowerStep - 0.1f) / 0.16399956f * (unscaled.z - 5.227f);
 			}
-			else if (vector2.z >= 8.214f && vector2.z <= 8.386f)
+			else if (unscaled.z >= 8.214f && unscaled.z <= 8.386f)
 			{
-				num87 = num86 + (num85 - num86) / 0.17199993f * (vector2.z - 8.214f);
+				height = lowerStep + (upperStep - lowerStep) / 0.17199993f * (unscaled.z - 8.214f);
 			}
-			else if (vector2.z >= 12.492f && vector2.z <= 14.509f)
+			else if (unscaled.z >= 12.492f && unscaled.z <= 14.509f)
 			{
 				// 2.0170002 is the span 14.509 - 12.492. The straight rise is bent by a sine term,
 				// scaled by 0.2, whose angle runs from 0 to PI across the span.
-				num87 = num85 + (1.121f - num85) / 2.0170002f * (vector2.z - 12.492f);
-				num87 -= H_math.RADsin((vector2.z - 12.492f) / 2.017f * H_math.PI) * 0.2f;
+				height = upperStep + (1.121f - upperStep) / 2.0170002f * (unscaled.z - 12.492f);
+				height -= H_math.RADsin((unscaled.z - 12.492f) / 2.017f * H_math.PI) * 0.2f;
 			}
-			else if (vector2.z > 14.509f)
+			else if (unscaled.z > 14.509f)
 			{
-				num87 = 1.121f;
+				height = 1.121f;
 			}
-			else if (vector2.z > 8.386f)
+			else if (unscaled.z > 8.386f)
 			{
-				num87 = num85;
+				height = upperStep;
 			}
-			else if (vector2.z > 5.391f)
+			else if (unscaled.z > 5.391f)
 			{
-				num87 = num86;
+				height = lowerStep;
 			}
-			Vector3 position3 = what.position;
-			position3.y = num87 * Explore.Scaler + offset;
-			what.position = position3;
+			Vector3 position = what.position;
+			position.y = height * Explore.Scaler + offset;
+			what.position = position;
 		}
 	}
 
@@ -538,21 +538,21 @@ public partial class Explore : MonoBehaviour
 	/// </summary>
 	public float SetZcoord(Vector3 what)
 	{
-		float num = 0.537f;
-		float num2 = 0.321f;
+		float upperStep = 0.537f;
+		float lowerStep = 0.321f;
 		float result = 0.1f;
 		what /= Explore.Scaler;
 		if (what.z >= 5.227f && what.z <= 5.391f)
 		{
-			result = 0.1f + (num2 - 0.1f) / 0.16399956f * (what.z - 5.227f);
+			result = 0.1f + (lowerStep - 0.1f) / 0.16399956f * (what.z - 5.227f);
 		}
 		else if (what.z >= 8.214f && what.z <= 8.386f)
 		{
-			result = num2 + (num - num2) / 0.17199993f * (what.z - 8.214f);
+			result = lowerStep + (upperStep - lowerStep) / 0.17199993f * (what.z - 8.214f);
 		}
 		else if (what.z >= 12.492f && what.z <= 14.509f)
 		{
-			result = num + (1.121f - num) / 2.0170002f * (what.z - 12.492f);
+			result = upperStep + (1.121f - upperStep) / 2.0170002f * (what.z - 12.492f);
 			result -= H_math.RADsin((what.z - 12.492f) / 2.017f * H_math.PI) * 0.2f;
 		}
 		else if (what.z > 14.509f)
@@ -561,11 +561,11 @@ public partial class Explore : MonoBehaviour
 		}
 		else if (what.z > 8.386f)
 		{
-			result = num;
+			result = upperStep;
 		}
 		else if (what.z > 5.391f)
 		{
-			result = num2;
+			result = lowerStep;
 		}
 		return result * Explore.Scaler;
 	}
@@ -677,9 +677,9 @@ public partial class Explore : MonoBehaviour
 	{
 		if (Explore.Level_Type == 6)
 		{
-			foreach (Transform transform in this.MAINLAND.GetComponent<Childer>().HousesCheckAsAztectNoFoliage)
+			foreach (Transform house in this.MAINLAND.GetComponent<Childer>().HousesCheckAsAztectNoFoliage)
 			{
-				if ((coord - transform.position).magnitude < 0.23f)
+				if ((coord - house.position).magnitude < 0.23f)
 				{
 					return false;
 				}
@@ -697,9 +697,9 @@ public partial class Explore : MonoBehaviour
 
 	private void InstantiateTree(GameObject tree, Vector3 position, Quaternion rotation, Transform root, float scale)
 	{
-		GameObject gameObject = UnityEngine.Object.Instantiate<GameObject>(tree, position, rotation, root);
+		GameObject planted = UnityEngine.Object.Instantiate<GameObject>(tree, position, rotation, root);
 		// Multiplies the prefab's own scale, so scale 2 with Scaler 3 makes the tree six times its
 		// prefab size.
-		gameObject.transform.localScale *= scale * Explore.Scaler;
+		planted.transform.localScale *= scale * Explore.Scaler;
 	}
 }
