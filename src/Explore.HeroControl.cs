@@ -25,12 +25,12 @@ public partial class Explore : MonoBehaviour {
             }
             else
             {
-                float fullHard = 0.1f;
+                float sandZ = 0.1f;
                 if (FREE_EXPLORE)
                 {
                     H_Sound_Music.PlayClipAt(FootstepStone[Random.Range(0, FootstepStone.Length)], Personague.position, Random.Range(0.35f, 0.6f), 0.2f, 0.4f);
                 }
-                else if (Personague.position.z == fullHard)
+                else if (Personague.position.z == sandZ)
                 {
                     H_Sound_Music.PlayClipAt(FootstepSand[Random.Range(0, FootstepSand.Length)], Personague.position, 1f, 0.2f, 0.4f);
                 }
@@ -142,7 +142,7 @@ public partial class Explore : MonoBehaviour {
                         // values are 0.75, 0.5, 0.25 and 0, so the fourth shot sets NeedRelaod.
                         // The 0.1 threshold absorbs float rounding, so with Shoots = 3 the third
                         // shot still counts even if a tiny remainder is left.
-                        Relaod -= 1f / (float)PistolSelected.Shoots;
+                        Relaod -= 1f / PistolSelected.Shoots;
                         if (Relaod < 0.1f)
                         {
                             NeedRelaod = true;
@@ -377,18 +377,18 @@ public partial class Explore : MonoBehaviour {
                         ImStandWalkRun = 100;
                     }
                     Attack += Time.deltaTime;
-                    float AnimSpeed = 0;
+                    float driftSpeed = 0;
                     if (Z == 2 || Z == 3 || Z == 5 || Z == 8 || Z == 12 || Z == 13 || Z == 14 || Z == 16 || Z == 17 || Z == 18 || Z == 19 || Z == 23 || Z == 24 || Z == 25 || Z == 26)
-                    { AnimSpeed = 0.5f; }
+                    { driftSpeed = 0.5f; }
                     if (Z == 11 || Z == 21 || Z == 22 || Z == 27 || Z == 28)
                     {
-                        AnimSpeed = 0.8f;
+                        driftSpeed = 0.8f;
                     }
                     if (Z == 1 || Z == 4)
                     {
-                        AnimSpeed = 1.5f;
+                        driftSpeed = 1.5f;
                     }
-                    PersonagueRig.velocity = (PersonagueSubRot.forward * AnimSpeed * 1.4f * Time.deltaTime);
+                    PersonagueRig.velocity = (PersonagueSubRot.forward * driftSpeed * 1.4f * Time.deltaTime);
                     // Same ending rule as the other actions: after 0.6 s, once the clip is past
                     // 65%.
                     if (Attack > 1.6f)
@@ -406,10 +406,10 @@ public partial class Explore : MonoBehaviour {
 
                         // Each direction is true from either of two key bindings (0/10 forward,
                         // 1/11 back, 2/12 left, 3/13 right) or from PimpaOffset beyond ±20.
-                        bool za = Input.GetKey((KeyCode)H_Settings.singletone.KeysArray[0]) || Input.GetKey((KeyCode)H_Settings.singletone.KeysArray[10]) || PimpaOffset.y > 20f;
-                        bool zd = Input.GetKey((KeyCode)H_Settings.singletone.KeysArray[1]) || Input.GetKey((KeyCode)H_Settings.singletone.KeysArray[11]) || PimpaOffset.y < -20f;
-                        bool zs = Input.GetKey((KeyCode)H_Settings.singletone.KeysArray[2]) || Input.GetKey((KeyCode)H_Settings.singletone.KeysArray[12]) || PimpaOffset.x < -20f;
-                        bool ze = Input.GetKey((KeyCode)H_Settings.singletone.KeysArray[3]) || Input.GetKey((KeyCode)H_Settings.singletone.KeysArray[13]) || PimpaOffset.x > 20f;
+                        bool moveForward = Input.GetKey((KeyCode)H_Settings.singletone.KeysArray[0]) || Input.GetKey((KeyCode)H_Settings.singletone.KeysArray[10]) || PimpaOffset.y > 20f;
+                        bool moveBack = Input.GetKey((KeyCode)H_Settings.singletone.KeysArray[1]) || Input.GetKey((KeyCode)H_Settings.singletone.KeysArray[11]) || PimpaOffset.y < -20f;
+                        bool moveLeft = Input.GetKey((KeyCode)H_Settings.singletone.KeysArray[2]) || Input.GetKey((KeyCode)H_Settings.singletone.KeysArray[12]) || PimpaOffset.x < -20f;
+                        bool moveRight = Input.GetKey((KeyCode)H_Settings.singletone.KeysArray[3]) || Input.GetKey((KeyCode)H_Settings.singletone.KeysArray[13]) || PimpaOffset.x > 20f;
 
                         // Runs unless Shift is held or an offset axis is between 20 and 44. Past
                         // 44 it runs again. && binds before ||, so each axis range is tested as a
@@ -417,31 +417,31 @@ public partial class Explore : MonoBehaviour {
                         bool run = !Input.GetKey(KeyCode.LeftShift) && !Input.GetKey(KeyCode.RightShift) && !(Mathf.Abs(PimpaOffset.x) > 20f && Mathf.Abs(PimpaOffset.x) < 44f || Mathf.Abs(PimpaOffset.y) > 20f && Mathf.Abs(PimpaOffset.y) < 44f);
 
 
-                        Vector3 ZERO = Vector3.zero;
-                        if (za) ZERO = PersonagueSubRot.forward;
+                        Vector3 moveDir = Vector3.zero;
+                        if (moveForward) moveDir = PersonagueSubRot.forward;
                         else
-                            if (zd) ZERO = -PersonagueSubRot.forward;
-                        if (zs)
+                            if (moveBack) moveDir = -PersonagueSubRot.forward;
+                        if (moveLeft)
                         {
-                            if (ZERO == Vector3.zero)
-                                ZERO = -PersonagueSubRot.right;
+                            if (moveDir == Vector3.zero)
+                                moveDir = -PersonagueSubRot.right;
                             else
                             {
-                                ZERO += -PersonagueSubRot.right;
+                                moveDir += -PersonagueSubRot.right;
                                 // 0.7 is about 1/√2, so a diagonal keeps nearly unit length:
                                 // (1,0,1) × 0.7 has length ≈ 0.99.
-                                ZERO *= 0.7f;
+                                moveDir *= 0.7f;
                             }
                         }
                         else
-                            if (ze)
+                            if (moveRight)
                             {
-                                if (ZERO == Vector3.zero)
-                                    ZERO = PersonagueSubRot.right;
+                                if (moveDir == Vector3.zero)
+                                    moveDir = PersonagueSubRot.right;
                                 else
                                 {
-                                    ZERO += PersonagueSubRot.right;
-                                    ZERO *= 0.7f;
+                                    moveDir += PersonagueSubRot.right;
+                                    moveDir *= 0.7f;
                                 }
                             }
 
@@ -484,7 +484,7 @@ public partial class Explore : MonoBehaviour {
                             {
                                 // Aiming and walking move at 0.63 × 0.9 ≈ 0.567 × Scaler. Running
                                 // moves at 1.19 × 0.9 ≈ 1.071 × Scaler.
-                                PersonagueRig.velocity = (ZERO * 0.63f * 0.9f * Scaler);//личность перемещается вперед;
+                                PersonagueRig.velocity = (moveDir * 0.63f * 0.9f * Scaler);//личность перемещается вперед;
                                 footstepFreq -= 0.3f * Time.deltaTime;
                                 if (ImStandWalkRun != 200)
                                 {
@@ -498,58 +498,58 @@ public partial class Explore : MonoBehaviour {
                                 {
                                     if (Weapon)
                                     {
-                                        PersonagueRig.velocity = (ZERO * 1.19f * 0.9f * Scaler);//личность перемещается вперед;
+                                        PersonagueRig.velocity = (moveDir * 1.19f * 0.9f * Scaler);//личность перемещается вперед;
                                                                                                 //run
-                                        if (za && !zs && !ze && ImStandWalkRun != 12)
+                                        if (moveForward && !moveLeft && !moveRight && ImStandWalkRun != 12)
                                         {
                                             ImStandWalkRun = 12;
                                             Pers.SetTrigger("EQrunW");
                                         }
                                         else
 
-                                            if (zd && !zs && !ze && ImStandWalkRun != 13)
+                                            if (moveBack && !moveLeft && !moveRight && ImStandWalkRun != 13)
                                         {
                                             ImStandWalkRun = 13;
                                             Pers.SetTrigger("EQrunS");
                                         }
                                         else
 
-                                            if (zs && !zd && !za && ImStandWalkRun != 14)
+                                            if (moveLeft && !moveBack && !moveForward && ImStandWalkRun != 14)
                                         {
                                             ImStandWalkRun = 14;
                                             Pers.SetTrigger("EQrunA");
                                         }
                                         else
 
-                                            if (ze && !zd && !za && ImStandWalkRun != 15)
+                                            if (moveRight && !moveBack && !moveForward && ImStandWalkRun != 15)
                                         {
                                             ImStandWalkRun = 15;
                                             Pers.SetTrigger("EQrunD");
                                         }
                                         else
 
-                                            if (za && zs && !ze && ImStandWalkRun != 16)
+                                            if (moveForward && moveLeft && !moveRight && ImStandWalkRun != 16)
                                         {
                                             ImStandWalkRun = 16;
                                             Pers.SetTrigger("EQrunWA");
                                         }
                                         else
 
-                                            if (za && !zs && ze && ImStandWalkRun != 17)
+                                            if (moveForward && !moveLeft && moveRight && ImStandWalkRun != 17)
                                         {
                                             ImStandWalkRun = 17;
                                             Pers.SetTrigger("EQrunWD");
                                         }
                                         else
 
-                                            if (zd && zs && !ze && ImStandWalkRun != 18)
+                                            if (moveBack && moveLeft && !moveRight && ImStandWalkRun != 18)
                                         {
                                             ImStandWalkRun = 18;
                                             Pers.SetTrigger("EQrunSA");
                                         }
                                         else
 
-                                            if (zd && !zs && ze && ImStandWalkRun != 19)
+                                            if (moveBack && !moveLeft && moveRight && ImStandWalkRun != 19)
                                         {
                                             ImStandWalkRun = 19;
                                             Pers.SetTrigger("EQrunSD");
@@ -559,7 +559,7 @@ public partial class Explore : MonoBehaviour {
                                     else
                                     {
                                         // Without a weapon the character always moves along its
-                                        // facing direction, ignoring ZERO.
+                                        // facing direction, ignoring moveDir.
                                         PersonagueRig.velocity = (PersonagueSubRot.forward * 1.19f * 0.9f * Scaler);//личность перемещается вперед;
                                         if (ImStandWalkRun != 3)
                                         {
@@ -577,57 +577,57 @@ public partial class Explore : MonoBehaviour {
                                     //Walk
                                     if (Weapon)
                                     {
-                                        PersonagueRig.velocity = (ZERO * 0.63f * 0.9f * Scaler);//личность перемещается вперед;
-                                        if (za && !zs && !ze && ImStandWalkRun != 4)
+                                        PersonagueRig.velocity = (moveDir * 0.63f * 0.9f * Scaler);//личность перемещается вперед;
+                                        if (moveForward && !moveLeft && !moveRight && ImStandWalkRun != 4)
                                         {
                                             ImStandWalkRun = 4;
                                             Pers.SetTrigger("EQwalkW");
                                         }
                                         else
 
-                                            if (zd && !zs && !ze && ImStandWalkRun != 5)
+                                            if (moveBack && !moveLeft && !moveRight && ImStandWalkRun != 5)
                                         {
                                             ImStandWalkRun = 5;
                                             Pers.SetTrigger("EQwalkS");
                                         }
                                         else
 
-                                            if (zs && !zd && !za && ImStandWalkRun != 6)
+                                            if (moveLeft && !moveBack && !moveForward && ImStandWalkRun != 6)
                                         {
                                             ImStandWalkRun = 6;
                                             Pers.SetTrigger("EQwalkA");
                                         }
                                         else
 
-                                            if (ze && !zd && !za && ImStandWalkRun != 7)
+                                            if (moveRight && !moveBack && !moveForward && ImStandWalkRun != 7)
                                         {
                                             ImStandWalkRun = 7;
                                             Pers.SetTrigger("EQwalkD");
                                         }
                                         else
 
-                                            if (za && zs && !ze && ImStandWalkRun != 8)
+                                            if (moveForward && moveLeft && !moveRight && ImStandWalkRun != 8)
                                         {
                                             ImStandWalkRun = 8;
                                             Pers.SetTrigger("EQwalkWA");
                                         }
                                         else
 
-                                            if (za && !zs && ze && ImStandWalkRun != 9)
+                                            if (moveForward && !moveLeft && moveRight && ImStandWalkRun != 9)
                                         {
                                             ImStandWalkRun = 9;
                                             Pers.SetTrigger("EQwalkWD");
                                         }
                                         else
 
-                                            if (zd && zs && !ze && ImStandWalkRun != 10)
+                                            if (moveBack && moveLeft && !moveRight && ImStandWalkRun != 10)
                                         {
                                             ImStandWalkRun = 10;
                                             Pers.SetTrigger("EQwalkSA");
                                         }
                                         else
 
-                                            if (zd && !zs && ze && ImStandWalkRun != 11)
+                                            if (moveBack && !moveLeft && moveRight && ImStandWalkRun != 11)
                                         {
                                             ImStandWalkRun = 11;
                                             Pers.SetTrigger("EQwalkSD");
@@ -771,12 +771,12 @@ public partial class Explore : MonoBehaviour {
         // Sword damage colliders are live only from 0.15 s after the swing starts (Attack begins
         // at 1) until the clip passes 65%. The attack itself ends at that same 0.65 mark, so the
         // colliders are already off when Attack resets.
-        bool zas = Attack > 1.15f && Weapon && Pers.GetCurrentAnimatorStateInfo(0).normalizedTime < 0.65f;
-        MySwordDamageGroupLeg.SetActive(zas);
-        MySwordDamageGroup.SetActive(zas);
+        bool swordActive = Attack > 1.15f && Weapon && Pers.GetCurrentAnimatorStateInfo(0).normalizedTime < 0.65f;
+        MySwordDamageGroupLeg.SetActive(swordActive);
+        MySwordDamageGroup.SetActive(swordActive);
 
-        WOM_MySwordDamageGroupLeg.SetActive(zas);
-        WOM_MySwordDamageGroup.SetActive(zas);
+        WOM_MySwordDamageGroupLeg.SetActive(swordActive);
+        WOM_MySwordDamageGroup.SetActive(swordActive);
 
     }
 
@@ -834,20 +834,20 @@ public partial class Explore : MonoBehaviour {
     /// Codes: 0 attack, 1 block, -1 unblock, 2 canons, 3 shoot, 4 shoot cancel. Other values change
     /// nothing, and the attack signal is never cleared here.
     /// </summary>
-    public void SetUISignal(int a)
+    public void SetUISignal(int signal)
     {
-        if (a == 0)//attack
+        if (signal == 0)//attack
             UIBTN_SignalAttakc = true;
-        if (a == 1)//block
+        if (signal == 1)//block
             UIBTN_SignalBlock = true;
 
-        if (a == -1)//Отмена блока
+        if (signal == -1)//Отмена блока
             UIBTN_SignalBlock = false;
-        if (a == 2)//canon
+        if (signal == 2)//canon
             UIBTN_SignalCanons = true;
-        if (a == 3)//Shoot
+        if (signal == 3)//Shoot
             UIBTN_SignalShoot = true;
-        if (a == 4)//Shoot cancel
+        if (signal == 4)//Shoot cancel
             UIBTN_SignalShoot = false;
     }
 
