@@ -490,7 +490,7 @@ public partial class Explore : MonoBehaviour
 
         if (TUT.TUT_enabled) TUT.singletone.gameObject.SetActive(true);
 
-        ShowExploerSelectScreen();
+        ShowExploreSelectScreen();
         UI_Target.gameObject.SetActive(false);
     }
     public void ExitBoarding(bool ChangeCamera = true, bool Victory = true)

@@ -158,7 +158,7 @@ public partial class Explore : MonoBehaviour
         NEW_UI_aditional.singletne.UI_journBtn.SetActive(false);
         NEW_UI_aditional.singletne.UI_SwitchToMap.SetActive(false);
         NEW_UI_aditional.singletne.UI_fight_victory_speedUP.SetActive(false);
-        ShowExploerSelectScreen();
+        ShowExploreSelectScreen();
         JungleSound.Play();
         SeaAmbient.volume = 0.05f;
         BoardingSound.Stop();

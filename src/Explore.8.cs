@@ -472,7 +472,7 @@ public partial class Explore : MonoBehaviour {
     NEW_UI_aditional.singletne.UI_SwitchToMap.SetActive(false);
     NEW_UI_aditional.singletne.UI_fight_victory_speedUP.SetActive(false);
 
-    ShowExploerSelectScreen();
+    ShowExploreSelectScreen();
     GenerateFoliage(MinTrap, MaxTrap, MinBarel, MaxBarel);
 
     // Rejected points are drawn again with no retry limit and no yield. CheckInAztec must accept

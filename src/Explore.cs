@@ -118,7 +118,7 @@ public partial class Explore : MonoBehaviour
     /// Opens the landing selection screen. The gameplay UI is hidden while the player picks a hero
     /// and a pistol.
     /// </summary>
-    void ShowExploerSelectScreen()
+    void ShowExploreSelectScreen()
     {
         for (int i = 0; i < UI_HideShow.Length; i++)
             UI_HideShow[i].SetActive(false);
@@ -185,11 +185,11 @@ public partial class Explore : MonoBehaviour
             // that pistol.
             if (ConfigPanel.GetTowarCountUNIVERSAL(ConfigPanel.Singleton.TowarListLoad.Tovars.Find(t => t._ID == item.Id)._SysIndex, 0) > 0)
             {
-                var msk = Instantiate(UI_PistolSelectPrefab);
+                var pistolEntry = Instantiate(UI_PistolSelectPrefab);
                 // Passing false keeps the prefab's local layout under the panel instead of
                 // preserving its world position.
-                msk.transform.SetParent(UI_PistolsPanel, false);
-                msk.Init(item);
+                pistolEntry.transform.SetParent(UI_PistolsPanel, false);
+                pistolEntry.Init(item);
             }
         }
 
