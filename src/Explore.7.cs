@@ -407,7 +407,7 @@ public partial class Explore : MonoBehaviour
                     EquipToggle();
                 }
 
-                CharacterControlls();
+                CharacterControls();
                 SetZcoord(Personague, 0, true);
                 FoliageReactOnIt[1].transform.position = Vector3.zero;
                 if (H_Core.CHEATS)
@@ -634,7 +634,7 @@ public partial class Explore : MonoBehaviour
             else
             {
                 // Still called while paused or dead.
-                CharacterControlls();
+                CharacterControls();
             }
         }
         // The UI button flags are one-frame pulses. They are cleared only after every handler

@@ -9,7 +9,7 @@ public partial class Explore : MonoBehaviour {
     /// reaction, held block, attack, then movement or idle. ImStandWalkRun records the state last
     /// entered, so each trigger or Play call fires only once on entry.
     /// </summary>
-    private void CharacterControlls()
+    private void CharacterControls()
     {
         // footstepFreq is a countdown that only the movement branches lower: 0.5 per second when
         // running, 0.3 when walking or aiming. With the reset to 0.2, a running character steps
@@ -256,10 +256,10 @@ public partial class Explore : MonoBehaviour {
         }
         if (PlayerDied)
         {
-            if (!PlayedDieANim)
+            if (!PlayedDieAnim)
             {
-                PlayedDieANim = true;
-                // Integer Random.Range gives Death0 to Death4. PlayedDieANim is only cleared in
+                PlayedDieAnim = true;
+                // Integer Random.Range gives Death0 to Death4. PlayedDieAnim is only cleared in
                 // the alive movement branch.
                 Pers.Play("Death" + Random.Range(0, 5).ToString());
             }
@@ -402,7 +402,7 @@ public partial class Explore : MonoBehaviour {
                 else
                     if (!PlayerDied)
                     {
-                        PlayedDieANim = false;
+                        PlayedDieAnim = false;
 
                         // Each direction is true from either of two key bindings (0/10 forward,
                         // 1/11 back, 2/12 left, 3/13 right) or from PimpaOffset beyond ±20.

@@ -24,7 +24,7 @@ public partial class Explore : MonoBehaviour
 
     bool EnemyNear;
     [SerializeField] int ImStandWalkRun, Z;
-    bool PlayedDieANim;
+    bool PlayedDieAnim;
     TerrianIniter currentIsland;
     float RotDelta;
 
