@@ -15,9 +15,9 @@ public class TownDetector : MonoBehaviour {
 	/// Copies the port's data into the static Events fields. The service flags are cleared first,
 	/// so a port that lists no service codes ends up with every service off.
 	/// </summary>
-	public static void SysEnterTown(NewEvent link, int exer){
+	public static void SysEnterTown(NewEvent link, int stepIndex){
 		Events.Town_Event = link;
-		Events.Town_EXE=exer;
+		Events.Town_EXE=stepIndex;
 		Events.InTown=true;
 		
 		Events.InTown_serv_repair=false;
@@ -34,18 +34,18 @@ public class TownDetector : MonoBehaviour {
 		// Faction index. A negative value means no faction: FixedUpdate skips the standing check
 		// for it, and the panel skips the faction caption when it is -1.
 		Events.InTownFortFraction=Events.Town_Event.SCR[Events.Town_EXE].param_int[1];
-		// LST is the port's own list, not a copy, so the Remove below drops the item from that
+		// goods is the port's own list, not a copy, so the Remove below drops the item from that
 		// port's list itself.
-		List<Tovar> LST = Events.Town_Event.SCR[Events.Town_EXE].param_tovar;
+		List<Tovar> goods = Events.Town_Event.SCR[Events.Town_EXE].param_tovar;
 		//trim galeo if not available
-		Tovar T_Galeo = LST.Find(t=>t._ID=="ShipGaleoDLC");
+		Tovar T_Galeo = goods.Find(t=>t._ID=="ShipGaleoDLC");
 		if(T_Galeo!=null){
 			if(!H_Core.DLC_LANDING){
-				LST.Remove(T_Galeo);
+				goods.Remove(T_Galeo);
 			}
 		}
 		// The snapshot is taken after the trim, so the sale list never includes the removed ship.
-		Events.InTown_sale_list=LST.ToArray();
+		Events.InTown_sale_list=goods.ToArray();
 		// Only the codes "1", "2", "4", "5" and "6" set a flag. Any other string is ignored.
 		for (int ind_str=0; ind_str<Events.Town_Event.SCR[Events.Town_EXE].param_str.Count; ind_str++){
 			if(Events.Town_Event.SCR[Events.Town_EXE].param_str[ind_str]=="1"){
@@ -64,8 +64,8 @@ public class TownDetector : MonoBehaviour {
 		
 		// The visit item is added only when its count is 0, so repeat visits do not raise it. A
 		// failure is only logged.
-		int T_cnt=ConfigPanel.GetTowarCountUNIVERSAL(TowarListLoad.I_was_Here._SysIndex,Events.InTown_SAVEINDEX);
-		if(T_cnt==0){
+		int visitCount=ConfigPanel.GetTowarCountUNIVERSAL(TowarListLoad.I_was_Here._SysIndex,Events.InTown_SAVEINDEX);
+		if(visitCount==0){
 			if(ConfigPanel.AddTovarUNIVERSAL(TowarListLoad.I_was_Here._SysIndex,1,Events.InTown_SAVEINDEX)){
 				Debug.Log("ADDED VISIT TOWN!");
 			}else{
@@ -85,15 +85,15 @@ public class TownDetector : MonoBehaviour {
 	public void Enter_TOWN(){
 		
 		if(TownAreaMy==null){
-			TownAreaMy=(GameObject)Instantiate(T_Core.MySelf.TownArea,transform.position,H_math.ZeroAngle);
+			TownAreaMy=Instantiate(T_Core.MySelf.TownArea,transform.position,H_math.ZeroAngle);
 			TownAreaMy.transform.parent=this.transform;
 		}
 		
 		if(NewControlling.AccumTeamPay>150 && !TUT.TUT_enabled){
 			// Integer division by 4. With 30 crew, 7 desert. With fewer than 4 crew the result is
 			// 0 and no wage prompt is shown.
-			int nine_ded=Team_managment_new.cnt_summ/4;
-			if(nine_ded>=1){
+			int toDesert=Team_managment_new.cnt_summ/4;
+			if(toDesert>=1){
 				string _msg=string.Empty;
 				_msg=H_Localization.GetTextLang("Morale_esc",string.Empty);
 				_msg=_msg.Replace("777",NewControlling.AccumTeamPay.ToString());
@@ -107,9 +107,9 @@ public class TownDetector : MonoBehaviour {
 					NewControlling.AccumTeamPay = NewControlling.AccumTeamPay / 2;
 					NewControlling.singletone.TeamPayment.text = NewControlling.AccumTeamPay.ToString();
 					
-					// Each rank loses min(its count, what is left). Example: nine_ded = 7 with 2
+					// Each rank loses min(its count, what is left). Example: toDesert = 7 with 2
 					// C4 and 10 P3 removes both C4 and 5 P3, and no other rank is touched.
-					int c_A1=0;
+					int lostRank1=0;
 					// Every count is read once before any decrement. That holds because each rank
 					// is decremented only once below.
 					int a_A1=ConfigPanel.GetTowarCountUNIVERSAL(TowarListLoad.TEAM_rank_A1._SysIndex);
@@ -137,186 +137,186 @@ public class TownDetector : MonoBehaviour {
 					int a_W4=ConfigPanel.GetTowarCountUNIVERSAL(TowarListLoad.TEAM_rank_Wund4._SysIndex);
 					int a_W5=ConfigPanel.GetTowarCountUNIVERSAL(TowarListLoad.TEAM_rank_Wund5._SysIndex);
 					
-					int eRount=0;
-					int mRount=0;
-					int jRount=0;
-					int OfitRount=0;
+					int lostRank2=0;
+					int lostRank5=0;
+					int lostRank3=0;
+					int lostRank4=0;
 					
 					// This order decides who deserts first. Changing it changes which ranks are
 					// lost. Removals are grouped by the rank's trailing digit into five totals.
-					if(a_C4!=0 && nine_ded!=0)
+					if(a_C4!=0 && toDesert!=0)
 					{
-						if(a_C4>nine_ded)
-							a_C4=nine_ded;
+						if(a_C4>toDesert)
+							a_C4=toDesert;
 						
-						OfitRount+=a_C4;
+						lostRank4+=a_C4;
 						ConfigPanel.DecTowarUNIVERSAL(TowarListLoad.TEAM_rank_C4._SysIndex,a_C4);
-						nine_ded-=a_C4;
+						toDesert-=a_C4;
 					}
-					if(a_P3!=0 && nine_ded!=0)
+					if(a_P3!=0 && toDesert!=0)
 					{
-						if(a_P3>nine_ded)
-							a_P3=nine_ded;
-						jRount+=a_P3;
+						if(a_P3>toDesert)
+							a_P3=toDesert;
+						lostRank3+=a_P3;
 						ConfigPanel.DecTowarUNIVERSAL(TowarListLoad.TEAM_rank_P3._SysIndex,a_P3);
-						nine_ded-=a_P3;
+						toDesert-=a_P3;
 					}
-					if(a_A2!=0 && nine_ded!=0)
+					if(a_A2!=0 && toDesert!=0)
 					{
-						if(a_A2>nine_ded)
-							a_A2=nine_ded;
-						eRount+=a_A2;
+						if(a_A2>toDesert)
+							a_A2=toDesert;
+						lostRank2+=a_A2;
 						ConfigPanel.DecTowarUNIVERSAL(TowarListLoad.TEAM_rank_A2._SysIndex,a_A2);
-						nine_ded-=a_A2;
+						toDesert-=a_A2;
 					}
-					if(a_W4!=0 && nine_ded!=0)
+					if(a_W4!=0 && toDesert!=0)
 					{
-						if(a_W4>nine_ded)
-							a_W4=nine_ded;
-						OfitRount+=a_W4;
+						if(a_W4>toDesert)
+							a_W4=toDesert;
+						lostRank4+=a_W4;
 						ConfigPanel.DecTowarUNIVERSAL(TowarListLoad.TEAM_rank_Wund4._SysIndex,a_W4);
-						nine_ded-=a_W4;
+						toDesert-=a_W4;
 					}
-					if(a_C2!=0 && nine_ded!=0)
+					if(a_C2!=0 && toDesert!=0)
 					{
-						if(a_C2>nine_ded)
-							a_C2=nine_ded;
-						eRount+=a_C2;
+						if(a_C2>toDesert)
+							a_C2=toDesert;
+						lostRank2+=a_C2;
 						ConfigPanel.DecTowarUNIVERSAL(TowarListLoad.TEAM_rank_C2._SysIndex,a_C2);
-						nine_ded-=a_C2;
+						toDesert-=a_C2;
 					}
-					if(a_P2!=0 && nine_ded!=0)
+					if(a_P2!=0 && toDesert!=0)
 					{
-						if(a_P2>nine_ded)
-							a_P2=nine_ded;
-						eRount+=a_P2;
+						if(a_P2>toDesert)
+							a_P2=toDesert;
+						lostRank2+=a_P2;
 						ConfigPanel.DecTowarUNIVERSAL(TowarListLoad.TEAM_rank_P2._SysIndex,a_P2);
-						nine_ded-=a_P2;
+						toDesert-=a_P2;
 					}
-					if(a_W2!=0 && nine_ded!=0)
+					if(a_W2!=0 && toDesert!=0)
 					{
-						if(a_W2>nine_ded)
-							a_W2=nine_ded;
-						eRount+=a_W2;
+						if(a_W2>toDesert)
+							a_W2=toDesert;
+						lostRank2+=a_W2;
 						ConfigPanel.DecTowarUNIVERSAL(TowarListLoad.TEAM_rank_Wund2._SysIndex,a_W2);
-						nine_ded-=a_W2;
+						toDesert-=a_W2;
 					}
-					if(a_A1!=0 && nine_ded!=0)
+					if(a_A1!=0 && toDesert!=0)
 					{
-						if(a_A1>nine_ded)
-							a_A1=nine_ded;
-						c_A1+=a_A1;
+						if(a_A1>toDesert)
+							a_A1=toDesert;
+						lostRank1+=a_A1;
 						ConfigPanel.DecTowarUNIVERSAL(TowarListLoad.TEAM_rank_A1._SysIndex,a_A1);
-						nine_ded-=a_A1;
+						toDesert-=a_A1;
 					}
-					if(a_A3!=0 && nine_ded!=0)
+					if(a_A3!=0 && toDesert!=0)
 					{
-						if(a_A3>nine_ded)
-							a_A3=nine_ded;
-						jRount+=a_A3;
+						if(a_A3>toDesert)
+							a_A3=toDesert;
+						lostRank3+=a_A3;
 						ConfigPanel.DecTowarUNIVERSAL(TowarListLoad.TEAM_rank_A3._SysIndex,a_A3);
-						nine_ded-=a_A3;
+						toDesert-=a_A3;
 					}
-					if(a_A5!=0 && nine_ded!=0)
+					if(a_A5!=0 && toDesert!=0)
 					{
-						if(a_A5>nine_ded)
-							a_A5=nine_ded;
-						mRount+=a_A5;
+						if(a_A5>toDesert)
+							a_A5=toDesert;
+						lostRank5+=a_A5;
 						ConfigPanel.DecTowarUNIVERSAL(TowarListLoad.TEAM_rank_A5._SysIndex,a_A5);
-						nine_ded-=a_A5;
+						toDesert-=a_A5;
 					}
-					if(a_P5!=0 && nine_ded!=0)
+					if(a_P5!=0 && toDesert!=0)
 					{
-						if(a_P5>nine_ded)
-							a_P5=nine_ded;
-						mRount+=a_P5;
+						if(a_P5>toDesert)
+							a_P5=toDesert;
+						lostRank5+=a_P5;
 						ConfigPanel.DecTowarUNIVERSAL(TowarListLoad.TEAM_rank_P5._SysIndex,a_P5);
-						nine_ded-=a_P5;
+						toDesert-=a_P5;
 					}
-					if(a_C5!=0 && nine_ded!=0)
+					if(a_C5!=0 && toDesert!=0)
 					{
-						if(a_C5>nine_ded)
-							a_C5=nine_ded;
-						mRount+=a_C5;
+						if(a_C5>toDesert)
+							a_C5=toDesert;
+						lostRank5+=a_C5;
 						ConfigPanel.DecTowarUNIVERSAL(TowarListLoad.TEAM_rank_C5._SysIndex,a_C5);
-						nine_ded-=a_C5;
+						toDesert-=a_C5;
 					}
-					if(a_W3!=0 && nine_ded!=0)
+					if(a_W3!=0 && toDesert!=0)
 					{
-						if(a_W3>nine_ded)
-							a_W3=nine_ded;
-						jRount+=a_W3;
+						if(a_W3>toDesert)
+							a_W3=toDesert;
+						lostRank3+=a_W3;
 						ConfigPanel.DecTowarUNIVERSAL(TowarListLoad.TEAM_rank_Wund3._SysIndex,a_W3);
-						nine_ded-=a_W3;
+						toDesert-=a_W3;
 					}
-					if(a_C1!=0 && nine_ded!=0)
+					if(a_C1!=0 && toDesert!=0)
 					{
-						if(a_C1>nine_ded)
-							a_C1=nine_ded;
-						c_A1+=a_C1;
+						if(a_C1>toDesert)
+							a_C1=toDesert;
+						lostRank1+=a_C1;
 						ConfigPanel.DecTowarUNIVERSAL(TowarListLoad.TEAM_rank_C1._SysIndex,a_C1);
-						nine_ded-=a_C1;
+						toDesert-=a_C1;
 					}
-					if(a_W5!=0 && nine_ded!=0)
+					if(a_W5!=0 && toDesert!=0)
 					{
-						if(a_W5>nine_ded)
-							a_W5=nine_ded;
-						mRount+=a_W5;
+						if(a_W5>toDesert)
+							a_W5=toDesert;
+						lostRank5+=a_W5;
 						ConfigPanel.DecTowarUNIVERSAL(TowarListLoad.TEAM_rank_Wund5._SysIndex,a_W5);
-						nine_ded-=a_W5;
+						toDesert-=a_W5;
 					}
-					if(a_C3!=0 && nine_ded!=0)
+					if(a_C3!=0 && toDesert!=0)
 					{
-						if(a_C3>nine_ded)
-							a_C3=nine_ded;
-						jRount+=a_C3;
+						if(a_C3>toDesert)
+							a_C3=toDesert;
+						lostRank3+=a_C3;
 						ConfigPanel.DecTowarUNIVERSAL(TowarListLoad.TEAM_rank_C3._SysIndex,a_C3);
-						nine_ded-=a_C3;
+						toDesert-=a_C3;
 					}
-					if(a_P1!=0 && nine_ded!=0)
+					if(a_P1!=0 && toDesert!=0)
 					{
-						if(a_P1>nine_ded)
-							a_P1=nine_ded;
-						c_A1+=a_P1;
+						if(a_P1>toDesert)
+							a_P1=toDesert;
+						lostRank1+=a_P1;
 						ConfigPanel.DecTowarUNIVERSAL(TowarListLoad.TEAM_rank_P1._SysIndex,a_P1);
-						nine_ded-=a_P1;
+						toDesert-=a_P1;
 					}
-					if(a_A4!=0 && nine_ded!=0)
+					if(a_A4!=0 && toDesert!=0)
 					{
-						if(a_A4>nine_ded)
-							a_A4=nine_ded;
-						OfitRount+=a_A4;
+						if(a_A4>toDesert)
+							a_A4=toDesert;
+						lostRank4+=a_A4;
 						ConfigPanel.DecTowarUNIVERSAL(TowarListLoad.TEAM_rank_A4._SysIndex,a_A4);
-						nine_ded-=a_A4;
+						toDesert-=a_A4;
 					}
-					if(a_P4!=0 && nine_ded!=0)
+					if(a_P4!=0 && toDesert!=0)
 					{
-						if(a_P4>nine_ded)
-							a_P4=nine_ded;
-						OfitRount+=a_P4;
+						if(a_P4>toDesert)
+							a_P4=toDesert;
+						lostRank4+=a_P4;
 						ConfigPanel.DecTowarUNIVERSAL(TowarListLoad.TEAM_rank_P4._SysIndex,a_P4);
-						nine_ded-=a_P4;
+						toDesert-=a_P4;
 					}
-					if(a_W1!=0 && nine_ded!=0)
+					if(a_W1!=0 && toDesert!=0)
 					{
-						if(a_W1>nine_ded)
-							a_W1=nine_ded;
-						c_A1+=a_W1;
+						if(a_W1>toDesert)
+							a_W1=toDesert;
+						lostRank1+=a_W1;
 						ConfigPanel.DecTowarUNIVERSAL(TowarListLoad.TEAM_rank_Wund1._SysIndex,a_W1);
-						nine_ded-=a_W1;
+						toDesert-=a_W1;
 					}
 					
 					// One notification per nonzero group, each using that group's A-rank icon.
-					if(c_A1>0)
-						H_Notify.AddNotify(TowarListLoad.TEAM_rank_A1.spriteIcon, 3.7f, false, "-"+c_A1.ToString());
-					if(eRount>0)
-						H_Notify.AddNotify(TowarListLoad.TEAM_rank_A2.spriteIcon, 3.7f, false, "-"+eRount.ToString());
-					if(jRount>0)
-						H_Notify.AddNotify(TowarListLoad.TEAM_rank_A3.spriteIcon, 3.7f, false, "-"+jRount.ToString());
-					if(OfitRount>0)
-						H_Notify.AddNotify(TowarListLoad.TEAM_rank_A4.spriteIcon, 3.7f, false, "-"+OfitRount.ToString());
-					if(mRount>0)
-						H_Notify.AddNotify(TowarListLoad.TEAM_rank_A5.spriteIcon, 3.7f, false, "-"+mRount.ToString());
+					if(lostRank1>0)
+						H_Notify.AddNotify(TowarListLoad.TEAM_rank_A1.spriteIcon, 3.7f, false, "-"+lostRank1.ToString());
+					if(lostRank2>0)
+						H_Notify.AddNotify(TowarListLoad.TEAM_rank_A2.spriteIcon, 3.7f, false, "-"+lostRank2.ToString());
+					if(lostRank3>0)
+						H_Notify.AddNotify(TowarListLoad.TEAM_rank_A3.spriteIcon, 3.7f, false, "-"+lostRank3.ToString());
+					if(lostRank4>0)
+						H_Notify.AddNotify(TowarListLoad.TEAM_rank_A4.spriteIcon, 3.7f, false, "-"+lostRank4.ToString());
+					if(lostRank5>0)
+						H_Notify.AddNotify(TowarListLoad.TEAM_rank_A5.spriteIcon, 3.7f, false, "-"+lostRank5.ToString());
 				};
 				
 				// Payment is all or nothing. Without enough money the player gets the ignore
@@ -444,7 +444,7 @@ public class TownDetector : MonoBehaviour {
 				AskOnce=false;
 				
 				if(TownAreaMy==null){
-					TownAreaMy=(GameObject)Instantiate(T_Core.MySelf.TownArea,transform.position,H_math.ZeroAngle);
+					TownAreaMy=Instantiate(T_Core.MySelf.TownArea,transform.position,H_math.ZeroAngle);
 					TownAreaMy.transform.parent=this.transform;
 				}
 				
