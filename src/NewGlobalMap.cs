@@ -103,15 +103,15 @@ public void HintOnMap()
     {
         // The cursor is clamped to the map rectangle, the same ±2.2044 by ±1.066 used for course
         // targets.
-        Vector2 VEC2 = new Vector2(H_input.PlaneIntersect[0].x, H_input.PlaneIntersect[0].z);
-        VEC2.x = Mathf.Clamp(VEC2.x, -2.2044f, 2.2044f);
-        VEC2.y = Mathf.Clamp(VEC2.y, -1.066f, 1.066f);
-        Vector3 VEC3 = new Vector3(VEC2.x, 0f, VEC2.y);
-        LastCursorVec3 = VEC3;
+        Vector2 cursor2D = new Vector2(H_input.PlaneIntersect[0].x, H_input.PlaneIntersect[0].z);
+        cursor2D.x = Mathf.Clamp(cursor2D.x, -2.2044f, 2.2044f);
+        cursor2D.y = Mathf.Clamp(cursor2D.y, -1.066f, 1.066f);
+        Vector3 cursor = new Vector3(cursor2D.x, 0f, cursor2D.y);
+        LastCursorVec3 = cursor;
         QwestListText.text = "\n\n";
 
-        QwestList.position = VEC3 + new Vector3(0f, 0.12f, 0.08f);
-        QwestListShadow.position = VEC3 + new Vector3(0f, 0f, 0.18f);
+        QwestList.position = cursor + new Vector3(0f, 0.12f, 0.08f);
+        QwestListShadow.position = cursor + new Vector3(0f, 0f, 0.18f);
 
         foreach (NewEvent E in Events.Singletone.NewEventsList)
         {
@@ -136,7 +136,7 @@ public void HintOnMap()
                                         {
                                                 // A marker counts when it lies within 0.014 squared,
                                                 // about 0.118 map units, of the cursor.
-                                                if ((E.SCR[j].param_event[0].SCR[0].visualComponent.transform.position - VEC3).sqrMagnitude < 0.014f)
+                                                if ((E.SCR[j].param_event[0].SCR[0].visualComponent.transform.position - cursor).sqrMagnitude < 0.014f)
                                             {
                                                 QwestListText.text += H_Localization.GetTextLang(E.NAME, "").ToString() + "\n\n";
                                             }
@@ -152,7 +152,7 @@ public void HintOnMap()
                                             if (E.SCR[j].visualComponent.activeSelf)
                                             {
 
-                                                    if ((E.SCR[j].visualComponent.transform.position - VEC3).sqrMagnitude < 0.014f)
+                                                    if ((E.SCR[j].visualComponent.transform.position - cursor).sqrMagnitude < 0.014f)
                                                 {
                                                     QwestListText.text += H_Localization.GetTextLang(E.NAME, "").ToString() + "\n\n";
                                                 }
@@ -166,7 +166,7 @@ public void HintOnMap()
                                             if (E.SCR[j].visualComponent.activeSelf)
                                         {
 
-                                                if ((E.SCR[j].visualComponent.transform.position - VEC3).sqrMagnitude < 0.014f)
+                                                if ((E.SCR[j].visualComponent.transform.position - cursor).sqrMagnitude < 0.014f)
                                                 {
                                                     QwestListText.text += H_Localization.GetTextLang(E.NAME, "").ToString() + "\n\n";
                                                 }
@@ -179,7 +179,7 @@ public void HintOnMap()
 
                                 case 37://MAP2 +
                                     {
-                                        bool TrackList = false;
+                                        bool anyNear = false;
                                         for (int m = 0; m < E.SCR[j].param_event.Count; m++)
                                         {
 
@@ -188,13 +188,13 @@ public void HintOnMap()
                                             {
 
 
-                                                    if ((E.SCR[j].param_event[m].SCR[0].visualComponent.transform.position - VEC3).sqrMagnitude < 0.014f)
+                                                    if ((E.SCR[j].param_event[m].SCR[0].visualComponent.transform.position - cursor).sqrMagnitude < 0.014f)
                                                 {
-                                                    TrackList = true;
+                                                    anyNear = true;
                                                 }
                                             }
                                         }
-                                        if (TrackList)
+                                        if (anyNear)
                                         {
                                             QwestListText.text += H_Localization.GetTextLang(E.NAME, "").ToString() + "\n\n";
                                         }
@@ -208,24 +208,24 @@ public void HintOnMap()
                                         {
                                             if (E.SCR[j].visualComponent.activeSelf)
                                             {
-                                                bool TrackThis = false;
+                                                bool insideCircle = false;
                                                 // Each param_vec3 entry is a circle: x and y give
                                                 // the centre, z the radius.
                                                 for (int m = 0; m < E.SCR[j].param_vec3.Count; m++)
                                                 {
 
-                                                        Vector2 TargTMP = new Vector2(((Vector3)E.SCR[j].param_vec3[m]).x, ((Vector3)E.SCR[j].param_vec3[m]).y);
+                                                        Vector2 circleCentre = new Vector2(E.SCR[j].param_vec3[m].x, E.SCR[j].param_vec3[m].y);
 
-                                                        float Distance = H_math.FindDistance2D(new Vector2(VEC3.x, VEC3.z), TargTMP);
-                                                        if (Distance <= ((Vector3)E.SCR[j].param_vec3[m]).z)
+                                                        float Distance = H_math.FindDistance2D(new Vector2(cursor.x, cursor.z), circleCentre);
+                                                        if (Distance <= E.SCR[j].param_vec3[m].z)
                                                         {
-                                                            TrackThis = true;
+                                                            insideCircle = true;
                                                             break;
                                                         }
                                                     
 
                                                 }
-                                                if (TrackThis)
+                                                if (insideCircle)
                                                 {
                                                     QwestListText.text += H_Localization.GetTextLang(E.NAME, "").ToString() + "\n\n";
                                                 }
@@ -268,15 +268,15 @@ public void HintOnMap()
     {
         if (H_Network.TournamentMode)
         {
-            Vector2 VEC2 = new Vector2(Drag_targ.x, Drag_targ.y);
-            VEC2.x = Mathf.Clamp(VEC2.x, -2.2044f, 2.2044f);
-            VEC2.y = Mathf.Clamp(VEC2.y, -1.066f, 1.066f);
-            Vector3 VEC3 = new Vector3(VEC2.x, 0f, VEC2.y);
-            LastCursorVec3 = VEC3;
+            Vector2 cursor2D = new Vector2(Drag_targ.x, Drag_targ.y);
+            cursor2D.x = Mathf.Clamp(cursor2D.x, -2.2044f, 2.2044f);
+            cursor2D.y = Mathf.Clamp(cursor2D.y, -1.066f, 1.066f);
+            Vector3 cursor = new Vector3(cursor2D.x, 0f, cursor2D.y);
+            LastCursorVec3 = cursor;
             QwestListText.text = "\n\n";
 
-            QwestList.position = VEC3 + new Vector3(0f, 0.12f, 0.08f);
-            QwestListShadow.position = VEC3 + new Vector3(0f, 0f, 0.18f);
+            QwestList.position = cursor + new Vector3(0f, 0.12f, 0.08f);
+            QwestListShadow.position = cursor + new Vector3(0f, 0f, 0.18f);
 
             foreach (NewEvent E in Events.Singletone.NewEventsList)
             {
@@ -295,7 +295,7 @@ public void HintOnMap()
 
                                         if (E.SCR[j].param_event[0].SCR[0].visualComponent.activeSelf)
                                         {
-                                            if ((E.SCR[j].param_event[0].SCR[0].visualComponent.transform.position - VEC3).sqrMagnitude < 0.014f)
+                                            if ((E.SCR[j].param_event[0].SCR[0].visualComponent.transform.position - cursor).sqrMagnitude < 0.014f)
                                             {
                                                 QwestListText.text += H_Localization.GetTextLang(E.NAME, "").ToString() + "\n\n";
                                             }
@@ -311,7 +311,7 @@ public void HintOnMap()
                                             if (E.SCR[j].visualComponent.activeSelf)
                                             {
 
-                                                if ((E.SCR[j].visualComponent.transform.position - VEC3).sqrMagnitude < 0.014f)
+                                                if ((E.SCR[j].visualComponent.transform.position - cursor).sqrMagnitude < 0.014f)
                                                 {
                                                     QwestListText.text += H_Localization.GetTextLang(E.NAME, "").ToString() + "\n\n";
                                                 }
@@ -325,7 +325,7 @@ public void HintOnMap()
                                         if (E.SCR[j].visualComponent.activeSelf)
                                         {
 
-                                            if ((E.SCR[j].visualComponent.transform.position - VEC3).sqrMagnitude < 0.014f)
+                                            if ((E.SCR[j].visualComponent.transform.position - cursor).sqrMagnitude < 0.014f)
                                             {
                                                 QwestListText.text += H_Localization.GetTextLang(E.NAME, "").ToString() + "\n\n";
                                             }
@@ -338,7 +338,7 @@ public void HintOnMap()
 
                                 case 37://MAP2 +
                                     {
-                                        bool TrackList = false;
+                                        bool anyNear = false;
                                         for (int m = 0; m < E.SCR[j].param_event.Count; m++)
                                         {
 
@@ -347,13 +347,13 @@ public void HintOnMap()
                                             {
 
 
-                                                if ((E.SCR[j].param_event[m].SCR[0].visualComponent.transform.position - VEC3).sqrMagnitude < 0.014f)
+                                                if ((E.SCR[j].param_event[m].SCR[0].visualComponent.transform.position - cursor).sqrMagnitude < 0.014f)
                                                 {
-                                                    TrackList = true;
+                                                    anyNear = true;
                                                 }
                                             }
                                         }
-                                        if (TrackList)
+                                        if (anyNear)
                                         {
                                             QwestListText.text += H_Localization.GetTextLang(E.NAME, "").ToString() + "\n\n";
                                         }
@@ -367,22 +367,22 @@ public void HintOnMap()
                                         {
                                             if (E.SCR[j].visualComponent.activeSelf)
                                             {
-                                                bool TrackThis = false;
+                                                bool insideCircle = false;
                                                 for (int m = 0; m < E.SCR[j].param_vec3.Count; m++)
                                                 {
 
-                                                    Vector2 TargTMP = new Vector2(((Vector3)E.SCR[j].param_vec3[m]).x, ((Vector3)E.SCR[j].param_vec3[m]).y);
+                                                    Vector2 circleCentre = new Vector2(E.SCR[j].param_vec3[m].x, E.SCR[j].param_vec3[m].y);
 
-                                                    float Distance = H_math.FindDistance2D(new Vector2(VEC3.x, VEC3.z), TargTMP);
-                                                    if (Distance <= ((Vector3)E.SCR[j].param_vec3[m]).z)
+                                                    float Distance = H_math.FindDistance2D(new Vector2(cursor.x, cursor.z), circleCentre);
+                                                    if (Distance <= E.SCR[j].param_vec3[m].z)
                                                     {
-                                                        TrackThis = true;
+                                                        insideCircle = true;
                                                         break;
                                                     }
 
 
                                                 }
-                                                if (TrackThis)
+                                                if (insideCircle)
                                                 {
                                                     QwestListText.text += H_Localization.GetTextLang(E.NAME, "").ToString() + "\n\n";
                                                 }
@@ -441,14 +441,14 @@ if(NEW_UI_aditional.singletne.UI_Journal.activeSelf==false && NEW_UI_aditional.s
 
     if (H_input.Down[0])
     {
-        Vector2 VEC2 = new Vector2(H_input.PlaneIntersect[0].x, H_input.PlaneIntersect[0].z);
-        VEC2.x = Mathf.Clamp(VEC2.x, -2.2044f, 2.2044f);
-        VEC2.y = Mathf.Clamp(VEC2.y, -1.066f, 1.066f);
-        Vector3 VEC3 = new Vector3(VEC2.x, 0f, VEC2.y);
+        Vector2 cursor2D = new Vector2(H_input.PlaneIntersect[0].x, H_input.PlaneIntersect[0].z);
+        cursor2D.x = Mathf.Clamp(cursor2D.x, -2.2044f, 2.2044f);
+        cursor2D.y = Mathf.Clamp(cursor2D.y, -1.066f, 1.066f);
+        Vector3 cursor = new Vector3(cursor2D.x, 0f, cursor2D.y);
 
 // Hints refresh only when hidden or when the cursor moved more than about 0.141 (0.02 squared)
 // from the last hint point. A shown list blocks course dragging until release.
-if(QwestList.gameObject.activeSelf==false || (LastCursorVec3 - VEC3).sqrMagnitude > 0.02f)
+if(QwestList.gameObject.activeSelf==false || (LastCursorVec3 - cursor).sqrMagnitude > 0.02f)
 {
         HintOnMap();
         if(QwestList.gameObject.activeSelf) ShowedQwestListNow = true;
@@ -529,7 +529,7 @@ if(QwestList.gameObject.activeSelf==false || (LastCursorVec3 - VEC3).sqrMagnitud
 
         }
 
-        Drag_targ = VEC2;
+        Drag_targ = cursor2D;
 
     }
 
@@ -645,54 +645,54 @@ if(QwestList.gameObject.activeSelf==false || (LastCursorVec3 - VEC3).sqrMagnitud
                 if (grid[Targ_W_X, Targ_W_Y] == 1 || grid[Targ_W_X, Targ_W_Y] == 2)
                 {
                         bool done = false;
-                        int iterate = 1;
-                        Vector2 cross = new Vector2(WrldToGridX(Drag_curr.x), WrldToGridY(Drag_curr.y));
-                        List<Vector2> circle = new List<Vector2>();
+                        int ring = 1;
+                        Vector2 shipCell = new Vector2(WrldToGridX(Drag_curr.x), WrldToGridY(Drag_curr.y));
+                        List<Vector2> waterCells = new List<Vector2>();
                         while (!done)
                         {
-                            if (Targ_W_X - iterate >= 0 && grid[Targ_W_X - iterate, Targ_W_Y] == 0)
+                            if (Targ_W_X - ring >= 0 && grid[Targ_W_X - ring, Targ_W_Y] == 0)
                             {
-                                circle.Add(new Vector2(Targ_W_X - iterate, Targ_W_Y));
+                                waterCells.Add(new Vector2(Targ_W_X - ring, Targ_W_Y));
                             }
-                            if (Targ_W_X - iterate >= 0 && Targ_W_Y - iterate >= 0 && grid[Targ_W_X - iterate, Targ_W_Y - iterate] == 0)
+                            if (Targ_W_X - ring >= 0 && Targ_W_Y - ring >= 0 && grid[Targ_W_X - ring, Targ_W_Y - ring] == 0)
                             {
-                                circle.Add(new Vector2(Targ_W_X - iterate, Targ_W_Y - iterate));
+                                waterCells.Add(new Vector2(Targ_W_X - ring, Targ_W_Y - ring));
                             }
-                            if (Targ_W_X + iterate < 140 && grid[Targ_W_X + iterate, Targ_W_Y] == 0)
+                            if (Targ_W_X + ring < 140 && grid[Targ_W_X + ring, Targ_W_Y] == 0)
                             {
-                                circle.Add(new Vector2(Targ_W_X + iterate, Targ_W_Y));
+                                waterCells.Add(new Vector2(Targ_W_X + ring, Targ_W_Y));
                             }
-                            if (Targ_W_X + iterate < 140 && Targ_W_Y + iterate < 70 && grid[Targ_W_X + iterate, Targ_W_Y + iterate] == 0)
+                            if (Targ_W_X + ring < 140 && Targ_W_Y + ring < 70 && grid[Targ_W_X + ring, Targ_W_Y + ring] == 0)
                             {
-                                circle.Add(new Vector2(Targ_W_X + iterate, Targ_W_Y + iterate));
+                                waterCells.Add(new Vector2(Targ_W_X + ring, Targ_W_Y + ring));
                             }
-                            if (Targ_W_Y - iterate >= 0 && grid[Targ_W_X, Targ_W_Y - iterate] == 0)
+                            if (Targ_W_Y - ring >= 0 && grid[Targ_W_X, Targ_W_Y - ring] == 0)
                             {
-                                circle.Add(new Vector2(Targ_W_X, Targ_W_Y - iterate));
+                                waterCells.Add(new Vector2(Targ_W_X, Targ_W_Y - ring));
                             }
-                            if (Targ_W_Y + iterate < 70 && grid[Targ_W_X, Targ_W_Y + iterate] == 0)
+                            if (Targ_W_Y + ring < 70 && grid[Targ_W_X, Targ_W_Y + ring] == 0)
                             {
-                                circle.Add(new Vector2(Targ_W_X, Targ_W_Y + iterate));
+                                waterCells.Add(new Vector2(Targ_W_X, Targ_W_Y + ring));
                             }
-                            if (Targ_W_X + iterate < 140 && Targ_W_Y - iterate >= 0 && grid[Targ_W_X + iterate, Targ_W_Y - iterate] == 0)
+                            if (Targ_W_X + ring < 140 && Targ_W_Y - ring >= 0 && grid[Targ_W_X + ring, Targ_W_Y - ring] == 0)
                             {
-                                circle.Add(new Vector2(Targ_W_X + iterate, Targ_W_Y - iterate));
+                                waterCells.Add(new Vector2(Targ_W_X + ring, Targ_W_Y - ring));
                             }
-                            if (Targ_W_X - iterate >= 0 && Targ_W_Y + iterate < 70 && grid[Targ_W_X - iterate, Targ_W_Y + iterate] == 0)
+                            if (Targ_W_X - ring >= 0 && Targ_W_Y + ring < 70 && grid[Targ_W_X - ring, Targ_W_Y + ring] == 0)
                             {
-                                circle.Add(new Vector2(Targ_W_X - iterate, Targ_W_Y + iterate));
+                                waterCells.Add(new Vector2(Targ_W_X - ring, Targ_W_Y + ring));
                             }
-                            if (circle.Count > 0)
+                            if (waterCells.Count > 0)
                             {
                                 float best_distance = 9999999f;
-                                foreach (Vector2 V in circle)
+                                foreach (Vector2 cell in waterCells)
                                 {
-                                    float distance = (V - cross).sqrMagnitude;
+                                    float distance = (cell - shipCell).sqrMagnitude;
                                     if (distance < best_distance)
                                     {
                                         best_distance = distance;
-                                        Targ_W_X = (int)V.x;
-                                        Targ_W_Y = (int)V.y;
+                                        Targ_W_X = (int)cell.x;
+                                        Targ_W_Y = (int)cell.y;
                                     }
                                 }
 
@@ -700,14 +700,14 @@ if(QwestList.gameObject.activeSelf==false || (LastCursorVec3 - VEC3).sqrMagnitud
                             }
                             else
                             {
-                                iterate++;
+                                ring++;
                             }
                         }
                 }
 
                 // The marker goes half a cell off the rounded grid coordinate, matching the 0.5
                 // offset FindPath adds.
-                MySelection.position = new Vector3(GridToWrldX((float)Targ_W_X + 0.5f), 0f, GridToWrldY((float)Targ_W_Y + 0.5f));
+                MySelection.position = new Vector3(GridToWrldX(Targ_W_X + 0.5f), 0f, GridToWrldY(Targ_W_Y + 0.5f));
                 MySelection.GetComponent<Renderer>().enabled = true;
 
 
@@ -733,15 +733,15 @@ if(QwestList.gameObject.activeSelf==false || (LastCursorVec3 - VEC3).sqrMagnitud
                 {
                     // Each step moves Drag_curr 0.044 units, with up to 0.1 radians of random
                     // jitter in direction.
-                    float SwamTo_angle = 0f; SwamTo_angle = H_math.GetAngle2D(Drag_curr.x, Drag_curr.y, Drag_targ.x, Drag_targ.y) + UnityEngine.Random.Range(-0.1f, 0.1f);
-                    Vector2 SwamVec = new Vector2(H_math.RADsin(SwamTo_angle), H_math.RADcos(SwamTo_angle)) * 0.044f;
-                    Drag_curr -= SwamVec;
+                    float stepAngle = 0f; stepAngle = H_math.GetAngle2D(Drag_curr.x, Drag_curr.y, Drag_targ.x, Drag_targ.y) + UnityEngine.Random.Range(-0.1f, 0.1f);
+                    Vector2 stepVec = new Vector2(H_math.RADsin(stepAngle), H_math.RADcos(stepAngle)) * 0.044f;
+                    Drag_curr -= stepVec;
 
 
                     // MyWay packs the marker heading into y. Radians become degrees (57.29578),
                     // turned by 90 and jittered by Random.Range(-10, 10), which is -10 to 9 whole
                     // degrees.
-                    MyWay.Add(new Vector3(Drag_curr.x, -SwamTo_angle * 57.29578f + 90f + UnityEngine.Random.Range(-10, 10), Drag_curr.y));
+                    MyWay.Add(new Vector3(Drag_curr.x, -stepAngle * 57.29578f + 90f + UnityEngine.Random.Range(-10, 10), Drag_curr.y));
 
 
                     // Each course point gets the marker with the same index. WayPoints needs at
@@ -792,10 +792,10 @@ if(QwestList.gameObject.activeSelf==false || (LastCursorVec3 - VEC3).sqrMagnitud
 
 
 
-        int HOW_MANY_Speed = 1;
+        int passes = 1;
         // Tournament mode runs the sailing step five times per frame, clock included.
-        if (H_Network.TournamentMode) HOW_MANY_Speed = 5;
-        for (int p = 0; p < HOW_MANY_Speed; p++)
+        if (H_Network.TournamentMode) passes = 5;
+        for (int p = 0; p < passes; p++)
         {
 
 
@@ -814,39 +814,39 @@ if(QwestList.gameObject.activeSelf==false || (LastCursorVec3 - VEC3).sqrMagnitud
 
                         // The MapSpd slider value plus 0.5 scales both speeds; a slider at 0.5
                         // gives factor 1.
-                        float Q_SpeedUP = AdvCnfg.MapSpeed_K * (H_Settings.singletone.MapSpd.value + 0.5f);
-                        float How_Fast = 0.35f * (H_Settings.singletone.MapSpd.value + 0.5f);
+                        float clockSpeed = AdvCnfg.MapSpeed_K * (H_Settings.singletone.MapSpd.value + 0.5f);
+                        float sailSpeed = 0.35f * (H_Settings.singletone.MapSpd.value + 0.5f);
 
                         // Each active fight bar takes 20% off ship speed and 13% off clock speed.
                         // With 3 bars the factors are 0.4 and 0.61.
-                        How_Fast *= 1f - ((float)Events.FightBAR_cnt) * 0.2f;
-                        Q_SpeedUP *= 1f - ((float)Events.FightBAR_cnt) * 0.13f;
+                        sailSpeed *= 1f - Events.FightBAR_cnt * 0.2f;
+                        clockSpeed *= 1f - Events.FightBAR_cnt * 0.13f;
 
                         // The clock advances only while the ship is actually sailing, at 0.8 of
                         // Time_Speed times the speed factor.
-                        DayProcAdd(AdvCnfg.Time_Speed * Q_SpeedUP * 0.8f * Time.deltaTime,true);
+                        DayProcAdd(AdvCnfg.Time_Speed * clockSpeed * 0.8f * Time.deltaTime,true);
 
                     
 
-                        Vector3 SwimVEC = new Vector3(ShipPointVirtual.x, 0f, ShipPointVirtual.z);
-                        Vector3 SwimTo_VEC = SwimVEC;
+                        Vector3 shipPos = new Vector3(ShipPointVirtual.x, 0f, ShipPointVirtual.z);
+                        Vector3 moveStep = shipPos;
                         // This points from the waypoint to the ship. Movement uses only the
                         // absolute components, as per-axis step sizes, so the ship still travels
                         // straight toward the waypoint. The sign matters only for the heading.
-                        SwimTo_VEC.x -= MyWay[SwimTo].x;
-                        SwimTo_VEC.z -= MyWay[SwimTo].z;
-                        SwimTo_VEC.y = 0f;
-                        SwimTo_VEC.Normalize();
+                        moveStep.x -= MyWay[SwimTo].x;
+                        moveStep.z -= MyWay[SwimTo].z;
+                        moveStep.y = 0f;
+                        moveStep.Normalize();
 
 
 
 
-                        float WantTo_ROT = ShipPoint.localRotation.eulerAngles.z;
-                        float SwamTo_angle = (-(H_math.GetAngle2D(0f, 0f, SwimTo_VEC.x, SwimTo_VEC.z) * 57.29578f) + 90f);
-                        H_math.AngularFlow_GRAD(ref WantTo_ROT, SwamTo_angle, 2, 3, false);
+                        float heading = ShipPoint.localRotation.eulerAngles.z;
+                        float targetHeading = (-(H_math.GetAngle2D(0f, 0f, moveStep.x, moveStep.z) * 57.29578f) + 90f);
+                        H_math.AngularFlow_GRAD(ref heading, targetHeading, 2, 3, false);
 
                         
-                        ShipPoint.localRotation = Quaternion.Euler(0f, 0f, WantTo_ROT);
+                        ShipPoint.localRotation = Quaternion.Euler(0f, 0f, heading);
 
                     
                         
@@ -857,11 +857,11 @@ if(QwestList.gameObject.activeSelf==false || (LastCursorVec3 - VEC3).sqrMagnitud
                         // about 1e-5 of the waypoint without being equal to it. Zero step sizes
                         // would never close that gap, so a random direction supplies non-zero
                         // steps.
-                        if (Mathf.Abs(SwimTo_VEC.x) + Mathf.Abs(SwimTo_VEC.z) < 0.2f)
+                        if (Mathf.Abs(moveStep.x) + Mathf.Abs(moveStep.z) < 0.2f)
                         {
-                            SwimTo_VEC.x = UnityEngine.Random.Range(-0.5f, 0.5f);
-                            SwimTo_VEC.z = UnityEngine.Random.Range(-0.5f, 0.5f);
-                            SwimTo_VEC.Normalize();
+                            moveStep.x = UnityEngine.Random.Range(-0.5f, 0.5f);
+                            moveStep.z = UnityEngine.Random.Range(-0.5f, 0.5f);
+                            moveStep.Normalize();
                             Debug.Log("Antibag");
                         }
 
@@ -871,42 +871,42 @@ if(QwestList.gameObject.activeSelf==false || (LastCursorVec3 - VEC3).sqrMagnitud
                             // 0.0155 map units per step, and wrecked sails keep the 0.0035 floor.
                             // The step is per pass of this loop and is not scaled by
                             // Time.deltaTime.
-                            float HowFast___ = (float)T_Core.MyShip.parus_HP.Get() / (float)T_Core.MyShip.Max_HP_parus.Get() * 0.012f + 0.0035f;
+                            float stepLength = (float)T_Core.MyShip.parus_HP.Get() / (float)T_Core.MyShip.Max_HP_parus.Get() * 0.012f + 0.0035f;
                             // Efective_Parus scales only 80% of the speed, so at 0 the ship keeps
                             // 0.2 of it. A GRUZOPODJOMmul of 0 zeroes the speed, and the overload
                             // notice is raised at 0 or below.
-                            HowFast___ *= ConfigPanel.__Speed * How_Fast * ConfigPanel.GRUZOPODJOMmul * (0.2f + ConfigPanel.Efective_Parus * 0.8f);
+                            stepLength *= ConfigPanel.__Speed * sailSpeed * ConfigPanel.GRUZOPODJOMmul * (0.2f + ConfigPanel.Efective_Parus * 0.8f);
                             if(ConfigPanel.GRUZOPODJOMmul <=0f)H_Notify.AddNotify(H_Notify.singletone.Overload, 7f, true, "notf_overload", false, true, false, -1);
-                            SwimTo_VEC *= HowFast___;
+                            moveStep *= stepLength;
 
                         
 
                         float angl_compensation = 0.7f;
                         // The reference direction comes from position: (x + z) * 320 is read as
                         // degrees, so it sweeps around as the ship moves. Sailing along it gives
-                        // Rty 1 and movescale 0.6; sailing against it gives Rty 0 and 1.1.
+                        // alignment 1 and movescale 0.6; sailing against it gives alignment 0 and 1.1.
                         // angl_compensation therefore ranges from 0.42 to 0.77.
-                        float angl = ShipPoint.transform.position.x * SCALE_COORD + ShipPoint.transform.position.z * SCALE_COORD;
+                        float refAngle = ShipPoint.transform.position.x * SCALE_COORD + ShipPoint.transform.position.z * SCALE_COORD;
 
-                        float Rty = 1f - (Mathf.Abs(Mathf.DeltaAngle((-ShipPoint.localRotation.eulerAngles.z - 90f), angl)) / 180f);
+                        float alignment = 1f - (Mathf.Abs(Mathf.DeltaAngle((-ShipPoint.localRotation.eulerAngles.z - 90f), refAngle)) / 180f);
 
                         float movescale = 0f;
-                        movescale = (1f - Rty * 0.5f) + 0.1f;
+                        movescale = (1f - alignment * 0.5f) + 0.1f;
 
                         angl_compensation *= movescale;
 
-                        int RRX = RealWrldToGridX(MyWay[SwimTo].x);
-                        int RRY = RealWrldToGridY(MyWay[SwimTo].z);
+                        int wayCellX = RealWrldToGridX(MyWay[SwimTo].x);
+                        int wayCellY = RealWrldToGridY(MyWay[SwimTo].z);
 
 
                         // This uses the truncating conversion, i.e. the cell the point lies in.
                         // The next waypoint must be water (0) or one of the five listed cells on
                         // map 2. Otherwise the course is dropped and wasBreakWhileDrag blocks
                         // sailing until the reset below.
-                        if (grid[RRX, RRY] == 0 || (CurrentMapNumber == 2 && ((RRX == 23 && RRY == 24) || (RRX == 47 && RRY == 29) || (RRX == 70 && RRY == 29) || (RRX == 98 && RRY == 48) || (RRX == 121 && RRY == 21))))//Расчет попадания в сетку
+                        if (grid[wayCellX, wayCellY] == 0 || (CurrentMapNumber == 2 && ((wayCellX == 23 && wayCellY == 24) || (wayCellX == 47 && wayCellY == 29) || (wayCellX == 70 && wayCellY == 29) || (wayCellX == 98 && wayCellY == 48) || (wayCellX == 121 && wayCellY == 21))))//Расчет попадания в сетку
                         {
-                            H_math.Fade(ref SwimVEC.x, MyWay[SwimTo].x, Mathf.Abs(SwimTo_VEC.x) * angl_compensation);//SwimTo.x
-                            H_math.Fade(ref SwimVEC.z, MyWay[SwimTo].z, Mathf.Abs(SwimTo_VEC.z) * angl_compensation);//SwimTo.z
+                            H_math.Fade(ref shipPos.x, MyWay[SwimTo].x, Mathf.Abs(moveStep.x) * angl_compensation);//SwimTo.x
+                            H_math.Fade(ref shipPos.z, MyWay[SwimTo].z, Mathf.Abs(moveStep.z) * angl_compensation);//SwimTo.z
                         }
                         else
                         {
@@ -917,8 +917,8 @@ if(QwestList.gameObject.activeSelf==false || (LastCursorVec3 - VEC3).sqrMagnitud
 
                    
 
-                        SwimVEC.y = 0f;
-                        ShipPointVirtual = SwimVEC;
+                        shipPos.y = 0f;
+                        ShipPointVirtual = shipPos;
 
 
 
@@ -942,17 +942,17 @@ if(QwestList.gameObject.activeSelf==false || (LastCursorVec3 - VEC3).sqrMagnitud
                             // Arrival needs exact float equality with the waypoint. The per-axis
                             // stepping must therefore land on the waypoint exactly, not just near
                             // it.
-                            if (SwimVEC.x == MyWay[SwimTo].x)
+                            if (shipPos.x == MyWay[SwimTo].x)
                             {
-                                if (SwimVEC.z == MyWay[SwimTo].z)
+                                if (shipPos.z == MyWay[SwimTo].z)
                                 {
                                     WayPoints[SwimTo].sprite = PassedPointWay;
                                     if (SwimTo > 0 && SwimTo < lastPointWrite - 1)
                                     {
                                         // Inner markers turn to lie along the line from the
                                         // previous point to the next one.
-                                        float SwamTo_angle_DOP = H_math.GetAngle2D(MyWay[SwimTo - 1].x, MyWay[SwimTo - 1].z, MyWay[SwimTo + 1].x, MyWay[SwimTo + 1].z) * 57.29578f;
-                                        WayPoints[SwimTo].transform.localRotation = Quaternion.Euler(0f, 0f, -SwamTo_angle_DOP + 90f);
+                                        float markerAngle = H_math.GetAngle2D(MyWay[SwimTo - 1].x, MyWay[SwimTo - 1].z, MyWay[SwimTo + 1].x, MyWay[SwimTo + 1].z) * 57.29578f;
+                                        WayPoints[SwimTo].transform.localRotation = Quaternion.Euler(0f, 0f, -markerAngle + 90f);
                                     }
                                     Journal.Stat_Distance_Passed += 1;
                                     SwimTo++;
@@ -1236,22 +1236,22 @@ if (Input.GetKey(KeyCode.LeftShift) || Input.GetKeyUp(KeyCode.LeftShift))
 
     private bool ShowedQwestListNow;
 
-    public static void DayProcAdd(float time, bool CheckEvents)
+    public static void DayProcAdd(float hours, bool CheckEvents)
     {
         // This compares the whole hour before and after the add. A change means an hour boundary
         // was crossed, and the hourly work below runs once, however many hours the add spans.
-        int day1 = (int)NewGlobalMap.DayProc;
-        NewGlobalMap.DayProc += time;
-        int targetDayProc = (int)NewGlobalMap.DayProc;
+        int hourBefore = (int)NewGlobalMap.DayProc;
+        NewGlobalMap.DayProc += hours;
+        int hourAfter = (int)NewGlobalMap.DayProc;
         // DayProc can sit between 24 and 25 until the wrap at the end, so hour 24 is read as 0.
         // Example: 23.9 + 0.2 = 24.1 gives 23 then 0, which is an hour tick; then NextDay runs and
         // DayProc becomes 0.1.
-        if (targetDayProc == 24) targetDayProc = 0;
+        if (hourAfter == 24) hourAfter = 0;
 
 
 
 
-        if (day1 != targetDayProc)
+        if (hourBefore != hourAfter)
         {
             Events.SetWeather(true);
         }
@@ -1264,18 +1264,18 @@ if (Input.GetKey(KeyCode.LeftShift) || Input.GetKeyUp(KeyCode.LeftShift))
 
 
 
-        if (day1 != targetDayProc)
+        if (hourBefore != hourAfter)
         {
-            bool NeedSaveSettings = false;
-            for (int HealTypeBuf = 0; HealTypeBuf < ConfigPanel.TotBufs.Length; HealTypeBuf++)
+            bool buffsChanged = false;
+            for (int buffIndex = 0; buffIndex < ConfigPanel.TotBufs.Length; buffIndex++)
             {
-                if (ConfigPanel.TotBufs[HealTypeBuf].Get() > 0)
+                if (ConfigPanel.TotBufs[buffIndex].Get() > 0)
                 {
-                    ConfigPanel.TotBufs[HealTypeBuf] -= 1;
-                    NeedSaveSettings = true;
+                    ConfigPanel.TotBufs[buffIndex] -= 1;
+                    buffsChanged = true;
                 }
             }
-            if (NeedSaveSettings) ConfigPanel.Singleton.RefreshBufs();
+            if (buffsChanged) ConfigPanel.Singleton.RefreshBufs();
 
             if (MapShowed == false)
             {
@@ -1295,8 +1295,8 @@ if (Input.GetKey(KeyCode.LeftShift) || Input.GetKeyUp(KeyCode.LeftShift))
 
             // healToday clears during hours 0 to 5. Auto-heal may run once after hour 5, only
             // outside fights and colossus attacks.
-            if (targetDayProc <= 5) healToday = false;
-            if (targetDayProc > 5 && healToday == false)
+            if (hourAfter <= 5) healToday = false;
+            if (hourAfter > 5 && healToday == false)
             {
                 if (NEW_UI_aditional.singletne.UI_fight.activeSelf == false)
                 if (ColossusAttack.AttackCount == 0)
@@ -1313,73 +1313,73 @@ if (Input.GetKey(KeyCode.LeftShift) || Input.GetKeyUp(KeyCode.LeftShift))
                             // day.
                             for (int i = 1; i <= 5; i++)
                             {
-                                int COUNT = 0;
-                                int HEAL_INDEX = -1;
-                                if (i == 1) HEAL_INDEX = TowarListLoad.TEAM_rank_Wund1._SysIndex;
-                                if (i == 2) HEAL_INDEX = TowarListLoad.TEAM_rank_Wund2._SysIndex;
-                                if (i == 3) HEAL_INDEX = TowarListLoad.TEAM_rank_Wund3._SysIndex;
-                                if (i == 4) HEAL_INDEX = TowarListLoad.TEAM_rank_Wund4._SysIndex;
-                                if (i == 5) HEAL_INDEX = TowarListLoad.TEAM_rank_Wund5._SysIndex;
-                                if (HEAL_INDEX != -1)
+                                int woundedCount = 0;
+                                int woundedIndex = -1;
+                                if (i == 1) woundedIndex = TowarListLoad.TEAM_rank_Wund1._SysIndex;
+                                if (i == 2) woundedIndex = TowarListLoad.TEAM_rank_Wund2._SysIndex;
+                                if (i == 3) woundedIndex = TowarListLoad.TEAM_rank_Wund3._SysIndex;
+                                if (i == 4) woundedIndex = TowarListLoad.TEAM_rank_Wund4._SysIndex;
+                                if (i == 5) woundedIndex = TowarListLoad.TEAM_rank_Wund5._SysIndex;
+                                if (woundedIndex != -1)
                                 {
-                                    COUNT = ConfigPanel.GetTowarCountUNIVERSAL(HEAL_INDEX);
+                                    woundedCount = ConfigPanel.GetTowarCountUNIVERSAL(woundedIndex);
                                 }
-                                if (COUNT != 0)
+                                if (woundedCount != 0)
                                 {
-                                    Tovar HEAL_ITEM_ADD = null;
-                                    bool L = false;
-                                    bool C = true;
-                                    bool P = false;
+                                    Tovar healedItem = null;
+                                    bool pickA = false;
+                                    bool pickC = true;
+                                    bool pickP = false;
                                     float ChoosByPriority = 1000f;
 
                                     int TeamCount = ConfigPanel.GetTowarCountTypeUNIVERSAL(AWE_global.SlotType.Team_Abordage);
                                     // Picks the lowest of sail and hull efficiency, ignoring
                                     // values below 0.01. A crew count of 1 to 4 overrides both
-                                    // with 70, which selects the A items. With no pick, C stays
+                                    // with 70, which selects the A items. With no pick, pickC stays
                                     // true.
                                     if (ConfigPanel.Efective_Parus < ChoosByPriority && ConfigPanel.Efective_Parus >= 0.01f) ChoosByPriority = ConfigPanel.Efective_Parus;
                                     if (ConfigPanel.Efective_Case < ChoosByPriority && ConfigPanel.Efective_Case >= 0.01f) ChoosByPriority = ConfigPanel.Efective_Case;
                                     if (TeamCount < 5 && TeamCount >= 1) ChoosByPriority = 70f;
 
 
-                                    if (ConfigPanel.Efective_Parus == ChoosByPriority) { P = true; C = false; L = false; }
+                                    if (ConfigPanel.Efective_Parus == ChoosByPriority) { pickP = true; pickC = false; pickA = false; }
                                     else
-                                        if (ConfigPanel.Efective_Case == ChoosByPriority) { P = false; C = true; L = false; }
+                                        if (ConfigPanel.Efective_Case == ChoosByPriority) { pickP = false; pickC = true; pickA = false; }
                                     else
-                                            if (ChoosByPriority == 70f) { P = false; C = false; L = true; }
+                                            if (ChoosByPriority == 70f) { pickP = false; pickC = false; pickA = true; }
 
-                                    if (L == true)
+                                    if (pickA == true)
                                     {
-                                        if (i == 1) HEAL_ITEM_ADD = TowarListLoad.TEAM_rank_A1;
-                                        if (i == 2) HEAL_ITEM_ADD = TowarListLoad.TEAM_rank_A2;
-                                        if (i == 3) HEAL_ITEM_ADD = TowarListLoad.TEAM_rank_A3;
-                                        if (i == 4) HEAL_ITEM_ADD = TowarListLoad.TEAM_rank_A4;
-                                        if (i == 5) HEAL_ITEM_ADD = TowarListLoad.TEAM_rank_A5;
+                                        if (i == 1) healedItem = TowarListLoad.TEAM_rank_A1;
+                                        if (i == 2) healedItem = TowarListLoad.TEAM_rank_A2;
+                                        if (i == 3) healedItem = TowarListLoad.TEAM_rank_A3;
+                                        if (i == 4) healedItem = TowarListLoad.TEAM_rank_A4;
+                                        if (i == 5) healedItem = TowarListLoad.TEAM_rank_A5;
                                     }
                                     else
-                                                    if (P == true)
+                                                    if (pickP == true)
                                     {
-                                        if (i == 1) HEAL_ITEM_ADD = TowarListLoad.TEAM_rank_P1;
-                                        if (i == 2) HEAL_ITEM_ADD = TowarListLoad.TEAM_rank_P2;
-                                        if (i == 3) HEAL_ITEM_ADD = TowarListLoad.TEAM_rank_P3;
-                                        if (i == 4) HEAL_ITEM_ADD = TowarListLoad.TEAM_rank_P4;
-                                        if (i == 5) HEAL_ITEM_ADD = TowarListLoad.TEAM_rank_P5;
+                                        if (i == 1) healedItem = TowarListLoad.TEAM_rank_P1;
+                                        if (i == 2) healedItem = TowarListLoad.TEAM_rank_P2;
+                                        if (i == 3) healedItem = TowarListLoad.TEAM_rank_P3;
+                                        if (i == 4) healedItem = TowarListLoad.TEAM_rank_P4;
+                                        if (i == 5) healedItem = TowarListLoad.TEAM_rank_P5;
                                     }
                                     else
-                                                        if (C == true)
+                                                        if (pickC == true)
                                     {
-                                        if (i == 1) HEAL_ITEM_ADD = TowarListLoad.TEAM_rank_C1;
-                                        if (i == 2) HEAL_ITEM_ADD = TowarListLoad.TEAM_rank_C2;
-                                        if (i == 3) HEAL_ITEM_ADD = TowarListLoad.TEAM_rank_C3;
-                                        if (i == 4) HEAL_ITEM_ADD = TowarListLoad.TEAM_rank_C4;
-                                        if (i == 5) HEAL_ITEM_ADD = TowarListLoad.TEAM_rank_C5;
+                                        if (i == 1) healedItem = TowarListLoad.TEAM_rank_C1;
+                                        if (i == 2) healedItem = TowarListLoad.TEAM_rank_C2;
+                                        if (i == 3) healedItem = TowarListLoad.TEAM_rank_C3;
+                                        if (i == 4) healedItem = TowarListLoad.TEAM_rank_C4;
+                                        if (i == 5) healedItem = TowarListLoad.TEAM_rank_C5;
                                     }
 
-                                    if (HEAL_ITEM_ADD != null)
+                                    if (healedItem != null)
                                     {
-                                        ConfigPanel.AddTovarUNIVERSAL(HEAL_ITEM_ADD._SysIndex, 1, 0, false, false);
-                                        ConfigPanel.DecTowarUNIVERSAL(HEAL_INDEX, 1);
-                                        H_Notify.AddNotify(ConfigPanel.GetIconTovar(HEAL_ITEM_ADD), 3f, false, "+1", false, false, true, -1);
+                                        ConfigPanel.AddTovarUNIVERSAL(healedItem._SysIndex, 1, 0, false, false);
+                                        ConfigPanel.DecTowarUNIVERSAL(woundedIndex, 1);
+                                        H_Notify.AddNotify(ConfigPanel.GetIconTovar(healedItem), 3f, false, "+1", false, false, true, -1);
                                         break;
                                     }
 
@@ -1449,17 +1449,17 @@ if (Input.GetKey(KeyCode.LeftShift) || Input.GetKeyUp(KeyCode.LeftShift))
                 {
                     if (E.ENABLE.Get() == 1)
                     {
-                        int sel = E.EXE.Get();
+                        int step = E.EXE.Get();
 
-                        if (sel < E.SCR.Count)
+                        if (step < E.SCR.Count)
                         {
-                            if (E.SCR[sel].cmd == 1)
+                            if (E.SCR[step].cmd == 1)
                             {
                                 // Hour counter of a cmd 1 step: +1 per hour on the map, +2 off it.
                                 // A WAIT step fires once the count exceeds param_int[0].
-                                E.SCR[sel].param_int_save += 1;
-                                if (MapShowed == false) E.SCR[sel].param_int_save += 1;
-                                if (E.SCR[sel].WAIT && E.SCR[sel].param_int_save.Get() > E.SCR[sel].param_int[0])
+                                E.SCR[step].param_int_save += 1;
+                                if (MapShowed == false) E.SCR[step].param_int_save += 1;
+                                if (E.SCR[step].WAIT && E.SCR[step].param_int_save.Get() > E.SCR[step].param_int[0])
                                     if (CheckEvents == true)
                                     {
                                         E.Answer_FORVARD = true;
@@ -1482,7 +1482,7 @@ if (Input.GetKey(KeyCode.LeftShift) || Input.GetKeyUp(KeyCode.LeftShift))
 
 
 
-            singletone.Timer.text = targetDayProc.ToString("0") + ":00";
+            singletone.Timer.text = hourAfter.ToString("0") + ":00";
         }
 
 
@@ -1590,13 +1590,13 @@ if (Input.GetKey(KeyCode.LeftShift) || Input.GetKeyUp(KeyCode.LeftShift))
         // 0 and exactly 15000 are left alone. Example: 5000 becomes 5100, and 50 becomes 52.
         if (Day.Get() == 1 || Day.Get() == 8 || Day.Get() == 16 || Day.Get() == 23)
         {
-            int ADDD = ConfigPanel.Deposite.Get();
-            if (ADDD != 0)
-                if (ADDD != 15000)
+            int deposit = ConfigPanel.Deposite.Get();
+            if (deposit != 0)
+                if (deposit != 15000)
                 {
-                    int RRR = ADDD / 100;
-                    if (RRR < 1) RRR = 1;
-                    ConfigPanel.Deposite += RRR * 2;
+                    int onePercent = deposit / 100;
+                    if (onePercent < 1) onePercent = 1;
+                    ConfigPanel.Deposite += onePercent * 2;
                     if (ConfigPanel.Deposite.Get() > 15000)
                         ConfigPanel.Deposite.Set(15000);
                 }
@@ -1609,11 +1609,11 @@ if (Input.GetKey(KeyCode.LeftShift) || Input.GetKeyUp(KeyCode.LeftShift))
 
     public void RefreshDate()
     {
-        string amo = Day.Get().ToString() + " ";
-        amo += H_Localization.GetTextLang("month" + Month.Get().ToString(), "");
-        amo += " " + Year.Get().ToString();
+        string date = Day.Get().ToString() + " ";
+        date += H_Localization.GetTextLang("month" + Month.Get().ToString(), "");
+        date += " " + Year.Get().ToString();
 
-        DateOutput.text = amo;
+        DateOutput.text = date;
     }
 
 
@@ -1752,16 +1752,16 @@ public void ShowMap(bool Show, H_Core.H_delegate MapAditionalFunc=null, bool Its
 
 
 
-                    int LEN = Ship.ShipsArray.Length;
-                    for (int j = 0; j < LEN; j++)
+                    int shipCount = Ship.ShipsArray.Length;
+                    for (int j = 0; j < shipCount; j++)
                     {
                         if (Ship.ShipsArray[j] != T_Core.MyShip)
                             if (Ship.ShipsArray[j].IsTower == false)
                                 Destroy(Ship.ShipsArray[j].gameObject);
                     }
 
-                    reparentIt[] REPS = (reparentIt[])FindObjectsOfType(typeof(reparentIt));
-                    foreach (reparentIt rp in REPS)
+                    reparentIt[] reparented = (reparentIt[])FindObjectsOfType(typeof(reparentIt));
+                    foreach (reparentIt rp in reparented)
                     {
                         Destroy(rp.gameObject);
                     }
@@ -1798,17 +1798,16 @@ public void ShowMap(bool Show, H_Core.H_delegate MapAditionalFunc=null, bool Its
                             {
                                 if (T_Core.MyShip.transform.position.z != 0f)//Save Real Sea Crd-s
                                 {
-                                    Vector3 VEC = NewGlobalMap.singletone.ShipPoint.position;
+                                    Vector3 mapPos = NewGlobalMap.singletone.ShipPoint.position;
                                     // Converts the sea position back to map units. On exit the map
                                     // point went into OFFSET (times 320) and the ship went to the
                                     // sea origin, so map = (sea + OFFSET) / 320. Example: OFFSET
                                     // (160,0,64) and sea (10,0,-5) give (0.53125, 0, 0.184375).
-                                    VEC = (T_Core.MyShip.transform.position + NewGlobalMap.OFFSET) / NewGlobalMap.SCALE_COORD;
-                                    VEC.y = 0f;
+                                    mapPos = (T_Core.MyShip.transform.position + NewGlobalMap.OFFSET) / NewGlobalMap.SCALE_COORD;
+                                    mapPos.y = 0f;
 
-                                    Vector3 fVEC = VEC;
-                                    NewGlobalMap.singletone.ShipPoint.position = fVEC;
-                                    NewGlobalMap.singletone.ShipPointVirtual = fVEC;
+                                    NewGlobalMap.singletone.ShipPoint.position = mapPos;
+                                    NewGlobalMap.singletone.ShipPointVirtual = mapPos;
                                 }
                             }
                         }
@@ -1827,37 +1826,37 @@ public void ShowMap(bool Show, H_Core.H_delegate MapAditionalFunc=null, bool Its
 
 
 
-                Vector3 VECLAST = NewGlobalMap.singletone.ShipPoint.position;
-                    int XLAST = NewGlobalMap.WrldToGridX(VECLAST.x);
-                    int YLAST = NewGlobalMap.WrldToGridY(NewGlobalMap.singletone.ShipPoint.position.z);
+                Vector3 markerPos = NewGlobalMap.singletone.ShipPoint.position;
+                    int cellX = NewGlobalMap.WrldToGridX(markerPos.x);
+                    int cellY = NewGlobalMap.WrldToGridY(NewGlobalMap.singletone.ShipPoint.position.z);
                 // Handles a ship marker stuck in land. If at least 5 of the 8 neighbours are also
                 // land, the marker steps toward lower y until it reaches a water cell. The 1..138
                 // / 1..68 guard keeps the neighbour reads in range.
-                if (NewGlobalMap.grid[XLAST, YLAST] != 0)
+                if (NewGlobalMap.grid[cellX, cellY] != 0)
                 {
-                    if (XLAST >= 1 && XLAST <= 138 && YLAST >= 1 && YLAST <= 68)
+                    if (cellX >= 1 && cellX <= 138 && cellY >= 1 && cellY <= 68)
                     {
                         Debug.Log("ONLANDGRID");
-                        int Count = 1;
-                        if (NewGlobalMap.grid[XLAST - 1, YLAST - 1] != 0) Count++;
-                        if (NewGlobalMap.grid[XLAST - 1, YLAST] != 0) Count++;
-                        if (NewGlobalMap.grid[XLAST - 1, YLAST + 1] != 0) Count++;
-                        if (NewGlobalMap.grid[XLAST + 1, YLAST - 1] != 0) Count++;
-                        if (NewGlobalMap.grid[XLAST + 1, YLAST] != 0) Count++;
-                        if (NewGlobalMap.grid[XLAST + 1, YLAST + 1] != 0) Count++;
-                        if (NewGlobalMap.grid[XLAST, YLAST - 1] != 0) Count++;
-                        if (NewGlobalMap.grid[XLAST, YLAST + 1] != 0) Count++;
-                        if (Count >= 6)
+                        int landCount = 1;
+                        if (NewGlobalMap.grid[cellX - 1, cellY - 1] != 0) landCount++;
+                        if (NewGlobalMap.grid[cellX - 1, cellY] != 0) landCount++;
+                        if (NewGlobalMap.grid[cellX - 1, cellY + 1] != 0) landCount++;
+                        if (NewGlobalMap.grid[cellX + 1, cellY - 1] != 0) landCount++;
+                        if (NewGlobalMap.grid[cellX + 1, cellY] != 0) landCount++;
+                        if (NewGlobalMap.grid[cellX + 1, cellY + 1] != 0) landCount++;
+                        if (NewGlobalMap.grid[cellX, cellY - 1] != 0) landCount++;
+                        if (NewGlobalMap.grid[cellX, cellY + 1] != 0) landCount++;
+                        if (landCount >= 6)
                         {
                             Debug.Log("NEED RESQUE");
-                            for (int j = 1; j < 100 && YLAST - j >= 0; j++)
+                            for (int j = 1; j < 100 && cellY - j >= 0; j++)
                             {
-                                if (NewGlobalMap.grid[XLAST, YLAST - j] == 0)
+                                if (NewGlobalMap.grid[cellX, cellY - j] == 0)
                                 {
 
-                                    Vector3 fVEC = new Vector3(NewGlobalMap.GridToWrldX((float)XLAST), 0f, NewGlobalMap.GridToWrldY((float)YLAST - j));
-                                    NewGlobalMap.singletone.ShipPoint.position = fVEC;
-                                    NewGlobalMap.singletone.ShipPointVirtual = fVEC;
+                                    Vector3 waterPos = new Vector3(NewGlobalMap.GridToWrldX(cellX), 0f, NewGlobalMap.GridToWrldY(cellY - j));
+                                    NewGlobalMap.singletone.ShipPoint.position = waterPos;
+                                    NewGlobalMap.singletone.ShipPointVirtual = waterPos;
 
 
                                     break;
@@ -1891,15 +1890,15 @@ public void ShowMap(bool Show, H_Core.H_delegate MapAditionalFunc=null, bool Its
                     // A second sweep runs after MapAditionalFunc and the event refresh, so ships
                     // or reparentIt objects created by them are also removed. Towers and the
                     // player ship are kept.
-                    LEN = Ship.ShipsArray.Length;
-                    for (int j = 0; j < LEN; j++)
+                    shipCount = Ship.ShipsArray.Length;
+                    for (int j = 0; j < shipCount; j++)
                     {
                         if (Ship.ShipsArray[j] != T_Core.MyShip)
                             if (Ship.ShipsArray[j].IsTower == false) Destroy(Ship.ShipsArray[j].gameObject);
                     }
 
-                    REPS = (reparentIt[])FindObjectsOfType(typeof(reparentIt));
-                    foreach (reparentIt rp in REPS)
+                    reparented = (reparentIt[])FindObjectsOfType(typeof(reparentIt));
+                    foreach (reparentIt rp in reparented)
                     {
                         Destroy(rp.gameObject);
                     }
@@ -1983,10 +1982,10 @@ public void ShowMap(bool Show, H_Core.H_delegate MapAditionalFunc=null, bool Its
                 // Example: map (0.5,0,0.2) gives OFFSET (160,0,64).
                 NewGlobalMap.OFFSET = NewGlobalMap.singletone.ShipPoint.position * NewGlobalMap.SCALE_COORD;
                 NewGlobalMap.OFFSET.y = 0f;
-                Vector3 PositionMain = T_Core.MyShip.transform.position;
-                PositionMain.x = 0f;
-                PositionMain.z = 0f;
-                T_Core.MyShip.transform.position = PositionMain;
+                Vector3 seaPos = T_Core.MyShip.transform.position;
+                seaPos.x = 0f;
+                seaPos.z = 0f;
+                T_Core.MyShip.transform.position = seaPos;
 
                 // With map movement the ship is repositioned clear of obstacles and may be spawned
                 // at a town. Without it, neither happens.
@@ -1997,10 +1996,10 @@ public void ShowMap(bool Show, H_Core.H_delegate MapAditionalFunc=null, bool Its
             {
                 NewGlobalMap.OFFSET = NewGlobalMap.singletone.ShipPoint.position * NewGlobalMap.SCALE_COORD;
                 NewGlobalMap.OFFSET.y = 0f;
-                Vector3 PositionMain = T_Core.MyShip.transform.position;
-                PositionMain.x = 0f;
-                PositionMain.z = 0f;
-                T_Core.MyShip.transform.position = PositionMain;
+                Vector3 seaPos = T_Core.MyShip.transform.position;
+                seaPos.x = 0f;
+                seaPos.z = 0f;
+                T_Core.MyShip.transform.position = seaPos;
 
                 NewGlobalMap.singletone.OpenWorld(false,false);
 
@@ -2168,42 +2167,42 @@ private GameObject[] seaIslands;
 
 
 
-        int FROMTO_X = WrldToGridX( ShipPoint.position.x);
-    int FROMTO_Y = WrldToGridY(ShipPoint.position.z);
+        int shipCellX = WrldToGridX( ShipPoint.position.x);
+    int shipCellY = WrldToGridY(ShipPoint.position.z);
 
     // Event locations load within 4 cells of the ship and tiles within 4. At water quality 3
     // outside the tutorial, these become 6 and 10.
-    int VisibilityDISTANCE = 4;
-    int VisibilityDISTANCE2 = 4;
+    int eventRange = 4;
+    int tileRange = 4;
     if (H_input.WaterQuality == 3 && !TUT.TUT_enabled)
     {
-        VisibilityDISTANCE = 6;
-        VisibilityDISTANCE2 =  10;
+        eventRange = 6;
+        tileRange =  10;
     }
 
 
-    bool IS_IN_TOWN = false; // Находимся в локе
-    bool ARE_YOU_DRUID2 = false;
+    bool townInRange = false; // Находимся в локе
+    bool anyTargetTown = false;
         foreach (NewEvent E in Events.Singletone.NewEventsList)
         {
         if (E.ENABLE.Get() == 1)
         {
             if (E.SCR[0].visualComponent != null && E.SCR[0].param_int[0] == NewGlobalMap.CurrentMapNumber)
             {
-                int EVENT_X = WrldToGridX( E.SCR[0].visualComponent.transform.position.x);
-                int EVENT_Y = WrldToGridY(E.SCR[0].visualComponent.transform.position.z);
+                int eventX = WrldToGridX( E.SCR[0].visualComponent.transform.position.x);
+                int eventY = WrldToGridY(E.SCR[0].visualComponent.transform.position.z);
 
 
-                    if (EVENT_X >= FROMTO_X - VisibilityDISTANCE && EVENT_X <= FROMTO_X + VisibilityDISTANCE && EVENT_Y >= FROMTO_Y - VisibilityDISTANCE && EVENT_Y <= FROMTO_Y + VisibilityDISTANCE
-                        && (Mathf.Abs(EVENT_Y - FROMTO_Y) != VisibilityDISTANCE || Mathf.Abs(EVENT_X - FROMTO_X) != VisibilityDISTANCE))
+                    if (eventX >= shipCellX - eventRange && eventX <= shipCellX + eventRange && eventY >= shipCellY - eventRange && eventY <= shipCellY + eventRange
+                        && (Mathf.Abs(eventY - shipCellY) != eventRange || Mathf.Abs(eventX - shipCellX) != eventRange))
                 {
                         if (string.IsNullOrEmpty(E.SCR[0].param_strLOC) == false)
                         {
-                            bool ARE_YOU_DRUID = false;
+                            bool isTargetTown = false;
                             // Only a town (cmd 34) whose ClickHighlight is on counts as being
-                            // entered. Any such town sets ARE_YOU_DRUID2 for the spawn step below.
+                            // entered. Any such town sets anyTargetTown for the spawn step below.
                             if (E.SCR[0].cmd == 34)
-                            { ARE_YOU_DRUID = E.SCR[0].visualComponent.GetComponent<PointOnMap>().ClickHighlight.activeSelf;if (ARE_YOU_DRUID2 == false) ARE_YOU_DRUID2 = ARE_YOU_DRUID; } // Эта точка включена? (следят ли за нами)
+                            { isTargetTown = E.SCR[0].visualComponent.GetComponent<PointOnMap>().ClickHighlight.activeSelf;if (anyTargetTown == false) anyTargetTown = isTargetTown; } // Эта точка включена? (следят ли за нами)
 
                             if (E.loadedLocation == null)//Загрузка локации-спеца
                             {
@@ -2211,7 +2210,7 @@ private GameObject[] seaIslands;
                                 Events.InTownFortFraction = E.SCR[0].param_int[1];
 
                                     string loadPath = E.SCR[0].param_strLOC;
-                                    E.loadedLocation = Location_Load.singletone.LOAD(loadPath, E.SCR[0].visualComponent.transform.position, E.SCR[0].param_flo[2], ARE_YOU_DRUID, false);
+                                    E.loadedLocation = Location_Load.singletone.LOAD(loadPath, E.SCR[0].visualComponent.transform.position, E.SCR[0].param_flo[2], isTargetTown, false);
 
                             }
                         }
@@ -2219,16 +2218,16 @@ private GameObject[] seaIslands;
 
                             if (E.SCR[0].cmd == 34)//TOWN
                             {
-                                IS_IN_TOWN = true;
+                                townInRange = true;
                                 // TownDetector is added once per loaded location object.
                                 if (E.loadedLocation.GetComponent<TownDetector>() == null)
                                 {
                                     E.loadedLocation.AddComponent<TownDetector>();
 
-                                    TownDetector TD = E.loadedLocation.GetComponent<TownDetector>();
-                                    TD.timer = 100f;
-                                    TD.eventLink = E;
-                                    TD.eventLinkEXE = 0;
+                                    TownDetector townDetector = E.loadedLocation.GetComponent<TownDetector>();
+                                    townDetector.timer = 100f;
+                                    townDetector.eventLink = E;
+                                    townDetector.eventLinkEXE = 0;
                                 }
 
                             }
@@ -2237,9 +2236,9 @@ private GameObject[] seaIslands;
                             {
                                 E.loadedLocation.AddComponent<FortDetector>();
 
-                                FortDetector FD = E.loadedLocation.GetComponent<FortDetector>();
-                                FD.timer = 100f;
-                                FD.Fraction = E.SCR[0].param_int[1];
+                                FortDetector fortDetector = E.loadedLocation.GetComponent<FortDetector>();
+                                fortDetector.timer = 100f;
+                                fortDetector.Fraction = E.SCR[0].param_int[1];
                             }
                     }
                     else
@@ -2258,7 +2257,7 @@ private GameObject[] seaIslands;
     
 
 
-    if (ARE_YOU_DRUID2 && MapShowed && allowSpoun)//SPOUN_PLAYER_IN_TOWN
+    if (anyTargetTown && MapShowed && allowSpoun)//SPOUN_PLAYER_IN_TOWN
     {
         Debug.Log("SPOUN_WORK");
         //Кораблик расположить рядом с входом в локу
@@ -2269,7 +2268,7 @@ private GameObject[] seaIslands;
 
 
             //Поменять скорость в ноль
-            if (IS_IN_TOWN)
+            if (townInRange)
         {
             NewControlling.singletone.Set_spd_Icon(0);
 
@@ -2289,8 +2288,8 @@ private GameObject[] seaIslands;
         }
 
         //Пересение всех локаций и ракушек
-        FROMTO_X = WrldToGridX((T_Core.MyShip.transform.position.x + NewGlobalMap.OFFSET.x) / NewGlobalMap.SCALE_COORD);
-        FROMTO_Y = WrldToGridY((T_Core.MyShip.transform.position.z + NewGlobalMap.OFFSET.z) / NewGlobalMap.SCALE_COORD);
+        shipCellX = WrldToGridX((T_Core.MyShip.transform.position.x + NewGlobalMap.OFFSET.x) / NewGlobalMap.SCALE_COORD);
+        shipCellY = WrldToGridY((T_Core.MyShip.transform.position.z + NewGlobalMap.OFFSET.z) / NewGlobalMap.SCALE_COORD);
         //
 
 
@@ -2301,7 +2300,7 @@ private GameObject[] seaIslands;
         {
             for (int j = 0; j < 70; j++)
             {
-                if (i < FROMTO_X - VisibilityDISTANCE2 || i > FROMTO_X + VisibilityDISTANCE2 || j < FROMTO_Y - VisibilityDISTANCE2 || j > FROMTO_Y + VisibilityDISTANCE2)
+                if (i < shipCellX - tileRange || i > shipCellX + tileRange || j < shipCellY - tileRange || j > shipCellY + tileRange)
                 {
                     if (prefGO[i, j] != null)
                     {
@@ -2315,15 +2314,15 @@ private GameObject[] seaIslands;
 
         // Tiles outside the window were removed above. Only empty slots inside it are filled, so
         // existing tiles stay.
-        for (int i = FROMTO_X - VisibilityDISTANCE2; i <= FROMTO_X + VisibilityDISTANCE2; i++)
+        for (int i = shipCellX - tileRange; i <= shipCellX + tileRange; i++)
         {
             if (i >= 0 && i < 140)
             {
-                for (int j = FROMTO_Y - VisibilityDISTANCE2; j <= FROMTO_Y + VisibilityDISTANCE2; j++)
+                for (int j = shipCellY - tileRange; j <= shipCellY + tileRange; j++)
                 {
                     if (j >= 0 && j < 70)
                     {
-                            if (Mathf.Abs(i - FROMTO_X) != VisibilityDISTANCE2 || Mathf.Abs(j - FROMTO_Y) != VisibilityDISTANCE2)
+                            if (Mathf.Abs(i - shipCellX) != tileRange || Mathf.Abs(j - shipCellY) != tileRange)
                             {
                                 if (prefIndex[i, j] > 0 && prefGO[i, j] == null)
                                 {
@@ -2331,29 +2330,29 @@ private GameObject[] seaIslands;
                                     // Tiles are placed relative to OFFSET, like the sea origin.
                                     if (prefIndex[i, j] == 33)
                                     {
-                                        prefGO[i, j] = Instantiate(CONT_33, new Vector3(prefOffsetX[i, j] - OFFSET.x, 0f, prefOffsetY[i, j] - OFFSET.z), Quaternion.Euler(0f, (float)prefRotate[i, j], 0f));
+                                        prefGO[i, j] = Instantiate(CONT_33, new Vector3(prefOffsetX[i, j] - OFFSET.x, 0f, prefOffsetY[i, j] - OFFSET.z), Quaternion.Euler(0f, prefRotate[i, j], 0f));
                                     }
                                     if (prefIndex[i, j] == 44)
                                     {
-                                        prefGO[i, j] = Instantiate(CONT_44, new Vector3(prefOffsetX[i, j] - OFFSET.x, 0f, prefOffsetY[i, j] - OFFSET.z), Quaternion.Euler(0f, (float)prefRotate[i, j], 0f));
+                                        prefGO[i, j] = Instantiate(CONT_44, new Vector3(prefOffsetX[i, j] - OFFSET.x, 0f, prefOffsetY[i, j] - OFFSET.z), Quaternion.Euler(0f, prefRotate[i, j], 0f));
                                     }
                                     if (prefIndex[i, j] == 52)
                                     {
-                                        prefGO[i, j] = Instantiate(CONT_52, new Vector3(prefOffsetX[i, j] - OFFSET.x, 0f, prefOffsetY[i, j] - OFFSET.z), Quaternion.Euler(0f, (float)prefRotate[i, j], 0f));
+                                        prefGO[i, j] = Instantiate(CONT_52, new Vector3(prefOffsetX[i, j] - OFFSET.x, 0f, prefOffsetY[i, j] - OFFSET.z), Quaternion.Euler(0f, prefRotate[i, j], 0f));
                                     }
                                     if (prefIndex[i, j] == 63)
                                     {
-                                        prefGO[i, j] = Instantiate(CONT_63, new Vector3(prefOffsetX[i, j] - OFFSET.x, 0f, prefOffsetY[i, j] - OFFSET.z), Quaternion.Euler(0f, (float)prefRotate[i, j], 0f));
+                                        prefGO[i, j] = Instantiate(CONT_63, new Vector3(prefOffsetX[i, j] - OFFSET.x, 0f, prefOffsetY[i, j] - OFFSET.z), Quaternion.Euler(0f, prefRotate[i, j], 0f));
                                     }
 
                                     if (prefIndex[i, j] == 73)
                                     {
-                                        prefGO[i, j] = Instantiate(CONT_73, new Vector3(prefOffsetX[i, j] - OFFSET.x, 0f, prefOffsetY[i, j] - OFFSET.z), Quaternion.Euler(0f, (float)prefRotate[i, j], 0f));
+                                        prefGO[i, j] = Instantiate(CONT_73, new Vector3(prefOffsetX[i, j] - OFFSET.x, 0f, prefOffsetY[i, j] - OFFSET.z), Quaternion.Euler(0f, prefRotate[i, j], 0f));
                                     }
 
                                     if (prefIndex[i, j] == 95)
                                     {
-                                        prefGO[i, j] = Instantiate(CONT_95, new Vector3(prefOffsetX[i, j] - OFFSET.x, 0f, prefOffsetY[i, j] - OFFSET.z), Quaternion.Euler(0f, (float)prefRotate[i, j], 0f));
+                                        prefGO[i, j] = Instantiate(CONT_95, new Vector3(prefOffsetX[i, j] - OFFSET.x, 0f, prefOffsetY[i, j] - OFFSET.z), Quaternion.Euler(0f, prefRotate[i, j], 0f));
                                     }
 
                                     // Children are taken by fixed index: 0 up, 1 left, 2 down, 3
@@ -2388,7 +2387,7 @@ private GameObject[] seaIslands;
                                 {
                                     if (prefLocation[i, j].Length > 1 && prefGO[i, j] == null)
                                     {
-                                        prefGO[i, j] = Location_Load.singletone.LOAD(prefLocation[i, j], new Vector3(GridToWrldX((float)i), 0f, GridToWrldY((float)j)), prefRotate[i, j], false, false);
+                                        prefGO[i, j] = Location_Load.singletone.LOAD(prefLocation[i, j], new Vector3(GridToWrldX(i), 0f, GridToWrldY(j)), prefRotate[i, j], false, false);
                                     }
                                 }
                             }
@@ -2410,26 +2409,26 @@ private GameObject[] seaIslands;
 
                         // param_flo[0] and param_flo[1] hold sea coordinates; dividing by 320
                         // gives map units for the grid test.
-                        int EVENT_X = WrldToGridX(E.SCR[i].param_flo[0] / SCALE_COORD);
-                        int EVENT_Y = WrldToGridY(E.SCR[i].param_flo[1] / SCALE_COORD);
+                        int eventX = WrldToGridX(E.SCR[i].param_flo[0] / SCALE_COORD);
+                        int eventY = WrldToGridY(E.SCR[i].param_flo[1] / SCALE_COORD);
 
 
-                        if (EVENT_X >= FROMTO_X - VisibilityDISTANCE && EVENT_X <= FROMTO_X + VisibilityDISTANCE && EVENT_Y >= FROMTO_Y - VisibilityDISTANCE && EVENT_Y <= FROMTO_Y + VisibilityDISTANCE
-                            && (Mathf.Abs(EVENT_Y - FROMTO_Y) != VisibilityDISTANCE || Mathf.Abs(EVENT_X - FROMTO_X) != VisibilityDISTANCE))
+                        if (eventX >= shipCellX - eventRange && eventX <= shipCellX + eventRange && eventY >= shipCellY - eventRange && eventY <= shipCellY + eventRange
+                            && (Mathf.Abs(eventY - shipCellY) != eventRange || Mathf.Abs(eventX - shipCellX) != eventRange))
                         {
 
                                 if (E.SCR[i].microLocation == null)
                                 {
-                                    string PATH = E.SCR[i].param_str[0];
+                                    string locationPath = E.SCR[i].param_str[0];
                                     Vector3 pos = new Vector3(E.SCR[i].param_flo[0] / SCALE_COORD, 0f, E.SCR[i].param_flo[1] / SCALE_COORD);
-                                    E.SCR[i].microLocation = Location_Load.singletone.LOAD(PATH, pos, E.SCR[i].param_flo[2], false, true);
+                                    E.SCR[i].microLocation = Location_Load.singletone.LOAD(locationPath, pos, E.SCR[i].param_flo[2], false, true);
 
                                     // MicroEvent keeps the event and the step index, tying the
                                     // loaded object back to its script step.
                                     E.SCR[i].microLocation.AddComponent<MicroEvent>();
-                                    MicroEvent _MEV = E.SCR[i].microLocation.GetComponent<MicroEvent>();
-                                    _MEV.MyEvent = E;
-                                    _MEV.MyCMDindex = i;
+                                    MicroEvent microEvent = E.SCR[i].microLocation.GetComponent<MicroEvent>();
+                                    microEvent.MyEvent = E;
+                                    microEvent.MyCMDindex = i;
 
                                 }
 
@@ -2446,7 +2445,7 @@ private GameObject[] seaIslands;
 
 
     // After a town spawn the position from that step is kept and no probing runs.
-    if (ARE_YOU_DRUID2 && MapShowed)
+    if (anyTargetTown && MapShowed)
     {
 
     }
@@ -2454,32 +2453,32 @@ private GameObject[] seaIslands;
 
         if (RepositionOfPlayer && TUT.TUT_enabled == false)
     {
-        Vector3 centrekupol = new Vector3(T_Core.MyShip.transform.position.x, 5.5f, T_Core.MyShip.transform.position.z);
+        Vector3 probeHigh = new Vector3(T_Core.MyShip.transform.position.x, 5.5f, T_Core.MyShip.transform.position.z);
 
-        Vector3 centresea = T_Core.MyShip.transform.position;
+        Vector3 probeSea = T_Core.MyShip.transform.position;
         // The ship is moved 15 units away on every axis while probing, so its own colliders do not
         // block the rays.
         T_Core.MyShip.transform.position -= new Vector3(15f, 15f, 15f);
 
 
         //-----
-        int Sweeppp = 0;
+        int probeMoves = 0;
 
         while (true)
         {
-            Sweeppp++;
-            Vector3 pp1 = centrekupol;
-            Vector3 pp2 = centresea;
-            pp2.y = 0.02f;
+            probeMoves++;
+            Vector3 highPoint = probeHigh;
+            Vector3 seaPoint = probeSea;
+            seaPoint.y = 0.02f;
 
             // A spot counts as blocked if anything lies within 6 units below a point 5.5 above the
             // sea, or within 5 units behind at water level. The probe then moves 3 units forward.
             // After 21 moves (63 units) it stops and uses the last point.
-            if (Physics.Raycast(pp1, Vector3.down, 6f) || Physics.Raycast(pp2, -T_Core.MyShip.MyNewVisualTransform.forward, 5f))
+            if (Physics.Raycast(highPoint, Vector3.down, 6f) || Physics.Raycast(seaPoint, -T_Core.MyShip.MyNewVisualTransform.forward, 5f))
             {
 
-                centresea += T_Core.MyShip.MyNewVisualTransform.forward * 3f;
-                centrekupol += T_Core.MyShip.MyNewVisualTransform.forward * 3f;
+                probeSea += T_Core.MyShip.MyNewVisualTransform.forward * 3f;
+                probeHigh += T_Core.MyShip.MyNewVisualTransform.forward * 3f;
             }
             else
             {
@@ -2487,14 +2486,14 @@ private GameObject[] seaIslands;
             }
 
 
-            if (Sweeppp > 20)
+            if (probeMoves > 20)
             {
 
                 break;
             }
 
         }
-        T_Core.MyShip.transform.position = centresea;
+        T_Core.MyShip.transform.position = probeSea;
 
     }
 
