@@ -1118,7 +1118,7 @@ if (Input.GetKey(KeyCode.LeftShift) || Input.GetKeyUp(KeyCode.LeftShift))
 
             // Rounds to the nearest index and clamps to 0..139. Example: x = 0 gives 2.21 / 0.0318
             // = 69.5, which becomes 69. The map clamp 2.2044 gives 138.8, which becomes 139.
-            int result = Mathf.RoundToInt((wrldX + 2.21f) / 0.0318f);
+            int result = Mathf.RoundToInt((wrldX + GLOBAL_OFFSET.x) / GLOBAL_SCALE_DOWN.x);
 
 
 
@@ -1142,7 +1142,7 @@ if (Input.GetKey(KeyCode.LeftShift) || Input.GetKeyUp(KeyCode.LeftShift))
 
             // Rounds and clamps to 0..69. Example: y = 1.066 gives 2.136 / 0.031 = 68.9, which
             // becomes 69.
-            int result = Mathf.RoundToInt((wrldY + 1.07f) / 0.031f);
+            int result = Mathf.RoundToInt((wrldY + GLOBAL_OFFSET.z) / GLOBAL_SCALE_DOWN.z);
 
             if (result < 0)
             {
@@ -1166,7 +1166,7 @@ if (Input.GetKey(KeyCode.LeftShift) || Input.GetKeyUp(KeyCode.LeftShift))
 
             // Truncates instead of rounding, giving the cell a point lies in. Example: x = 2.2044
             // gives 138.8, which becomes 138 here but 139 in WrldToGridX.
-            int result = ((int)((wrldX + 2.21f) / 0.0318f));
+            int result = ((int)((wrldX + GLOBAL_OFFSET.x) / GLOBAL_SCALE_DOWN.x));
             if (result < 0)
             {
                 result = 0;
@@ -1183,7 +1183,7 @@ if (Input.GetKey(KeyCode.LeftShift) || Input.GetKeyUp(KeyCode.LeftShift))
     public static int RealWrldToGridY(float wrldY)
     {
         // Truncating counterpart of WrldToGridY, clamped to 0..69.
-        int result = ((int)((wrldY + 1.07f) / 0.031f));
+        int result = ((int)((wrldY + GLOBAL_OFFSET.z) / GLOBAL_SCALE_DOWN.z));
 
             if (result < 0)
             {
@@ -1641,8 +1641,8 @@ if (Input.GetKey(KeyCode.LeftShift) || Input.GetKeyUp(KeyCode.LeftShift))
 
 
     /// <summary>
-    /// Offset and cell size must stay equal to the constants written into WrldToGridX/Y and
-    /// RealWrldToGridX/Y (2.21, 1.07, 0.0318, 0.031).
+    /// Offset and cell size of the grid, used by WrldToGridX/Y, RealWrldToGridX/Y and GridToWrldX/Y
+    /// (2.21, 1.07, 0.0318, 0.031).
     /// </summary>
     public static Vector3 GLOBAL_OFFSET = new Vector3(2.21f, 0f, 1.07f);
     public static Vector3 GLOBAL_SCALE_DOWN = new Vector3(0.0318f, 1f, 0.031f);
