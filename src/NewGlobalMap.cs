@@ -119,10 +119,10 @@ public void HintOnMap()
             {
                 if (E.ShowOnMap && E.ID != "Frac_5_A2")
                 {
-                    int i = E.EXE.Get();
+                    int currentStep = E.EXE.Get();
                     // Scans the script from the current step over consecutive IF or WAIT steps,
                     // stopping at the first DO step.
-                    for (int j = i; j < E.SCR.Count; j++)
+                    for (int j = currentStep; j < E.SCR.Count; j++)
                     {
                         if (E.SCR[j].DO) break;
                         if (E.SCR[j].IF || E.SCR[j].WAIT)
@@ -282,8 +282,8 @@ public void HintOnMap()
             {
                 if (E.ENABLE.Get() == 1)
                 {
-                    int i = E.EXE.Get();
-                    for (int j = i; j < E.SCR.Count; j++)
+                    int currentStep = E.EXE.Get();
+                    for (int j = currentStep; j < E.SCR.Count; j++)
                     {
                         if (E.SCR[j].DO) break;
                         if (E.SCR[j].IF || E.SCR[j].WAIT)

@@ -518,7 +518,7 @@ public class TownDetector : MonoBehaviour {
 						// A two-step prompt: a refusal notice, then the offer to pay. If the
 						// player cancels or lacks money, nothing happens, and AskOnce blocks a
 						// re-ask until the ship leaves range or the map opens.
-						H_Core.H_delegate GO=delegate{ 
+						H_Core.H_delegate offerPay=delegate{ 
 							H_Core.H_delegate PAY=delegate{ 
 								if(ConfigPanel.PiastrEnought(AdvCnfg.PortEnterPrice,true))
 								{
@@ -532,7 +532,7 @@ public class TownDetector : MonoBehaviour {
 							H_Message.ShowMessage(_msg,"pay","cancel",PAY);
 						};
 						
-						H_Message.ShowMessage("cant_enter_town","ok",GO);
+						H_Message.ShowMessage("cant_enter_town","ok",offerPay);
 						AskOnce=true;
 					}else{
 						//Enter
