@@ -925,15 +925,15 @@ if(QwestList.gameObject.activeSelf==false || (LastCursorVec3 - cursor).sqrMagnit
 
 
 
-                        Vector3 HardFadeShipPointVirtual = ShipPoint.position;
+                        Vector3 smoothedMarkerPos = ShipPoint.position;
 
 	                    // Each pass is (4p + v) / 5, and it is applied twice. The shown marker
 	                    // keeps 0.64 of its old position and closes 0.36 of the gap to the virtual
 	                    // point per sailing step.
-	                    HardFadeShipPointVirtual = (HardFadeShipPointVirtual * 4f + ShipPointVirtual) * 0.2f;
-                        HardFadeShipPointVirtual = (HardFadeShipPointVirtual * 4f + ShipPointVirtual) * 0.2f;
+	                    smoothedMarkerPos = (smoothedMarkerPos * 4f + ShipPointVirtual) * 0.2f;
+                        smoothedMarkerPos = (smoothedMarkerPos * 4f + ShipPointVirtual) * 0.2f;
                        
-	                    ShipPoint.position = HardFadeShipPointVirtual;
+	                    ShipPoint.position = smoothedMarkerPos;
 	
 
 
