@@ -160,20 +160,20 @@ public class H_Core : MonoBehaviour
 	public static void GetReplaceChar()
 	{
 
-		string s = "12.2455";
+		string dotDecimal = "12.2455";
 
-		string s2 = "12,2456";
+		string commaDecimal = "12,2456";
 
-		float num;
+		float parsed;
 
-		if (float.TryParse(s, out num) && num < 13f)
+		if (float.TryParse(dotDecimal, out parsed) && parsed < 13f)
 		{
 			H_Core.rep_it = ',';
 
 			H_Core.rep_on = '.';
 		}
 		// Checked second, so it wins if both strings parse below 13.
-		if (float.TryParse(s2, out num) && num < 13f)
+		if (float.TryParse(commaDecimal, out parsed) && parsed < 13f)
 		{
 			H_Core.rep_it = '.';
 
@@ -474,7 +474,7 @@ public class H_Core : MonoBehaviour
 
 
 		// Previous value, compared below to tell whether the scale moved this frame.
-		float systemSlowMo = H_Core.SystemSlowMo;
+		float prevSystemSlowMo = H_Core.SystemSlowMo;
 
 		if (H_Core.Pause)
 		{
@@ -500,7 +500,7 @@ public class H_Core : MonoBehaviour
 
 			// Pitch follows the time scale only on frames where the scale changed.
 			// Sources at exactly the world origin are left alone.
-			if (systemSlowMo != H_Core.SystemSlowMo)
+			if (prevSystemSlowMo != H_Core.SystemSlowMo)
 			{
 				foreach (AudioSource audioSource in UnityEngine.Object.FindObjectsOfType(typeof(AudioSource)))
 				{
@@ -981,13 +981,13 @@ public class H_Core : MonoBehaviour
 
 		NewGlobalMap singletone = NewGlobalMap.singletone;
 
-		Vector3 vector = new Vector3(-0.13f, 0f, -0.13f);
+		Vector3 tutorStart = new Vector3(-0.13f, 0f, -0.13f);
 
-		NewGlobalMap.singletone.ShipPoint.position = vector;
+		NewGlobalMap.singletone.ShipPoint.position = tutorStart;
 
-		singletone.ShipPointVirtual = vector = vector;
+		singletone.ShipPointVirtual = tutorStart = tutorStart;
 
-		mySelection.position = vector;
+		mySelection.position = tutorStart;
 
 		if (resetAllTutor)
 		{
@@ -1040,7 +1040,7 @@ public class H_Core : MonoBehaviour
 	public static void STRICT_LOAD(bool LoadTutor, bool LoadReset, bool resetAllTutor = true)
 	{
 
-		H_Core.H_delegate a = delegate ()
+		H_Core.H_delegate reload = delegate ()
 		{
 
 			Events.Singletone.FightBAR_icon[0].GetComponent<Button>().interactable = false;
@@ -1259,9 +1259,9 @@ public class H_Core : MonoBehaviour
 
 				NewGlobalMap.singletone.gameObject.SetActive(true);
 
-				int num2 = Ship.ShipsArray.Length;
+				int shipCount = Ship.ShipsArray.Length;
 
-				for (int j = 0; j < num2; j++)
+				for (int j = 0; j < shipCount; j++)
 				{
 
 					// Every ship except the player and towers is destroyed on return to the map.
@@ -1293,11 +1293,11 @@ public class H_Core : MonoBehaviour
 
 				Transform mySelection = NewGlobalMap.singletone.MySelection;
 
-				Vector3 vector = new Vector3(NewGlobalMap.singletone.ShipPointVirtual.x, 0f, NewGlobalMap.singletone.ShipPointVirtual.z);
+				Vector3 shipPoint = new Vector3(NewGlobalMap.singletone.ShipPointVirtual.x, 0f, NewGlobalMap.singletone.ShipPointVirtual.z);
 
-				NewGlobalMap.singletone.ShipPoint.position = vector;
+				NewGlobalMap.singletone.ShipPoint.position = shipPoint;
 
-				mySelection.position = vector;
+				mySelection.position = shipPoint;
 
 				// Map coordinates times SCALE_COORD give the open-world position.
 				NewGlobalMap.OpenWrldLastCrd = NewGlobalMap.singletone.ShipPoint.position * NewGlobalMap.SCALE_COORD;
@@ -1343,7 +1343,7 @@ public class H_Core : MonoBehaviour
 
 		};
 
-		H_blackScreen.CallBlackScreen(a);
+		H_blackScreen.CallBlackScreen(reload);
 
 	}
 
@@ -1418,7 +1418,7 @@ public class H_Core : MonoBehaviour
 			H_Settings.singletone.TouchCntrl.isOn = bool.Parse(streamReader.ReadLine());
 
 			// Reads the placeholder line written as false, only to skip it.
-			bool flag = bool.Parse(streamReader.ReadLine());
+			bool placeholder = bool.Parse(streamReader.ReadLine());
 
 			H_input.WaterQuality = int.Parse(streamReader.ReadLine());
 
@@ -1454,14 +1454,14 @@ public class H_Core : MonoBehaviour
 
 			H_Network.RegionSaved = int.Parse(streamReader.ReadLine());
 
-			bool flag2 = true;
+			bool lightingOn = true;
 
 			// From here on, lines are optional. At end of file ReadLine returns null, TryParse
 			// fails, and the default true is used.
-			if (bool.TryParse(streamReader.ReadLine(), out flag2))
+			if (bool.TryParse(streamReader.ReadLine(), out lightingOn))
 			{
 
-				H_Settings.singletone.Lighting.isOn = flag2;
+				H_Settings.singletone.Lighting.isOn = lightingOn;
 
 			}
 			else
@@ -1482,12 +1482,12 @@ public class H_Core : MonoBehaviour
 				}
 			}
 
-			bool flag3 = true;
+			bool shadowsLandingOn = true;
 
-			if (bool.TryParse(streamReader.ReadLine(), out flag3))
+			if (bool.TryParse(streamReader.ReadLine(), out shadowsLandingOn))
 			{
 
-				H_Settings.singletone.ShadowsLanding.isOn = flag3;
+				H_Settings.singletone.ShadowsLanding.isOn = shadowsLandingOn;
 
 			}
 			else
@@ -1501,11 +1501,11 @@ public class H_Core : MonoBehaviour
 			for (int k = H_Settings.singletone.KeysArray.Length - 4; k < H_Settings.singletone.KeysArray.Length; k++)
 			{
 
-				int num = 0;
-				if (int.TryParse(streamReader.ReadLine(), out num))
+				int keyCode = 0;
+				if (int.TryParse(streamReader.ReadLine(), out keyCode))
 				{
 
-					H_Settings.singletone.KeysArray[k] = num;
+					H_Settings.singletone.KeysArray[k] = keyCode;
 				}
 			}
 
@@ -1514,7 +1514,7 @@ public class H_Core : MonoBehaviour
 
 		if (load_base)
 		{
-			StreamReader streamReader2;
+			StreamReader baseReader;
 
 			if (TUT.TUT_enabled)
 			{
@@ -1522,13 +1522,13 @@ public class H_Core : MonoBehaviour
 				if (Assets.GameClients.GenericGameClient.IsInitialized() && Assets.GameClients.GenericGameClient.IsUserSigned())
 				{
 
-					streamReader2 = File.OpenText(Application.persistentDataPath + "/" + Assets.GameClients.GenericGameClient.Uname() + "/nw_save01.save");
+					baseReader = File.OpenText(Application.persistentDataPath + "/" + Assets.GameClients.GenericGameClient.Uname() + "/nw_save01.save");
 
 				}
 				else
 				{
 
-					streamReader2 = File.OpenText(Application.persistentDataPath + H_Core.defPathForSaves + "/nw_save01.save");
+					baseReader = File.OpenText(Application.persistentDataPath + H_Core.defPathForSaves + "/nw_save01.save");
 				}
 
 
@@ -1538,121 +1538,121 @@ public class H_Core : MonoBehaviour
 			else if (Assets.GameClients.GenericGameClient.IsInitialized() && Assets.GameClients.GenericGameClient.IsUserSigned())
 			{
 
-				streamReader2 = File.OpenText(Application.persistentDataPath + "/" + Assets.GameClients.GenericGameClient.Uname() + "/nw_save0.save");
+				baseReader = File.OpenText(Application.persistentDataPath + "/" + Assets.GameClients.GenericGameClient.Uname() + "/nw_save0.save");
 			}
 
 			else
 			{
-				streamReader2 = File.OpenText(Application.persistentDataPath + H_Core.defPathForSaves + "/nw_save0.save");
+				baseReader = File.OpenText(Application.persistentDataPath + H_Core.defPathForSaves + "/nw_save0.save");
 			}
 
 
-			AdvCnfg.Respoun_X = float.Parse(streamReader2.ReadLine().Replace(H_Core.rep_it, H_Core.rep_on));
+			AdvCnfg.Respoun_X = float.Parse(baseReader.ReadLine().Replace(H_Core.rep_it, H_Core.rep_on));
 
-			AdvCnfg.Respoun_Y = float.Parse(streamReader2.ReadLine().Replace(H_Core.rep_it, H_Core.rep_on));
+			AdvCnfg.Respoun_Y = float.Parse(baseReader.ReadLine().Replace(H_Core.rep_it, H_Core.rep_on));
 
-			AdvCnfg.Respoun_Map = int.Parse(streamReader2.ReadLine());
+			AdvCnfg.Respoun_Map = int.Parse(baseReader.ReadLine());
 
-			Skills.RepairVal.Load(streamReader2);
+			Skills.RepairVal.Load(baseReader);
 
-			Skills.RepairLim.Load(streamReader2);
+			Skills.RepairLim.Load(baseReader);
 
-			Skills.HealChnc.Load(streamReader2);
+			Skills.HealChnc.Load(baseReader);
 
-			Skills.HealAuto.Load(streamReader2);
+			Skills.HealAuto.Load(baseReader);
 
-			Skills.ShootDstn.Load(streamReader2);
+			Skills.ShootDstn.Load(baseReader);
 
-			Skills.ShootPrec.Load(streamReader2);
+			Skills.ShootPrec.Load(baseReader);
 
-			Skills.ArtefEnerg.Load(streamReader2);
+			Skills.ArtefEnerg.Load(baseReader);
 
-			Skills.ArtefPower.Load(streamReader2);
+			Skills.ArtefPower.Load(baseReader);
 
-			Skills.SailManeur.Load(streamReader2);
+			Skills.SailManeur.Load(baseReader);
 
-			Skills.SailSpeed.Load(streamReader2);
+			Skills.SailSpeed.Load(baseReader);
 
-			Skills.AbordDef.Load(streamReader2);
+			Skills.AbordDef.Load(baseReader);
 
-			Skills.AbordDmg.Load(streamReader2);
+			Skills.AbordDmg.Load(baseReader);
 
-			ConfigPanel.__ArtefMagicCUR = int.Parse(streamReader2.ReadLine());
+			ConfigPanel.__ArtefMagicCUR = int.Parse(baseReader.ReadLine());
 
-			AdvCnfg.LastVisitedTown = streamReader2.ReadLine();
+			AdvCnfg.LastVisitedTown = baseReader.ReadLine();
 
 			for (int l = 0; l < Explore.TrophyCounter.Length; l++)
 			{
 
-				Explore.TrophyCounter[l].Load(streamReader2);
+				Explore.TrophyCounter[l].Load(baseReader);
 			}
 
-			NewGlobalMap.Year.Load(streamReader2);
+			NewGlobalMap.Year.Load(baseReader);
 
-			NewGlobalMap.Month.Load(streamReader2);
+			NewGlobalMap.Month.Load(baseReader);
 
-			NewGlobalMap.Day.Load(streamReader2);
+			NewGlobalMap.Day.Load(baseReader);
 
-			ConfigPanel.Deposite.Load(streamReader2);
+			ConfigPanel.Deposite.Load(baseReader);
 
-			NewGlobalMap.DayProc = float.Parse(streamReader2.ReadLine().Replace(H_Core.rep_it, H_Core.rep_on));
+			NewGlobalMap.DayProc = float.Parse(baseReader.ReadLine().Replace(H_Core.rep_it, H_Core.rep_on));
 
-			NewGlobalMap.CurrentMapNumber = int.Parse(streamReader2.ReadLine());
+			NewGlobalMap.CurrentMapNumber = int.Parse(baseReader.ReadLine());
 
-			ConfigPanel.Gold.Load(streamReader2);
+			ConfigPanel.Gold.Load(baseReader);
 
-			ConfigPanel.Piastr.Load(streamReader2);
+			ConfigPanel.Piastr.Load(baseReader);
 
 			for (int l = 0; l < 10; l++)
 			{
 
-				H_Core.ARR_case_HP[l].Load(streamReader2);
+				H_Core.ARR_case_HP[l].Load(baseReader);
 
-				H_Core.ARR_parus_HP[l].Load(streamReader2);
+				H_Core.ARR_parus_HP[l].Load(baseReader);
 			}
 
-			Journal.HAWK_far_shoot.Load(streamReader2);
+			Journal.HAWK_far_shoot.Load(baseReader);
 
-			Journal.RAM_hits.Load(streamReader2);
+			Journal.RAM_hits.Load(baseReader);
 
-			Journal.SPIDER_knipp_canonb.Load(streamReader2);
+			Journal.SPIDER_knipp_canonb.Load(baseReader);
 
-			Journal.SNAKE_pois_canonb.Load(streamReader2);
+			Journal.SNAKE_pois_canonb.Load(baseReader);
 
-			Journal.Stat_Distance_Passed.Load(streamReader2);
+			Journal.Stat_Distance_Passed.Load(baseReader);
 
-			Journal.Stat_Done_Qwests.Load(streamReader2);
+			Journal.Stat_Done_Qwests.Load(baseReader);
 
-			Journal.Stat_Done_Legends.Load(streamReader2);
+			Journal.Stat_Done_Legends.Load(baseReader);
 
-			Journal.Stat_SummarGold.Load(streamReader2);
+			Journal.Stat_SummarGold.Load(baseReader);
 
-			Journal.Stat_SummarTrade.Load(streamReader2);
+			Journal.Stat_SummarTrade.Load(baseReader);
 
-			Journal.Stat_Canonballs.Load(streamReader2);
+			Journal.Stat_Canonballs.Load(baseReader);
 
-			Journal.Stat_CanonballsMiss.Load(streamReader2);
+			Journal.Stat_CanonballsMiss.Load(baseReader);
 
-			Journal.Stat_Kills.Load(streamReader2);
+			Journal.Stat_Kills.Load(baseReader);
 
-			Journal.Stat_Lose.Load(streamReader2);
+			Journal.Stat_Lose.Load(baseReader);
 
-			Journal.Stat_Abordaged.Load(streamReader2);
+			Journal.Stat_Abordaged.Load(baseReader);
 
-			Journal.Stat_Abordaged_fail.Load(streamReader2);
+			Journal.Stat_Abordaged_fail.Load(baseReader);
 
-			Journal.Stat_Escape.Load(streamReader2);
+			Journal.Stat_Escape.Load(baseReader);
 
-			Journal.Stat_Kills_Towers.Load(streamReader2);
+			Journal.Stat_Kills_Towers.Load(baseReader);
 
-			Journal.Stat_Kills_Monstr.Load(streamReader2);
+			Journal.Stat_Kills_Monstr.Load(baseReader);
 
 			Journal.singletone.Recalc_Reputation();
 
 			for (int l = 0; l < H_Achieves.AchValue.Length; l++)
 			{
 
-				H_Achieves.AchValue[l].Load(streamReader2);
+				H_Achieves.AchValue[l].Load(baseReader);
 
 			}
 
@@ -1660,13 +1660,13 @@ public class H_Core : MonoBehaviour
 			for (int l = 0; l < 9; l++)
 			{
 
-				Fractions.Frac2Player[l].Load(streamReader2);
+				Fractions.Frac2Player[l].Load(baseReader);
 			}
 
 			for (int l = 0; l < ConfigPanel.Singleton.AllSlots_eqindx.Length; l++)
 			{
 
-				ConfigPanel.Singleton.AllSlots_eqindx[l].Load(streamReader2);
+				ConfigPanel.Singleton.AllSlots_eqindx[l].Load(baseReader);
 
 				// Slots with no stored flag count as bought.
 				ConfigPanel.Singleton.AllSlots_New[l].BuyedPerkSlot = true;
@@ -1676,7 +1676,7 @@ public class H_Core : MonoBehaviour
 					if (ConfigPanel.Singleton.AllSlots_New[l].EquipType != AWE_global.SlotType.Officer_Abordage && ConfigPanel.Singleton.AllSlots_New[l].EquipType != AWE_global.SlotType.Officer_Canon && ConfigPanel.Singleton.AllSlots_New[l].EquipType != AWE_global.SlotType.Officer_Parus)
 					{
 
-						ConfigPanel.Singleton.AllSlots_New[l].BuyedPerkSlot = bool.Parse(streamReader2.ReadLine());
+						ConfigPanel.Singleton.AllSlots_New[l].BuyedPerkSlot = bool.Parse(baseReader.ReadLine());
 					}
 				}
 			}
@@ -1684,11 +1684,11 @@ public class H_Core : MonoBehaviour
 			for (int l = 0; l < ConfigPanel.Unvrs_item_Count.Length; l++)
 			{
 
-				ConfigPanel.Unvrs_item_Count[l].Load(streamReader2);
+				ConfigPanel.Unvrs_item_Count[l].Load(baseReader);
 
-				ConfigPanel.Unvrs_item_Towar[l].Load(streamReader2);
+				ConfigPanel.Unvrs_item_Towar[l].Load(baseReader);
 
-				ConfigPanel.Unvrs_item_Where[l].Load(streamReader2);
+				ConfigPanel.Unvrs_item_Where[l].Load(baseReader);
 			}
 
 			// Must come after the achievement loop, since slots 28 and 29 carry these two values.
@@ -1696,10 +1696,10 @@ public class H_Core : MonoBehaviour
 
 			NewControlling.singletone.Morale.value = 100 - H_Achieves.AchValue[28].Get();
 
-			int num2 = 0;
-			if (int.TryParse(streamReader2.ReadLine(), out num2))
+			int teamPay = 0;
+			if (int.TryParse(baseReader.ReadLine(), out teamPay))
 			{
-				NewControlling.AccumTeamPay = num2;
+				NewControlling.AccumTeamPay = teamPay;
 			}
 
 			NewControlling.singletone.TeamPayment.text = NewControlling.AccumTeamPay.ToString();
@@ -1708,13 +1708,13 @@ public class H_Core : MonoBehaviour
 
 			// Buff data sits after the team pay line. The remaining buffs are read only when
 			// QwestLoad on the first entry returns true; otherwise they keep their current values.
-			bool isEmpty = ConfigPanel.TotBufs[0].QwestLoad(streamReader2);
+			bool hasData = ConfigPanel.TotBufs[0].QwestLoad(baseReader);
 
-			if (isEmpty)
+			if (hasData)
 			{
 				for (int l = 1; l < ConfigPanel.TotBufs.Length; l++)
 				{
-					ConfigPanel.TotBufs[l].Load(streamReader2);
+					ConfigPanel.TotBufs[l].Load(baseReader);
 				}
 
 				ConfigPanel.Singleton.RefreshBufs();
@@ -1727,7 +1727,7 @@ public class H_Core : MonoBehaviour
 
 			// Hull entries 10 to 19 come after the buffs and follow the same rule as the buffs
 			// above.
-			isEmpty = ARR_case_HP[10].QwestLoad(streamReader2);
+			hasData = ARR_case_HP[10].QwestLoad(baseReader);
 
 
 			// A zero is replaced with the 10000 that Awake gives every entry.
@@ -1736,22 +1736,22 @@ public class H_Core : MonoBehaviour
 				ARR_case_HP[10].Set(10000);
 			}
 
-			if (isEmpty)
+			if (hasData)
 			{
 
-				H_Core.ARR_parus_HP[10].Load(streamReader2);
+				H_Core.ARR_parus_HP[10].Load(baseReader);
 
 				for (int l = 11; l < H_Core.ARR_case_HP.Length; l++)
 				{
 
-					H_Core.ARR_case_HP[l].Load(streamReader2);
+					H_Core.ARR_case_HP[l].Load(baseReader);
 
-					H_Core.ARR_parus_HP[l].Load(streamReader2);
+					H_Core.ARR_parus_HP[l].Load(baseReader);
 				}
 
 			}
 
-			streamReader2.Close();
+			baseReader.Close();
 		}
 
 		float v = 0f;
@@ -1827,9 +1827,9 @@ public class H_Core : MonoBehaviour
 
 						v = float.Parse(streamReader.ReadLine().Replace(rep_it, rep_on));
 
-						var arr = new float[512];
+						var explorValues = new float[512];
 
-						var arri = 0;
+						var explorIndex = 0;
 
 						// Old text layout is u, then v, then 16 rows of 32 exploration values.
 						// That makes 512 lines, handed over as one flat array.
@@ -1843,16 +1843,16 @@ public class H_Core : MonoBehaviour
 
 								explorData = float.Parse(streamReader.ReadLine().Replace(rep_it, rep_on));
 
-								arr[arri] = explorData;
+								explorValues[explorIndex] = explorData;
 
-								arri++;
+								explorIndex++;
 							}
 
 						}
 
 						streamReader.Close();
 
-						SimpleFogOfWar.FogOfWarSystem.Instance.LoadFromOldData(arr);
+						SimpleFogOfWar.FogOfWarSystem.Instance.LoadFromOldData(explorValues);
 					}
 
 					else if (version < 1)
@@ -1926,7 +1926,7 @@ public class H_Core : MonoBehaviour
 
 		if (load_quests)
 		{
-			StreamReader streamReader3;
+			StreamReader questReader;
 
 			if (TUT.TUT_enabled)
 			{
@@ -1934,14 +1934,14 @@ public class H_Core : MonoBehaviour
 				if (Assets.GameClients.GenericGameClient.IsInitialized() && Assets.GameClients.GenericGameClient.IsUserSigned())
 				{
 
-					streamReader3 = File.OpenText(Application.persistentDataPath + "/" + Assets.GameClients.GenericGameClient.Uname() + "/nw_save21.save");
+					questReader = File.OpenText(Application.persistentDataPath + "/" + Assets.GameClients.GenericGameClient.Uname() + "/nw_save21.save");
 
 				}
 
 				else
 				{
 
-					streamReader3 = File.OpenText(Application.persistentDataPath + H_Core.defPathForSaves + "/nw_save21.save");
+					questReader = File.OpenText(Application.persistentDataPath + H_Core.defPathForSaves + "/nw_save21.save");
 				}
 
 
@@ -1950,14 +1950,14 @@ public class H_Core : MonoBehaviour
 			else if (Assets.GameClients.GenericGameClient.IsInitialized() && Assets.GameClients.GenericGameClient.IsUserSigned())
 			{
 
-				streamReader3 = File.OpenText(Application.persistentDataPath + "/" + Assets.GameClients.GenericGameClient.Uname() + "/nw_save2.save");
+				questReader = File.OpenText(Application.persistentDataPath + "/" + Assets.GameClients.GenericGameClient.Uname() + "/nw_save2.save");
 
 			}
 
 			else
 			{
 
-				streamReader3 = File.OpenText(Application.persistentDataPath + H_Core.defPathForSaves + "/nw_save2.save");
+				questReader = File.OpenText(Application.persistentDataPath + H_Core.defPathForSaves + "/nw_save2.save");
 			}
 
 
@@ -1966,20 +1966,20 @@ public class H_Core : MonoBehaviour
 
 				// Events are read in list order. The first event with no data stops the loop, so
 				// events added at the end of the list keep their defaults.
-				bool flag4 = newEvent.EXE.QwestLoad(streamReader3);
+				bool hasData = newEvent.EXE.QwestLoad(questReader);
 
-				if (flag4)
+				if (hasData)
 				{
 
 					newEvent.debug_EXE = newEvent.EXE.Get();
 
-					newEvent.ENABLE.Load(streamReader3);
+					newEvent.ENABLE.Load(questReader);
 
-					newEvent.DaysTo_Block.Load(streamReader3);
+					newEvent.DaysTo_Block.Load(questReader);
 
-					newEvent.DaysTo_Unblock.Load(streamReader3);
+					newEvent.DaysTo_Unblock.Load(questReader);
 
-					newEvent.NewQwestInJournal = bool.Parse(streamReader3.ReadLine());
+					newEvent.NewQwestInJournal = bool.Parse(questReader.ReadLine());
 
 					for (int m = 0; m < newEvent.SCR.Count; m++)
 					{
@@ -1993,19 +1993,19 @@ public class H_Core : MonoBehaviour
 
 						if (newEvent.SCR[m].param_int_save != null)
 						{
-							newEvent.SCR[m].param_int_save.Load(streamReader3);
+							newEvent.SCR[m].param_int_save.Load(questReader);
 						}
 
 						if (newEvent.SCR[m].param_journ_save != null)
 						{
-							newEvent.SCR[m].param_journ_save.Load(streamReader3);
+							newEvent.SCR[m].param_journ_save.Load(questReader);
 						}
 
 						if (newEvent.SCR[m].param_bool.Count > 0)
 						{
 							for (int k = 0; k < newEvent.SCR[m].param_bool.Count; k++)
 							{
-								newEvent.SCR[m].param_bool[k] = bool.Parse(streamReader3.ReadLine());
+								newEvent.SCR[m].param_bool[k] = bool.Parse(questReader.ReadLine());
 							}
 						}
 
@@ -2021,7 +2021,7 @@ public class H_Core : MonoBehaviour
 				}
 
 			}
-			streamReader3.Close();
+			questReader.Close();
 
 
 
@@ -2228,9 +2228,9 @@ public class H_Core : MonoBehaviour
 
 
 			// DayProc is truncated to whole hours: 13.7 shows as "13:00".
-			int num3 = (int)NewGlobalMap.DayProc;
+			int hour = (int)NewGlobalMap.DayProc;
 
-			NewGlobalMap.singletone.Timer.text = num3.ToString("0") + ":00";
+			NewGlobalMap.singletone.Timer.text = hour.ToString("0") + ":00";
 		}
 
 		if (load_map)
@@ -2249,13 +2249,13 @@ public class H_Core : MonoBehaviour
 
 			NewGlobalMap singletone = NewGlobalMap.singletone;
 
-			Vector3 vector = new Vector3(u, 0f, v);
+			Vector3 shipPoint = new Vector3(u, 0f, v);
 
-			NewGlobalMap.singletone.ShipPoint.position = vector;
+			NewGlobalMap.singletone.ShipPoint.position = shipPoint;
 
-			singletone.ShipPointVirtual = vector = vector;
+			singletone.ShipPointVirtual = shipPoint = shipPoint;
 
-			mySelection.position = vector;
+			mySelection.position = shipPoint;
 
 		}
 
@@ -2273,9 +2273,9 @@ public class H_Core : MonoBehaviour
 		if (H_Core.decreaseXPonStart)
 		{
 
-			int towarCountUNIVERSAL = ConfigPanel.GetTowarCountUNIVERSAL(TowarListLoad.XP_pointTowar._SysIndex, 0);
+			int xpPoints = ConfigPanel.GetTowarCountUNIVERSAL(TowarListLoad.XP_pointTowar._SysIndex, 0);
 
-			ConfigPanel.ChangeXpPoints(-towarCountUNIVERSAL, false);
+			ConfigPanel.ChangeXpPoints(-xpPoints, false);
 
 			H_Core.decreaseXPonStart = false;
 
@@ -2302,9 +2302,9 @@ public class H_Core : MonoBehaviour
 	{
 		Debug.Log("PROCREATE RUN");
 
-		string string_GOG = Application.persistentDataPath + "/" + Assets.GameClients.GenericGameClient.Uname();
+		string gogSavesDir = Application.persistentDataPath + "/" + Assets.GameClients.GenericGameClient.Uname();
 
-		string string_notGOG = Application.persistentDataPath + defPathForSaves;
+		string defaultSavesDir = Application.persistentDataPath + defPathForSaves;
 		if (!ResetSaves)
 		{
 			if (!File.Exists(Application.persistentDataPath + string.Format("{0}/nw_settings.save", defPathForSaves)))
@@ -2314,27 +2314,27 @@ public class H_Core : MonoBehaviour
 
 				H_Core.HaveSaves = false;
 
-				Directory.CreateDirectory(string_notGOG);
+				Directory.CreateDirectory(defaultSavesDir);
 
-				TextAsset textAsset = Resources.Load("StarterSave/settings") as TextAsset;
+				TextAsset starterSettings = Resources.Load("StarterSave/settings") as TextAsset;
 
-				File.WriteAllText(Application.persistentDataPath + string.Format("{0}/nw_settings.save", defPathForSaves), textAsset.text);
+				File.WriteAllText(Application.persistentDataPath + string.Format("{0}/nw_settings.save", defPathForSaves), starterSettings.text);
 
-				TextAsset textAsset2 = Resources.Load("StarterSave/save0") as TextAsset;
+				TextAsset starterSave0 = Resources.Load("StarterSave/save0") as TextAsset;
 
-				File.WriteAllText(Application.persistentDataPath + string.Format("{0}/nw_save0.save", defPathForSaves), textAsset2.text);
+				File.WriteAllText(Application.persistentDataPath + string.Format("{0}/nw_save0.save", defPathForSaves), starterSave0.text);
 
-				TextAsset textAsset3 = Resources.Load("StarterSave/save2") as TextAsset;
+				TextAsset starterSave2 = Resources.Load("StarterSave/save2") as TextAsset;
 
-				File.WriteAllText(Application.persistentDataPath + string.Format("{0}/nw_save2.save", defPathForSaves), textAsset3.text);
+				File.WriteAllText(Application.persistentDataPath + string.Format("{0}/nw_save2.save", defPathForSaves), starterSave2.text);
 
-				TextAsset textAsset5 = Resources.Load("StarterSave/Tutor_save0") as TextAsset;
+				TextAsset starterTutorSave0 = Resources.Load("StarterSave/Tutor_save0") as TextAsset;
 
-				File.WriteAllText(Application.persistentDataPath + string.Format("{0}/nw_save01.save", defPathForSaves), textAsset5.text);
+				File.WriteAllText(Application.persistentDataPath + string.Format("{0}/nw_save01.save", defPathForSaves), starterTutorSave0.text);
 
-				TextAsset textAsset6 = Resources.Load("StarterSave/Tutor_save2") as TextAsset;
+				TextAsset starterTutorSave2 = Resources.Load("StarterSave/Tutor_save2") as TextAsset;
 
-				File.WriteAllText(Application.persistentDataPath + string.Format("{0}/nw_save21.save", defPathForSaves), textAsset6.text);
+				File.WriteAllText(Application.persistentDataPath + string.Format("{0}/nw_save21.save", defPathForSaves), starterTutorSave2.text);
 
 
 			}
@@ -2350,38 +2350,38 @@ public class H_Core : MonoBehaviour
 				if (!File.Exists(Application.persistentDataPath + "/" + Assets.GameClients.GenericGameClient.Uname() + "/nw_settings.save"))
 				{
 
-					Directory.CreateDirectory(string_GOG);
+					Directory.CreateDirectory(gogSavesDir);
 
 					Debug.Log("COPY FILES");
 
-					File.Copy(string_notGOG + "/nw_settings.save", string_GOG + "/nw_settings.save");
+					File.Copy(defaultSavesDir + "/nw_settings.save", gogSavesDir + "/nw_settings.save");
 
-					File.Copy(string_notGOG + "/nw_save0.save", string_GOG + "/nw_save0.save");
+					File.Copy(defaultSavesDir + "/nw_save0.save", gogSavesDir + "/nw_save0.save");
 
-					File.Copy(string_notGOG + "/nw_save2.save", string_GOG + "/nw_save2.save");
+					File.Copy(defaultSavesDir + "/nw_save2.save", gogSavesDir + "/nw_save2.save");
 
-					if (File.Exists(string_notGOG + "/nw_save10.save"))
+					if (File.Exists(defaultSavesDir + "/nw_save10.save"))
 					{
-						File.Copy(string_notGOG + "/nw_save10.save", string_GOG + "/nw_save10.save");
+						File.Copy(defaultSavesDir + "/nw_save10.save", gogSavesDir + "/nw_save10.save");
 					}
 
-					if (File.Exists(string_notGOG + "/nw_save11.save"))
+					if (File.Exists(defaultSavesDir + "/nw_save11.save"))
 					{
-						File.Copy(string_notGOG + "/nw_save11.save", string_GOG + "/nw_save11.save");
+						File.Copy(defaultSavesDir + "/nw_save11.save", gogSavesDir + "/nw_save11.save");
 					}
 
-					if (File.Exists(string_notGOG + "/nw_save12.save"))
+					if (File.Exists(defaultSavesDir + "/nw_save12.save"))
 					{
-						File.Copy(string_notGOG + "/nw_save12.save", string_GOG + "/nw_save12.save");
+						File.Copy(defaultSavesDir + "/nw_save12.save", gogSavesDir + "/nw_save12.save");
 					}
 
-					File.Copy(string_notGOG + "/nw_save01.save", string_GOG + "/nw_save01.save");
+					File.Copy(defaultSavesDir + "/nw_save01.save", gogSavesDir + "/nw_save01.save");
 
-					File.Copy(string_notGOG + "/nw_save21.save", string_GOG + "/nw_save21.save");
+					File.Copy(defaultSavesDir + "/nw_save21.save", gogSavesDir + "/nw_save21.save");
 
-					if (File.Exists(string_notGOG + "/nw_save20.save"))
+					if (File.Exists(defaultSavesDir + "/nw_save20.save"))
 					{
-						File.Copy(string_notGOG + "/nw_save20.save", string_GOG + "/nw_save20.save");
+						File.Copy(defaultSavesDir + "/nw_save20.save", gogSavesDir + "/nw_save20.save");
 					}
 
 				}
@@ -2396,52 +2396,52 @@ public class H_Core : MonoBehaviour
 
 			Debug.Log("RESET FILES");
 
-			TextAsset textAsset = Resources.Load("StarterSave/save0") as TextAsset;
+			TextAsset starterSave0 = Resources.Load("StarterSave/save0") as TextAsset;
 
-			TextAsset textAsset2 = Resources.Load("StarterSave/save2") as TextAsset;
+			TextAsset starterSave2 = Resources.Load("StarterSave/save2") as TextAsset;
 			if (H_Core.HaveGogSaves)
 			{
 
-				File.WriteAllText(string_GOG + "/nw_save0.save", textAsset.text);
+				File.WriteAllText(gogSavesDir + "/nw_save0.save", starterSave0.text);
 
-				File.WriteAllText(string_GOG + "/nw_save2.save", textAsset2.text);
+				File.WriteAllText(gogSavesDir + "/nw_save2.save", starterSave2.text);
 
-				if (File.Exists(string_GOG + "/nw_save10.save"))
+				if (File.Exists(gogSavesDir + "/nw_save10.save"))
 				{
-					File.Delete(string_GOG + "/nw_save10.save");
+					File.Delete(gogSavesDir + "/nw_save10.save");
 				}
 
-				if (File.Exists(string_GOG + "/nw_save11.save"))
+				if (File.Exists(gogSavesDir + "/nw_save11.save"))
 				{
-					File.Delete(string_GOG + "/nw_save11.save");
+					File.Delete(gogSavesDir + "/nw_save11.save");
 				}
 
-				if (File.Exists(string_GOG + "/nw_save12.save"))
+				if (File.Exists(gogSavesDir + "/nw_save12.save"))
 				{
-					File.Delete(string_GOG + "/nw_save12.save");
+					File.Delete(gogSavesDir + "/nw_save12.save");
 				}
 
 			}
 			else
 			{
 
-				File.WriteAllText(string_notGOG + "/nw_save0.save", textAsset.text);
+				File.WriteAllText(defaultSavesDir + "/nw_save0.save", starterSave0.text);
 
-				File.WriteAllText(string_notGOG + "/nw_save2.save", textAsset2.text);
+				File.WriteAllText(defaultSavesDir + "/nw_save2.save", starterSave2.text);
 
-				if (File.Exists(string_notGOG + "/nw_save10.save"))
+				if (File.Exists(defaultSavesDir + "/nw_save10.save"))
 				{
-					File.Delete(string_notGOG + "/nw_save10.save");
+					File.Delete(defaultSavesDir + "/nw_save10.save");
 				}
 
-				if (File.Exists(string_notGOG + "/nw_save11.save"))
+				if (File.Exists(defaultSavesDir + "/nw_save11.save"))
 				{
-					File.Delete(string_notGOG + "/nw_save11.save");
+					File.Delete(defaultSavesDir + "/nw_save11.save");
 				}
 
-				if (File.Exists(string_notGOG + "/nw_save12.save"))
+				if (File.Exists(defaultSavesDir + "/nw_save12.save"))
 				{
-					File.Delete(string_notGOG + "/nw_save12.save");
+					File.Delete(defaultSavesDir + "/nw_save12.save");
 				}
 
 			}
