@@ -979,13 +979,11 @@ public class H_Core : MonoBehaviour
 
 		Transform mySelection = NewGlobalMap.singletone.MySelection;
 
-		NewGlobalMap singletone = NewGlobalMap.singletone;
-
 		Vector3 tutorStart = new Vector3(-0.13f, 0f, -0.13f);
 
 		NewGlobalMap.singletone.ShipPoint.position = tutorStart;
 
-		singletone.ShipPointVirtual = tutorStart = tutorStart;
+		NewGlobalMap.singletone.ShipPointVirtual = tutorStart;
 
 		mySelection.position = tutorStart;
 
@@ -2247,13 +2245,11 @@ public class H_Core : MonoBehaviour
 
 			Transform mySelection = NewGlobalMap.singletone.MySelection;
 
-			NewGlobalMap singletone = NewGlobalMap.singletone;
-
 			Vector3 shipPoint = new Vector3(u, 0f, v);
 
 			NewGlobalMap.singletone.ShipPoint.position = shipPoint;
 
-			singletone.ShipPointVirtual = shipPoint = shipPoint;
+			NewGlobalMap.singletone.ShipPointVirtual = shipPoint;
 
 			mySelection.position = shipPoint;
 
