@@ -106,12 +106,12 @@ public class H_Menu : MonoBehaviour
 
 	/// <summary>
 	/// Flow: an optional tutorial prompt, then a one-time difficulty prompt, then the map picker.
-	/// Loading happens only in func, once a map is chosen.
+	/// Loading happens only in startOnChosenMap, once a map is chosen.
 	/// </summary>
 	public void MM_Play()
 	{
 		UnderMainMenu = false;
-		H_Core.H_delegate func = delegate
+		H_Core.H_delegate startOnChosenMap = delegate
 		{
 			MapLoader.singletone.LOAD_MAP(NewGlobalMap.CurrentMapNumber);
 			T_Core.MyShip.transform.position = Vector3.zero;
@@ -126,48 +126,48 @@ public class H_Menu : MonoBehaviour
 			T_Core.MyShip.Ship_RotationCurr360 = 122f;
 			UnityEngine.Object.Destroy(GameObject.Find("_MainMenuBG"));
 		};
-		H_Core.H_delegate BtnFunc = delegate
+		H_Core.H_delegate askDifficulty = delegate
 		{
 			if (!WasAskDifficulty)
 			{
 				WasAskDifficulty = true;
-				H_Core.H_delegate func1 = delegate
+				H_Core.H_delegate playLow = delegate
 				{
 					H_Settings.singletone.SetDifficulty(0.6f);
-					NewGlobalMap.singletone.ShowMap(true, func, false);
+					NewGlobalMap.singletone.ShowMap(true, startOnChosenMap, false);
 				};
-				H_Core.H_delegate func2 = delegate
+				H_Core.H_delegate playMid = delegate
 				{
 					H_Settings.singletone.SetDifficulty(1f);
-					NewGlobalMap.singletone.ShowMap(true, func, false);
+					NewGlobalMap.singletone.ShowMap(true, startOnChosenMap, false);
 				};
-				H_Core.H_delegate func3 = delegate
+				H_Core.H_delegate playHigh = delegate
 				{
 					H_Settings.singletone.SetDifficulty(1.4f);
-					NewGlobalMap.singletone.ShowMap(true, func, false);
+					NewGlobalMap.singletone.ShowMap(true, startOnChosenMap, false);
 				};
 				// Button order is high, low, mid, mapped to 1.4, 0.6 and 1.0. Reordering labels
 				// must reorder the delegates too.
-				H_Message.ShowMessage("ChooseDifficulty", "high", "low", "mid", func3, func1, func2);
+				H_Message.ShowMessage("ChooseDifficulty", "high", "low", "mid", playHigh, playLow, playMid);
 			}
 			else
 			{
-				NewGlobalMap.singletone.ShowMap(true, func, false);
+				NewGlobalMap.singletone.ShowMap(true, startOnChosenMap, false);
 			}
 		};
 		if (!WasAskTutor && H_Core.isTutorEnabled)
 		{
 			WasAskTutor = true;
-			H_Core.H_delegate BtnFunc2 = delegate
+			H_Core.H_delegate playTutorial = delegate
 			{
 				MM_PlayTutorial();
 			};
 			// "yes" starts the tutorial instead. "no" continues to the difficulty and map flow.
-			H_Message.ShowMessage("recomendTutor", "yes", "no", BtnFunc2, BtnFunc);
+			H_Message.ShowMessage("recomendTutor", "yes", "no", playTutorial, askDifficulty);
 		}
 		else
 		{
-			BtnFunc();
+			askDifficulty();
 		}
 		// Runs as soon as a prompt is shown, not when an answer is given.
 		Tutorial_Shine.SetActive(value: false);
@@ -183,7 +183,7 @@ public class H_Menu : MonoBehaviour
 		UnderMainMenu = false;
 		if (!H_Core.Main_Gameplay)
 		{
-			H_Core.H_delegate func = delegate
+			H_Core.H_delegate startTutorial = delegate
 			{
 				TUT.TUT_enabled = true;
 				WasAskTutor = true;
@@ -202,7 +202,7 @@ public class H_Menu : MonoBehaviour
 				T_Core.MyShip.Ship_RotationCurr360 = 122f;
 				UnityEngine.Object.Destroy(GameObject.Find("_MainMenuBG"));
 			};
-			NewGlobalMap.singletone.ShowMap(true, func, false);
+			NewGlobalMap.singletone.ShowMap(true, startTutorial, false);
 		}
 		else if (TUT.TUT_enabled)
 		{
@@ -221,24 +221,24 @@ public class H_Menu : MonoBehaviour
 	/// </summary>
 	public void MM_ResumeOrPause(bool set)
 	{
-		bool flag = false;
+		bool multiplayerShipPresent = false;
 		for (int i = 0; i < Ship.ShipsArray.Length; i++)
 		{
 			if (Ship.ShipsArray[i] != null)
 			{
-				Ship component = Ship.ShipsArray[i].GetComponent<Ship>();
-				if (component != null && component.MultiplayerName.Length > 1)
+				Ship ship = Ship.ShipsArray[i].GetComponent<Ship>();
+				if (ship != null && ship.MultiplayerName.Length > 1)
 				{
-					flag = true;
+					multiplayerShipPresent = true;
 				}
 			}
 		}
 		// Exploring outside boarding drops the multiplayer exemption, so pausing applies again.
 		if (Explore.ExploreMode && !Explore.AbordageMode)
 		{
-			flag = false;
+			multiplayerShipPresent = false;
 		}
-		if (flag)
+		if (multiplayerShipPresent)
 		{
 			H_Core.Pause = false;
 		}
@@ -247,8 +247,8 @@ public class H_Menu : MonoBehaviour
 			H_Core.Pause = set;
 			// Cloth simulation is stopped with the pause and restarted on resume. It is left alone
 			// when the pause is skipped.
-			UnityEngine.Object[] array = UnityEngine.Object.FindObjectsOfType(typeof(Cloth));
-			foreach (Cloth cloth in array)
+			UnityEngine.Object[] cloths = UnityEngine.Object.FindObjectsOfType(typeof(Cloth));
+			foreach (Cloth cloth in cloths)
 			{
 				cloth.enabled = !set;
 			}
