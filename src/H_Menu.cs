@@ -287,7 +287,7 @@ public class H_Menu : MonoBehaviour
 
 	private void OnEnable()
 	{
-		if ((bool)H_Core.Singletoon)
+		if (H_Core.Singletoon)
 		{
 			H_Core.Singletoon.ShowCheats = true;
 		}

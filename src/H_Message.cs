@@ -88,11 +88,11 @@ public class H_Message : BaseWindow
 		windowBody.SetActive(value: false);
 		GUIWindowsController.Instance.Pop();
 		MessageText.gameObject.SetActive(value: true);
-		if ((bool)helpContent)
+		if (helpContent)
 		{
 			UnityEngine.Object.Destroy(helpContent.gameObject);
 		}
-		if ((bool)extraContent)
+		if (extraContent)
 		{
 			UnityEngine.Object.Destroy(extraContent.gameObject);
 		}
@@ -180,7 +180,7 @@ public class H_Message : BaseWindow
 		singletone.Btns[1].transform.GetChild(0).GetComponent<Text>().text = H_Localization.GetTextLang(Btn_2, Btn_2);
 		CheckActButtonsMobile();
 		// Reparented with local layout kept. The dialog takes ownership and destroys it on Close.
-		if ((bool)extraContent)
+		if (extraContent)
 		{
 			singletone.extraContent = extraContent;
 			singletone.extraContent.transform.SetParent(singletone.content, worldPositionStays: false);
