@@ -68,11 +68,11 @@ public class H_Menu : MonoBehaviour
 	{
 		get
 		{
-			return PlayerPrefsExtra.GetBool("LastGCLoginSuccess", defaultValue: false);
+			return PlayerPrefsExtra.GetBool(LastGCLoginSuccessKey, defaultValue: false);
 		}
 		set
 		{
-			PlayerPrefsExtra.SetBool("LastGCLoginSuccess", value);
+			PlayerPrefsExtra.SetBool(LastGCLoginSuccessKey, value);
 		}
 	}
 
