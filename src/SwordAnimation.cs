@@ -10,7 +10,7 @@ public class SwordAnimation : MonoBehaviour
     /// out of range.
     /// </summary>
     private float[] Rot_Curr = new float[10];
-    private float Period;
+    private float Elapsed;
 
     void OnEnable()
     {
@@ -22,24 +22,24 @@ public class SwordAnimation : MonoBehaviour
         }
 
         // Resetting the timer makes the reveal replay on every enable.
-        Period = 0;
+        Elapsed = 0;
         H_Sound_Music.PlayClipAt(OldAchiveSound, Vector3.zero, 1, 3, 25);
     }
 
     void Update()
     {
-        Period += Time.deltaTime;
+        Elapsed += Time.deltaTime;
 
         for (int i = 0; i < 10; i++)
         {
             // Reveal order: 0 at once, 1 after 0.25s, 4 and 7 at 0.6s, 3 and 6 at 0.7s, 2 and 5 at
             // 0.8s, 8 and 9 at 1.1s.
             if (i == 0 ||
-                (i == 1 && Period > 0.25f) ||
-                ((i == 2 || i == 5) && Period > 0.8f) ||
-                ((i == 3 || i == 6) && Period > 0.7f) ||
-                ((i == 4 || i == 7) && Period > 0.6f) ||
-                (i >= 8 && Period > 1.1f))
+                (i == 1 && Elapsed > 0.25f) ||
+                ((i == 2 || i == 5) && Elapsed > 0.8f) ||
+                ((i == 3 || i == 6) && Elapsed > 0.7f) ||
+                ((i == 4 || i == 7) && Elapsed > 0.6f) ||
+                (i >= 8 && Elapsed > 1.1f))
             {
                 Decor[i].gameObject.SetActive(true);
                 // Three easing passes each frame move the angle toward Rot_Fin once that element
