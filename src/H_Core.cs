@@ -1837,11 +1837,7 @@ public class H_Core : MonoBehaviour
 							for (int j = 0; j < 32; j++)
 							{
 
-								var explorData = 1f;
-
-								explorData = float.Parse(streamReader.ReadLine().Replace(rep_it, rep_on));
-
-								explorValues[explorIndex] = explorData;
+								explorValues[explorIndex] = float.Parse(streamReader.ReadLine().Replace(rep_it, rep_on));
 
 								explorIndex++;
 							}
