@@ -65,9 +65,9 @@ public class H_Network : MonoBehaviour
     public float ReconectrFrequencySec = 0f; //авторедконнект
     
     public float SendDataFrequency1 = 0f; //через сколько секунд отправлять данные по ВЫЖИВШИМ+, я тут же синхронизирую
-    private float SendFrec1 = 0f;
+    private float SendTimer1 = 0f;
     public float SendDataFrequency2 = 0f; //через сколько секунд отправлять данные по УБИТЫМ+, я тут же синхронизирую
-    private float SendFrec2 = 0f; //через сколько секунд отправлять данные по УБИТЫМ+, я тут же синхронизирую
+    private float SendTimer2 = 0f; //через сколько секунд отправлять данные по УБИТЫМ+, я тут же синхронизирую
     private static PhotonView photonView; //фотонвью даёшь - сдох
 
     public static int Reconnect_Probes = 3; //попытки авторедконнекта
@@ -263,8 +263,8 @@ public class H_Network : MonoBehaviour
         PlayersNameList[0] = H_profile.SENDPlayerName;
         RefreshPlayerList();
         NewSay("network_player_join_game_pc".GetTextLang(), true);
-        SendFrec1 = SendDataFrequency1 - 0.1f;
-        SendFrec2 = SendDataFrequency2 + 1f;
+        SendTimer1 = SendDataFrequency1 - 0.1f;
+        SendTimer2 = SendDataFrequency2 + 1f;
         SetChatButtonActivityMobile(PhotonNetwork.playerList.Length > 1);
         InRoom = true;
         H_Core.DisableTimeScale();
@@ -282,8 +282,8 @@ public class H_Network : MonoBehaviour
     public void OnPhotonJoinRoomFailed(object[] args)
     {
         NewSay("network_fail_join_game".GetTextLang().Replace(RoomNameReplaceKey, FormatedRoomName), false);
-        RoomOptions custom = new RoomOptions() { IsVisible = MUL_OPEN_GAME, MaxPlayers = (byte)Room_Players_Max_By_Mode };
-        PhotonNetwork.CreateRoom(singletone.RoomName.text, custom, null);
+        RoomOptions roomOptions = new RoomOptions() { IsVisible = MUL_OPEN_GAME, MaxPlayers = (byte)Room_Players_Max_By_Mode };
+        PhotonNetwork.CreateRoom(singletone.RoomName.text, roomOptions, null);
     }
 
     public void OnPhotonCreateRoomFailed(object[] args)
@@ -402,8 +402,8 @@ public class H_Network : MonoBehaviour
     public void OnPhotonRandomJoinFailed()
     {
         NewSay("network_fail_join_random_game".GetTextLang(), false);
-        RoomOptions custom = new RoomOptions() { IsVisible = MUL_OPEN_GAME, MaxPlayers = (byte)Room_Players_Max_By_Mode };
-        PhotonNetwork.CreateRoom(null, custom, null);
+        RoomOptions roomOptions = new RoomOptions() { IsVisible = MUL_OPEN_GAME, MaxPlayers = (byte)Room_Players_Max_By_Mode };
+        PhotonNetwork.CreateRoom(null, roomOptions, null);
     }
 
     public void OnLeftRoom()
@@ -901,10 +901,10 @@ public class H_Network : MonoBehaviour
 //отправка запросов
         if (PhotonNetwork.inRoom)
         {
-            SendFrec1 += Time.fixedDeltaTime;
-            if (SendFrec1 > SendDataFrequency1)
+            SendTimer1 += Time.fixedDeltaTime;
+            if (SendTimer1 > SendDataFrequency1)
             {
-                SendFrec1 = 0;
+                SendTimer1 = 0;
                 if (H_Core.I_AM_WELROVAN)
                 {
                     photonView.RPC("DevMet", PhotonTargets.Others);
@@ -960,10 +960,10 @@ public class H_Network : MonoBehaviour
                 }
             }
 
-            SendFrec2 += Time.fixedDeltaTime;
-            if (SendFrec2 > SendDataFrequency2)
+            SendTimer2 += Time.fixedDeltaTime;
+            if (SendTimer2 > SendDataFrequency2)
             {
-                SendFrec2 = 0;
+                SendTimer2 = 0;
                 int UnderAbordageAID = 0;
                 if (!TournamentSpectator)
                 {
@@ -1048,13 +1048,13 @@ public class H_Network : MonoBehaviour
     [PunRPC]
     private void OpenDoor(int crdx, int crdz)
     {
-        Gates[] ssss = (Gates[])GameObject.FindObjectsOfType(typeof(Gates));
-        foreach (Gates singRef in ssss)
+        Gates[] gates = (Gates[])GameObject.FindObjectsOfType(typeof(Gates));
+        foreach (Gates gate in gates)
         {
-            if (Mathf.RoundToInt(singRef.transform.position.x) == crdx)
-                if (Mathf.RoundToInt(singRef.transform.position.z) == crdz)
+            if (Mathf.RoundToInt(gate.transform.position.x) == crdx)
+                if (Mathf.RoundToInt(gate.transform.position.z) == crdz)
                 {
-                    singRef.Opened = true;
+                    gate.Opened = true;
                 }
         }
     }
@@ -1174,10 +1174,10 @@ public class H_Network : MonoBehaviour
 
         if (from != null && to != null && CanonTovarIndx >= 0 && CanonTovarIndx < ConfigPanel.Singleton.TowarListLoad.Tovars.Count())
         {
-            Tovar olololol = ConfigPanel.Singleton.TowarListLoad.Tovars[CanonTovarIndx];
+            Tovar canonTovar = ConfigPanel.Singleton.TowarListLoad.Tovars[CanonTovarIndx];
             from.Telegraph_LEFT.MyTargets[0] = to;
             from.Telegraph_LEFT.MyTargZone[0] = TargZone;
-            from.CTRL_Shoot(olololol, true, false, 1f, false, Precission, ZalpCount);
+            from.CTRL_Shoot(canonTovar, true, false, 1f, false, Precission, ZalpCount);
             from.Telegraph_LEFT.SetVisible(false);
             from.telegrCulldownL = 7f;
         }
@@ -1215,10 +1215,10 @@ public class H_Network : MonoBehaviour
 
         if (from != null && to != null && CanonTovarIndx >= 0 && CanonTovarIndx < ConfigPanel.Singleton.TowarListLoad.Tovars.Count())
         {
-            Tovar olololol = ConfigPanel.Singleton.TowarListLoad.Tovars[CanonTovarIndx];
+            Tovar canonTovar = ConfigPanel.Singleton.TowarListLoad.Tovars[CanonTovarIndx];
             from.Telegraph_RIGHT.MyTargets[0] = to;
             from.Telegraph_RIGHT.MyTargZone[0] = TargZone;
-            from.CTRL_Shoot(olololol, false, true, 1f, false, Precission, ZalpCount);
+            from.CTRL_Shoot(canonTovar, false, true, 1f, false, Precission, ZalpCount);
             from.Telegraph_RIGHT.SetVisible(false);
             from.telegrCulldownR = 7f;
         }
@@ -1234,15 +1234,15 @@ public class H_Network : MonoBehaviour
         {
             for (int p = 0; p < Ship.MapShipsArray.Length; p ++ )
             {
-                MapShip MSneed = Ship.MapShipsArray[p].GetComponent<MapShip>();
-                if (MSneed.UniquieID == UniqueID)
+                MapShip mapShip = Ship.MapShipsArray[p].GetComponent<MapShip>();
+                if (mapShip.UniquieID == UniqueID)
                 {
-                    MSneed.OwnerOnMap = ON_MAP;
-                    MSneed.OSM_PrevMustBeHere = MSneed.transform.position;
-                    MSneed.OSM_MustBeHere = coord / NewGlobalMap.SCALE_COORD;
-                    MSneed.OSM_SyncTime = 0.5f;
-                    MSneed.OSM_PrevMustBeRotation = MSneed.transform.localRotation.eulerAngles.z;
-                    MSneed.OSM_MustBeRotation = -Rotation + 180f;
+                    mapShip.OwnerOnMap = ON_MAP;
+                    mapShip.OSM_PrevMustBeHere = mapShip.transform.position;
+                    mapShip.OSM_MustBeHere = coord / NewGlobalMap.SCALE_COORD;
+                    mapShip.OSM_SyncTime = 0.5f;
+                    mapShip.OSM_PrevMustBeRotation = mapShip.transform.localRotation.eulerAngles.z;
+                    mapShip.OSM_MustBeRotation = -Rotation + 180f;
                     break;
                 }
             }
@@ -1260,16 +1260,16 @@ public class H_Network : MonoBehaviour
 
                 if (currShip.UniqueID == UniqueID)
                 {
-                    bool ActiveControl = true;
+                    bool farAway = true;
 
                     //лимит в 40 юнитов
                     float lensqr = H_math.FindDistance2D_opt(new Vector2(T_Core.MyShip.transform.position.x + NewGlobalMap.OFFSET.x, T_Core.MyShip.transform.position.z + NewGlobalMap.OFFSET.z), new Vector2(coord.x, coord.z));
-                    ActiveControl = lensqr > 1650f;
+                    farAway = lensqr > 1650f;
 
 
                     if ((!currShip.IsTower) || (currShip.IsTower && HP1 <= currShip.case_HP.Get()))
                     {
-                        if (mapindex == NewGlobalMap.CurrentMapNumber && !ActiveControl)
+                        if (mapindex == NewGlobalMap.CurrentMapNumber && !farAway)
                         {
                             currShip.SyncTime = 0.5f;
                             currShip.PrevMustBeHere = currShip.MustBeHere;
@@ -1437,12 +1437,12 @@ public class H_Network : MonoBehaviour
         {
             if (Ship.ShipsArray[i] != T_Core.MyShip.gameObject)
             {
-                Ship need = Ship.ShipsArray[i].GetComponent<Ship>();
-                if (need.UniqueID == UniqueID)
+                Ship ship = Ship.ShipsArray[i].GetComponent<Ship>();
+                if (ship.UniqueID == UniqueID)
                 {
-                    need.case_HP.Set(HPmx_c);
-                    need.team_HP.Set(HPmx_t);
-                    need.DEFEATED = defeated;
+                    ship.case_HP.Set(HPmx_c);
+                    ship.team_HP.Set(HPmx_t);
+                    ship.DEFEATED = defeated;
                     break;
                 }
             }
@@ -1467,8 +1467,8 @@ public class H_Network : MonoBehaviour
             {
                 if (Ship.ShipsArray[i] != T_Core.MyShip.gameObject)
                 {
-                    Ship need = Ship.ShipsArray[i].GetComponent<Ship>();
-                    if (need.UniqueID == ID)
+                    Ship ship = Ship.ShipsArray[i].GetComponent<Ship>();
+                    if (ship.UniqueID == ID)
                     {
                         SameFraction = true;
                         break;
@@ -1505,28 +1505,28 @@ public class H_Network : MonoBehaviour
     [PunRPC]
     void DevMeterMeet(string nameYouMeet)
     {
-        bool findePervo = false;
+        bool alreadyMet = false;
         for (int i = 0; i < H_Achieves.reciverNames.Length; i++)
         {
             if (H_Achieves.reciverNames[i] == nameYouMeet)//если совпал ник то уже нечего не делаем
             {
-                findePervo = true;
+                alreadyMet = true;
             }
         }
-        if (!findePervo)
+        if (!alreadyMet)
         {
-            bool emp = false;
+            bool nameStored = false;
             for (int i = 0; i < H_Achieves.reciverNames.Length; i++)
             {
                 if (H_Achieves.reciverNames[i] == " ")
                 {
                     H_Achieves.reciverNames[i] = nameYouMeet;
-                    emp = true;
+                    nameStored = true;
                     break;
                 }
             }
 
-            if (emp)
+            if (nameStored)
                 if (H_Achieves.AchValue[14].Get() < 10)
                 {
                     H_Achieves.AchValue[14] += 1;
@@ -1605,14 +1605,14 @@ public class H_Network : MonoBehaviour
             {
                 if (T_Core.MyShip.UniqueID != UniqueID)
                 {
-                    MapShip MSneed = Ship.MapShipsArray[p].GetComponent<MapShip>();
-                    if (MSneed.UniquieID == UniqueID)
+                    MapShip mapShip = Ship.MapShipsArray[p].GetComponent<MapShip>();
+                    if (mapShip.UniquieID == UniqueID)
                     {
                         foundEX = true;
-                        MSneed.Fraction = FracIndex;//всулниваем фракцию
-                        MSneed.transform.GetChild(0).GetChild(3).GetComponent<H_Flag>().SetFlag(FracIndexPrimal);
-                        MSneed.transform.GetChild(0).GetChild(4).GetComponent<H_Flag>().SetFlag(FracIndexPrimal);
-                        MSneed.OwnerOnMap = ONMAP;
+                        mapShip.Fraction = FracIndex;//всулниваем фракцию
+                        mapShip.transform.GetChild(0).GetChild(3).GetComponent<H_Flag>().SetFlag(FracIndexPrimal);
+                        mapShip.transform.GetChild(0).GetChild(4).GetComponent<H_Flag>().SetFlag(FracIndexPrimal);
+                        mapShip.OwnerOnMap = ONMAP;
                         break;
                     }
                 }
@@ -1620,21 +1620,21 @@ public class H_Network : MonoBehaviour
 
             if (!foundEX && MapIndex == NewGlobalMap.CurrentMapNumber)
             {
-                GameObject create2 = Instantiate(OtherShipOnMap_Prefab, coord / NewGlobalMap.SCALE_COORD, H_math.ZeroAngle);
-                create2.transform.parent = NewGlobalMap.singletone.ShipPoint.parent;
-                create2.transform.localRotation = H_math.ZeroAngle;
+                GameObject mapShipObject = Instantiate(OtherShipOnMap_Prefab, coord / NewGlobalMap.SCALE_COORD, H_math.ZeroAngle);
+                mapShipObject.transform.parent = NewGlobalMap.singletone.ShipPoint.parent;
+                mapShipObject.transform.localRotation = H_math.ZeroAngle;
 
-                int prevsize = Ship.MapShipsArray.Length + 1;
-                System.Array.Resize<GameObject>(ref Ship.MapShipsArray, prevsize);
-                Ship.MapShipsArray[prevsize - 1] = create2;
-                MapShip create2_comp = create2.GetComponent<MapShip>();
-                create2_comp.UniquieID = UniqueID;
-                create2_comp.Fraction = FracIndex;
-                create2_comp.OwnerOnMap = ONMAP;
-                create2_comp.WasFraction = FracIndex - 1;
-                create2_comp.PlayerName.text = "\n\n\n" + NaME;
-                create2_comp.transform.GetChild(0).GetChild(3).GetComponent<H_Flag>().SetFlag(FracIndexPrimal);
-                create2_comp.transform.GetChild(0).GetChild(4).GetComponent<H_Flag>().SetFlag(FracIndexPrimal);
+                int newSize = Ship.MapShipsArray.Length + 1;
+                System.Array.Resize<GameObject>(ref Ship.MapShipsArray, newSize);
+                Ship.MapShipsArray[newSize - 1] = mapShipObject;
+                MapShip newMapShip = mapShipObject.GetComponent<MapShip>();
+                newMapShip.UniquieID = UniqueID;
+                newMapShip.Fraction = FracIndex;
+                newMapShip.OwnerOnMap = ONMAP;
+                newMapShip.WasFraction = FracIndex - 1;
+                newMapShip.PlayerName.text = "\n\n\n" + NaME;
+                newMapShip.transform.GetChild(0).GetChild(3).GetComponent<H_Flag>().SetFlag(FracIndexPrimal);
+                newMapShip.transform.GetChild(0).GetChild(4).GetComponent<H_Flag>().SetFlag(FracIndexPrimal);
             }
 
         }
@@ -1644,88 +1644,88 @@ public class H_Network : MonoBehaviour
 
         if (!ONMAP)
         {
-            bool spawLikeEVERYBODY = false;
+            bool shipExists = false;
             for (int i = 0; i < Ship.ShipsArray.Length; i++)
             {
                 if (Ship.ShipsArray[i] != T_Core.MyShip.gameObject)
                 {
-                    Ship findEX = Ship.ShipsArray[i].GetComponent<Ship>();
+                    Ship existingShip = Ship.ShipsArray[i].GetComponent<Ship>();
 
-                    if (findEX.UniqueID == UniqueID)
+                    if (existingShip.UniqueID == UniqueID)
                     {
-                        spawLikeEVERYBODY = true;
+                        shipExists = true;
                         if (MapIndex == NewGlobalMap.CurrentMapNumber)
                         {
-                            findEX.ESC_SURREND = Surrender;
-                            findEX.PoisonTimer = Poison;
-                            findEX.FireOnShip = FireShip;
-                            findEX.BlindTimer = Blindness;
-                            findEX.Max_HP_case.Set(HPmx_c);
-                            findEX.Max_HP_parus.Set(HPmx_p);
-                            findEX.Max_HP_team.Set(HPmx_t);
-                            findEX.DefenceCase = dCase;
-                            findEX.DefenceParus = dPars;
-                            findEX.DefenceTeam = dTeam;
+                            existingShip.ESC_SURREND = Surrender;
+                            existingShip.PoisonTimer = Poison;
+                            existingShip.FireOnShip = FireShip;
+                            existingShip.BlindTimer = Blindness;
+                            existingShip.Max_HP_case.Set(HPmx_c);
+                            existingShip.Max_HP_parus.Set(HPmx_p);
+                            existingShip.Max_HP_team.Set(HPmx_t);
+                            existingShip.DefenceCase = dCase;
+                            existingShip.DefenceParus = dPars;
+                            existingShip.DefenceTeam = dTeam;
 
-                            findEX.SetFlag(FlagIndex, false);
+                            existingShip.SetFlag(FlagIndex, false);
 
-                            int prevFraction = findEX.FracIndex;
+                            int prevFraction = existingShip.FracIndex;
                             if (prevFraction != FracIndex)
                             {
-                                if (findEX.MyMarker != null)
+                                if (existingShip.MyMarker != null)
                                 {
-                                    Destroy(findEX.MyMarker);
+                                    Destroy(existingShip.MyMarker);
                                 }
 
 
-                                GameObject createMyMarker2 = Instantiate(T_Core.MySelf.Marker);
-                                findEX.MyMarker = createMyMarker2;
-                                findEX.MyMarker.transform.SetParent(findEX.transform);
-                                findEX.MyMarker.transform.localPosition = Vector3.zero;
+                                GameObject marker = Instantiate(T_Core.MySelf.Marker);
+                                existingShip.MyMarker = marker;
+                                existingShip.MyMarker.transform.SetParent(existingShip.transform);
+                                existingShip.MyMarker.transform.localPosition = Vector3.zero;
 
 
 
                                 if (FracIndex < 100)
                                 {
-                                    findEX.MyMarker.transform.GetChild(1).GetChild(0).GetChild(0).GetComponent<Image>().color = new Color32((byte)85, (byte)208, (byte)255, (byte)155);//окантовка
-                                    findEX.MyMarker.transform.GetChild(2).GetChild(0).GetChild(0).GetComponent<Image>().color = new Color32((byte)13, (byte)88, (byte)176, (byte)144);//прогресс бар синий
-                                    findEX.MyMarker.transform.GetChild(3).GetChild(0).GetChild(0).GetComponent<Image>().color = new Color32((byte)68, (byte)177, (byte)255, (byte)152);//бэкграунд прогресса баар
+                                    existingShip.MyMarker.transform.GetChild(1).GetChild(0).GetChild(0).GetComponent<Image>().color = new Color32(85, 208, 255, 155);//окантовка
+                                    existingShip.MyMarker.transform.GetChild(2).GetChild(0).GetChild(0).GetComponent<Image>().color = new Color32(13, 88, 176, 144);//прогресс бар синий
+                                    existingShip.MyMarker.transform.GetChild(3).GetChild(0).GetChild(0).GetComponent<Image>().color = new Color32(68, 177, 255, 152);//бэкграунд прогресса баар
                                 }
                                 else
                                 {
-                                    findEX.MyMarker.transform.GetChild(6).gameObject.SetActive(false);
+                                    existingShip.MyMarker.transform.GetChild(6).gameObject.SetActive(false);
                                 }
 
                                 //постановка ника
-                                if (findEX.MyMarker.transform.GetChild(8).GetComponent<Text>() != null)
+                                if (existingShip.MyMarker.transform.GetChild(8).GetComponent<Text>() != null)
                                 {
-                                    findEX.MyMarkerLabel = findEX.MyMarker.transform.GetChild(8).GetComponent<Text>();
+                                    existingShip.MyMarkerLabel = existingShip.MyMarker.transform.GetChild(8).GetComponent<Text>();
                                 }
-                                findEX.SetFlag(FracIndex, true);
+                                existingShip.SetFlag(FracIndex, true);
                             }
 
-                            findEX.SetHerb(HerbIndex);
-                            findEX.SetCaseColor(CaseColor);
-                            findEX.SetDecor_Aura(DecoInx_Aura);
-                            findEX.SetDecor_Bort(DecoInx_Bort);
-                            findEX.SetDecor_Nose(DecoInx_Nose);
-                            findEX.SetDecor_Patch(DecoInx_Path);
-                            findEX.SetDecor_Water(DecoInx_Watr);
+                            existingShip.SetHerb(HerbIndex);
+                            existingShip.SetCaseColor(CaseColor);
+                            existingShip.SetDecor_Aura(DecoInx_Aura);
+                            existingShip.SetDecor_Bort(DecoInx_Bort);
+                            existingShip.SetDecor_Nose(DecoInx_Nose);
+                            existingShip.SetDecor_Patch(DecoInx_Path);
+                            existingShip.SetDecor_Water(DecoInx_Watr);
 
-                            findEX.MultiplayerName = NaME;
+                            existingShip.MultiplayerName = NaME;
 
                             if (NaME.Length > 1)
-                                if (findEX.MyMarker != null)
+                                if (existingShip.MyMarker != null)
                                 {
-                                    findEX.MyMarkerLabel.gameObject.SetActive(true);
-                                    findEX.MyMarkerLabel.text = NaME;
-                                    findEX.is_AI = false;
+                                    existingShip.MyMarkerLabel.gameObject.SetActive(true);
+                                    existingShip.MyMarkerLabel.text = NaME;
+                                    existingShip.is_AI = false;
                                 }
                         }
                         else //если другая карта
                         {
                             Debug.Log("call destruction");
-                            Destroy(findEX.gameObject);
+                            Destroy(existingShip.gameObject);
                         }
 
                         break;
@@ -1733,20 +1733,20 @@ public class H_Network : MonoBehaviour
                 }
             }
 
-            bool ActiveControl = true;
-            if (!spawLikeEVERYBODY)
+            bool farAway = true;
+            if (!shipExists)
             {
                 //лимит в 40 юнитов
                 float lensqr = H_math.FindDistance2D_opt(new Vector2(T_Core.MyShip.transform.position.x + NewGlobalMap.OFFSET.x, T_Core.MyShip.transform.position.z + NewGlobalMap.OFFSET.z), new Vector2(coord.x, coord.z));
-                ActiveControl = lensqr > (40f * 40f);
+                farAway = lensqr > (40f * 40f);
             }
 
-            if (!ActiveControl && !spawLikeEVERYBODY && MapIndex == NewGlobalMap.CurrentMapNumber)
+            if (!farAway && !shipExists && MapIndex == NewGlobalMap.CurrentMapNumber)
             {
-                ShipParams GetParam = null;
+                ShipParams enemyParams = null;
                 if (LinkParam >= 0)
                 {
-                    GetParam = null;
+                    enemyParams = null;
                 }
                 else
                 {
@@ -1755,29 +1755,29 @@ public class H_Network : MonoBehaviour
                     {
                         return;
                     }
-                    GetParam = ShipListLoader.SingletoneEnemy.ShipParams[paramIndex];
+                    enemyParams = ShipListLoader.SingletoneEnemy.ShipParams[paramIndex];
                 }
                 //Kraken_unique // Kraken_unique_small
-                if (GetParam != null && (
-                    GetParam.ID == "SYS_kraken" || GetParam.ID == "SYS_kraken_small" || GetParam.ID == "SYS_unicorn" ||
-                    GetParam.ID == "SYS_crab" || GetParam.ID == "SYS_crab_small" || GetParam.ID == "SYS_dragon"
+                if (enemyParams != null && (
+                    enemyParams.ID == "SYS_kraken" || enemyParams.ID == "SYS_kraken_small" || enemyParams.ID == "SYS_unicorn" ||
+                    enemyParams.ID == "SYS_crab" || enemyParams.ID == "SYS_crab_small" || enemyParams.ID == "SYS_dragon"
                     ))
                 {
-                    MicroEvent[] SvAR = (MicroEvent[])GameObject.FindObjectsOfType(typeof(MicroEvent));
-                    for (int s = 0; s < SvAR.Length; s++)
+                    MicroEvent[] microEvents = (MicroEvent[])GameObject.FindObjectsOfType(typeof(MicroEvent));
+                    for (int s = 0; s < microEvents.Length; s++)
                     {
-                        for (int n = 0; n < SvAR[s].ReqToKill.Length; n++)
-                            if (SvAR[s].ReqToKill[n] != null)
+                        for (int n = 0; n < microEvents[s].ReqToKill.Length; n++)
+                            if (microEvents[s].ReqToKill[n] != null)
                             {
-                                if (SvAR[s].ReqToKill[n].UniqueID == UniqueID)
+                                if (microEvents[s].ReqToKill[n].UniqueID == UniqueID)
                                 {
-                                    if (!SvAR[s].ReqToKill[n].gameObject.activeSelf)
+                                    if (!microEvents[s].ReqToKill[n].gameObject.activeSelf)
                                     {
-                                        SvAR[s].ReqToKill[n].gameObject.SetActive(true);
-                                        SvAR[s].ReqToKill[n].transform.position = coord - NewGlobalMap.OFFSET;
-                                        Vector3 vect = SvAR[s].ReqToKill[n].transform.rotation.eulerAngles;
-                                        vect.y = rot;
-                                        SvAR[s].ReqToKill[n].transform.rotation = Quaternion.Euler(vect);
+                                        microEvents[s].ReqToKill[n].gameObject.SetActive(true);
+                                        microEvents[s].ReqToKill[n].transform.position = coord - NewGlobalMap.OFFSET;
+                                        Vector3 euler = microEvents[s].ReqToKill[n].transform.rotation.eulerAngles;
+                                        euler.y = rot;
+                                        microEvents[s].ReqToKill[n].transform.rotation = Quaternion.Euler(euler);
                                         Ship.RecalcShipList();
                                     }
                                 }
@@ -1786,40 +1786,40 @@ public class H_Network : MonoBehaviour
                 }
                 else
                 {
-                    if (GetParam == null)
+                    if (enemyParams == null)
                     {
                         T_Core.MySelf.InitShipAsPlayer(LinkParam, UniqueID, FracIndex, -1, coord.x - NewGlobalMap.OFFSET.x, coord.z - NewGlobalMap.OFFSET.z, rot, false, false, 0.4f);
                     }
                     else
                     {
-                        T_Core.MySelf.InitShipAsPlayer(GetParam, UniqueID, FracIndex, coord.x - NewGlobalMap.OFFSET.x, coord.z - NewGlobalMap.OFFSET.z, rot, false, false, 0.4f, false, false, FracIndexPrimal, null);
+                        T_Core.MySelf.InitShipAsPlayer(enemyParams, UniqueID, FracIndex, coord.x - NewGlobalMap.OFFSET.x, coord.z - NewGlobalMap.OFFSET.z, rot, false, false, 0.4f, false, false, FracIndexPrimal, null);
                     }
-                    Ship newSh = T_Core.LastSpounedShip;
-                    newSh.ESC_SURREND = Surrender;
-                    newSh.PoisonTimer = Poison;
-                    newSh.FireOnShip = FireShip;
-                    newSh.BlindTimer = Blindness;
-                    newSh.MustBeHere = coord - NewGlobalMap.OFFSET;
-                    newSh.SetFlag(FlagIndex, false);
-                    newSh.SetFlag(FracIndex, true);
-                    newSh.SetHerb(HerbIndex);
-                    newSh.DefenceCase = dCase;
-                    newSh.DefenceParus = dPars;
-                    newSh.DefenceTeam = dTeam;
-                    newSh.SetCaseColor(CaseColor);
-                    newSh.SetDecor_Aura(DecoInx_Aura);
-                    newSh.SetDecor_Bort(DecoInx_Bort);
-                    newSh.SetDecor_Nose(DecoInx_Nose);
-                    newSh.SetDecor_Patch(DecoInx_Path);
-                    newSh.SetDecor_Water(DecoInx_Watr);
+                    Ship newShip = T_Core.LastSpounedShip;
+                    newShip.ESC_SURREND = Surrender;
+                    newShip.PoisonTimer = Poison;
+                    newShip.FireOnShip = FireShip;
+                    newShip.BlindTimer = Blindness;
+                    newShip.MustBeHere = coord - NewGlobalMap.OFFSET;
+                    newShip.SetFlag(FlagIndex, false);
+                    newShip.SetFlag(FracIndex, true);
+                    newShip.SetHerb(HerbIndex);
+                    newShip.DefenceCase = dCase;
+                    newShip.DefenceParus = dPars;
+                    newShip.DefenceTeam = dTeam;
+                    newShip.SetCaseColor(CaseColor);
+                    newShip.SetDecor_Aura(DecoInx_Aura);
+                    newShip.SetDecor_Bort(DecoInx_Bort);
+                    newShip.SetDecor_Nose(DecoInx_Nose);
+                    newShip.SetDecor_Patch(DecoInx_Path);
+                    newShip.SetDecor_Water(DecoInx_Watr);
 
-                    newSh.MultiplayerName = NaME;
+                    newShip.MultiplayerName = NaME;
                     if (NaME.Length > 1)
-                        if (newSh.MyMarker != null)
+                        if (newShip.MyMarker != null)
                         {
-                            newSh.MyMarkerLabel.gameObject.SetActive(true);
-                            newSh.MyMarkerLabel.text = NaME;
-                            newSh.is_AI = false;
+                            newShip.MyMarkerLabel.gameObject.SetActive(true);
+                            newShip.MyMarkerLabel.text = NaME;
+                            newShip.is_AI = false;
                         }
                 }
             }
@@ -1830,11 +1830,11 @@ public class H_Network : MonoBehaviour
             {
                 if (Ship.ShipsArray[i] != T_Core.MyShip.gameObject)
                 {
-                    Ship findEX = Ship.ShipsArray[i].GetComponent<Ship>();
-                    if (findEX.UniqueID == UniqueID)
+                    Ship existingShip = Ship.ShipsArray[i].GetComponent<Ship>();
+                    if (existingShip.UniqueID == UniqueID)
                     {
-                        Debug.Log("call destruction" + findEX.gameObject.name);
-                        Destroy(findEX.gameObject);
+                        Debug.Log("call destruction" + existingShip.gameObject.name);
+                        Destroy(existingShip.gameObject);
                     }
                 }
             }
