@@ -327,7 +327,7 @@ public class M_Event_ResultWin : MonoBehaviour
         // SCR is an array copy of the event's command list taken once. ShowText_EXE indexes the
         // text command being displayed.
         CMD[] SCR = Events.ShowText_Event.SCR.ToArray();
-        string PARAM_NAME = Events.ShowText_Event.NAME;
+        string eventName = Events.ShowText_Event.NAME;
         // Outside free exploration the config panel is closed. In free exploration the cursor is
         // freed unless the exit-to-ship control is showing, and OnAcceptButtonPC locks it again
         // under the same test.
@@ -368,24 +368,23 @@ public class M_Event_ResultWin : MonoBehaviour
         for (int n = Events.ShowText_EXE + 1; n < SCR.Length; n++)
         {
             if (n > Events.ShowText_EXE + 7) { break; }
-            int CMD = SCR[n].cmd;
-            if (CMD == 9) { extension = ""; break; }
-            else if (CMD == 38) { extension = SCR[n].param_str[0]; break; }
-            else if (CMD == 301) { extension = ""; break; }
+            int cmd = SCR[n].cmd;
+            if (cmd == 9) { extension = ""; break; }
+            else if (cmd == 38) { extension = SCR[n].param_str[0]; break; }
+            else if (cmd == 301) { extension = ""; break; }
         }
         // Override keys count only when longer than 2 characters, so an empty or very short
         // override falls back to the event's own key.
         if (OverrideTextTitle.Length > 2)
             this.EventTitle.text = H_Localization.GetTextLang(OverrideTextTitle, string.Empty);
         else
-            this.EventTitle.text = H_Localization.GetTextLang(PARAM_NAME, string.Empty);
+            this.EventTitle.text = H_Localization.GetTextLang(eventName, string.Empty);
 
         if (OverrideTextAccept.Length > 2)
             this.MainTextValue = H_Localization.GetTextLang(OverrideTextAccept, string.Empty).Replace('#', '\n');
         else
             this.mainText.text = H_Localization.GetTextLang(SCR[Events.ShowText_EXE].param_str[0], string.Empty).Replace('#', '\n');
-        string extend_color = string.Empty;
-        extend_color = "D3B38275";
+        string extend_color = "D3B38275";
 
         // Braces are stripped from the extension so the highlight pass below does not recolour it.
         // It keeps its own muted colour.
@@ -414,7 +413,7 @@ public class M_Event_ResultWin : MonoBehaviour
 
         WillReciveGlobal = rec_global;
         // Counting MOVES
-        int IamMoves = 0;
+        int rewardCount = 0;
         int sum = 0;
         // Only reward commands (cmd 11) directly after the text command count. The first other
         // command ends the run. sum is their total count and picks gain or loss wording below; a
@@ -423,7 +422,7 @@ public class M_Event_ResultWin : MonoBehaviour
         {
             if (SCR[n].cmd == 11)
             {
-                IamMoves++;
+                rewardCount++;
                 sum += SCR[n].param_int[1];
             }
             else
@@ -434,7 +433,7 @@ public class M_Event_ResultWin : MonoBehaviour
 
         // Moves end
         // MOVES VISUAL
-        if (IamMoves == 0)
+        if (rewardCount == 0)
         {
             this.TrophyToChoose.gameObject.SetActive(false);
             for (int i = 0; i < this.Choose.Length; i++)
@@ -449,12 +448,12 @@ public class M_Event_ResultWin : MonoBehaviour
             SelectedTrophy = -1;
             for (int i = 0; i < this.Choose.Length; i++)
             {
-                this.Choose[i].gameObject.SetActive(i < IamMoves);
+                this.Choose[i].gameObject.SetActive(i < rewardCount);
                 this.Choose[i].GetComponent<Image>().color = Color.white * 0.95f;
                 this.Choose[i].transform.GetChild(1).GetComponent<Image>().color = Color.white;
             }
 
-            int moves_N = 0;
+            int rewardSlot = 0;
             for (int n = Events.ShowText_EXE + 1; n < SCR.Length; n++)
             {
                 if (SCR[n].cmd==11)
@@ -465,8 +464,8 @@ public class M_Event_ResultWin : MonoBehaviour
                     // roll below applies only to non-negative counts.
                     if (count < 0)
                     {
-                        this.Choose[moves_N].transform.GetChild(0).GetComponent<Text>().text = SCR[n].param_int[1].ToString() + " ";
-                        ChooseCOUNT[moves_N] = SCR[n].param_int[1];
+                        this.Choose[rewardSlot].transform.GetChild(0).GetComponent<Text>().text = SCR[n].param_int[1].ToString() + " ";
+                        ChooseCOUNT[rewardSlot] = SCR[n].param_int[1];
                     }
                     else
                     {
@@ -487,22 +486,21 @@ public class M_Event_ResultWin : MonoBehaviour
 
 
                             int bounds = SCR[n].param_int[1] / 4;
-                            int res = UnityEngine.Random.Range(SCR[n].param_int[1] - bounds, SCR[n].param_int[1] + bounds);
-                            ChooseCOUNT[moves_N] = res;
+                            ChooseCOUNT[rewardSlot] = UnityEngine.Random.Range(SCR[n].param_int[1] - bounds, SCR[n].param_int[1] + bounds);
                         }
                         else
                         {
-                            ChooseCOUNT[moves_N] = Events.ShowText_Event.SCR[n].param_int[1];
+                            ChooseCOUNT[rewardSlot] = Events.ShowText_Event.SCR[n].param_int[1];
                         }
 
-                        this.Choose[moves_N].transform.GetChild(0).GetComponent<Text>().text = "+" + ChooseCOUNT[moves_N].ToString() + " ";
+                        this.Choose[rewardSlot].transform.GetChild(0).GetComponent<Text>().text = "+" + ChooseCOUNT[rewardSlot].ToString() + " ";
                     }
 
                     // Item code -201 replaces both the item and the count with a roll by location
                     // type. The count defaults to 1 unless a branch sets it.
                     if (towar == -201)
                     {
-                        ChooseCOUNT[moves_N] = 1;
+                        ChooseCOUNT[rewardSlot] = 1;
                         if (Explore.Level_Type == 0)
                         {
                             // Random.value is in 0..1, so scaling by 0.6 gives six bands of about
@@ -515,23 +513,23 @@ public class M_Event_ResultWin : MonoBehaviour
                             else if (rand < 0.2f) { towar = UnityEngine.Random.Range(41, 43); }//jems
                             else if (rand < 0.3f) { towar = UnityEngine.Random.Range(262, 264); }//wine
                             else if (rand < 0.4f) { towar = UnityEngine.Random.Range(276, 280); }//seaweed
-                            else if (rand < 0.5f) { ChooseCOUNT[moves_N] = UnityEngine.Random.Range(50, 70); towar = 313; }//sup
-                            else { ChooseCOUNT[moves_N] = UnityEngine.Random.Range(10, 30); towar = 319; }// purified
+                            else if (rand < 0.5f) { ChooseCOUNT[rewardSlot] = UnityEngine.Random.Range(50, 70); towar = 313; }//sup
+                            else { ChooseCOUNT[rewardSlot] = UnityEngine.Random.Range(10, 30); towar = 319; }// purified
                         }
                         else if (Explore.Level_Type == 1)
                         {
                             float rand = UnityEngine.Random.value * 0.4f;
                             if (rand < 0.1f) { towar = UnityEngine.Random.Range(34, 37); }//jems
                             else if (rand < 0.2f) { towar = UnityEngine.Random.Range(41, 43); }//jems
-                            else if (rand < 0.3f) { ChooseCOUNT[moves_N] = UnityEngine.Random.Range(50, 80); towar = UnityEngine.Random.Range(23, 33); }//silk
+                            else if (rand < 0.3f) { ChooseCOUNT[rewardSlot] = UnityEngine.Random.Range(50, 80); towar = UnityEngine.Random.Range(23, 33); }//silk
                             else { towar = UnityEngine.Random.Range(197, 203); }//virtrum
                         }
                         else if (Explore.Level_Type == 2)
                         {
                             float rand = UnityEngine.Random.value * 0.3f;
                             if (rand < 0.1f) { towar = 220; }//ocean
-                            else if (rand < 0.2f) { ChooseCOUNT[moves_N] = UnityEngine.Random.Range(70, 80); towar = 28; }//resin
-                            else { ChooseCOUNT[moves_N] = UnityEngine.Random.Range(120, 200); towar = 51; }//OIL
+                            else if (rand < 0.2f) { ChooseCOUNT[rewardSlot] = UnityEngine.Random.Range(70, 80); towar = 28; }//resin
+                            else { ChooseCOUNT[rewardSlot] = UnityEngine.Random.Range(120, 200); towar = 51; }//OIL
                         }
                         else if (Explore.Level_Type == 3)
                         {
@@ -539,47 +537,47 @@ public class M_Event_ResultWin : MonoBehaviour
                         }
                         else if (Explore.Level_Type == 5)
                         {
-                            ChooseCOUNT[moves_N] = 6;
+                            ChooseCOUNT[rewardSlot] = 6;
                             towar = 57;//metal
                         }
                         else if (Explore.Level_Type == 6)
                         {
                             float rand = UnityEngine.Random.value * 0.3f;
-                            if (rand < 0.1f) { ChooseCOUNT[moves_N] = UnityEngine.Random.Range(7, 15); towar = 59; }//air
-                            else if (rand < 0.2f) { ChooseCOUNT[moves_N] = UnityEngine.Random.Range(15, 20); towar = 305; }//ore
-                            else { ChooseCOUNT[moves_N] = UnityEngine.Random.Range(10, 15); towar = 306; }//sulfur
+                            if (rand < 0.1f) { ChooseCOUNT[rewardSlot] = UnityEngine.Random.Range(7, 15); towar = 59; }//air
+                            else if (rand < 0.2f) { ChooseCOUNT[rewardSlot] = UnityEngine.Random.Range(15, 20); towar = 305; }//ore
+                            else { ChooseCOUNT[rewardSlot] = UnityEngine.Random.Range(10, 15); towar = 306; }//sulfur
                         }
                         else if (Explore.Level_Type == 7)
                         {
                             float rand = UnityEngine.Random.value * 0.3f;
-                            if (rand < 0.1f) { ChooseCOUNT[moves_N] = UnityEngine.Random.Range(40, 60); towar = 314; }//sup
-                            else if (rand < 0.2f) { ChooseCOUNT[moves_N] = UnityEngine.Random.Range(150, 200); towar = 30; }//silver
-                            else { ChooseCOUNT[moves_N] = UnityEngine.Random.Range(40, 60); towar = 29; }//copper
+                            if (rand < 0.1f) { ChooseCOUNT[rewardSlot] = UnityEngine.Random.Range(40, 60); towar = 314; }//sup
+                            else if (rand < 0.2f) { ChooseCOUNT[rewardSlot] = UnityEngine.Random.Range(150, 200); towar = 30; }//silver
+                            else { ChooseCOUNT[rewardSlot] = UnityEngine.Random.Range(40, 60); towar = 29; }//copper
                         }
                         else
                         {
                             float rand = UnityEngine.Random.value * 0.3f;
-                            if (rand < 0.1f) { ChooseCOUNT[moves_N] = UnityEngine.Random.Range(150, 200); towar = 25; }//necko
-                            else if (rand < 0.2f) { ChooseCOUNT[moves_N] = UnityEngine.Random.Range(150, 200); towar = 30; }//silver
+                            if (rand < 0.1f) { ChooseCOUNT[rewardSlot] = UnityEngine.Random.Range(150, 200); towar = 25; }//necko
+                            else if (rand < 0.2f) { ChooseCOUNT[rewardSlot] = UnityEngine.Random.Range(150, 200); towar = 30; }//silver
                             else { towar = 197; }//virtrum
                         }
 
-                        this.Choose[moves_N].transform.GetChild(0).GetComponent<Text>().text = "+" + ChooseCOUNT[moves_N].ToString() + " ";
+                        this.Choose[rewardSlot].transform.GetChild(0).GetComponent<Text>().text = "+" + ChooseCOUNT[rewardSlot].ToString() + " ";
                     }
 
                     else if (towar == -202)
                     {
-                        ChooseCOUNT[moves_N] = 1;
+                        ChooseCOUNT[rewardSlot] = 1;
                         // random MAP
                         towar = UnityEngine.Random.Range(336, 349);
-                        this.Choose[moves_N].transform.GetChild(0).GetComponent<Text>().text = "+" + ChooseCOUNT[moves_N].ToString() + " ";
+                        this.Choose[rewardSlot].transform.GetChild(0).GetComponent<Text>().text = "+" + ChooseCOUNT[rewardSlot].ToString() + " ";
                     }
                     else if (towar == -203)
                     {
                         // Gives 2 to 5 of one of two items, or 10 to 12 at location type 7, each
                         // item with about even odds.
-                        ChooseCOUNT[moves_N] = UnityEngine.Random.Range(2, 6);
-                        if (Explore.Level_Type == 7) { ChooseCOUNT[moves_N] = UnityEngine.Random.Range(10, 13); }
+                        ChooseCOUNT[rewardSlot] = UnityEngine.Random.Range(2, 6);
+                        if (Explore.Level_Type == 7) { ChooseCOUNT[rewardSlot] = UnityEngine.Random.Range(10, 13); }
                         if (UnityEngine.Random.value > 0.5f)
                         {
                             towar = 44;//astra
@@ -588,7 +586,7 @@ public class M_Event_ResultWin : MonoBehaviour
                         {
                             towar = 326;//cura
                         }
-                        this.Choose[moves_N].transform.GetChild(0).GetComponent<Text>().text = "+" + ChooseCOUNT[moves_N].ToString() + " ";
+                        this.Choose[rewardSlot].transform.GetChild(0).GetComponent<Text>().text = "+" + ChooseCOUNT[rewardSlot].ToString() + " ";
                     }
 
 
@@ -596,33 +594,33 @@ public class M_Event_ResultWin : MonoBehaviour
                     // must be a valid index into the goods list, and only those set ChooseTov.
                     if (towar == -200)
                     {
-                        this.Choose[moves_N].transform.GetChild(1).GetComponent<Image>().sprite = H_Notify.singletone.Piastr_Icon;
+                        this.Choose[rewardSlot].transform.GetChild(1).GetComponent<Image>().sprite = H_Notify.singletone.Piastr_Icon;
                     }
                     else if (towar == -2)
                     {
-                        this.Choose[moves_N].transform.GetChild(1).GetComponent<Image>().sprite = H_Notify.singletone.Piastr_Icon;
+                        this.Choose[rewardSlot].transform.GetChild(1).GetComponent<Image>().sprite = H_Notify.singletone.Piastr_Icon;
                     }
                     else if (towar == -1)
                     {
-                        this.Choose[moves_N].transform.GetChild(1).GetComponent<Image>().sprite = H_Notify.singletone.Gold_Icon;
+                        this.Choose[rewardSlot].transform.GetChild(1).GetComponent<Image>().sprite = H_Notify.singletone.Gold_Icon;
                     }
                     else
                     {
-                        Tovar RR = ConfigPanel.Singleton.TowarListLoad.Tovars[towar];
-                        ChooseTov[moves_N] = RR;
-                        ConfigPanel.SetIconTovar(RR, this.Choose[moves_N].transform.GetChild(1).GetComponent<Image>(), true);
+                        Tovar rewardTovar = ConfigPanel.Singleton.TowarListLoad.Tovars[towar];
+                        ChooseTov[rewardSlot] = rewardTovar;
+                        ConfigPanel.SetIconTovar(rewardTovar, this.Choose[rewardSlot].transform.GetChild(1).GetComponent<Image>(), true);
                     }
-                    moves_N++;
+                    rewardSlot++;
                 }
                 else
                 {
                     break;
                 }
             }
-            moves_N++;
+            rewardSlot++;
         }// generate end
 
-        if (IamMoves != 0)
+        if (rewardCount != 0)
         {
             if ((rec_global))
             {
@@ -787,7 +785,7 @@ public class M_Event_ResultWin : MonoBehaviour
     {
         // Assigned in Start, not Awake, so calls made before this object's first frame see a null
         // singletone.
-        singletone = this; ;
+        singletone = this;
 
         QWEST_window.singletone = callit;
 
