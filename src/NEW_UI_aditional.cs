@@ -103,11 +103,11 @@ public class NEW_UI_aditional : RectTransformMonoBehaviour
     public bool UIConfVisibleExtra { get; set; }
     #endregion UI_for_ExtraBar_lock
 
-    private float ScrollTime = 0;
+    private float HoldTime = 0;
     public GameObject UI_Hold_Window;
     public void onHoldPointDOWN()
     {
-        ScrollTime += Time.unscaledDeltaTime;
+        HoldTime += Time.unscaledDeltaTime;
     }
 
     public void onHoldPointUP(int window)
@@ -115,8 +115,8 @@ public class NEW_UI_aditional : RectTransformMonoBehaviour
         // Only a release whose accumulated hold time is under 0.2 seconds counts as a tap and
         // opens the hold window. The counter is reset on every release. Unscaled time keeps this
         // independent of the time scale.
-        if (ScrollTime < 0.2f) { UI_Hold.WindowType = window; UI_Hold_Window.SetActive(true); }
-        ScrollTime = 0;
+        if (HoldTime < 0.2f) { UI_Hold.WindowType = window; UI_Hold_Window.SetActive(true); }
+        HoldTime = 0;
     }
 
     public Alert UI_top_alert;
@@ -674,11 +674,11 @@ public class NEW_UI_aditional : RectTransformMonoBehaviour
     /// </summary>
     public static void ToggleUiDisplay()
     {
-        bool aleactive = !singletne.gameObject.activeSelf;
-        singletne.gameObject.SetActive(aleactive);
+        bool visible = !singletne.gameObject.activeSelf;
+        singletne.gameObject.SetActive(visible);
         for (int i = 0; i < H_Notify.singletone.Notify.Length; i++)
         {
-            H_Notify.singletone.Notify[i].gameObject.SetActive(aleactive);
+            H_Notify.singletone.Notify[i].gameObject.SetActive(visible);
         }
         if (Explore.ExploreMode || Explore.AbordageMode)
         {
@@ -689,7 +689,7 @@ public class NEW_UI_aditional : RectTransformMonoBehaviour
         GameObject[] telegraph = GameObject.FindGameObjectsWithTag("Telegraph");
         foreach (GameObject oTelegraph in telegraph)
         {
-            oTelegraph.SendMessage("AllowShow", aleactive);
+            oTelegraph.SendMessage("AllowShow", visible);
         }
     }
 }
