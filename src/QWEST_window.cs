@@ -47,7 +47,7 @@ public class QWEST_window : MonoBehaviour
         if(NewGlobalMap.CurrentMapNumber == 3)
             ID_node = "DLC" + ID_node;
 
-        bool f = false;
+        bool found = false;
 
         for(int i = 0; i < Events.Singletone.NewEventsList.Count; i++)
         {
@@ -71,14 +71,14 @@ public class QWEST_window : MonoBehaviour
 
                 Events.Singletone.NEW_DisablingEnablingEventsPoint(Events.Singletone.NewEventsList[i], false, true);
 
-                f = true;
+                found = true;
                 break;
             }
         }
 
         // The button is locked at once, so the player cannot take the same quest twice before the
         // list is rebuilt.
-        if(f)
+        if(found)
         {
             qwests_buttons[Number].interactable = false;
             qwests_available[Number].text = H_Localization.GetTextLang("Taken");
@@ -99,10 +99,10 @@ public class QWEST_window : MonoBehaviour
 		{
 			// Repairs only lift hull and sail to 70% of max, never lower them. Example: max 350
 			// becomes 245 when below.
-			if(T_Core.MyShip.case_HP.Get() < (float)(T_Core.MyShip.Max_HP_case.Get() * 0.70f))
-				T_Core.MyShip.case_HP.Set( Mathf.RoundToInt((float)T_Core.MyShip.Max_HP_case.Get() * 0.70f));
-			if(T_Core.MyShip.parus_HP.Get() < (float)(T_Core.MyShip.Max_HP_parus.Get() * 0.70f))
-				T_Core.MyShip.parus_HP.Set( Mathf.RoundToInt((float)T_Core.MyShip.Max_HP_parus.Get() * 0.70f));
+			if(T_Core.MyShip.case_HP.Get() < T_Core.MyShip.Max_HP_case.Get() * 0.70f)
+				T_Core.MyShip.case_HP.Set( Mathf.RoundToInt(T_Core.MyShip.Max_HP_case.Get() * 0.70f));
+			if(T_Core.MyShip.parus_HP.Get() < T_Core.MyShip.Max_HP_parus.Get() * 0.70f)
+				T_Core.MyShip.parus_HP.Set( Mathf.RoundToInt(T_Core.MyShip.Max_HP_parus.Get() * 0.70f));
 
 			// The repaired values are copied into the per-hull arrays, which CaseIndex addresses
 			// 1-based.
@@ -160,106 +160,106 @@ public class QWEST_window : MonoBehaviour
 				// Up to 9 experienced crew are taken: highest rank first, and within a rank A,
 				// then C, then P. Example: a5=4, c5=3, p5=5 takes 4, 3 and 2, so f5 is 9 and the
 				// rank 4 and lower checks are skipped.
-				int field = 9;
+				int remaining = 9;
 				
-				if(field != 0 && a5 != 0)
+				if(remaining != 0 && a5 != 0)
 				{
-					if( a5 > field )
-						a5 = field;
+					if( a5 > remaining )
+						a5 = remaining;
 					f5 += a5;
 					ConfigPanel.DecTowarUNIVERSAL( TowarListLoad.TEAM_rank_A5._SysIndex , a5 , 0);
-					field -= a5;
+					remaining -= a5;
 				}
-				if(field != 0 && c5 != 0)
+				if(remaining != 0 && c5 != 0)
 				{
-					if( c5 > field )
-						c5 = field;
+					if( c5 > remaining )
+						c5 = remaining;
 					f5 += c5;
 					ConfigPanel.DecTowarUNIVERSAL( TowarListLoad.TEAM_rank_C5._SysIndex , c5 , 0);
-					field -= c5;
+					remaining -= c5;
 				}
-				if(field != 0 && p5 != 0)
+				if(remaining != 0 && p5 != 0)
 				{
-					if( p5 > field )
-						p5 = field;
+					if( p5 > remaining )
+						p5 = remaining;
 					f5 += p5;
 					ConfigPanel.DecTowarUNIVERSAL( TowarListLoad.TEAM_rank_P5._SysIndex , p5 , 0);
-					field -= p5;
+					remaining -= p5;
 				}
 				
-				if(field != 0 && a4 != 0)
+				if(remaining != 0 && a4 != 0)
 				{
-					if( a4 > field )
-						a4 = field;
+					if( a4 > remaining )
+						a4 = remaining;
 					f4 += a4;
 					ConfigPanel.DecTowarUNIVERSAL( TowarListLoad.TEAM_rank_A4._SysIndex , a4 , 0);
-					field -= a4;
+					remaining -= a4;
 				}
-				if(field != 0 && c4 != 0)
+				if(remaining != 0 && c4 != 0)
 				{
-					if( c4 > field )
-						c4 = field;
+					if( c4 > remaining )
+						c4 = remaining;
 					f4 += c4;
 					ConfigPanel.DecTowarUNIVERSAL( TowarListLoad.TEAM_rank_C4._SysIndex , c4 , 0);
-					field -= c4;
+					remaining -= c4;
 				}
-				if(field != 0 && p4 != 0)
+				if(remaining != 0 && p4 != 0)
 				{
-					if( p4 > field )
-						p4 = field;
+					if( p4 > remaining )
+						p4 = remaining;
 					f4 += p4;
 					ConfigPanel.DecTowarUNIVERSAL( TowarListLoad.TEAM_rank_P4._SysIndex , p4 , 0);
-					field -= p4;
+					remaining -= p4;
 				}
 				
-				if(field != 0 && a3 != 0)
+				if(remaining != 0 && a3 != 0)
 				{
-					if( a3 > field )
-						a3 = field;
+					if( a3 > remaining )
+						a3 = remaining;
 					f3 += a3;
 					ConfigPanel.DecTowarUNIVERSAL( TowarListLoad.TEAM_rank_A3._SysIndex , a3 , 0);
-					field -= a3;
+					remaining -= a3;
 				}
-				if(field != 0 && c3 != 0)
+				if(remaining != 0 && c3 != 0)
 				{
-					if( c3 > field )
-						c3 = field;
+					if( c3 > remaining )
+						c3 = remaining;
 					f3 += c3;
 					ConfigPanel.DecTowarUNIVERSAL( TowarListLoad.TEAM_rank_C3._SysIndex , c3 , 0);
-					field -= c3;
+					remaining -= c3;
 				}
-				if(field != 0 && p3 != 0)
+				if(remaining != 0 && p3 != 0)
 				{
-					if( p3 > field )
-						p3 = field;
+					if( p3 > remaining )
+						p3 = remaining;
 					f3 += p3;
 					ConfigPanel.DecTowarUNIVERSAL( TowarListLoad.TEAM_rank_P3._SysIndex , p3 , 0);
-					field -= p3;
+					remaining -= p3;
 				}
 				
-				if(field != 0 && a2 != 0)
+				if(remaining != 0 && a2 != 0)
 				{
-					if( a2 > field )
-						a2 = field;
+					if( a2 > remaining )
+						a2 = remaining;
 					f2 += a2;
 					ConfigPanel.DecTowarUNIVERSAL( TowarListLoad.TEAM_rank_A2._SysIndex , a2 , 0);
-					field -= a2;
+					remaining -= a2;
 				}
-				if(field != 0 && c2 != 0)
+				if(remaining != 0 && c2 != 0)
 				{
-					if( c2 > field )
-						c2 = field;
+					if( c2 > remaining )
+						c2 = remaining;
 					f2 += c2;
 					ConfigPanel.DecTowarUNIVERSAL( TowarListLoad.TEAM_rank_C2._SysIndex , c2 , 0);
-					field -= c2;
+					remaining -= c2;
 				}
-				if(field != 0 && p2 != 0)
+				if(remaining != 0 && p2 != 0)
 				{
-					if( p2 > field )
-						p2 = field;
+					if( p2 > remaining )
+						p2 = remaining;
 					f2 += p2;
 					ConfigPanel.DecTowarUNIVERSAL( TowarListLoad.TEAM_rank_P2._SysIndex , p2 , 0);
-					field -= p2;
+					remaining -= p2;
 				}
 				
 				// The notifications are grouped by rank and always use the A icon for that rank,
@@ -286,9 +286,9 @@ public class QWEST_window : MonoBehaviour
 					
 					while(true)
 					{
-						int Randm = UnityEngine.Random.Range( 0 , ((ConfigPanel.Singleton.TowarListLoad.Tovars.Count)-1));
+						int randomIndex = UnityEngine.Random.Range( 0 , ((ConfigPanel.Singleton.TowarListLoad.Tovars.Count)-1));
 						
-						Tovar tov = ConfigPanel.Singleton.TowarListLoad.Tovars[ Randm ];
+						Tovar tov = ConfigPanel.Singleton.TowarListLoad.Tovars[ randomIndex ];
 						
 						if( tov._Type == AWE_global.SlotType.Artefact )
 						{
@@ -383,19 +383,19 @@ public class QWEST_window : MonoBehaviour
 		{
 			// A deposit moves at most 1000 per call and never lifts the balance above 15000.
 			// Example: 2500 cash and 14500 deposited moves 500.
-			int cashe = ConfigPanel.Piastr.Get();
+			int amount = ConfigPanel.Piastr.Get();
 			
-			if( cashe > 1000 )
-				cashe = 1000;
+			if( amount > 1000 )
+				amount = 1000;
 			
-			if(ConfigPanel.Deposite.Get() + cashe > 15000)
-				cashe = (15000 - ConfigPanel.Deposite.Get());
+			if(ConfigPanel.Deposite.Get() + amount > 15000)
+				amount = (15000 - ConfigPanel.Deposite.Get());
 			
-			if(cashe != 0)
+			if(amount != 0)
 			{
-				ConfigPanel.ChangePiastr( -cashe , false , false );
+				ConfigPanel.ChangePiastr( -amount , false , false );
 				
-				ConfigPanel.Deposite += cashe;
+				ConfigPanel.Deposite += amount;
 				
 				this.Bank_output.text = ConfigPanel.Deposite.Get().ToString();
 			}
@@ -403,14 +403,14 @@ public class QWEST_window : MonoBehaviour
 		else if(func == 55)
 		{
 			// A withdrawal moves at most 1000 per call.
-			int cashe = ConfigPanel.Deposite.Get();
+			int amount = ConfigPanel.Deposite.Get();
 			
-			if( cashe > 1000 )
-				cashe = 1000;
+			if( amount > 1000 )
+				amount = 1000;
 			
-			ConfigPanel.ChangePiastr( cashe , false , false );
+			ConfigPanel.ChangePiastr( amount , false , false );
 
-			ConfigPanel.Deposite -= cashe;
+			ConfigPanel.Deposite -= amount;
 				
 			this.Bank_output.text = ConfigPanel.Deposite.Get().ToString();
 		}
@@ -431,39 +431,39 @@ public class QWEST_window : MonoBehaviour
 		}
 		else if(func == 7)
 		{
-			int Good_F = -1;
+			int pickedFrac = -1;
 			
 			// Picks a random faction other than 1, 7 and 9 whose reputation is below 950. When
-			// none qualifies, Good_F becomes -1 and no money is taken.
+			// none qualifies, pickedFrac becomes -1 and no money is taken.
 			while(true)
 			{
-				Good_F = UnityEngine.Random.Range(0 , 9 );
+				pickedFrac = UnityEngine.Random.Range(0 , 9 );
 				
-				if( Good_F != 1 && Good_F != 7 && Good_F != 9 && Fractions.Frac2Player[Good_F].Get() < 950)
+				if( pickedFrac != 1 && pickedFrac != 7 && pickedFrac != 9 && Fractions.Frac2Player[pickedFrac].Get() < 950)
 					break;
 				else
 				{
-					bool Fi = true;
+					bool allMaxed = true;
 					for(int i=0;i<9;i++)
 					{
 						if(i != 1 && i != 7 && i != 9 && Fractions.Frac2Player[i].Get() < 950)
-							Fi = false;
+							allMaxed = false;
 					}	
 					
-					if(Fi)
+					if(allMaxed)
 					{
-						Good_F = -1;
+						pickedFrac = -1;
 						break;
 					}
 				}
 			}
 
-			if(Good_F != -1)
+			if(pickedFrac != -1)
 			if(ConfigPanel.PiastrEnought(500, true))
 			{
 				// Buying reputation costs 500 and adds 15 to 74 to the picked faction, since the
 				// int Range excludes 75, and always costs 5 with faction 7.
-				Fractions.ChangeFrac2Player( Good_F , UnityEngine.Random.Range(15,75) );
+				Fractions.ChangeFrac2Player( pickedFrac , UnityEngine.Random.Range(15,75) );
 				Fractions.ChangeFrac2Player( 7, -5 );
 					
 				ConfigPanel.ChangePiastr( -500, true, false );
@@ -700,7 +700,7 @@ public class QWEST_window : MonoBehaviour
 				ReputatoionPoints.text = _frac2player.ToString();
 			
 			// The slider takes raw reputation points, not a 0 to 1 fraction.
-			ReputatoionBar.value = (float)_frac2player;
+			ReputatoionBar.value = _frac2player;
 			
 			// This depends on the child order under the reputation bar, and the colour lands on
 			// child 0 of child 3.
