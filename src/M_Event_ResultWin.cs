@@ -412,7 +412,7 @@ public class M_Event_ResultWin : MonoBehaviour
         }
 
         WillReciveGlobal = rec_global;
-        // Counting MOVES
+        // Counting rewards
         int rewardCount = 0;
         int sum = 0;
         // Only reward commands (cmd 11) directly after the text command count. The first other
@@ -431,8 +431,8 @@ public class M_Event_ResultWin : MonoBehaviour
             }
         }
 
-        // Moves end
-        // MOVES VISUAL
+        // Rewards end
+        // REWARDS VISUAL
         if (rewardCount == 0)
         {
             this.TrophyToChoose.gameObject.SetActive(false);
