@@ -32,7 +32,7 @@ public class AditionalCanons : MonoBehaviour
     {
         if(MyShip.DEFEATED==false)
         {
-            if (NEW_UI_aditional.singletne.UI_fight.activeSelf == true)
+            if (NEW_UI_aditional.singletone.UI_fight.activeSelf == true)
             {
                 // The cone is shown outside the tutorial, only when loaded, and only for the
                 // player's ship or the enemy nearest to it.

@@ -384,7 +384,7 @@ public class ConfigPanel : MonoBehaviour
 	/// <summary>Closes the open sub-windows of the panel.</summary>
 	public void Call_BACK()
 	{
-		NEW_UI_aditional ui = NEW_UI_aditional.singletne;
+		NEW_UI_aditional ui = NEW_UI_aditional.singletone;
 		GameObject[] windows = { ui.UI_conf_equip, ui.UI_conf_qwest, ui.UI_conf_artef, ui.UI_conf_decor, ui.UI_conf_team, ui.UI_conf_skill, ui.UI_trum_storage_market, ui.UI_slot_details, ui.UI_slot_predlog };
 		foreach (GameObject w in windows)
 			if (w != null)
@@ -400,7 +400,7 @@ public class ConfigPanel : MonoBehaviour
 	public void Call_BACK_All()
 	{
 		Call_BACK();
-		if (NEW_UI_aditional.singletne.UI_Journal.activeSelf)
+		if (NEW_UI_aditional.singletone.UI_Journal.activeSelf)
 			Journal.singletone.Close_Journal();
 	}
 
@@ -417,8 +417,8 @@ public class ConfigPanel : MonoBehaviour
 	public void CallHeroXP()
 	{
 		EnterSubWindow();
-		NEW_UI_aditional.singletne.UI_conf_skill.SetActive(true);
-		NEW_UI_aditional.singletne.UI_conf_skill.GetComponent<Skills>().RefreshSkillWindow();
+		NEW_UI_aditional.singletone.UI_conf_skill.SetActive(true);
+		NEW_UI_aditional.singletone.UI_conf_skill.GetComponent<Skills>().RefreshSkillWindow();
 		RefreshXpPointsView();
 		RefreshAvailableSkillPoint();
 	}

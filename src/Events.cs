@@ -446,7 +446,7 @@ public class Events : MonoBehaviour
 		FightBAR_skip1[free].color = Color.white;
 		FightBAR_skipValue[free] = 1f;
 		FightBAR_skipSpeed[free] = 1f / 24f;
-		FightBAR_Delegate[free] = delegate { NEW_UI_aditional.singletne.Ship_Map_TimeGoStop(); };
+		FightBAR_Delegate[free] = delegate { NEW_UI_aditional.singletone.Ship_Map_TimeGoStop(); };
 		FightBAR_DelegateAuto[free] = FightBAR_Delegate[free];
 	}
 

@@ -477,15 +477,15 @@ public partial class Explore : MonoBehaviour
         NewGlobalMap.singletone.enabled = false;
         NewControlling.singletone.enabled = false;
 
-        NEW_UI_aditional.singletne.enabled = false;
-        NEW_UI_aditional.singletne.UI_town.SetActive(false);
-        NEW_UI_aditional.singletne.UI_fight_controll.SetActive(false);
-        NEW_UI_aditional.singletne.UI_fight.SetActive(false);
-        NEW_UI_aditional.singletne.UI_morale.SetActive(false);
-        NEW_UI_aditional.singletne.UI_artefact_btns.SetActive(false);
-        NEW_UI_aditional.singletne.UI_conf.SetActive(false);
-        NEW_UI_aditional.singletne.UI_journBtn.SetActive(false);
-        NEW_UI_aditional.singletne.UI_SwitchToMap.SetActive(false);
+        NEW_UI_aditional.singletone.enabled = false;
+        NEW_UI_aditional.singletone.UI_town.SetActive(false);
+        NEW_UI_aditional.singletone.UI_fight_controll.SetActive(false);
+        NEW_UI_aditional.singletone.UI_fight.SetActive(false);
+        NEW_UI_aditional.singletone.UI_morale.SetActive(false);
+        NEW_UI_aditional.singletone.UI_artefact_btns.SetActive(false);
+        NEW_UI_aditional.singletone.UI_conf.SetActive(false);
+        NEW_UI_aditional.singletone.UI_journBtn.SetActive(false);
+        NEW_UI_aditional.singletone.UI_SwitchToMap.SetActive(false);
 
         if (TUT.TUT_enabled) TUT.singletone.gameObject.SetActive(true);
 
@@ -554,7 +554,7 @@ public partial class Explore : MonoBehaviour
         Events.Singletone.enabled = true;
         NewGlobalMap.singletone.enabled = true;
         NewControlling.singletone.enabled = true;
-        NEW_UI_aditional.singletne.enabled = true;
+        NEW_UI_aditional.singletone.enabled = true;
 
         UI_Land.SetActive(false);
         UI_HP.value = 100;
@@ -673,7 +673,7 @@ public partial class Explore : MonoBehaviour
         Events.Singletone.enabled = true;
         NewGlobalMap.singletone.enabled = true;
         NewControlling.singletone.enabled = true;
-        NEW_UI_aditional.singletne.enabled = true;
+        NEW_UI_aditional.singletone.enabled = true;
 
         UI_Land.SetActive(false);
         UI_HP.value = 100;

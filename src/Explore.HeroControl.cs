@@ -474,11 +474,11 @@ public partial class Explore : MonoBehaviour {
                         {
 
                             // Any movement input closes these three panels.
-                            if (NEW_UI_aditional.singletne.UI_trum_storage_market.activeSelf || NEW_UI_aditional.singletne.UI_conf_team.activeSelf || NEW_UI_aditional.singletne.UI_conf_skill.activeSelf)
+                            if (NEW_UI_aditional.singletone.UI_trum_storage_market.activeSelf || NEW_UI_aditional.singletone.UI_conf_team.activeSelf || NEW_UI_aditional.singletone.UI_conf_skill.activeSelf)
                             {
-                                NEW_UI_aditional.singletne.UI_trum_storage_market.SetActive(false);
-                                NEW_UI_aditional.singletne.UI_conf_skill.SetActive(false);
-                                NEW_UI_aditional.singletne.UI_conf_team.SetActive(false);
+                                NEW_UI_aditional.singletone.UI_trum_storage_market.SetActive(false);
+                                NEW_UI_aditional.singletone.UI_conf_skill.SetActive(false);
+                                NEW_UI_aditional.singletone.UI_conf_team.SetActive(false);
                             }
                             if (AIM)
                             {

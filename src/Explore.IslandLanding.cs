@@ -148,25 +148,25 @@ public partial class Explore : MonoBehaviour
 
         NewGlobalMap.singletone.enabled = false;
         NewControlling.singletone.enabled = false;
-        NEW_UI_aditional.singletne.enabled = false;
-        NEW_UI_aditional.singletne.UI_town.SetActive(false);
-        NEW_UI_aditional.singletne.UI_fight_controll.SetActive(false);
-        NEW_UI_aditional.singletne.UI_fight.SetActive(false);
-        NEW_UI_aditional.singletne.UI_morale.SetActive(false);
-        NEW_UI_aditional.singletne.UI_artefact_btns.SetActive(false);
-        NEW_UI_aditional.singletne.UI_conf.SetActive(false);
-        NEW_UI_aditional.singletne.UI_journBtn.SetActive(false);
-        NEW_UI_aditional.singletne.UI_SwitchToMap.SetActive(false);
-        NEW_UI_aditional.singletne.UI_fight_victory_speedUP.SetActive(false);
+        NEW_UI_aditional.singletone.enabled = false;
+        NEW_UI_aditional.singletone.UI_town.SetActive(false);
+        NEW_UI_aditional.singletone.UI_fight_controll.SetActive(false);
+        NEW_UI_aditional.singletone.UI_fight.SetActive(false);
+        NEW_UI_aditional.singletone.UI_morale.SetActive(false);
+        NEW_UI_aditional.singletone.UI_artefact_btns.SetActive(false);
+        NEW_UI_aditional.singletone.UI_conf.SetActive(false);
+        NEW_UI_aditional.singletone.UI_journBtn.SetActive(false);
+        NEW_UI_aditional.singletone.UI_SwitchToMap.SetActive(false);
+        NEW_UI_aditional.singletone.UI_fight_victory_speedUP.SetActive(false);
         ShowExploreSelectScreen();
         JungleSound.Play();
         SeaAmbient.volume = 0.05f;
         BoardingSound.Stop();
         // This runs after the scene load, so Skeletons from the island scene are included.
         Explore.AllEnemOrAllay = FindObjectsOfType(typeof(Skeleton)) as Skeleton[];
-        NEW_UI_aditional.singletne.UI_Compass.SetActive(false);
-        NEW_UI_aditional.singletne.UI_top_title_parent.gameObject.SetActive(false);
-        NEW_UI_aditional.singletne.UI_fight_pickup.SetActive(false);
+        NEW_UI_aditional.singletone.UI_Compass.SetActive(false);
+        NEW_UI_aditional.singletone.UI_top_title_parent.gameObject.SetActive(false);
+        NEW_UI_aditional.singletone.UI_fight_pickup.SetActive(false);
 
         NewGlobalMap.singletone.SaveRespawnParameters();
         currentIsland.InitBillboardTrees();

@@ -461,16 +461,16 @@ public partial class Explore : MonoBehaviour {
     NewGlobalMap.singletone.enabled = false;
     NewControlling.singletone.enabled = false;
 
-    NEW_UI_aditional.singletne.enabled = false;
-    NEW_UI_aditional.singletne.UI_town.SetActive(false);
-    NEW_UI_aditional.singletne.UI_fight_controll.SetActive(false);
-    NEW_UI_aditional.singletne.UI_fight.SetActive(false);
-    NEW_UI_aditional.singletne.UI_morale.SetActive(false);
-    NEW_UI_aditional.singletne.UI_artefact_btns.SetActive(false);
-    NEW_UI_aditional.singletne.UI_conf.SetActive(false);
-    NEW_UI_aditional.singletne.UI_journBtn.SetActive(false);
-    NEW_UI_aditional.singletne.UI_SwitchToMap.SetActive(false);
-    NEW_UI_aditional.singletne.UI_fight_victory_speedUP.SetActive(false);
+    NEW_UI_aditional.singletone.enabled = false;
+    NEW_UI_aditional.singletone.UI_town.SetActive(false);
+    NEW_UI_aditional.singletone.UI_fight_controll.SetActive(false);
+    NEW_UI_aditional.singletone.UI_fight.SetActive(false);
+    NEW_UI_aditional.singletone.UI_morale.SetActive(false);
+    NEW_UI_aditional.singletone.UI_artefact_btns.SetActive(false);
+    NEW_UI_aditional.singletone.UI_conf.SetActive(false);
+    NEW_UI_aditional.singletone.UI_journBtn.SetActive(false);
+    NEW_UI_aditional.singletone.UI_SwitchToMap.SetActive(false);
+    NEW_UI_aditional.singletone.UI_fight_victory_speedUP.SetActive(false);
 
     ShowExploreSelectScreen();
     GenerateFoliage(MinTrap, MaxTrap, MinBarel, MaxBarel);
@@ -510,8 +510,8 @@ public partial class Explore : MonoBehaviour {
     // Runs after the skeletons and the support prefab are spawned so both are in the list.
     AllEnemOrAllay = FindObjectsOfType(typeof(Skeleton)) as Skeleton[];
 
-    NEW_UI_aditional.singletne.UI_Compass.SetActive(false);
-    NEW_UI_aditional.singletne.UI_top_title_parent.gameObject.SetActive(false);
+    NEW_UI_aditional.singletone.UI_Compass.SetActive(false);
+    NEW_UI_aditional.singletone.UI_top_title_parent.gameObject.SetActive(false);
 
     // Gives 0–8 at random unless a known ExploreAnsver ID fixes it. TotPowIcons must hold at least
     // 9 sprites.
@@ -552,7 +552,7 @@ public partial class Explore : MonoBehaviour {
     // at 0.
     Pers.SetLayerWeight(1, 0);
 
-    NEW_UI_aditional.singletne.UI_fight_pickup.SetActive(false);
+    NEW_UI_aditional.singletone.UI_fight_pickup.SetActive(false);
 
     // This is called last, after the island, ship and UI are fully set up.
     NewGlobalMap.singletone.SaveRespawnParameters();

@@ -17,13 +17,13 @@ public partial class Explore : MonoBehaviour
         {
             // Hotkeys are ignored while the map or one of these menus is open. Each action has two
             // key bindings.
-            if (!NewGlobalMap.MapShowed && !NEW_UI_aditional.singletne.UI_trum_storage_market.activeSelf && !NEW_UI_aditional.singletne.UI_conf_team.activeSelf && !NEW_UI_aditional.singletne.UI_conf_skill.activeSelf)
+            if (!NewGlobalMap.MapShowed && !NEW_UI_aditional.singletone.UI_trum_storage_market.activeSelf && !NEW_UI_aditional.singletone.UI_conf_team.activeSelf && !NEW_UI_aditional.singletone.UI_conf_skill.activeSelf)
             {
                 if (Input.GetKeyDown((KeyCode)H_Settings.singletone.KeysArray[38]) || Input.GetKeyDown((KeyCode)H_Settings.singletone.KeysArray[39]))
                 {
                     NEW_UI_aditional.ToggleUiDisplay();
                     // UI_Land follows whatever visibility the toggle left on the main UI.
-                    UI_Land.SetActive(NEW_UI_aditional.singletne.gameObject.activeSelf);
+                    UI_Land.SetActive(NEW_UI_aditional.singletone.gameObject.activeSelf);
                 }
 
                 if (Input.GetKeyDown((KeyCode)H_Settings.singletone.KeysArray[40]) || Input.GetKeyDown((KeyCode)H_Settings.singletone.KeysArray[41]))
@@ -115,7 +115,7 @@ public partial class Explore : MonoBehaviour
         {
             // Auto-landing on map 3 happens only when no fight UI is up and no island is taken
             // yet. Setting currentIsland stops the check from firing again.
-            if(NEW_UI_aditional.singletne.UI_fight.activeSelf == false && NewGlobalMap.CurrentMapNumber == 3 && SingletonMonoBehaviour<MapController>.Instance != null && currentIsland == null)
+            if(NEW_UI_aditional.singletone.UI_fight.activeSelf == false && NewGlobalMap.CurrentMapNumber == 3 && SingletonMonoBehaviour<MapController>.Instance != null && currentIsland == null)
             {
                 int IslandCount = SingletonMonoBehaviour<MapController>.Instance.GetIslandsCount();
                 for (int i = 0; i < IslandCount; i++)
@@ -129,7 +129,7 @@ public partial class Explore : MonoBehaviour
                         {
                             currentIsland = island.terrainIniter;
                             H_Core.SetSlowMo(1f);
-                            NEW_UI_aditional.singletne.UI_fight_victory_speedUP.SetActive(false);
+                            NEW_UI_aditional.singletone.UI_fight_victory_speedUP.SetActive(false);
                             DestroyAllShips();
                             // Loot objects are destroyed before the scene swap.
                             foreach(reparentIt loot in FindObjectsOfType(typeof(reparentIt)))
@@ -153,7 +153,7 @@ public partial class Explore : MonoBehaviour
             {
                 ExploreSignal = false;
                 H_Core.SetSlowMo(1f);
-                NEW_UI_aditional.singletne.UI_fight_victory_speedUP.SetActive(false);
+                NEW_UI_aditional.singletone.UI_fight_victory_speedUP.SetActive(false);
                 DestroyAllShips();
                 foreach (reparentIt loot in FindObjectsOfType(typeof(reparentIt)))
                 {
@@ -212,7 +212,7 @@ public partial class Explore : MonoBehaviour
                 float MouseYMov = Input.GetAxis("Mouse Y") * H_input.DivMultiplayer * 10f;
                 // Mouse look is zeroed while one of these menus or the free camera is active. The
                 // gamepad deltas are added after this, so this check does not clear them.
-                if(NEW_UI_aditional.singletne.UI_evnt_revard.activeSelf || NEW_UI_aditional.singletne.UI_trum_storage_market.activeSelf || NEW_UI_aditional.singletne.UI_conf_team.activeSelf || NEW_UI_aditional.singletne.UI_conf_skill.activeSelf || H_camera.CameraFree)
+                if(NEW_UI_aditional.singletone.UI_evnt_revard.activeSelf || NEW_UI_aditional.singletone.UI_trum_storage_market.activeSelf || NEW_UI_aditional.singletone.UI_conf_team.activeSelf || NEW_UI_aditional.singletone.UI_conf_skill.activeSelf || H_camera.CameraFree)
                 {
                     MouseXMov = 0;
                     MouseYMov = 0;

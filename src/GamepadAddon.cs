@@ -18,7 +18,7 @@ public class GamepadAddon : MonoBehaviour
 	{
 		H_input inp = H_input.singletone;
 		if (inp == null) return;
-		NEW_UI_aditional ui = NEW_UI_aditional.singletne;
+		NEW_UI_aditional ui = NEW_UI_aditional.singletone;
 		int n = 0;
 		if (H_Message.singletone != null && Shown(H_Message.singletone.MsgWin)) n = 5;
 		else if (M_Event_ResultWin.singletone != null && Shown(M_Event_ResultWin.singletone.MySelf)) n = 6;

@@ -1160,7 +1160,7 @@ public class H_Core : MonoBehaviour
 
 			if (H_Core.Main_Gameplay)
 			{
-				NEW_UI_aditional.singletne.UI_InfoBar.SetActive(true);
+				NEW_UI_aditional.singletone.UI_InfoBar.SetActive(true);
 			}
 
 			NewGlobalMap.AllowSpounLoot = true;

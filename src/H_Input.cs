@@ -458,7 +458,7 @@ public class H_input: MonoBehaviour {
 		// Wheel zoom is skipped while TUT.Lock_zoom or LockCameraControl is set, or while the
 		// result window or UI_Journal is active. InvZoom flips the direction.
 		if (!(TUT.Lock_zoom) && !(H_camera.CurCamera.LockCameraControl) &&
-		    !M_Event_ResultWin.singletone.MySelf.activeSelf && !NEW_UI_aditional.singletne.UI_Journal.activeSelf) {
+		    !M_Event_ResultWin.singletone.MySelf.activeSelf && !NEW_UI_aditional.singletone.UI_Journal.activeSelf) {
 			if (H_Settings.singletone.InvZoom.isOn) {
 				H_camera.CurCamera.Zoom += Input.GetAxis ("Mouse ScrollWheel") * H_camera.CurCamera.Zoom_speed;
 			} else {

@@ -258,7 +258,7 @@ public class H_Menu : MonoBehaviour
 			UnderMainMenu = false;
 			// The cursor is locked only for mouse-look cameras while none of these result or
 			// market panels is open. Otherwise it is confined or freed as the setting says.
-			if (H_camera.CurCamera.Rot_By_MouseMove_lock_cursor && !NewControlling.singletone.BoardingResult.activeSelf && !NEW_UI_aditional.singletne.UI_evnt_revard.activeSelf && !NEW_UI_aditional.singletne.UI_trum_storage_market.activeSelf && !NEW_UI_aditional.singletne.UI_conf_team.activeSelf)
+			if (H_camera.CurCamera.Rot_By_MouseMove_lock_cursor && !NewControlling.singletone.BoardingResult.activeSelf && !NEW_UI_aditional.singletone.UI_evnt_revard.activeSelf && !NEW_UI_aditional.singletone.UI_trum_storage_market.activeSelf && !NEW_UI_aditional.singletone.UI_conf_team.activeSelf)
 			{
 				H_input.Hide_Cursor();
 				Cursor.lockState = CursorLockMode.Locked;

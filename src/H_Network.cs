@@ -276,7 +276,7 @@ public class H_Network : MonoBehaviour
 
     public void ToggleChatList()
     {
-        NEW_UI_aditional.singletne.UI_chat_list.gameObject.SetActive(!NEW_UI_aditional.singletne.UI_chat_list.gameObject.activeSelf);
+        NEW_UI_aditional.singletone.UI_chat_list.gameObject.SetActive(!NEW_UI_aditional.singletone.UI_chat_list.gameObject.activeSelf);
     }
 
     public void OnPhotonJoinRoomFailed(object[] args)
@@ -462,7 +462,7 @@ public class H_Network : MonoBehaviour
 
     public void Say(int what)
     {
-        NEW_UI_aditional.singletne.UI_chat_list.gameObject.SetActive(false);
+        NEW_UI_aditional.singletone.UI_chat_list.gameObject.SetActive(false);
         photonView.RPC("Chat", PhotonTargets.All, "<color=#00BFFFFF>[" + H_profile.SENDPlayerName + "]</color> ", what);
         ChatHideTimer = 5f;
     }
@@ -1062,7 +1062,7 @@ public class H_Network : MonoBehaviour
     [PunRPC]
     void Chat(string sayString, int say)
     {
-        if (say < 0 || say >= NEW_UI_aditional.singletne.UI_chat_list.childCount)
+        if (say < 0 || say >= NEW_UI_aditional.singletone.UI_chat_list.childCount)
         {
             return;
         }
@@ -1080,7 +1080,7 @@ public class H_Network : MonoBehaviour
             }
         }
 
-        final = NEW_UI_aditional.singletne.UI_chat_list.GetChild(say).GetChild(0).GetComponent<Text>().text;
+        final = NEW_UI_aditional.singletone.UI_chat_list.GetChild(say).GetChild(0).GetComponent<Text>().text;
    
         NewChatText.text += '\n' + sayString + final;
 
@@ -1460,7 +1460,7 @@ public class H_Network : MonoBehaviour
     [PunRPC]
     void giveXP(int cnt, int ID)
     {
-        if (NEW_UI_aditional.singletne.UI_fight.activeSelf) //даём только в бою, ибо при квестах нарушается баланс, если убивать во время квеста, когда он почти дан, тада мы получим инфу, о столкновении бесполезно весь квест
+        if (NEW_UI_aditional.singletone.UI_fight.activeSelf) //даём только в бою, ибо при квестах нарушается баланс, если убивать во время квеста, когда он почти дан, тада мы получим инфу, о столкновении бесполезно весь квест
         {
             bool SameFraction = false;
             for (int i = 0; i < Ship.ShipsArray.Length; i++)

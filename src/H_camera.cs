@@ -1464,7 +1464,7 @@ public class H_camera : MonoBehaviour
             if (Rot_By_LMB_or_Finger &&                                 //Rot by LMB or Finger
                 !H_Network.TournamentSpectator &&
                 !(ConfigPanel.Singleton.BackBtn.activeSelf) &&          //not when escape menus are opened
-            !(NEW_UI_aditional.singletne.UI_Journal.activeSelf) &&
+            !(NEW_UI_aditional.singletone.UI_Journal.activeSelf) &&
             H_input.Moving[0] && !H_input.Moving[1] &&                  //Only LMB is Down Not RMB
             !H_input.OverGuiByIndex(0) //if Our Mouse(Touch) not is On Gui Image
             )

@@ -38,7 +38,7 @@ public class Journal : MonoBehaviour
 
 	public void Close_Journal()
 	{
-		NEW_UI_aditional.singletne.UI_Journal.SetActive(false);
+		NEW_UI_aditional.singletone.UI_Journal.SetActive(false);
 	}
 
 	// UI: the page buttons.

@@ -104,7 +104,7 @@ public class M_Event_ResultWin : MonoBehaviour
         this.EventTitle.text = H_Localization.GetTextLang(title, string.Empty);
         this.MainTextValue = H_Localization.GetTextLang(_mainText, string.Empty).Replace('#', '\n');
 
-        NEW_UI_aditional.singletne.UI_evnt_revard.SetActive(true);
+        NEW_UI_aditional.singletone.UI_evnt_revard.SetActive(true);
         this.Accept.gameObject.SetActive(true);
         this.Decline.gameObject.SetActive(false);
 
@@ -221,7 +221,7 @@ public class M_Event_ResultWin : MonoBehaviour
             }
         }
 
-        NEW_UI_aditional.singletne.UI_evnt_revard.SetActive(true);
+        NEW_UI_aditional.singletone.UI_evnt_revard.SetActive(true);
         for (int i = 0; i < this.Choose.Length; i++)
         {
             this.Choose[i].GetComponent<Image>().color = Color.white * 0.95f;
@@ -301,7 +301,7 @@ public class M_Event_ResultWin : MonoBehaviour
             }
         }
 
-        NEW_UI_aditional.singletne.UI_evnt_revard.SetActive(true);
+        NEW_UI_aditional.singletone.UI_evnt_revard.SetActive(true);
         for (int i = 0; i < this.Choose.Length; i++)
         {
             this.Choose[i].GetComponent<Image>().color = Color.white * 0.95f;
@@ -646,7 +646,7 @@ public class M_Event_ResultWin : MonoBehaviour
                 ConfigPanel.Singleton.BackBtn.SetActive(true);
             }
         }
-        NEW_UI_aditional.singletne.UI_evnt_revard.SetActive(true);
+        NEW_UI_aditional.singletone.UI_evnt_revard.SetActive(true);
         for (int i = 0; i < this.Choose.Length; i++)
         {
             this.Choose[i].GetComponent<Image>().color = Color.white * 0.95f;
@@ -856,7 +856,7 @@ public class M_Event_ResultWin : MonoBehaviour
         // never shifted.
         if (H_Core.IsIphoneX && offsetX != 0)
         {
-            xOffset = NEW_UI_aditional.singletne.RectTransform.offsetMin.x;
+            xOffset = NEW_UI_aditional.singletone.RectTransform.offsetMin.x;
         }
         this.MySelf.GetComponent<RectTransform>().anchoredPosition = new Vector2(offsetX + xOffset, 0);
     }

@@ -8,7 +8,7 @@ using UnityEngine.UI; using ExitGames.Client.Photon;
 
 public class NEW_UI_aditional : RectTransformMonoBehaviour
 {
-    public static NEW_UI_aditional singletne = null;
+    public static NEW_UI_aditional singletone = null;
 
     public Transform UI_main_menu_grey;
     public Button UI_user_main_ui_back_locker;
@@ -313,7 +313,7 @@ public class NEW_UI_aditional : RectTransformMonoBehaviour
         Destroy(ui_InfoBar_Mobile.gameObject);
 
         // Static members such as ToggleUiDisplay rely on this being set before they are called.
-        singletne = this;
+        singletone = this;
 
         Monetiz_Bought.singletone = UI_monetization_bougth.GetComponent<Monetiz_Bought>();
 
@@ -545,7 +545,7 @@ public class NEW_UI_aditional : RectTransformMonoBehaviour
         // zoom, fight or town.
         bool allowFightSpeedUp = !Explore.ExploreMode && !NewControlling.zoom && !UI_fight.activeSelf && !Events.InTown && (UI_fight_controll.activeSelf || NewGlobalMap.MapShowed)
             && (!NewControlling.singletone.MoraleDrink.activeSelf && !ConfigPanel.Singleton.BackBtn.activeSelf) && !H_Network.InRoom;
-        SetGameObjectActive(singletne.UI_fight_victory_speedUP, allowFightSpeedUp);
+        SetGameObjectActive(singletone.UI_fight_victory_speedUP, allowFightSpeedUp);
 
         bool allow_move_cursor = H_Settings.singletone.TouchCntrl.isOn;
 
@@ -674,8 +674,8 @@ public class NEW_UI_aditional : RectTransformMonoBehaviour
     /// </summary>
     public static void ToggleUiDisplay()
     {
-        bool visible = !singletne.gameObject.activeSelf;
-        singletne.gameObject.SetActive(visible);
+        bool visible = !singletone.gameObject.activeSelf;
+        singletone.gameObject.SetActive(visible);
         for (int i = 0; i < H_Notify.singletone.Notify.Length; i++)
         {
             H_Notify.singletone.Notify[i].gameObject.SetActive(visible);

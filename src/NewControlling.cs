@@ -426,9 +426,9 @@ public class NewControlling : MonoBehaviour
 
             if (IsZoom)
             {
-                if (!NEW_UI_aditional.singletne.gameObject.activeSelf)
+                if (!NEW_UI_aditional.singletone.gameObject.activeSelf)
                 {
-                    NEW_UI_aditional.singletne.gameObject.SetActive(true);
+                    NEW_UI_aditional.singletone.gameObject.SetActive(true);
                     for (int i = 0; i < H_Notify.singletone.Notify.Length; i++)
                         H_Notify.singletone.Notify[i].gameObject.SetActive(true);
                 }
@@ -446,7 +446,7 @@ public class NewControlling : MonoBehaviour
             }
             else
             {
-                NEW_UI_aditional.singletne.UI_Zoom.SetActive(false);
+                NEW_UI_aditional.singletone.UI_Zoom.SetActive(false);
                 float lastangle = H_camera.CurCamera.Rot_Z;
                 H_camera.ChangeCamera("H_Camera_Main");
                 H_camera.CurCamera.Rot_Z = lastangle;
@@ -1056,8 +1056,8 @@ public class NewControlling : MonoBehaviour
     {
         PCBoardingWaiter.SetActive(false);
         SetZoom(false);
-        NEW_UI_aditional.singletne.UI_fight_victory_speedUP.transform.SetParent(MORALE_BAR_speed);
-        NEW_UI_aditional.singletne.UI_fight_victory_speedUP.transform.SetAsFirstSibling();
+        NEW_UI_aditional.singletone.UI_fight_victory_speedUP.transform.SetParent(MORALE_BAR_speed);
+        NEW_UI_aditional.singletone.UI_fight_victory_speedUP.transform.SetAsFirstSibling();
     }
 
     public float timer3D = 0f;
@@ -1222,29 +1222,29 @@ public class NewControlling : MonoBehaviour
             {
                 if (Input.GetKeyDown((KeyCode)H_Settings.singletone.KeysArray[8]) || Input.GetKeyDown((KeyCode)H_Settings.singletone.KeysArray[18]))
                 {
-                    if (NEW_UI_aditional.singletne.UI_journBtn.activeSelf && !TUT.Lock_JournalCall)
-                        NEW_UI_aditional.singletne.Call_Journal();
+                    if (NEW_UI_aditional.singletone.UI_journBtn.activeSelf && !TUT.Lock_JournalCall)
+                        NEW_UI_aditional.singletone.Call_Journal();
                 }
                 // The exit input collects loot if the pickup button is up. Otherwise it toggles
                 // the map only when the map is not mid-transition, and otherwise calls Call_Exit.
                 if (Input.GetKeyDown((KeyCode)H_Settings.singletone.KeysArray[9]) || Input.GetKeyDown((KeyCode)H_Settings.singletone.KeysArray[19]) || H_input.Gamepad_Down[H_input.singletone.Gamepad_Map[(int)FlashConfig.Controll.joy_map.Exit]])
                 {
-                    if (!NEW_UI_aditional.singletne.UI_Journal.activeSelf && !M_Event_ResultWin.singletone.MySelf.activeSelf)
+                    if (!NEW_UI_aditional.singletone.UI_Journal.activeSelf && !M_Event_ResultWin.singletone.MySelf.activeSelf)
                     {
-                        if ((NEW_UI_aditional.singletne.UI_SwitchToMap.activeInHierarchy && NEW_UI_aditional.singletne.UI_SwitchToMap.transform.GetChild(0).GetComponent<Button>().interactable)
-                        || (NEW_UI_aditional.singletne.UI_map.transform.GetChild(0).gameObject.activeInHierarchy && NEW_UI_aditional.singletne.UI_map.transform.GetChild(0).GetChild(0).GetComponent<Button>().interactable)
-                       || NEW_UI_aditional.singletne.UI_fight_pickup.activeInHierarchy)
+                        if ((NEW_UI_aditional.singletone.UI_SwitchToMap.activeInHierarchy && NEW_UI_aditional.singletone.UI_SwitchToMap.transform.GetChild(0).GetComponent<Button>().interactable)
+                        || (NEW_UI_aditional.singletone.UI_map.transform.GetChild(0).gameObject.activeInHierarchy && NEW_UI_aditional.singletone.UI_map.transform.GetChild(0).GetChild(0).GetComponent<Button>().interactable)
+                       || NEW_UI_aditional.singletone.UI_fight_pickup.activeInHierarchy)
                         {
-                            if (NEW_UI_aditional.singletne.UI_fight_pickup.activeSelf)
+                            if (NEW_UI_aditional.singletone.UI_fight_pickup.activeSelf)
                             {
                                 PickUP();
-                                NEW_UI_aditional.singletne.UI_fight_pickup.SetActive(false);
+                                NEW_UI_aditional.singletone.UI_fight_pickup.SetActive(false);
                             }
                             else if (NewGlobalMap.MapShowed == NewGlobalMap.MapTargetShowed)
                             {
                                 if (NewGlobalMap.MapShowed)
                                 {
-                                    NEW_UI_aditional.singletne.Ship_Map_TimeGoStop_nodelegat();
+                                    NEW_UI_aditional.singletone.Ship_Map_TimeGoStop_nodelegat();
                                 }
                                 else
                                     ConfigPanel.Singleton.Call_Exit();
@@ -1424,7 +1424,7 @@ public class NewControlling : MonoBehaviour
             // button or black screen was up when the press began, the click cannot set a course.
             // It is also true when H_blackScreen.singletone is null.
             if (H_input.Down[0])
-                LockPointSea = !(!H_Menu.singletone.Menu.activeSelf && !NEW_UI_aditional.singletne.UI_evnt_revard.activeSelf && !H_Message.singletone.MsgWin.activeSelf
+                LockPointSea = !(!H_Menu.singletone.Menu.activeSelf && !NEW_UI_aditional.singletone.UI_evnt_revard.activeSelf && !H_Message.singletone.MsgWin.activeSelf
                             && !ConfigPanel.Singleton.BackBtn.activeSelf && H_blackScreen.singletone != null && !H_blackScreen.singletone.gameObject.activeSelf);
             // Once no button is held, the zoom-drag state is cleared for the next press.
             if (!H_input.Downed[0] && !H_input.Downed[1])
@@ -1432,7 +1432,7 @@ public class NewControlling : MonoBehaviour
                 wasCameraZoom = false;
                 ZoomAwait = -0.1f;
             }
-            if (!H_Menu.singletone.Menu.activeSelf && !NEW_UI_aditional.singletne.UI_evnt_revard.activeSelf
+            if (!H_Menu.singletone.Menu.activeSelf && !NEW_UI_aditional.singletone.UI_evnt_revard.activeSelf
                         && !H_Message.singletone.MsgWin.activeSelf && !ConfigPanel.Singleton.BackBtn.activeSelf)
             {
                 if (!H_Core.Pause && !H_Settings.singletone.SettingsWindow.activeSelf)
@@ -1826,8 +1826,8 @@ public class NewControlling : MonoBehaviour
             {
                 if (SelectedAmunition == null)
                 {
-                    NEW_UI_aditional.singletne.ReloadTimeL.text = "!";
-                    NEW_UI_aditional.singletne.ReloadTimeL_img.fillAmount = 0f;
+                    NEW_UI_aditional.singletone.ReloadTimeL.text = "!";
+                    NEW_UI_aditional.singletone.ReloadTimeL_img.fillAmount = 0f;
                 }
                 else
                 {
@@ -1837,48 +1837,48 @@ public class NewControlling : MonoBehaviour
                     // 52%.
                     float accuracy = precisionZ * (0.3f + 0.7f / PrecissionShootTime * T_Core.MyShip.PrecissionTime_LEFT);
                     if (T_Core.MyShip.PrecissionTime_LEFT > 0f)
-                        NEW_UI_aditional.singletne.ReloadTimeL.text = Mathf.RoundToInt(accuracy) + "%";
+                        NEW_UI_aditional.singletone.ReloadTimeL.text = Mathf.RoundToInt(accuracy) + "%";
                     else
-                        NEW_UI_aditional.singletne.ReloadTimeL.text = string.Empty;
-                    NEW_UI_aditional.singletne.ReloadTimeL_img.fillAmount = 0.5f;
+                        NEW_UI_aditional.singletone.ReloadTimeL.text = string.Empty;
+                    NEW_UI_aditional.singletone.ReloadTimeL_img.fillAmount = 0.5f;
                 }
             }
             else
             {
                 if (LeftReload <= 1)
-                    NEW_UI_aditional.singletne.ReloadTimeL.text = LeftReload.ToString("0.0") + " " + H_Localization.GetTextLang("sec", string.Empty);
+                    NEW_UI_aditional.singletone.ReloadTimeL.text = LeftReload.ToString("0.0") + " " + H_Localization.GetTextLang("sec", string.Empty);
                 else
-                    NEW_UI_aditional.singletne.ReloadTimeL.text = LeftReload.ToString("0") + " " + H_Localization.GetTextLang("sec", string.Empty);
+                    NEW_UI_aditional.singletone.ReloadTimeL.text = LeftReload.ToString("0") + " " + H_Localization.GetTextLang("sec", string.Empty);
                 // The gauge fills from 0 to 0.5 while reloading. For example, a 10 s threshold
                 // with 4 s left gives 0.5 - 0.4*0.5 = 0.3.
-                NEW_UI_aditional.singletne.ReloadTimeL_img.fillAmount = 0.5f - ((1f / (ConfigPanel.__ReloadSpeed / (0.1f + ConfigPanel.Efective_Case * 0.9f))) * LeftReload) * 0.5f;
+                NEW_UI_aditional.singletone.ReloadTimeL_img.fillAmount = 0.5f - ((1f / (ConfigPanel.__ReloadSpeed / (0.1f + ConfigPanel.Efective_Case * 0.9f))) * LeftReload) * 0.5f;
             }
 
             if (RightReload == 0 || SelectedAmunition == null)
             {
                 if (SelectedAmunition == null)
                 {
-                    NEW_UI_aditional.singletne.ReloadTimeR.text = "!";
-                    NEW_UI_aditional.singletne.ReloadTimeR_img.fillAmount = 0f;
+                    NEW_UI_aditional.singletone.ReloadTimeR.text = "!";
+                    NEW_UI_aditional.singletone.ReloadTimeR_img.fillAmount = 0f;
                 }
                 else
                 {
                     float precisionZ = T_Core.MyShip.ShootPrecission_z;
                     float accuracy = precisionZ * (0.3f + 0.7f / PrecissionShootTime * T_Core.MyShip.PrecissionTime_RIGHT);
                     if (T_Core.MyShip.PrecissionTime_RIGHT > 0f)
-                        NEW_UI_aditional.singletne.ReloadTimeR.text = Mathf.RoundToInt(accuracy) + "%";
+                        NEW_UI_aditional.singletone.ReloadTimeR.text = Mathf.RoundToInt(accuracy) + "%";
                     else
-                        NEW_UI_aditional.singletne.ReloadTimeR.text = string.Empty;
-                    NEW_UI_aditional.singletne.ReloadTimeR_img.fillAmount = 0.5f;
+                        NEW_UI_aditional.singletone.ReloadTimeR.text = string.Empty;
+                    NEW_UI_aditional.singletone.ReloadTimeR_img.fillAmount = 0.5f;
                 }
             }
             else
             {
                 if (RightReload <= 1)
-                    NEW_UI_aditional.singletne.ReloadTimeR.text = RightReload.ToString("0.0") + " " + H_Localization.GetTextLang("sec", string.Empty);
+                    NEW_UI_aditional.singletone.ReloadTimeR.text = RightReload.ToString("0.0") + " " + H_Localization.GetTextLang("sec", string.Empty);
                 else
-                    NEW_UI_aditional.singletne.ReloadTimeR.text = RightReload.ToString("0") + " " + H_Localization.GetTextLang("sec", string.Empty);
-                NEW_UI_aditional.singletne.ReloadTimeR_img.fillAmount = 0.5f - ((1f / (ConfigPanel.__ReloadSpeed / (0.1f + ConfigPanel.Efective_Case * 0.9f))) * RightReload) * 0.5f;
+                    NEW_UI_aditional.singletone.ReloadTimeR.text = RightReload.ToString("0") + " " + H_Localization.GetTextLang("sec", string.Empty);
+                NEW_UI_aditional.singletone.ReloadTimeR_img.fillAmount = 0.5f - ((1f / (ConfigPanel.__ReloadSpeed / (0.1f + ConfigPanel.Efective_Case * 0.9f))) * RightReload) * 0.5f;
             }
 
             if (cinematic_culldown > 0f)
@@ -1910,7 +1910,7 @@ public class NewControlling : MonoBehaviour
                 EnemyInAGR = T_Core.MyShip.NearestEnemyShip;
                 if (EnemyInAGR != null)
                 {
-                    if (NEW_UI_aditional.singletne.UI_Journal.activeSelf)
+                    if (NEW_UI_aditional.singletone.UI_Journal.activeSelf)
                         Journal.singletone.Close_Journal();
                     for (int i = 0; i < CamAlignHP.Length; i++)
                     {

@@ -434,9 +434,9 @@ if(ZoomAwait >0f)ZoomAwait-=Time.deltaTime;
 if(H_input.Down[0]){wasCameraZoom=false;wasZoom_targ = H_camera.CurCamera.Zoom;ZoomAwait = 0.2f;}
 if(H_input.Downed[0] && wasCameraZoom == false && wasZoom_targ != H_camera.CurCamera.Zoom){wasCameraZoom=true;}
 
-if(TUT.Lock_MapMovement==false && NEW_UI_aditional.singletne.UI_map.activeSelf && MainUIenablCheck.interactable && NEW_UI_aditional.singletne.UI_evnt_revard.activeSelf==false && H_Core.Pause==false && H_Settings.singletone.SettingsWindow.activeSelf==false && H_Message.singletone.MsgWin.activeSelf==false && NEW_UI_aditional.singletne.UI_slot_predlog.activeSelf==false)
+if(TUT.Lock_MapMovement==false && NEW_UI_aditional.singletone.UI_map.activeSelf && MainUIenablCheck.interactable && NEW_UI_aditional.singletone.UI_evnt_revard.activeSelf==false && H_Core.Pause==false && H_Settings.singletone.SettingsWindow.activeSelf==false && H_Message.singletone.MsgWin.activeSelf==false && NEW_UI_aditional.singletone.UI_slot_predlog.activeSelf==false)
 if(!H_blackScreen.singletone.gameObject.activeSelf || H_blackScreen.ShowingPeek==true)
-if(NEW_UI_aditional.singletne.UI_Journal.activeSelf==false && NEW_UI_aditional.singletne.UI_faction_change_mobile.activeSelf == false)
+if(NEW_UI_aditional.singletone.UI_Journal.activeSelf==false && NEW_UI_aditional.singletone.UI_faction_change_mobile.activeSelf == false)
 {
 
     if (H_input.Down[0])
@@ -1298,7 +1298,7 @@ if (Input.GetKey(KeyCode.LeftShift) || Input.GetKeyUp(KeyCode.LeftShift))
             if (hourAfter <= 5) healToday = false;
             if (hourAfter > 5 && healToday == false)
             {
-                if (NEW_UI_aditional.singletne.UI_fight.activeSelf == false)
+                if (NEW_UI_aditional.singletone.UI_fight.activeSelf == false)
                 if (ColossusAttack.AttackCount == 0)
                 {
                     healToday = true;
@@ -1463,7 +1463,7 @@ if (Input.GetKey(KeyCode.LeftShift) || Input.GetKeyUp(KeyCode.LeftShift))
                                     if (CheckEvents == true)
                                     {
                                         E.Answer_FORVARD = true;
-                                        Events.Singletone.NEW_DisablingEnablingEventsPoint(E, NewControlling.EnemyInAGR == null && NEW_UI_aditional.singletne.UI_evnt_revard.activeSelf == false && MicroEvent.ANY_MICRO_EVENT == false);
+                                        Events.Singletone.NEW_DisablingEnablingEventsPoint(E, NewControlling.EnemyInAGR == null && NEW_UI_aditional.singletone.UI_evnt_revard.activeSelf == false && MicroEvent.ANY_MICRO_EVENT == false);
                                         // Only one event advances per hour, and the general
                                         // refresh that follows is then skipped too.
                                         CheckEvents = false;
@@ -1477,7 +1477,7 @@ if (Input.GetKey(KeyCode.LeftShift) || Input.GetKeyUp(KeyCode.LeftShift))
 
                 if (CheckEvents)
                     if(ColossusAttack.AttackCount == 0)
-                    Events.Singletone.NEW_DisablingEnablingEventsPoint(null, NewControlling.EnemyInAGR == null && NEW_UI_aditional.singletne.UI_evnt_revard.activeSelf == false && (MicroEvent.ANY_MICRO_EVENT == false || MapShowed));
+                    Events.Singletone.NEW_DisablingEnablingEventsPoint(null, NewControlling.EnemyInAGR == null && NEW_UI_aditional.singletone.UI_evnt_revard.activeSelf == false && (MicroEvent.ANY_MICRO_EVENT == false || MapShowed));
             }
 
 
@@ -1719,13 +1719,13 @@ public void ShowMap(bool Show, H_Core.H_delegate MapAditionalFunc=null, bool Its
             H_blackScreen.CallBlackScreen(delegate
             {
 
-                NEW_UI_aditional.singletne.UI_journBtn.transform.GetChild(0).GetComponent<RectTransform>().anchoredPosition = new Vector2(36.4f, 132.6f);
+                NEW_UI_aditional.singletone.UI_journBtn.transform.GetChild(0).GetComponent<RectTransform>().anchoredPosition = new Vector2(36.4f, 132.6f);
 
 
 
                 ClearOpenWorld();
 
-                NEW_UI_aditional.singletne.UI_InfoBar.SetActive(true);
+                NEW_UI_aditional.singletone.UI_InfoBar.SetActive(true);
                 NewControlling.SetZoom(false);
                 H_camera.ChangeCamera("H_Camera_Map");
                 NewGlobalMap.MapShowed = true;
@@ -1943,12 +1943,12 @@ public void ShowMap(bool Show, H_Core.H_delegate MapAditionalFunc=null, bool Its
                 NewControlling.singletone.TrackHlight.enableEmission = false;
                 NewControlling.singletone.TrackHlight.Clear();
 
-                NEW_UI_aditional.singletne.UI_journBtn.transform.GetChild(0).GetComponent<RectTransform>().anchoredPosition = new Vector2(36.4f, 132.6f);
+                NEW_UI_aditional.singletone.UI_journBtn.transform.GetChild(0).GetComponent<RectTransform>().anchoredPosition = new Vector2(36.4f, 132.6f);
 
 
             H_Core.SetSlowMo(1f);
 
-            NEW_UI_aditional.singletne.UI_InfoBar.SetActive(true);
+            NEW_UI_aditional.singletone.UI_InfoBar.SetActive(true);
 
 
 

@@ -46,6 +46,6 @@ public class PointOnMap : MonoBehaviour
 	/// </summary>
 	public void Enter()
 	{
-		NEW_UI_aditional.singletne.Ship_Map_TimeGoStop();
+		NEW_UI_aditional.singletone.Ship_Map_TimeGoStop();
 	}
 }

@@ -609,7 +609,7 @@ public class QWEST_window : MonoBehaviour
 		{
 			H_Message.ShowMessage("Exit_tournament_to_qwest","ok",null);
 		}else
-		if(Events.Town_Event != null && NEW_UI_aditional.singletne.UI_town.activeSelf  )
+		if(Events.Town_Event != null && NEW_UI_aditional.singletone.UI_town.activeSelf  )
 		{
 		// While the window is open, a second call closes it through Call_BACK, unless
 		// refreshQuests is set, in which case the contents are rebuilt.
@@ -825,7 +825,7 @@ public class QWEST_window : MonoBehaviour
 	void OnDisable()
 	{
 		// Closing the board also hides the top alert.
-		NEW_UI_aditional.singletne.UI_top_alert.gameObject.SetActive( false );
+		NEW_UI_aditional.singletone.UI_top_alert.gameObject.SetActive( false );
 
 		H_Localization.LanguageChanged -= OnLanguageChanged;
 	}

@@ -172,7 +172,7 @@ public class Ship : MonoBehaviour
 		}
 		float reload = ConfigPanel.__ReloadSpeed / (0.1f + ConfigPanel.Efective_Case * 0.9f);
 		bool show = NewControlling.SelectedAmunition != null && UnderAbordage == null && ShipView != 2 && !TUT.TUT_enabled
-			&& NEW_UI_aditional.singletne != null && NEW_UI_aditional.singletne.UI_fight.activeSelf;
+			&& NEW_UI_aditional.singletone != null && NEW_UI_aditional.singletone.UI_fight.activeSelf;
 		Telegraph_LEFT.SetVisible(show && AUTO_reload_left > reload);
 		Telegraph_RIGHT.SetVisible(show && AUTO_reload_right > reload);
 		Telegraph_LEFT.RangeK = 1f + NewControlling.ShootRotationL / 60f;

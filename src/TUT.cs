@@ -106,7 +106,7 @@ public class TUT : MonoBehaviour
 			case "journal":
 				Lock_JournalCall = false;
 				TUT_journal_enabled = true;
-				return NEW_UI_aditional.singletne.UI_Journal.activeSelf;
+				return NEW_UI_aditional.singletone.UI_Journal.activeSelf;
 		}
 		return true;
 	}

@@ -26,9 +26,9 @@ public class TownPanel : MonoBehaviour {
 				gameObject.SetActive(false);
 			}else{
 				
-				NEW_UI_aditional.singletne.UI_top_title.text=H_Localization.GetTextLang(Events.Town_Event.NAME,string.Empty);
+				NEW_UI_aditional.singletone.UI_top_title.text=H_Localization.GetTextLang(Events.Town_Event.NAME,string.Empty);
 				if(Events.InTownFortFraction!=-1){
-					NEW_UI_aditional.singletne.UI_fraction.text=H_Localization.GetTextLang("fracName"+Events.InTownFortFraction.ToString(),string.Empty);
+					NEW_UI_aditional.singletone.UI_fraction.text=H_Localization.GetTextLang("fracName"+Events.InTownFortFraction.ToString(),string.Empty);
 
 					ConfigPanel.Singleton.CountAvailableQwests();
 					
@@ -75,16 +75,16 @@ public class TownPanel : MonoBehaviour {
 		ConfigPanel.Singleton.AvailableQwestsCounter.gameObject.SetActive(false);
 		ConfigPanel.Singleton.OffersOutput.transform.parent.gameObject.SetActive(false);
 
-		NEW_UI_aditional.singletne.UI_top_title.text=NEW_UI_aditional.singletne.UI_fraction.text=string.Empty;
+		NEW_UI_aditional.singletone.UI_top_title.text=NEW_UI_aditional.singletone.UI_fraction.text=string.Empty;
 	}
 
 	private void OnLanguageChanged(){
 		//update top caption & fraction
 		if(Events.InTown && Events.Town_Event != null){
-			NEW_UI_aditional.singletne.UI_top_title.text=H_Localization.GetTextLang(Events.Town_Event.NAME,string.Empty);
+			NEW_UI_aditional.singletone.UI_top_title.text=H_Localization.GetTextLang(Events.Town_Event.NAME,string.Empty);
 		}
 		if(Events.InTownFortFraction != -1){
-			NEW_UI_aditional.singletne.UI_fraction.text=H_Localization.GetTextLang("fracName"+Events.InTownFortFraction.ToString(),string.Empty);
+			NEW_UI_aditional.singletone.UI_fraction.text=H_Localization.GetTextLang("fracName"+Events.InTownFortFraction.ToString(),string.Empty);
 		}
 
 	}

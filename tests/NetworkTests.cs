@@ -27,7 +27,7 @@ public class NetworkTests
 		Game.Run("key Return", "frames 1", "set " + Ui + "/Chat/Input InputField text \"Ahoy all\"", "key Return", "frames 1");
 		Assert.EndsWith("\nAhoy all", net.NewChatText.text);
 		Game.Run("call " + Net + " H_Network ToggleChatList", "call " + Net + " H_Network Say 1");
-		string phrase = NEW_UI_aditional.singletne.UI_chat_list.GetChild(1).GetChild(0).GetComponent<Text>().text;
+		string phrase = NEW_UI_aditional.singletone.UI_chat_list.GetChild(1).GetChild(0).GetComponent<Text>().text;
 		Assert.EndsWith("]</color> " + phrase, net.NewChatText.text);
 		Assert.True(PhotonNetwork.SentRpcs["Shp Others"] > 0 && PhotonNetwork.SentRpcs["ShpHPcrd Others"] > 0);
 

@@ -48,7 +48,7 @@ public class SeaTests
 		int hull = foe.case_HP.Get();
 		int ammo = ConfigPanel.Unvrs_item_Count[NewControlling.SelectedAmunition_index].Get();
 		Game.Run("frames 800");
-		Assert.Contains("%", NEW_UI_aditional.singletne.ReloadTimeL.text);
+		Assert.Contains("%", NEW_UI_aditional.singletone.ReloadTimeL.text);
 		Game.Run("key Space");
 		Assert.False(NewControlling.NoShootsYet);
 		Assert.True(ConfigPanel.Unvrs_item_Count[NewControlling.SelectedAmunition_index].Get() < ammo);
@@ -64,7 +64,7 @@ public class SeaTests
 		foe.is_AI = false;
 		int sails = foe.parus_HP.Get();
 		Game.Run("frames 200");
-		Assert.True(NEW_UI_aditional.singletne.UI_fight.activeSelf);
+		Assert.True(NEW_UI_aditional.singletone.UI_fight.activeSelf);
 		Assert.True(foe.parus_HP.Get() < sails);
 		int after = foe.parus_HP.Get();
 		Game.Run("frames 150");
