@@ -208,8 +208,8 @@ public partial class Explore : MonoBehaviour
                     PimpaOffset.y = -50;
                 }
                 // Horizontal look is weighted 20 against 10 for vertical.
-                float MouseXMov = Input.GetAxis("Mouse X") * H_input.DivMultiplayer * 20f;
-                float MouseYMov = Input.GetAxis("Mouse Y") * H_input.DivMultiplayer * 10f;
+                float MouseXMov = Input.GetAxis("Mouse X") * H_input.DivMultiplier * 20f;
+                float MouseYMov = Input.GetAxis("Mouse Y") * H_input.DivMultiplier * 10f;
                 // Mouse look is zeroed while one of these menus or the free camera is active. The
                 // gamepad deltas are added after this, so this check does not clear them.
                 if(NEW_UI_aditional.singletone.UI_evnt_revard.activeSelf || NEW_UI_aditional.singletone.UI_trum_storage_market.activeSelf || NEW_UI_aditional.singletone.UI_conf_team.activeSelf || NEW_UI_aditional.singletone.UI_conf_skill.activeSelf || H_camera.CameraFree)

@@ -296,7 +296,7 @@ public class H_input: MonoBehaviour {
 	public float PlaneIntersectHeight;
 	public bool VerticalPlane = false;
 	static Plane intersPlane;
-	public static float DivMultiplayer = 0f;
+	public static float DivMultiplier = 0f;
 
 	static float RememberTouchesDst = 0f;
 	public static Vector2 MMcoord;
@@ -306,7 +306,7 @@ public class H_input: MonoBehaviour {
 		// Both axes are divided by the width, so x spans 0-1 and y spans 0 to height/width. On
 		// 1920x1080, pixel (960, 540) becomes (0.5, 0.28125). On that screen the 0.02 drag
 		// threshold is about 38 px and the 0.05 double-tap radius about 96 px.
-		DivMultiplayer = 1f / Screen.width;
+		DivMultiplier = 1f / Screen.width;
 		OverGui = EventSystem.current.IsPointerOverGameObjectCP ();
 		// Mouse_Move_delta is the change in centered coordinates since last frame, taken after the
 		// stereo remap.
@@ -354,9 +354,9 @@ public class H_input: MonoBehaviour {
 			Downed[i] = Input.GetMouseButton (i);
 			Up[i] = Input.GetMouseButtonUp (i);
 			if(touchid != -1) {
-				coord [i] = new Vector2 (Input.touches [i].position.x, Input.touches [i].position.y) * DivMultiplayer;
+				coord [i] = new Vector2 (Input.touches [i].position.x, Input.touches [i].position.y) * DivMultiplier;
 			} else {
-				coord [i] = new Vector2 (Input.mousePosition.x, Input.mousePosition.y) * DivMultiplayer;
+				coord [i] = new Vector2 (Input.mousePosition.x, Input.mousePosition.y) * DivMultiplier;
 			}
 			if (Down [i]) {
 			

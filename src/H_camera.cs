@@ -1198,8 +1198,8 @@ public class H_camera : MonoBehaviour
 
             if (Pan_By_Moving && !H_input.Down[0]) //Mouse 2d Moving
             {
-                float MouseDeltaX = Input.GetAxis("Mouse X") * H_input.DivMultiplayer * 20;
-                float MouseDeltaY = Input.GetAxis("Mouse Y") * H_input.DivMultiplayer * 20;
+                float MouseDeltaX = Input.GetAxis("Mouse X") * H_input.DivMultiplier * 20;
+                float MouseDeltaY = Input.GetAxis("Mouse Y") * H_input.DivMultiplier * 20;
 
                 if (Pan_2D)
                 {
@@ -1421,8 +1421,8 @@ public class H_camera : MonoBehaviour
         {
             if (Rot_By_MouseMove && !H_input.Down[0]) //Camera rotaiton by mouse
             {
-                float MouseDeltaX = Input.GetAxis("Mouse X") * H_input.DivMultiplayer * 20;
-                float MouseDeltaY = Input.GetAxis("Mouse Y") * H_input.DivMultiplayer * 20;
+                float MouseDeltaX = Input.GetAxis("Mouse X") * H_input.DivMultiplier * 20;
+                float MouseDeltaY = Input.GetAxis("Mouse Y") * H_input.DivMultiplier * 20;
 
                 if (FreeCameraMode)
                 {
