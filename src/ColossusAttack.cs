@@ -3,7 +3,7 @@ using UnityEngine;
 /// <summary>
 /// The sea colossus: while AttackCount is above 0 it strikes near the player's ship every 15 s
 /// (collosus_attack_timer), hurting the ships around the blow, and tells the room's other players
-/// (H_Network.CallCollosus). H_Network reaches it through SynchromizeIT_collosus.
+/// (H_Network.CallCollosus). H_Network reaches it through SynchronizeIT_collosus.
 /// </summary>
 public class ColossusAttack : MonoBehaviour
 {
@@ -14,7 +14,7 @@ public class ColossusAttack : MonoBehaviour
 
 	void Awake()
 	{
-		H_Network.SynchromizeIT_collosus = this;
+		H_Network.SynchronizeIT_collosus = this;
 	}
 
 	void Update()

@@ -54,7 +54,7 @@ public class H_Network : MonoBehaviour
   
 
     public static H_Network singletone;
-    public static ColossusAttack SynchromizeIT_collosus; //базы сцепка
+    public static ColossusAttack SynchronizeIT_collosus; //базы сцепка
     
 
     //переменные настроек
@@ -1128,7 +1128,7 @@ public class H_Network : MonoBehaviour
                     ColossusAttack.AttackCount = cntAttack - 1;
 
                 ColossusAttack.collosus_attack_timer = 15f;
-                SynchromizeIT_collosus.PutCollosus(coord - NewGlobalMap.OFFSET);
+                SynchronizeIT_collosus.PutCollosus(coord - NewGlobalMap.OFFSET);
             }
     }
 
