@@ -98,7 +98,7 @@ public partial class Explore : MonoBehaviour {
     if (TotSpoun2 == null) TotSpoun2 = GameObject.Find("Totem2").transform;
     if (Escaper == null) Escaper = GameObject.Find("EscapeLand").transform;
 
-    TempArray = null;
+    FireTrails = null;
     LandQwestKeys = 0;
     LandQwestWaves = 0;
     LandFortHP = 100;

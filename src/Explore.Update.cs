@@ -972,12 +972,12 @@ public partial class Explore : MonoBehaviour
                 if (Level_Type == 2)
                 {
                     // The FireTrail list is searched until any are found, then cached.
-                    if (TempArray == null || TempArray.Length == 0)
+                    if (FireTrails == null || FireTrails.Length == 0)
                     {
-                        TempArray = (FindObjectsOfType(typeof(FireTrail)) as FireTrail[]);
+                        FireTrails = (FindObjectsOfType(typeof(FireTrail)) as FireTrail[]);
                     }
                     int fireSum = 0;
-                    foreach (FireTrail trail in TempArray) { if (trail.Final && trail.Burned) { fireSum++; } }
+                    foreach (FireTrail trail in FireTrails) { if (trail.Final && trail.Burned) { fireSum++; } }
                     // Type 2: five final trails must burn.
                     CntBar.value = fireSum / 5f;
                     if (fireSum == 5 && !Winner)

@@ -32,7 +32,7 @@ public partial class Explore : MonoBehaviour
     public Image TotPower;
     public Sprite[] TotPowIcons;
 
-    FireTrail[] TempArray;
+    FireTrail[] FireTrails;
     public Sprite KeyIcon;
 
     float FortShootUsTimer;
